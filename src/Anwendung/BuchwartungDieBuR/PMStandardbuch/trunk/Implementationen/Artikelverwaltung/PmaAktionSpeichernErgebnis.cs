@@ -1,0 +1,6 @@
+namespace Implementationen
+{
+    public class PmaAktionSpeichernErgebnis : PmaAktionAbschlussErgebnis
+    {
+    }
+}

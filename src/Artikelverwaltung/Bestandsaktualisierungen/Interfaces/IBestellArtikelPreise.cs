@@ -1,0 +1,10 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IBestellArtikelPreise
+    {
+        void ErmittlePreisspruenge(BestellArtikel artikel);
+        void BildeSummen(BestellArtikel artikel);
+    }
+}

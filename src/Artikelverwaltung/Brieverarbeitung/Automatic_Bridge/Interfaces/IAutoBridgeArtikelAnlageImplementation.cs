@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IAutoBridgeArtikelAnlageImplementation
+    {
+        Ergebnis LegeArtikelAn(ServerParameter serverParameter, Brik brik);
+    }
+}

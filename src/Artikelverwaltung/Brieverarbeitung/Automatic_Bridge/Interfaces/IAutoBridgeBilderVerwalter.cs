@@ -1,0 +1,11 @@
+using System.Linq;
+
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IAutoBridgeBilderVerwalter
+    {
+        string ErstelleBildNameUndKopiereBild(ServerParameter serverParameter, IGrouping<int, Brie> brieGruppe, int agruMatchcode);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IBrieStammdatenPruefer
+    {
+        Ergebnis PrufeStammdatenFuerErfolgreichImportierteArtikel(ServerParameter serverParameter, int brikKeyBrik);
+    }
+}

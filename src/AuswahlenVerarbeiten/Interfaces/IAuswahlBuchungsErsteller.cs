@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IAuswahlBuchungsErsteller
+    {
+        List<BuchungAuswahlRuecknahme> ErzeugeBuchungenFuer(ServerParameter serverParameter, IList<Auswahl> auswahlen, int keyFili);
+    }
+}

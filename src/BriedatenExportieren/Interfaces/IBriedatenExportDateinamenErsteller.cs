@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IBriedatenExportDateinamenErsteller
+    {
+        string Erstelle(ServerParameter parameter);
+    }
+}

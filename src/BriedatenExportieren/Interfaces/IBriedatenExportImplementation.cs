@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IBriedatenExportImplementation
+    {
+        Ergebnis<string> ExportiereFehlerhafteDatensaetze(ServerParameter serverParameter, int keyBrik);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IBrieCsvExportMapper
+    {
+        FehlerObjekt ErmittleFehlerhaftImportierteDaten(ServerParameter serverParameter, int keyBrik, string scvDateinameMitPfad);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Implementationen.Buchungen
+{
+	public class AbgleicherFuerSortimentsUndFreieEinteilung : BuchungsAbgleicherBasis
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using GlobaleDefinitionen;
+using Implementationen;
+
+namespace ElvoNex.Implementationen
+{
+	public interface IArtikelbildErzeuger
+	{
+		FehlerObjekt ErzeugeArtikelbild(ServerParameter parameter, Artikel artikel, IBildpfadOrganisator bildpfadOrganisator);
+	}
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IArtikelBebuchtImplementation
+    {
+        bool GibtEsBuchungenFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IArtikelLoeschPruefer
+    {
+        FehlerObjekt KannGeloeschtWerden(ServerParameter parameter, int keyAgru);
+    }
+}

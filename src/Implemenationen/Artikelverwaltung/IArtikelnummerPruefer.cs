@@ -1,0 +1,12 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IArtikelnummerPruefer
+    {
+        void Initialisiere(IDbZugriff dbZugriff);
+
+        FehlerObjekt Pruefe(ServerParameter parameter, Artikel artikel);
+    }
+}

@@ -1,0 +1,10 @@
+using Implementationen;
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IArtikelnummernErsteller
+    {
+        string Erstelle(ServerParameter serverParameter, BrieArtikelErzeugerParameter brieArtikelErzeugerParameter);
+    }
+}

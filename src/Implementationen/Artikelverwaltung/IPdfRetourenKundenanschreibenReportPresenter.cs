@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IPdfRetourenKundenanschreibenReportPresenter
+    {
+        Ergebnis<ReportParameterMailversand> ErstellePdfReportFuerRetourenKundenanschreibenInByteArray(ServerParameter serverParameter, RetourenUebersicht retourenUebersicht, Mkto mkto);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IPdfRetourenReportPresenter
+    {
+        Ergebnis<ReportParameterMailversand> ErstellePdfReportFuerRetourenInByteArray(ServerParameter serverParameter, RetourenUebersicht retourenUebersicht, Mkto mkto);
+    }
+}

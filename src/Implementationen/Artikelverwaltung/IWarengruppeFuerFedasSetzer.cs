@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public interface IWarengruppeFuerFedasSetzer
+    {
+        EigenschaftsInformation ErmittleWarengruppenInformationFuer(ServerParameter parameter, string fedas);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+	public interface IAttrAusBrieErsteller
+	{
+		Attr Erstelle(ServerParameter serverParameter, Brie brie);
+	}
+}

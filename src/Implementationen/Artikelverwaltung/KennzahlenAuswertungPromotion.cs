@@ -1,0 +1,7 @@
+namespace ElvoNex.Implementationen.Artikelverwaltung
+{
+    public class KennzahlenAuswertungPromotion
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+	public interface IErmittlerStandardfiliale
+	{
+		Fili HoleStandardfilialeFuerBelege(ServerParameter parameter);
+	}
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen.EDI
+{
+    public interface IInvDatenAktualisierer
+    {
+        FehlerObjekt AktualisiereInvoice(ServerParameter serverParameter);
+    }
+}

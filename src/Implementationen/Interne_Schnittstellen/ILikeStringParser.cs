@@ -1,0 +1,9 @@
+using System;
+
+namespace Implementationen
+{
+    public interface ILikeStringParser
+    {
+        String Execute(String input);
+    }
+}

@@ -1,0 +1,10 @@
+using GlobaleDefinitionen;
+using System;
+
+namespace Implementationen
+{
+    public interface IMpaArtikelParameterErsteller
+    {
+        MpaPreismodulArtikelHolenParameter ErstelleParameterAus(Mpak aktion, Boolean iposNl, int? keyAgru = null);
+    }
+}

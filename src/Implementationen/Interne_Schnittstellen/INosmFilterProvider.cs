@@ -1,0 +1,11 @@
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.NOSM;
+using GlobaleDefinitionen;
+using System.Collections.Generic;
+
+namespace Implementationen
+{
+    public interface INosmFilterProvider
+    {
+        IList<Filterkriterium> ErstelleFilterFuer(ServerParameter parameter, NosmFilterParameter filterParameter);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IPmaReportArtikelGruppierer
+    {
+        void Gruppiere(PmaArtikellisteReport report);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Implementationen
+{
+    public interface IPmaSortierungStringErzeuger
+    {
+        string Erzeuge(string sortierung);
+    }
+}

@@ -1,0 +1,10 @@
+using GlobaleDefinitionen;
+using System;
+
+namespace Implementationen.Schaufenster
+{
+    public interface ISchaufensterArtikelAktualisierer
+    {
+        FehlerObjekt Aktualisiere(ServerParameter parameter, DateTime datum);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen.Buchungen
+{
+    public interface IBuchungsAbgleicherFabrik
+    {
+        IBuchungsAbgleicherBasis ErzeugeAbgleichHelper(DispoEinteilung offeneDisposStatus);
+    }
+}

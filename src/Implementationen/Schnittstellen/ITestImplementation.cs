@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace Implementationen
+{
+    [ServiceContract()]
+    public interface ITestImplementation
+    {
+        [OperationContract()]
+        int Addiere(int a, int b);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ElvoNex.Implementationen
+{
+    public interface ITaskRunner
+    {
+        void Start(Action taskAction);
+    }
+}

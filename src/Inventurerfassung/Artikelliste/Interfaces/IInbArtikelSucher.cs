@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IInbArtikelSucher
+    {
+        ArtikelSuche ErmittleArtikel(ServerParameter serverParameter, string suchText);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IInbBuchungErsteller
+    {
+        IBuchung ErstelleBuchungFuer(ServerParameter serverParameter, InbPosition inbPosition);
+    }
+}

@@ -1,0 +1,13 @@
+using ElvoNex.Datenzugriff;
+using ElvoNex.GlobaleDefinitionen;
+
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IAusfuehrerPmaReportAktionArtikelHoler
+    {
+        void InitialisiereAusfuehrer(IDbZugriff dbZugriff);
+        PmaArtikellisteReportErgebnis Execute(ServerParameter serverParameter, PmaArtikellisteReportHolenParameter parameter);
+    }
+}
