@@ -1,0 +1,10 @@
+namespace ElvoNex.Datenzugriff
+{
+    public class DbSessionFactory : IDbSessionFactory
+    {
+        public IDbSession CreateSession()
+        {
+            return new DbSession(DatenzugriffFabrik.ErzeugeDbZugriff);
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using Npgsql;
+
+namespace ElvoNex.Datenzugriff
+{
+    /// <summary>
+    /// IDbZugriff auf PostgreSQL. Ausserhalb einer Transaktion oeffnet jeder Befehl seine eigene Verbindung;
+    /// zwischen TransaktionStartet und TransaktionBeendet/-Abbrechen laufen alle auf einer.
+    /// </summary>
+    public class DbZugriff : IDbZugriff
+    {
+        private static readonly Regex _TabellenHinweis = new Regex(@"\s+WITH\s*\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        private readonly string _Verbindungstext;
+        private NpgsqlConnection _Verbindung;
+        private NpgsqlTransaction _Transaktion;
+
+        public DbZugriff() : this(DatenzugriffFabrik.Verbindungstext)
+        {
+        }
+
+        public DbZugriff(string verbindungstext)
+        {
+            _Verbindungstext = verbindungstext;
+        }
+
+        public bool IstInTransaktion
+        {
+            get { return _Transaktion != null; }
+        }
+
+        public void TransaktionStartet()
+        {
+            if (IstInTransaktion)
+            {
+                throw new InvalidOperationException("Es laeuft bereits eine Transaktion.");
+            }
+            _Verbindung = _OeffneVerbindung();
+            _Transaktion = _Verbindung.BeginTransaction();
+        }
+
+        public void TransaktionBeendet()
+        {
+            _Transaktion.Commit();
+            _SchliesseTransaktion();
+        }
+
+        public void TransaktionAbbrechen()
+        {
+            if (IstInTransaktion)
+            {
+                _Transaktion.Rollback();
+                _SchliesseTransaktion();
+            }
+        }
+
+        public int FuehreBefehlAus(string sql, IDictionary<string, object> parameter)
+        {
+            return _Fuehre(sql, parameter, befehl => befehl.ExecuteNonQuery());
+        }
+
+        public object HoleSkalar(string sql, IDictionary<string, object> parameter)
+        {
+            return _Fuehre(sql, parameter, befehl =>
+            {
+                var wert = befehl.ExecuteScalar();
+                return wert == DBNull.Value ? null : wert;
+            });
+        }
+
+        public void LiesDaten(string sql, IDictionary<string, object> parameter, Action<IDataReader> leser)
+        {
+            _Fuehre(sql, parameter, befehl =>
+            {
+                using (var reader = befehl.ExecuteReader())
+                {
+                    leser(reader);
+                }
+                return 0;
+            });
+        }
+
+        private T _Fuehre<T>(string sql, IDictionary<string, object> parameter, Func<NpgsqlCommand, T> ausfuehrung)
+        {
+            var verbindung = _Verbindung ?? _OeffneVerbindung();
+            try
+            {
+                using (var befehl = new NpgsqlCommand(_TabellenHinweis.Replace(sql, string.Empty), verbindung, _Transaktion))
+                {
+                    if (parameter != null)
+                    {
+                        foreach (var eintrag in parameter)
+                        {
+                            befehl.Parameters.AddWithValue(eintrag.Key.TrimStart('@'), eintrag.Value ?? DBNull.Value);
+                        }
+                    }
+                    return ausfuehrung(befehl);
+                }
+            }
+            finally
+            {
+                if (verbindung != _Verbindung)
+                {
+                    verbindung.Dispose();
+                }
+            }
+        }
+
+        private NpgsqlConnection _OeffneVerbindung()
+        {
+            var verbindung = new NpgsqlConnection(_Verbindungstext);
+            verbindung.Open();
+            return verbindung;
+        }
+
+        private void _SchliesseTransaktion()
+        {
+            _Transaktion.Dispose();
+            _Verbindung.Dispose();
+            _Transaktion = null;
+            _Verbindung = null;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElvoNex.Datenzugriff
+{
+    public interface IDbSessionFactory
+    {
+        IDbSession CreateSession();
+    }
+}

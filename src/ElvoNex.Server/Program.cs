@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading;
+
+namespace ElvoNex.Server
+{
+    /// <summary>
+    /// Der Host von ElvoNex: oeffnet fuer jede Dienstklasse der Assembly einen ServiceHost mit BasicHttpBinding,
+    /// je Vertrag einen Endpunkt unter http://127.0.0.1:{Port}/{Klassenname}, und laeuft bis Enter oder SIGTERM.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var port = args.Length > 1 && args[0] == "--port" ? int.Parse(args[1]) : int.Parse(ConfigurationManager.AppSettings["Port"] ?? "8733");
+            var hosts = OeffneDienste(port);
+            foreach (var host in hosts)
+            {
+                Console.WriteLine(host.BaseAddresses[0]);
+            }
+            Console.WriteLine("ElvoNex laeuft. Enter beendet.");
+            var ende = new ManualResetEvent(false);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => ende.Set();
+            new Thread(() => { Console.ReadLine(); ende.Set(); }) { IsBackground = true }.Start();
+            ende.WaitOne();
+            foreach (var host in hosts)
+            {
+                host.Abort();
+            }
+            return 0;
+        }
+
+        /// <summary>Jede nicht abstrakte Klasse, die eine mit [ServiceContract] markierte Schnittstelle implementiert.</summary>
+        public static IEnumerable<Type> Dienstklassen()
+        {
+            return typeof(Program).Assembly.GetTypes()
+                .Where(x => x.IsClass && !x.IsAbstract && !x.IsGenericTypeDefinition && Vertraege(x).Any())
+                .OrderBy(x => x.Name);
+        }
+
+        public static List<ServiceHost> OeffneDienste(int port)
+        {
+            var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+            var hosts = new List<ServiceHost>();
+            foreach (var klasse in Dienstklassen())
+            {
+                var host = new ServiceHost(klasse, new Uri("http://127.0.0.1:" + port + "/" + klasse.Name));
+                foreach (var vertrag in Vertraege(klasse))
+                {
+                    host.AddServiceEndpoint(vertrag, binding, string.Empty);
+                }
+                var verhalten = host.Description.Behaviors.Find<ServiceDebugBehavior>();
+                verhalten.IncludeExceptionDetailInFaults = true;
+                host.Open();
+                hosts.Add(host);
+            }
+            return hosts;
+        }
+
+        private static IEnumerable<Type> Vertraege(Type klasse)
+        {
+            return klasse.GetInterfaces().Where(x => x.IsDefined(typeof(ServiceContractAttribute), false));
+        }
+    }
+}

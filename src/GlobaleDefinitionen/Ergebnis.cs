@@ -1,0 +1,100 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Ausgang eines Vorgangs: erfolgreich oder mit Fehlern.</summary>
+    [DataContract]
+    public class Ergebnis
+    {
+        public Ergebnis()
+        {
+            Fehler = new FehlerObjekt();
+        }
+
+        [DataMember] public FehlerObjekt Fehler { get; set; }
+
+        public bool Erfolgreich()
+        {
+            return !Fehlerhaft();
+        }
+
+        public bool Fehlerhaft()
+        {
+            return Fehler != null && Fehler.HatFehler();
+        }
+
+        public bool HatFehler()
+        {
+            return Fehlerhaft();
+        }
+
+        public override string ToString()
+        {
+            return Fehler == null ? string.Empty : Fehler.ToString();
+        }
+
+        public static Ergebnis Erfolg()
+        {
+            return new Ergebnis();
+        }
+
+        public static Ergebnis Fehlschlag(FehlerObjekt fehler)
+        {
+            return new Ergebnis { Fehler = fehler ?? new FehlerObjekt() };
+        }
+
+        public static Ergebnis Fehlschlag(string fehlermeldung, string details = null)
+        {
+            return Fehlschlag(new FehlerObjekt(fehlermeldung, details));
+        }
+
+        public static Ergebnis Fehlschlag(Exception exception)
+        {
+            return Fehlschlag(exception.Message, exception.ToString());
+        }
+
+        public static Ergebnis UnerwarteterFehler(string fehlermeldung)
+        {
+            return Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+        }
+
+    }
+
+    /// <summary>Ausgang eines Vorgangs mit seinem Inhalt.</summary>
+    [DataContract]
+    public class Ergebnis<T> : Ergebnis
+    {
+        [DataMember] public T Inhalt { get; set; }
+
+        public static Ergebnis<T> Erfolg(T inhalt)
+        {
+            return new Ergebnis<T> { Inhalt = inhalt };
+        }
+
+        public static new Ergebnis<T> Fehlschlag(FehlerObjekt fehler)
+        {
+            return Fehlschlag(fehler, default(T));
+        }
+
+        public static Ergebnis<T> Fehlschlag(FehlerObjekt fehler, T inhalt)
+        {
+            return new Ergebnis<T> { Fehler = fehler ?? new FehlerObjekt(), Inhalt = inhalt };
+        }
+
+        public static new Ergebnis<T> Fehlschlag(string fehlermeldung, string details = null)
+        {
+            return Fehlschlag(new FehlerObjekt(fehlermeldung, details));
+        }
+
+        public static new Ergebnis<T> Fehlschlag(Exception exception)
+        {
+            return Fehlschlag(exception.Message, exception.ToString());
+        }
+
+        public static new Ergebnis<T> UnerwarteterFehler(string fehlermeldung)
+        {
+            return Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+        }
+    }
+}

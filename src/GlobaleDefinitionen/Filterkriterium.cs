@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Eine Bedingung "Tabellenfeld Operator Wert"; mit FilterListe eine geklammerte Gruppe von Bedingungen.
+    /// Filtertyp sagt, wie sie mit der folgenden verknuepft wird (Oder: OR, sonst AND).
+    /// </summary>
+    [DataContract]
+    public class Filterkriterium
+    {
+        public Filterkriterium()
+        {
+            Operator = Operator.Gleich;
+        }
+
+        [DataMember] public Filtertyp Filtertyp { get; set; }
+        [DataMember] public Operator Operator { get; set; }
+        [DataMember] public string Tabellenfeld { get; set; }
+        [DataMember] public object Wert { get; set; }
+        [DataMember] public List<Filterkriterium> FilterListe { get; set; }
+
+        public static Filterkriterium FilterkriteriumFuer(Filtertyp filtertyp, Operator @operator, string tabellenfeld, object wert = null)
+        {
+            return new Filterkriterium { Filtertyp = filtertyp, Operator = @operator, Tabellenfeld = tabellenfeld, Wert = wert };
+        }
+
+        public static List<Filterkriterium> FilterkriterienFuer(Filtertyp filtertyp, Operator @operator, string tabellenfeld, object wert = null)
+        {
+            return new List<Filterkriterium> { FilterkriteriumFuer(filtertyp, @operator, tabellenfeld, wert) };
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    [ServiceContract]
+    public interface IBrilService
+    {
+        [OperationContract]
+        FehlerObjekt SpeicherePfadFuer(int haendlerid, string pfad);
+    }
+}

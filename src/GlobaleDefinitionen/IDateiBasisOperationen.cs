@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Dateioperationen der Dienste: Laufwerke, Dateien, Verzeichnisse, Zip.</summary>
+    public interface IDateiBasisOperationen
+    {
+        string HolePfadWurzel(string pfad);
+        IList<DriveInfo> HoleAlleLaufwerkeInfos();
+        bool ExistiertDieDatei(string dateinameMitPfad);
+        void DateiLoeschen(string dateinameMitPfad);
+        void SchreibeUndFuegeByteArrayInDatei(string dateinameMitPfad, byte[] inhalt);
+        bool ExistiertDasVerzeichnis(string pfad);
+        void VerzeichnisLoeschen(string pfad, bool rekursiv);
+        void ZipDateiEntpacken(string zipDateinameMitPfad, string zielPfad);
+    }
+}

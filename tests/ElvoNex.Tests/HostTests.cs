@@ -1,0 +1,35 @@
+using System.Linq;
+using System.ServiceModel;
+using ElvoNex.Server;
+using GlobaleDefinitionen;
+using Implementationen;
+using Xunit;
+
+namespace ElvoNex.Tests
+{
+    public class HostTests
+    {
+        [Fact]
+        public void DerHostBietetJedenDienstUeberWcfAn()
+        {
+            const int port = 18733;
+            var hosts = Program.OeffneDienste(port);
+            try
+            {
+                Assert.Contains(hosts, x => x.BaseAddresses[0].AbsolutePath == "/TestImplementation");
+                var binding = new BasicHttpBinding();
+                var test = new ChannelFactory<ITestImplementation>(binding, "http://127.0.0.1:" + port + "/TestImplementation").CreateChannel();
+                Assert.Equal(5, test.Addiere(2, 3));
+
+                Datenbank.Fuehre("DELETE FROM dbo.imexpr; INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
+                var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
+                Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
+                Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);
+            }
+            finally
+            {
+                hosts.ForEach(x => x.Abort());
+            }
+        }
+    }
+}
