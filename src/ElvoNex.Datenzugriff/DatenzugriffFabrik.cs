@@ -1,9 +1,10 @@
 using System;
 using System.Configuration;
+using Npgsql;
 
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>Woher die Verbindung kommt: ELVONEX_DB, sonst die Verbindung "ElvoNex" aus App.config.</summary>
+    /// <summary>Woher die Verbindung kommt: ELVONEX_DB, sonst die Verbindung "ElvoNex" aus App.config; Suchpfad dbo.</summary>
     public static class DatenzugriffFabrik
     {
         public static string Verbindungstext
@@ -16,7 +17,13 @@ namespace ElvoNex.Datenzugriff
                     var eintrag = ConfigurationManager.ConnectionStrings["ElvoNex"];
                     text = eintrag == null ? "Host=127.0.0.1;Database=elvonex;Username=postgres" : eintrag.ConnectionString;
                 }
-                return text.Contains("Search Path") ? text : text.TrimEnd(';') + ";Search Path=dbo";
+                // Transaktionen fuehrt DbZugriff selbst; eine Verbindung tritt keiner umgebenden System.Transactions-Transaktion bei.
+                var builder = new NpgsqlConnectionStringBuilder(text) { Enlist = false };
+                if (string.IsNullOrEmpty(builder.SearchPath))
+                {
+                    builder.SearchPath = "dbo";
+                }
+                return builder.ConnectionString;
             }
         }
 

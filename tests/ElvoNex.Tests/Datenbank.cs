@@ -2,7 +2,7 @@ using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly, DisableTestParallelization = true)]
 
 namespace ElvoNex.Tests
 {

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
+    [Collection("Datenbank")]
     public class HostTests
     {
         [Fact]
@@ -21,7 +22,8 @@ namespace ElvoNex.Tests
                 var test = new ChannelFactory<ITestImplementation>(binding, "http://127.0.0.1:" + port + "/TestImplementation").CreateChannel();
                 Assert.Equal(5, test.Addiere(2, 3));
 
-                Datenbank.Fuehre("DELETE FROM dbo.imexpr; INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
+                Datenbank.Fuehre("DELETE FROM dbo.imexpr");
+                Datenbank.Fuehre("INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
                 var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
                 Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
                 Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);
