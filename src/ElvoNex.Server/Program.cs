@@ -23,13 +23,14 @@ namespace ElvoNex.Server
                 Console.WriteLine(host.BaseAddresses[0]);
             }
             Console.WriteLine("ElvoNex laeuft. Enter beendet.");
-            var ende = new ManualResetEvent(false);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => ende.Set();
-            new Thread(() => { Console.ReadLine(); ende.Set(); }) { IsBackground = true }.Start();
-            ende.WaitOne();
+            // Ohne Konsole (Standardeingabe zu) laeuft der Host, bis er gestoppt wird.
+            if (Console.ReadLine() == null)
+            {
+                Thread.Sleep(Timeout.Infinite);
+            }
             foreach (var host in hosts)
             {
-                host.Abort();
+                host.Close();
             }
             return 0;
         }
