@@ -45,3 +45,13 @@ CREATE TABLE dbo.bril (
     bril_pfad       varchar(260),
     bril_datum      timestamp
 );
+
+-- option values by number, per Mandant and user (OptiImplementation)
+CREATE TABLE dbo.opti (
+    opti_mandant  smallint    NOT NULL,
+    opti_option   integer     NOT NULL,
+    opti_userid   varchar(30) NOT NULL DEFAULT '',
+    opti_wert     varchar(255),
+    opti_editdat  timestamp,
+    PRIMARY KEY (opti_mandant, opti_option, opti_userid)
+);

@@ -1,0 +1,26 @@
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    [ServiceContract]
+    public interface IOptiService
+    {
+        [OperationContract]
+        string HoleStringWert(ServerParameter serverParameter, int optionsNr);
+
+        [OperationContract]
+        string HoleStringWertMitDefault(ServerParameter serverParameter, int optionsNr, string defaultWert);
+
+        [OperationContract]
+        bool HoleBoolWert(ServerParameter serverParameter, int optionsNr);
+
+        [OperationContract]
+        bool HoleBoolWertMitDefault(ServerParameter serverParameter, int optionsNr, bool defaultWert);
+
+        [OperationContract]
+        int HoleIntWert(ServerParameter serverParameter, int optionsNr);
+
+        [OperationContract]
+        int HoleIntWertMitDefault(ServerParameter serverParameter, int optionsNr, int defaultWert);
+    }
+}

@@ -1,0 +1,60 @@
+using System.Linq;
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Liest Optionswerte nach Nummer fuer den Mandanten des Aufrufs: der Wert des Benutzers geht dem fuer alle
+    /// (ohne Benutzer) vor. Ohne Wert gilt der Default: "", false bzw. 0, oder der uebergebene.
+    /// </summary>
+    public class OptiImplementation : ImplementationenBasis<Opti, IOptiMapper>, IOptiService, IImplementation<Opti>
+    {
+        public OptiImplementation() : base(new OptiMapper())
+        {
+        }
+
+        public OptiImplementation(IOptiMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        {
+        }
+
+        public string HoleStringWert(ServerParameter serverParameter, int optionsNr)
+        {
+            return HoleStringWertMitDefault(serverParameter, optionsNr, string.Empty);
+        }
+
+        public string HoleStringWertMitDefault(ServerParameter serverParameter, int optionsNr, string defaultWert)
+        {
+            var optionen = HoleAlleFuerFilter(serverParameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_mandant", serverParameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_option", optionsNr)
+            });
+            var option = optionen.FirstOrDefault(x => x.opti_userid == serverParameter.UserId)
+                         ?? optionen.FirstOrDefault(x => string.IsNullOrEmpty(x.opti_userid));
+            return option == null || string.IsNullOrEmpty(option.opti_wert) ? defaultWert : option.opti_wert.Trim();
+        }
+
+        public bool HoleBoolWert(ServerParameter serverParameter, int optionsNr)
+        {
+            return HoleBoolWertMitDefault(serverParameter, optionsNr, false);
+        }
+
+        public bool HoleBoolWertMitDefault(ServerParameter serverParameter, int optionsNr, bool defaultWert)
+        {
+            var wert = HoleStringWertMitDefault(serverParameter, optionsNr, null);
+            return wert == null ? defaultWert : wert == "1" || wert.ToLowerInvariant() == "true" || wert.ToUpperInvariant() == "J";
+        }
+
+        public int HoleIntWert(ServerParameter serverParameter, int optionsNr)
+        {
+            return HoleIntWertMitDefault(serverParameter, optionsNr, 0);
+        }
+
+        public int HoleIntWertMitDefault(ServerParameter serverParameter, int optionsNr, int defaultWert)
+        {
+            int wert;
+            return int.TryParse(HoleStringWertMitDefault(serverParameter, optionsNr, null), out wert) ? wert : defaultWert;
+        }
+    }
+}
