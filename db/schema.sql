@@ -55,3 +55,135 @@ CREATE TABLE dbo.opti (
     opti_editdat  timestamp,
     PRIMARY KEY (opti_mandant, opti_option, opti_userid)
 );
+
+-- article number layout (ArtikelnummerVerwalter): element arau_element at position arau_position
+CREATE TABLE dbo.arau (
+    arau_key_gebe smallint NOT NULL,
+    arau_position smallint NOT NULL,
+    arau_element  integer  NOT NULL,
+    PRIMARY KEY (arau_key_gebe, arau_position)
+);
+
+-- article master data (agru) and variants (aaus)
+CREATE TABLE dbo.agru (
+    agru_mandant    smallint NOT NULL,
+    agru_key_agru   integer  NOT NULL,
+    agru_anr        varchar(16),
+    agru_warengrp   varchar(10),
+    agru_key_saison smallint,
+    agru_branche    varchar(10),
+    agru_erlebnis   varchar(10),
+    agru_fkat       varchar(1),
+    agru_ferl       varchar(2),
+    agru_fhpt       varchar(2),
+    agru_funt       varchar(1),
+    agru_deldat     timestamp,
+    PRIMARY KEY (agru_mandant, agru_key_agru)
+);
+
+CREATE TABLE dbo.aaus (
+    aaus_mandant  smallint NOT NULL,
+    aaus_key_agru integer  NOT NULL,
+    aaus_key_aaus smallint NOT NULL,
+    aaus_farbe    varchar(10),
+    aaus_matr     varchar(10),
+    aaus_form     varchar(10),
+    aaus_weite    varchar(10),
+    aaus_absa     varchar(10),
+    aaus_futter   varchar(10),
+    aaus_sohle    varchar(10),
+    PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
+);
+
+-- master data that article numbers are built from, looked up by the start of their key
+CREATE TABLE dbo.sais (
+    sais_mandant    smallint NOT NULL,
+    sais_key_saison smallint NOT NULL,
+    sais_saison     smallint,
+    sais_bez        varchar(40),
+    PRIMARY KEY (sais_mandant, sais_key_saison)
+);
+
+CREATE TABLE dbo.fedas (
+    fedas            varchar(6) PRIMARY KEY,
+    fkatwert         varchar(1),
+    fkatbezeichnung  varchar(60),
+    ferlwert         varchar(2),
+    ferlbezeichnung  varchar(60),
+    fhptwert         varchar(2),
+    fhptbezeichnung  varchar(60),
+    funtwert         varchar(1),
+    funtbezeichnung  varchar(60),
+    ftextbezeichnung varchar(120)
+);
+
+CREATE TABLE dbo.wgru (
+    wgru_mandant  smallint NOT NULL,
+    wgru_warengrp varchar(10) NOT NULL,
+    wgru_bez      varchar(40),
+    wgru_fedas    varchar(6),
+    PRIMARY KEY (wgru_mandant, wgru_warengrp)
+);
+
+CREATE TABLE dbo.absa (
+    absa_mandant smallint NOT NULL,
+    absa_absa varchar(10) NOT NULL,
+    absa_bez varchar(40),
+    PRIMARY KEY (absa_mandant, absa_absa)
+);
+
+CREATE TABLE dbo.bran (
+    bran_mandant smallint NOT NULL,
+    bran_branche varchar(10) NOT NULL,
+    bran_bez varchar(40),
+    PRIMARY KEY (bran_mandant, bran_branche)
+);
+
+CREATE TABLE dbo.erle (
+    erle_mandant smallint NOT NULL,
+    erle_erlebnis varchar(10) NOT NULL,
+    erle_bez varchar(40),
+    PRIMARY KEY (erle_mandant, erle_erlebnis)
+);
+
+CREATE TABLE dbo.farb (
+    farb_mandant smallint NOT NULL,
+    farb_farbe varchar(10) NOT NULL,
+    farb_bez varchar(40),
+    PRIMARY KEY (farb_mandant, farb_farbe)
+);
+
+CREATE TABLE dbo.form (
+    form_mandant smallint NOT NULL,
+    form_form varchar(10) NOT NULL,
+    form_bez varchar(40),
+    PRIMARY KEY (form_mandant, form_form)
+);
+
+CREATE TABLE dbo.futt (
+    futt_mandant smallint NOT NULL,
+    futt_futter varchar(10) NOT NULL,
+    futt_bez varchar(40),
+    PRIMARY KEY (futt_mandant, futt_futter)
+);
+
+CREATE TABLE dbo.matr (
+    matr_mandant smallint NOT NULL,
+    matr_matr varchar(10) NOT NULL,
+    matr_bez varchar(40),
+    PRIMARY KEY (matr_mandant, matr_matr)
+);
+
+CREATE TABLE dbo.sohl (
+    sohl_mandant smallint NOT NULL,
+    sohl_sohle varchar(10) NOT NULL,
+    sohl_bez varchar(40),
+    PRIMARY KEY (sohl_mandant, sohl_sohle)
+);
+
+CREATE TABLE dbo.weit (
+    weit_mandant smallint NOT NULL,
+    weit_weite varchar(10) NOT NULL,
+    weit_bez varchar(40),
+    PRIMARY KEY (weit_mandant, weit_weite)
+);

@@ -5,7 +5,7 @@ namespace GlobaleDefinitionen
 {
     /// <summary>Eine Meldung des Schnittstellenprotokolls (Tabelle impr).</summary>
     [DataContract]
-    public class Impr : IAbbildung
+    public class Impr : AbbildungBasis
     {
         [DataMember] public int impr_key_impr { get; set; }
         [DataMember] public int impr_key_fili { get; set; }
@@ -19,6 +19,5 @@ namespace GlobaleDefinitionen
         [DataMember] public DateTime impr_datum { get; set; }
         [DataMember] public byte impr_bearbeitet { get; set; }
         [DataMember] public string impr_xml { get; set; }
-        [DataMember] public ElementStatus Status { get; set; }
     }
 }

@@ -5,13 +5,12 @@ namespace GlobaleDefinitionen
 {
     /// <summary>Ein Optionswert (Tabelle opti): Nummer, Mandant, Benutzer (leer: fuer alle) und Wert als Text.</summary>
     [DataContract]
-    public class Opti : IAbbildung
+    public class Opti : AbbildungBasis
     {
         [DataMember] public short opti_mandant { get; set; }
         [DataMember] public int opti_option { get; set; }
         [DataMember] public string opti_userid { get; set; }
         [DataMember] public string opti_wert { get; set; }
         [DataMember] public DateTime? opti_editdat { get; set; }
-        [DataMember] public ElementStatus Status { get; set; }
     }
 }

@@ -27,6 +27,11 @@ namespace ElvoNex.Tests
                 var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
                 Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
                 Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);
+
+                Datenbank.Fuehre("DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200)");
+                var artikelnummer = new ChannelFactory<IArtikelnummerVerwalterService>(binding, "http://127.0.0.1:" + port + "/ArtikelnummerVerwalterImplementation").CreateChannel();
+                var artikel = new Artikel { Status = ElementStatus.Neu, Grunddaten = new Agru(), Ausfuehrung = new Aaus() };
+                Assert.Equal("-01", artikelnummer.ErmittleArtikelnummerAus(Datenbank.Parameter, artikel, true));
             }
             finally
             {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ElvoNex.Datenzugriff;
-using GlobaleDefinitionen;
 
-namespace Implementationen
+namespace GlobaleDefinitionen
 {
     /// <summary>Die allgemeinen Dienstoperationen einer Implementation auf ihrer Tabelle.</summary>
     public interface IImplementation<T>

@@ -1,0 +1,28 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Grunddaten eines Artikels (Tabelle agru).</summary>
+    [DataContract]
+    public class Agru : AbbildungBasis
+    {
+        [DataMember] public short agru_mandant { get; set; }
+        [DataMember] public int agru_key_agru { get; set; }
+        [DataMember] public string agru_anr { get; set; }
+        [DataMember] public string agru_warengrp { get; set; }
+        [DataMember] public short agru_key_saison { get; set; }
+        [DataMember] public string agru_branche { get; set; }
+        [DataMember] public string agru_erlebnis { get; set; }
+        [DataMember] public string agru_fkat { get; set; }
+        [DataMember] public string agru_ferl { get; set; }
+        [DataMember] public string agru_fhpt { get; set; }
+        [DataMember] public string agru_funt { get; set; }
+        [DataMember] public DateTime? agru_deldat { get; set; }
+
+        public override string Key
+        {
+            get { return agru_anr; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Ein Artikel: seine Grunddaten (agru), die bearbeitete Ausfuehrung (aaus) und die laufende Nummer seiner Artikelnummer.</summary>
+    [DataContract]
+    public class Artikel : AbbildungBasis
+    {
+        [DataMember] public Agru Grunddaten { get; set; }
+        [DataMember] public Aaus Ausfuehrung { get; set; }
+        [DataMember] public string Lfdnr { get; set; }
+        [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
+    }
+}

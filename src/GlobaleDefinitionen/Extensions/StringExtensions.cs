@@ -1,0 +1,12 @@
+namespace GlobaleDefinitionen.Extensions
+{
+    public static class StringExtensions
+    {
+        /// <summary>Ersetzt ab startindex so viele Zeichen, wie ersatz lang ist; ein zu kurzer Text wird mit Leerzeichen verlaengert.</summary>
+        public static string ErsetzenAb(this string text, int startindex, string ersatz)
+        {
+            text = (text ?? string.Empty).PadRight(startindex + ersatz.Length);
+            return text.Substring(0, startindex) + ersatz + text.Substring(startindex + ersatz.Length);
+        }
+    }
+}

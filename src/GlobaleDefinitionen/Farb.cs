@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Farbe (Tabelle farb).</summary>
+    [DataContract]
+    public class Farb : AbbildungBasis
+    {
+        [DataMember] public short farb_mandant { get; set; }
+        [DataMember] public string farb_farbe { get; set; }
+        [DataMember] public string farb_bez { get; set; }
+
+        public override string Key
+        {
+            get { return farb_farbe; }
+        }
+
+        public override string Bezeichnung
+        {
+            get { return farb_bez; }
+        }
+    }
+}

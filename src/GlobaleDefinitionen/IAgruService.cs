@@ -1,0 +1,14 @@
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    [ServiceContract]
+    public interface IAgruService : IImplementation<Agru>
+    {
+        [OperationContract]
+        bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer);
+
+        [OperationContract]
+        string ErmittleNaechsteFreieArtikelnummer(ServerParameter parameter, string artikelnummer, int startIndex, int laenge);
+    }
+}

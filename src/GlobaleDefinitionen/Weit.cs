@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Weite (Tabelle weit).</summary>
+    [DataContract]
+    public class Weit : AbbildungBasis
+    {
+        [DataMember] public short weit_mandant { get; set; }
+        [DataMember] public string weit_weite { get; set; }
+        [DataMember] public string weit_bez { get; set; }
+
+        public override string Key
+        {
+            get { return weit_weite; }
+        }
+
+        public override string Bezeichnung
+        {
+            get { return weit_bez; }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Warengruppe (wgru_fedas: die FEDAS-Nummer, zu der sie gehoert) (Tabelle wgru).</summary>
+    [DataContract]
+    public class Wgru : AbbildungBasis
+    {
+        [DataMember] public short wgru_mandant { get; set; }
+        [DataMember] public string wgru_warengrp { get; set; }
+        [DataMember] public string wgru_bez { get; set; }
+        [DataMember] public string wgru_fedas { get; set; }
+
+        public override string Key
+        {
+            get { return wgru_warengrp; }
+        }
+
+        public override string Bezeichnung
+        {
+            get { return wgru_bez; }
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using ElvoNex.Datenzugriff;
+using ElvoNex.Resourcen;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>Die Grunddaten der Artikel (agru): Eindeutigkeit und naechste freie Artikelnummer eines Mandanten.</summary>
+    public class AgruImplementation : ImplementationenBasis<Agru, DatenMapper<Agru>>, IAgruService
+    {
+        public AgruImplementation() : base(new DatenMapper<Agru>())
+        {
+        }
+
+        public AgruImplementation(DatenMapper<Agru> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        {
+        }
+
+        public bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer)
+        {
+            return !Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_anr", artikelnummer)
+            }).Any();
+        }
+
+        /// <summary>
+        /// Zaehlt die Nummer an startIndex (laenge Stellen) hoch, bis die Artikelnummer beim Mandanten frei ist.
+        /// </summary>
+        public string ErmittleNaechsteFreieArtikelnummer(ServerParameter parameter, string artikelnummer, int startIndex, int laenge)
+        {
+            var vorne = artikelnummer.Substring(0, startIndex);
+            var hinten = artikelnummer.Length > startIndex + laenge ? artikelnummer.Substring(startIndex + laenge) : string.Empty;
+            var belegt = Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Like, "agru_anr", vorne + new string('_', laenge) + hinten)
+            }).Select(x => x.agru_anr).ToList();
+            int nummer;
+            int.TryParse(artikelnummer.Substring(startIndex, Math.Min(laenge, artikelnummer.Length - startIndex)), out nummer);
+            for (var kandidat = nummer + 1; kandidat.ToString(CultureInfo.InvariantCulture).Length <= laenge; kandidat++)
+            {
+                var neueArtikelnummer = vorne + kandidat.ToString(CultureInfo.InvariantCulture).PadLeft(laenge, '0') + hinten;
+                if (!belegt.Contains(neueArtikelnummer))
+                {
+                    return neueArtikelnummer;
+                }
+            }
+            throw new InvalidOperationException(StaticsResourcen.Resourcen["KeineWeitereLaufendeNummerMehrFrei"]);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface ISaisImplementation : IImplementation<Sais>
+    {
+        ObservableCollection<Sais> ErmittleAktuelleListeFuer(ServerParameter parameter, byte saisonnummer);
+    }
+}
