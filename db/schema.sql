@@ -78,6 +78,7 @@ CREATE TABLE dbo.agru (
     agru_fhpt       varchar(2),
     agru_funt       varchar(1),
     agru_deldat     timestamp,
+    agru_editdat    timestamp,
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -186,4 +187,58 @@ CREATE TABLE dbo.weit (
     weit_weite varchar(10) NOT NULL,
     weit_bez varchar(40),
     PRIMARY KEY (weit_mandant, weit_weite)
+);
+
+-- online shop (Schaufenster): shops and their kind, shop text and pictures per article
+CREATE TABLE dbo.shar (
+    shar_key_shar smallint PRIMARY KEY,
+    shar_format   varchar(20)
+);
+
+CREATE TABLE dbo.shop (
+    shop_mandant  smallint NOT NULL,
+    shop_key_shop smallint NOT NULL,
+    shop_key_shar smallint,
+    PRIMARY KEY (shop_mandant, shop_key_shop)
+);
+
+CREATE TABLE dbo.shag (
+    shag_mandant  smallint NOT NULL DEFAULT 0,
+    shag_key_agru integer  NOT NULL,
+    shag_memo     text,
+    PRIMARY KEY (shag_mandant, shag_key_agru)
+);
+
+CREATE TABLE dbo.shbi (
+    shbi_mandant  smallint NOT NULL DEFAULT 0,
+    shbi_key_agru integer  NOT NULL,
+    shbi_key_aaus smallint NOT NULL,
+    shbi_bildnr   smallint NOT NULL,
+    shbi_rang     smallint,
+    shbi_bildname varchar(100),
+    shbi_editdat  timestamp,
+    PRIMARY KEY (shbi_mandant, shbi_key_agru, shbi_key_aaus, shbi_bildnr)
+);
+
+-- the Mandant's master data (ILN)
+CREATE TABLE dbo.mans (
+    mans_mandant  smallint PRIMARY KEY,
+    mans_ilnummer varchar(13)
+);
+
+-- marketplaces and their prices per article variant
+CREATE TABLE dbo.mapl (
+    mapl_key_mapl    integer PRIMARY KEY,
+    mapl_bezeichnung varchar(40)
+);
+
+CREATE TABLE dbo.mppr (
+    mppr_mandant  smallint NOT NULL,
+    mppr_key_mapl integer  NOT NULL,
+    mppr_key_agru integer  NOT NULL,
+    mppr_key_aaus smallint NOT NULL,
+    mppr_vk_preis numeric(12, 2),
+    mppr_von      date     NOT NULL,
+    mppr_bis      date,
+    PRIMARY KEY (mppr_mandant, mppr_key_mapl, mppr_key_agru, mppr_key_aaus, mppr_von)
 );

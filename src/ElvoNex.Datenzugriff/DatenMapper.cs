@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using GlobaleDefinitionen;
+using Npgsql;
 
 namespace ElvoNex.Datenzugriff
 {
@@ -24,6 +25,7 @@ namespace ElvoNex.Datenzugriff
         protected readonly string _Tabelle;
         private readonly List<PropertyInfo> _Spalten;
         private readonly PropertyInfo _Schluessel;
+        private readonly PropertyInfo _Mandant;
 
         public DatenMapper() : this(null)
         {
@@ -37,6 +39,7 @@ namespace ElvoNex.Datenzugriff
                 .Where(x => x.CanRead && x.CanWrite && x.Name.StartsWith(_Tabelle + "_", StringComparison.OrdinalIgnoreCase))
                 .ToList();
             _Schluessel = _Spalten.FirstOrDefault(x => x.Name.Equals(_Tabelle + "_key_" + _Tabelle, StringComparison.OrdinalIgnoreCase));
+            _Mandant = _Spalten.FirstOrDefault(x => x.Name.Equals(_Tabelle + "_mandant", StringComparison.OrdinalIgnoreCase));
             AktuelleFehlermeldungen = new FehlerObjekt();
         }
 
@@ -80,7 +83,13 @@ namespace ElvoNex.Datenzugriff
         public virtual FehlerObjekt Speichere(ServerParameter serverParameter, T element)
         {
             _ServerParameter = serverParameter;
-            switch (element is IAbbildung abbildung ? abbildung.Status : ElementStatus.Neu)
+            var status = element is IAbbildung abbildung ? abbildung.Status : ElementStatus.Neu;
+            if (status == ElementStatus.Unveraendert)
+            {
+                return new FehlerObjekt();
+            }
+            _PruefeSchluesselFelder(element);
+            switch (status)
             {
                 case ElementStatus.Neu:
                     _FuegeEin(element);
@@ -116,7 +125,11 @@ namespace ElvoNex.Datenzugriff
 
         public virtual FehlerObjekt Loesche(ServerParameter serverParameter, T element)
         {
-            return LoescheFuerFilter(serverParameter, _SchluesselFilter(element));
+            _ServerParameter = serverParameter;
+            var parameter = _ErstelleParameterListeFuerLoeschung(element);
+            DbZugriff.FuehreBefehlAus("DELETE FROM dbo." + _Tabelle + " WHERE " + string.Join(" AND ", parameter.Select(x => x.ParameterName.TrimStart('@') + " = " + x.ParameterName)),
+                parameter.ToDictionary(x => x.ParameterName, x => x.Value));
+            return new FehlerObjekt();
         }
 
         public virtual FehlerObjekt LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
@@ -175,22 +188,64 @@ namespace ElvoNex.Datenzugriff
 
         public T ErzeugeUndAktualisiereDatenObjektAus(IDataReader reader)
         {
-            var element = new T();
-            for (int i = 0; i < reader.FieldCount; i++)
-            {
-                var eigenschaft = typeof(T).GetProperty(reader.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (eigenschaft != null && eigenschaft.CanWrite && !reader.IsDBNull(i))
-                {
-                    var zielTyp = Nullable.GetUnderlyingType(eigenschaft.PropertyType) ?? eigenschaft.PropertyType;
-                    var wert = reader.GetValue(i);
-                    eigenschaft.SetValue(element, zielTyp.IsEnum ? Enum.ToObject(zielTyp, wert) : Convert.ChangeType(wert, zielTyp));
-                }
-            }
+            var element = ErzeugeDatenObjektAus(reader);
             if (element is IAbbildung abbildung)
             {
                 abbildung.Status = ElementStatus.Unveraendert;
             }
             return element;
+        }
+
+        /// <summary>Eine Abbildung aus einem Datensatz: jede Spalte in die gleichnamige Eigenschaft.</summary>
+        public virtual T ErzeugeDatenObjektAus(IDataRecord datensatz)
+        {
+            var element = new T();
+            for (int i = 0; i < datensatz.FieldCount; i++)
+            {
+                var eigenschaft = typeof(T).GetProperty(datensatz.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (eigenschaft != null && eigenschaft.CanWrite && !datensatz.IsDBNull(i))
+                {
+                    eigenschaft.SetValue(element, _Wandle(datensatz.GetValue(i), eigenschaft.PropertyType));
+                }
+            }
+            return element;
+        }
+
+        /// <summary>Der Wert der Spalte als TWert; fehlt die Spalte oder ist sie NULL, der Standardwert.</summary>
+        protected TWert _ErmittleWert<TWert>(IDataRecord datensatz, string spalte)
+        {
+            for (int i = 0; i < datensatz.FieldCount; i++)
+            {
+                if (string.Equals(datensatz.GetName(i), spalte, StringComparison.OrdinalIgnoreCase))
+                {
+                    return datensatz.IsDBNull(i) ? default(TWert) : (TWert)_Wandle(datensatz.GetValue(i), typeof(TWert));
+                }
+            }
+            return default(TWert);
+        }
+
+        /// <summary>Eine Abbildung wird nur mit ihrem Schluessel gespeichert.</summary>
+        protected virtual void _PruefeSchluesselFelder(T element)
+        {
+            if (_Schluessel != null && Equals(_Schluessel.GetValue(element), _Wandle(0, _Schluessel.PropertyType)))
+            {
+                throw new ArgumentException("Der Schluessel " + _Schluessel.Name + " ist nicht gesetzt.");
+            }
+        }
+
+        protected virtual IDataParameter[] _ErstelleParameterListeFuerSpeicherung(T element)
+        {
+            return _Spalten.Select(x => (IDataParameter)new NpgsqlParameter("@" + x.Name, x.GetValue(element) ?? DBNull.Value)).ToArray();
+        }
+
+        protected virtual IDataParameter[] _ErstelleParameterListeFuerLoeschung(T element)
+        {
+            if (_Schluessel == null)
+            {
+                throw new InvalidOperationException("Die Tabelle " + _Tabelle + " hat keine Spalte " + _Tabelle + "_key_" + _Tabelle + ".");
+            }
+            return new[] { _Schluessel, _Mandant }.Where(x => x != null)
+                .Select(x => (IDataParameter)new NpgsqlParameter("@" + x.Name, x.GetValue(element))).ToArray();
         }
 
         protected void _PruefeServerParameter(ServerParameter serverParameter)
@@ -203,10 +258,10 @@ namespace ElvoNex.Datenzugriff
 
         private void _FuegeEin(T element)
         {
-            var spalten = _Spalten.Select(x => x.Name).ToList();
+            var parameter = _ErstelleParameterListeFuerSpeicherung(element);
             DbZugriff.FuehreBefehlAus(
-                "INSERT INTO dbo." + _Tabelle + " (" + string.Join(", ", spalten) + ") VALUES (" + string.Join(", ", spalten.Select(x => "@" + x)) + ")",
-                _Spalten.ToDictionary(x => "@" + x.Name, x => x.GetValue(element)));
+                "INSERT INTO dbo." + _Tabelle + " (" + string.Join(", ", parameter.Select(x => x.ParameterName.TrimStart('@'))) + ") VALUES (" + string.Join(", ", parameter.Select(x => x.ParameterName)) + ")",
+                parameter.ToDictionary(x => x.ParameterName, x => x.Value));
         }
 
         private int _Aktualisiere(T element, IList<Filterkriterium> filterkriterien)
@@ -214,22 +269,28 @@ namespace ElvoNex.Datenzugriff
             var wandler = new FilterWandler();
             var bedingung = wandler.Wandle(filterkriterien);
             var parameter = wandler.Parameter;
-            foreach (var spalte in _Spalten)
+            var spalten = _ErstelleParameterListeFuerSpeicherung(element);
+            foreach (var spalte in spalten)
             {
-                parameter["@" + spalte.Name] = spalte.GetValue(element);
+                parameter[spalte.ParameterName] = spalte.Value;
             }
             return DbZugriff.FuehreBefehlAus(
-                "UPDATE dbo." + _Tabelle + " SET " + string.Join(", ", _Spalten.Select(x => x.Name + " = @" + x.Name)) + _Where(bedingung),
+                "UPDATE dbo." + _Tabelle + " SET " + string.Join(", ", spalten.Select(x => x.ParameterName.TrimStart('@') + " = " + x.ParameterName)) + _Where(bedingung),
                 parameter);
         }
 
+        /// <summary>Ein Datensatz ist durch seinen Schluessel bestimmt, in Tabellen mit Mandant durch Mandant und Schluessel.</summary>
         private List<Filterkriterium> _SchluesselFilter(T element)
         {
-            if (_Schluessel == null)
-            {
-                throw new InvalidOperationException("Die Tabelle " + _Tabelle + " hat keine Spalte " + _Tabelle + "_key_" + _Tabelle + ".");
-            }
-            return Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.Gleich, _Schluessel.Name, _Schluessel.GetValue(element));
+            return _ErstelleParameterListeFuerLoeschung(element)
+                .Select(x => Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, x.ParameterName.TrimStart('@'), x.Value))
+                .ToList();
+        }
+
+        private static object _Wandle(object wert, Type typ)
+        {
+            var zielTyp = Nullable.GetUnderlyingType(typ) ?? typ;
+            return zielTyp.IsEnum ? Enum.ToObject(zielTyp, wert) : Convert.ChangeType(wert, zielTyp, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static string _Where(string bedingung)

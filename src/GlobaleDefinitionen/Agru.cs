@@ -19,6 +19,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_fhpt { get; set; }
         [DataMember] public string agru_funt { get; set; }
         [DataMember] public DateTime? agru_deldat { get; set; }
+        [DataMember] public DateTime? agru_editdat { get; set; }
 
         public override string Key
         {

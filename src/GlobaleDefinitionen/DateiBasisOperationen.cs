@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -7,9 +8,15 @@ namespace GlobaleDefinitionen
 {
     public class DateiBasisOperationen : IDateiBasisOperationen
     {
+        /// <summary>Ein Pfad der Windows-Anwendung ("\\" als Trenner) auf dieser Plattform.</summary>
+        public static string Pfad(string pfad)
+        {
+            return pfad == null || Path.DirectorySeparatorChar == '\\' ? pfad : pfad.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         public string HolePfadWurzel(string pfad)
         {
-            var pfadVoll = Path.GetFullPath(pfad);
+            var pfadVoll = Path.GetFullPath(Pfad(pfad));
             // Das Laufwerk ist der Einhaengepunkt, der den Pfad am laengsten umfasst ("C:\" unter Windows, "/" oder "/mnt/x" sonst).
             return HoleAlleLaufwerkeInfos().Select(x => x.Name)
                 .Where(x => pfadVoll.StartsWith(x))
@@ -24,35 +31,45 @@ namespace GlobaleDefinitionen
 
         public bool ExistiertDieDatei(string dateinameMitPfad)
         {
-            return File.Exists(dateinameMitPfad);
+            return File.Exists(Pfad(dateinameMitPfad));
         }
 
         public void DateiLoeschen(string dateinameMitPfad)
         {
-            File.Delete(dateinameMitPfad);
+            File.Delete(Pfad(dateinameMitPfad));
         }
 
         public void SchreibeUndFuegeByteArrayInDatei(string dateinameMitPfad, byte[] inhalt)
         {
-            using (var strom = new FileStream(dateinameMitPfad, FileMode.Append, FileAccess.Write))
+            using (var strom = new FileStream(Pfad(dateinameMitPfad), FileMode.Append, FileAccess.Write))
             {
                 strom.Write(inhalt, 0, inhalt.Length);
             }
         }
 
+        public void DateiKopieren(string quelle, string ziel)
+        {
+            File.Copy(Pfad(quelle), Pfad(ziel), true);
+        }
+
+        public bool IstDieDateiJuengerAls(string dateinameMitPfad, DateTime zeitpunkt)
+        {
+            return File.GetLastWriteTime(Pfad(dateinameMitPfad)) > zeitpunkt;
+        }
+
         public bool ExistiertDasVerzeichnis(string pfad)
         {
-            return Directory.Exists(pfad);
+            return Directory.Exists(Pfad(pfad));
         }
 
         public void VerzeichnisLoeschen(string pfad, bool rekursiv)
         {
-            Directory.Delete(pfad, rekursiv);
+            Directory.Delete(Pfad(pfad), rekursiv);
         }
 
         public void ZipDateiEntpacken(string zipDateinameMitPfad, string zielPfad)
         {
-            ZipFile.ExtractToDirectory(zipDateinameMitPfad, zielPfad);
+            ZipFile.ExtractToDirectory(Pfad(zipDateinameMitPfad), Pfad(zielPfad));
         }
     }
 }

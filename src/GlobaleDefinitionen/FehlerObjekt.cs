@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -54,6 +55,12 @@ namespace GlobaleDefinitionen
             {
                 Fehlermeldungen.AddRange(fehlerObjekt.Fehlermeldungen);
             }
+        }
+
+        /// <summary>Die Meldungen zum Anzeigen, eine je Zeile.</summary>
+        public string Anzeigetext()
+        {
+            return string.Join(Environment.NewLine, Fehlermeldungen.Select(x => x.Fehlermeldung));
         }
 
         public override string ToString()

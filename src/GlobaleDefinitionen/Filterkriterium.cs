@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -29,6 +31,18 @@ namespace GlobaleDefinitionen
         public static List<Filterkriterium> FilterkriterienFuer(Filtertyp filtertyp, Operator @operator, string tabellenfeld, object wert = null)
         {
             return new List<Filterkriterium> { FilterkriteriumFuer(filtertyp, @operator, tabellenfeld, wert) };
+        }
+
+        /// <summary>Wie oben; das Tabellenfeld ist die Eigenschaft der Abbildung, die feld auswaehlt (s => s.shbi_key_agru).</summary>
+        public static Filterkriterium FilterkriteriumFuer<T>(Filtertyp filtertyp, Operator @operator, Expression<Func<T, object>> feld, object wert = null)
+        {
+            var ausdruck = feld.Body is UnaryExpression umwandlung ? umwandlung.Operand : feld.Body;
+            return FilterkriteriumFuer(filtertyp, @operator, ((MemberExpression)ausdruck).Member.Name, wert);
+        }
+
+        public static List<Filterkriterium> FilterkriterienFuer<T>(Filtertyp filtertyp, Operator @operator, Expression<Func<T, object>> feld, object wert = null)
+        {
+            return new List<Filterkriterium> { FilterkriteriumFuer(filtertyp, @operator, feld, wert) };
         }
     }
 }

@@ -6,6 +6,9 @@ namespace GlobaleDefinitionen
     public interface IAgruService : IImplementation<Agru>
     {
         [OperationContract]
+        FehlerObjekt AktualisiereEditdat(ServerParameter parameter, int keyAgru);
+
+        [OperationContract]
         bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer);
 
         [OperationContract]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -11,6 +12,8 @@ namespace GlobaleDefinitionen
         bool ExistiertDieDatei(string dateinameMitPfad);
         void DateiLoeschen(string dateinameMitPfad);
         void SchreibeUndFuegeByteArrayInDatei(string dateinameMitPfad, byte[] inhalt);
+        void DateiKopieren(string quelle, string ziel);
+        bool IstDieDateiJuengerAls(string dateinameMitPfad, DateTime zeitpunkt);
         bool ExistiertDasVerzeichnis(string pfad);
         void VerzeichnisLoeschen(string pfad, bool rekursiv);
         void ZipDateiEntpacken(string zipDateinameMitPfad, string zielPfad);

@@ -18,6 +18,22 @@ namespace Implementationen
         {
         }
 
+        public FehlerObjekt AktualisiereEditdat(ServerParameter parameter, int keyAgru)
+        {
+            var agru = Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_key_agru", keyAgru)
+            }).FirstOrDefault();
+            if (agru == null)
+            {
+                return new FehlerObjekt(StaticsResourcen.Resourcen["Kein_Artikel_vorhanden"]);
+            }
+            agru.agru_editdat = DateTime.Now;
+            agru.Status = ElementStatus.Geaendert;
+            return Speichere(parameter, agru);
+        }
+
         public bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer)
         {
             return !Mapper.HoleAlleFuerFilter(parameter, new[]

@@ -32,6 +32,10 @@ namespace ElvoNex.Tests
                 var artikelnummer = new ChannelFactory<IArtikelnummerVerwalterService>(binding, "http://127.0.0.1:" + port + "/ArtikelnummerVerwalterImplementation").CreateChannel();
                 var artikel = new Artikel { Status = ElementStatus.Neu, Grunddaten = new Agru(), Ausfuehrung = new Aaus() };
                 Assert.Equal("-01", artikelnummer.ErmittleArtikelnummerAus(Datenbank.Parameter, artikel, true));
+
+                Datenbank.Fuehre("DELETE FROM dbo.shag; INSERT INTO dbo.shag VALUES (0, 9, 'Sneaker aus Leder')");
+                var shopDaten = new ChannelFactory<IShopDatenService>(binding, "http://127.0.0.1:" + port + "/ShopDatenImplementation").CreateChannel();
+                Assert.Equal("Sneaker aus Leder", shopDaten.HoleShopDatenFuer(Datenbank.Parameter, 9).Artikel.shag_memo);
             }
             finally
             {

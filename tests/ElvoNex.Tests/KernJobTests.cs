@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen;
+using GlobaleDefinitionen;
 using Implementationen;
 using Xunit;
 
@@ -99,7 +100,7 @@ namespace ElvoNex.Tests
             Assert.Equal(1, generator.ErstelleSchluessel(Datenbank.Parameter, "agru"));
             Assert.Equal(2, generator.ErstelleSchluessel(Datenbank.Parameter, "agru"));
             Assert.Equal(1, generator.ErstelleSchluessel(Datenbank.Parameter, "agmc"));
-            Assert.Equal(1, generator.ErstelleSchluessel(new GlobaleDefinitionen.ServerParameter { Mandant = 2 }, "agru"));
+            Assert.Equal(1, generator.ErstelleSchluessel(new ServerParameter { Mandant = 2 }, "agru"));
 
             Assert.Throws<ArgumentNullException>(() => generator.ErstelleSchluessel(null, "agru"));
             Assert.Throws<ArgumentNullException>(() => generator.InitialisiereSchluesselGenerator(null));

@@ -8,5 +8,11 @@ namespace GlobaleDefinitionen.Extensions
             text = (text ?? string.Empty).PadRight(startindex + ersatz.Length);
             return text.Substring(0, startindex) + ersatz + text.Substring(startindex + ersatz.Length);
         }
+
+        /// <summary>Der Pfad mit einem abschliessenden Trenner (unter Windows "\").</summary>
+        public static string AddBackslash(this string pfad)
+        {
+            return pfad.EndsWith("\\") || pfad.EndsWith("/") ? pfad : pfad + "\\";
+        }
     }
 }

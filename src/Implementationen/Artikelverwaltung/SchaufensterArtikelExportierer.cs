@@ -8,7 +8,7 @@ using ElvoNex.GlobaleDefinitionen.Backend.Fabriken;
 using ElvoNex.GlobaleDefinitionen.Basis.Backend.Interfaces;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Fabriken;
-using Implementationen.Edi;
+using Implementationen.EDI;
 
 namespace Implementationen.Artikelverwaltung
 {

@@ -1,0 +1,11 @@
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
+
+namespace ElvoNex.Datenzugriff.Artikelverwaltung
+{
+    public interface ISchaufensterArtikelExportSchreiber
+    {
+        void BereiteCsvExportVor(string datei);
+        void SchreibeCsvZeile(SchaufensterArtikelExport artikel);
+        void PackeUndVerschiebeCsvExport();
+    }
+}

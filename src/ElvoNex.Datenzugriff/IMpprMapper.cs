@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IMpprMapper : IDatenMapper<Mppr>
+    {
+        IList<Mppr> HoleGueltigePreiseFuerAlleMarktplaetze(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+    }
+}

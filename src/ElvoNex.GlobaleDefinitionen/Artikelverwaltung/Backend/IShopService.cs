@@ -1,0 +1,8 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend
+{
+    public interface IShopService : IImplementation<Shop>
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Linq;
+
+namespace ElvoNex.GlobaleDefinitionen.Backend.Fabriken
+{
+    /// <summary>
+    /// Erzeugt zu einer Schnittstelle ihre Implementation in ElvoNex: die Klasse, die wie die Schnittstelle ohne "I" heisst,
+    /// sonst die einzige, die sie implementiert; jeweils ueber den parameterlosen Konstruktor.
+    /// </summary>
+    public class Fabrik : IFabrik
+    {
+        public T Erzeuge<T>()
+        {
+            var kandidaten = typeof(Fabrik).Assembly.GetTypes()
+                .Where(x => x.IsClass && !x.IsAbstract && typeof(T).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
+                .ToList();
+            var klasse = kandidaten.FirstOrDefault(x => x.Name == typeof(T).Name.Substring(1)) ?? kandidaten.SingleOrDefault();
+            if (klasse == null)
+            {
+                throw new InvalidOperationException("Keine eindeutige Implementation fuer " + typeof(T).FullName + " gefunden.");
+            }
+            return (T)Activator.CreateInstance(klasse);
+        }
+    }
+}

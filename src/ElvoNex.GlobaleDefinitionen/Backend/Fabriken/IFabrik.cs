@@ -1,0 +1,7 @@
+namespace ElvoNex.GlobaleDefinitionen.Backend.Fabriken
+{
+    public interface IFabrik
+    {
+        T Erzeuge<T>();
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElvoNex.GlobaleDefinitionen.Basis.Backend.Interfaces
+{
+    public interface IElvoNexSchaufensterArtikelVerzeichnisHochlader : ISchaufensterArtikelVerzeichnisHochlader
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.GlobaleDefinitionen.Basis.Backend.Interfaces
+{
+    public interface ISchaufensterArtikelVerzeichnisHochlader
+    {
+        void LadeVerzeichnisHoch(ServerParameter serverParameter, string verzeichnis);
+    }
+}

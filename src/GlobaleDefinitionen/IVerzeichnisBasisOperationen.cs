@@ -1,0 +1,9 @@
+namespace GlobaleDefinitionen
+{
+    public interface IVerzeichnisBasisOperationen
+    {
+        bool ExistiertDasVerzeichnis(string pfad);
+        void ErstelleVerzeichnis(string pfad);
+        string BestimmeVerzeichnis(string dateinameMitPfad);
+    }
+}

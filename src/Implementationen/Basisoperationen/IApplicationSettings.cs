@@ -1,0 +1,7 @@
+namespace Implementationen.Basisoperationen
+{
+    public interface IApplicationSettings
+    {
+        string SchaufensterUploadUri();
+    }
+}

@@ -1,0 +1,16 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class MansImplementation : ImplementationenBasis<Mans, MansMapper>, IMansService
+    {
+        public MansImplementation() : base(new MansMapper())
+        {
+        }
+
+        public MansImplementation(MansMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        {
+        }
+    }
+}
