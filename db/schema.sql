@@ -79,6 +79,11 @@ CREATE TABLE dbo.agru (
     agru_funt       varchar(1),
     agru_deldat     timestamp,
     agru_editdat    timestamp,
+    agru_bez        varchar(40),
+    agru_key_lief   integer,
+    agru_limod      varchar(30),
+    agru_trademark  varchar(10),
+    agru_gg         varchar(10),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -93,6 +98,9 @@ CREATE TABLE dbo.aaus (
     aaus_absa     varchar(10),
     aaus_futter   varchar(10),
     aaus_sohle    varchar(10),
+    aaus_lianr      varchar(30),
+    aaus_lagerplatz varchar(20),
+    aaus_bild_name  varchar(100),
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -241,4 +249,72 @@ CREATE TABLE dbo.mppr (
     mppr_von      date     NOT NULL,
     mppr_bis      date,
     PRIMARY KEY (mppr_mandant, mppr_key_mapl, mppr_key_agru, mppr_key_aaus, mppr_von)
+);
+
+-- electronic shelf labels (SmartESL): branches, their access points, label-to-barcode assignments
+CREATE TABLE dbo.fili (
+    fili_mandant  smallint NOT NULL,
+    fili_key_fili integer  NOT NULL,
+    fili_fili     numeric(4, 0),
+    fili_kurz     varchar(20),
+    fili_land     varchar(3),
+    fili_ilnummer varchar(13),
+    fili_deldat   timestamp,
+    PRIMARY KEY (fili_mandant, fili_key_fili)
+);
+
+CREATE TABLE dbo.epap (
+    epap_key_epap integer PRIMARY KEY,
+    epap_key_fili integer NOT NULL,
+    epap_adresse  varchar(100),
+    epap_benutzer varchar(50),
+    epap_passwort varchar(50)
+);
+
+CREATE TABLE dbo.epza (
+    epza_key_epza        integer PRIMARY KEY,
+    epza_barcode_etikett varchar(30) NOT NULL,
+    epza_barcode_artikel varchar(30),
+    epza_key_agru        integer,
+    epza_key_aaus        smallint,
+    epza_pos_ref         smallint,
+    epza_key_fili        integer
+);
+
+-- article barcodes per size, sizes of a size range, suppliers, sales prices per branch (0 = all) from a date
+CREATE TABLE dbo.aean (
+    aean_mandant  smallint    NOT NULL,
+    aean_key_agru integer     NOT NULL,
+    aean_key_aaus smallint    NOT NULL,
+    aean_pos_ref  smallint    NOT NULL,
+    aean_ean13    varchar(20) NOT NULL,
+    PRIMARY KEY (aean_mandant, aean_ean13)
+);
+
+CREATE TABLE dbo.grps (
+    grps_mandant smallint    NOT NULL,
+    grps_gg      varchar(10) NOT NULL,
+    grps_pos_ref smallint    NOT NULL,
+    grps_groesse varchar(10),
+    PRIMARY KEY (grps_mandant, grps_gg, grps_pos_ref)
+);
+
+CREATE TABLE dbo.lief (
+    lief_mandant  smallint NOT NULL,
+    lief_key_lief integer  NOT NULL,
+    lief_kurz     varchar(20),
+    PRIMARY KEY (lief_mandant, lief_key_lief)
+);
+
+CREATE TABLE dbo.arvk (
+    arvk_mandant  smallint NOT NULL,
+    arvk_key_agru integer  NOT NULL,
+    arvk_key_aaus smallint NOT NULL,
+    arvk_pos_ref  smallint NOT NULL,
+    arvk_key_fili integer  NOT NULL DEFAULT 0,
+    arvk_ab       date     NOT NULL,
+    arvk_vk_soll  numeric(12, 2),
+    arvk_vk_redu  numeric(12, 2),
+    arvk_mond     numeric(12, 2),
+    PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab)
 );

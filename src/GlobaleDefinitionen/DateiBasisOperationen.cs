@@ -71,5 +71,11 @@ namespace GlobaleDefinitionen
         {
             ZipFile.ExtractToDirectory(Pfad(zipDateinameMitPfad), Pfad(zielPfad));
         }
+
+        /// <summary>Pfad und Name (Datei oder Unterordner, auch "a\\b") zusammengefuegt, mit dem Trenner dieser Plattform.</summary>
+        public string FuegeZusammen(string pfad, string name)
+        {
+            return Path.Combine(Pfad(pfad) ?? string.Empty, Pfad(name) ?? string.Empty);
+        }
     }
 }

@@ -17,5 +17,6 @@ namespace GlobaleDefinitionen
         bool ExistiertDasVerzeichnis(string pfad);
         void VerzeichnisLoeschen(string pfad, bool rekursiv);
         void ZipDateiEntpacken(string zipDateinameMitPfad, string zielPfad);
+        string FuegeZusammen(string pfad, string name);
     }
 }

@@ -88,6 +88,12 @@ namespace Implementationen
             return _Schreibe(parameter, () => Mapper.LoescheFuerFilter(parameter, filterkriterien));
         }
 
+        /// <summary>Der Meldungstext zum Schluessel in der Sprache (Resourcen.txt); ein unbekannter Schluessel kommt als er selbst zurueck.</summary>
+        protected string _Uebersetze(string sprache, string schluessel)
+        {
+            return ElvoNex.Resourcen.WinWaResourcenManager.ErstelleResourcenManager(sprache)[schluessel];
+        }
+
         protected void _ErstelleBenoetigtenMapper(ServerParameter parameter)
         {
             if (Mapper == null && _Erzeuge != null)

@@ -75,7 +75,7 @@ namespace ElvoNex.Tests
             {
                 var aufrufer = new SchaufensterExportUriAufrufer();
                 string angefragt = null;
-                Task.Run(() =>
+                System.Threading.Tasks.Task.Run(() =>
                 {
                     var kontext = listener.GetContext();
                     angefragt = kontext.Request.Url.PathAndQuery;

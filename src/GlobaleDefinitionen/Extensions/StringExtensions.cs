@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Text;
+
 namespace GlobaleDefinitionen.Extensions
 {
     public static class StringExtensions
@@ -13,6 +16,35 @@ namespace GlobaleDefinitionen.Extensions
         public static string AddBackslash(this string pfad)
         {
             return pfad.EndsWith("\\") || pfad.EndsWith("/") ? pfad : pfad + "\\";
+        }
+
+        /// <summary>Der Text nur aus Buchstaben und Ziffern (Scanner liefern Steuer- und Trennzeichen mit); null wird leer.</summary>
+        public static string EntferneSonderzeichen(this string text)
+        {
+            return text == null ? string.Empty : new string(text.Where(char.IsLetterOrDigit).ToArray());
+        }
+
+        /// <summary>
+        /// Die Artikelnummer im Format von Option 189: jedes '#' des Formats nimmt das naechste Zeichen der Nummer,
+        /// jedes andere Zeichen wird eingefuegt; uebrige Zeichen der Nummer werden angehaengt. Ohne Format unveraendert.
+        /// </summary>
+        public static string FormatiereAus(this string artikelnummer, string format)
+        {
+            if (string.IsNullOrEmpty(artikelnummer) || string.IsNullOrEmpty(format))
+            {
+                return artikelnummer;
+            }
+            var ergebnis = new StringBuilder();
+            var position = 0;
+            foreach (var zeichen in format)
+            {
+                if (position >= artikelnummer.Length)
+                {
+                    break;
+                }
+                ergebnis.Append(zeichen == '#' ? artikelnummer[position++] : zeichen);
+            }
+            return ergebnis + artikelnummer.Substring(position);
         }
     }
 }
