@@ -8,7 +8,7 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public short aaus_mandant { get; set; }
         [DataMember] public int aaus_key_agru { get; set; }
-        [DataMember] public short aaus_key_aaus { get; set; }
+        [DataMember] public byte aaus_key_aaus { get; set; }
         [DataMember] public string aaus_farbe { get; set; }
         [DataMember] public string aaus_matr { get; set; }
         [DataMember] public string aaus_form { get; set; }
