@@ -84,6 +84,7 @@ CREATE TABLE dbo.agru (
     agru_limod      varchar(30),
     agru_trademark  varchar(10),
     agru_gg         varchar(10),
+    agru_libez      varchar(40),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -101,6 +102,7 @@ CREATE TABLE dbo.aaus (
     aaus_lianr      varchar(30),
     aaus_lagerplatz varchar(20),
     aaus_bild_name  varchar(100),
+    aaus_nos_aktiv  boolean,
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -288,6 +290,11 @@ CREATE TABLE dbo.aean (
     aean_key_aaus smallint    NOT NULL,
     aean_pos_ref  smallint    NOT NULL,
     aean_ean13    varchar(20) NOT NULL,
+    aean_counter         smallint NOT NULL DEFAULT 1,
+    aean_ean13_bereinigt varchar(20),
+    aean_key_lief        integer,
+    aean_originalgroesse varchar(10),
+    aean_editdat         timestamp,
     PRIMARY KEY (aean_mandant, aean_ean13)
 );
 
@@ -316,5 +323,146 @@ CREATE TABLE dbo.arvk (
     arvk_vk_soll  numeric(12, 2),
     arvk_vk_redu  numeric(12, 2),
     arvk_mond     numeric(12, 2),
+    arvk_vk_akt     numeric(12, 2) NOT NULL DEFAULT 0,
+    arvk_vk_auswert numeric(12, 2) NOT NULL DEFAULT 0,
+    arvk_aufs       numeric(12, 4) NOT NULL DEFAULT 0,
+    arvk_aktion     smallint NOT NULL DEFAULT 0,
+    arvk_key_prlp   integer  NOT NULL DEFAULT 0,
+    arvk_prlg       varchar(2),
+    arvk_aktiv      boolean  NOT NULL DEFAULT true,
+    arvk_editor     smallint,
+    arvk_editdat    timestamp,
     PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab)
+);
+
+-- art-b: article sub-tables (attributes, minimum order quantity, price bands, fixed assortments, FEDAS gender)
+CREATE TABLE dbo.attr (
+    attr_mandant  smallint NOT NULL,
+    attr_key_agru integer  NOT NULL,
+    attr_key_aaus smallint NOT NULL,
+    attr_farb_bez varchar(40),
+    attr_matr_bez varchar(40),
+    attr_bild_id  integer,
+    attr_editor   smallint,
+    attr_editdat  timestamp,
+    PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
+);
+
+CREATE TABLE dbo.ambm (
+    ambm_mandant       smallint NOT NULL,
+    ambm_key_agru      integer  NOT NULL,
+    ambm_key_aaus      smallint NOT NULL,
+    ambm_key_lief      integer  NOT NULL,
+    ambm_mindest_menge integer,
+    ambm_editor        smallint,
+    ambm_editdat       timestamp,
+    ambm_anlagedatum   timestamp,
+    PRIMARY KEY (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief)
+);
+
+CREATE TABLE dbo.prla (
+    prla_mandant  smallint NOT NULL,
+    prla_key_prla smallint NOT NULL,
+    prla_bez      varchar(40),
+    PRIMARY KEY (prla_mandant, prla_key_prla)
+);
+
+CREATE TABLE dbo.afsk (
+    afsk_key_agru  integer  NOT NULL,
+    afsk_key_aaus  smallint NOT NULL,
+    afsk_sortiment smallint NOT NULL,
+    afsk_bez       varchar(40),
+    afsk_eannr     varchar(13),
+    PRIMARY KEY (afsk_key_agru, afsk_key_aaus, afsk_sortiment)
+);
+
+CREATE TABLE dbo.afsg (
+    afsg_key_agru integer  NOT NULL,
+    afsg_key_aaus smallint NOT NULL,
+    afsg_pos_ref  smallint NOT NULL,
+    afsg_menge    integer,
+    PRIMARY KEY (afsg_key_agru, afsg_key_aaus, afsg_pos_ref)
+);
+
+CREATE TABLE dbo.fges (
+    fges_fedas      varchar(6) PRIMARY KEY,
+    fges_geschlecht integer
+);
+
+-- picture names delivered by the Wawi set, by Identnummer (agru * 100 + aaus)
+CREATE TABLE dbo.wawi_set (
+    wawi_set_mandant     smallint NOT NULL,
+    wawi_set_identnummer integer  NOT NULL,
+    wawi_set_bild_name   varchar(100),
+    PRIMARY KEY (wawi_set_mandant, wawi_set_identnummer)
+);
+
+-- EK prices per size from a date (the VK prices are arvk, above)
+CREATE TABLE dbo.arek (
+    arek_mandant  smallint NOT NULL,
+    arek_key_agru integer  NOT NULL,
+    arek_key_aaus smallint NOT NULL,
+    arek_pos_ref  smallint NOT NULL,
+    arek_ab       date     NOT NULL,
+    arek_brutto   numeric(12, 2),
+    arek_netto    numeric(12, 2),
+    arek_ek_lief  numeric(12, 2),
+    arek_ek_waer  varchar(3),
+    arek_kurs     numeric(12, 6),
+    arek_kosten   numeric(12, 2) NOT NULL DEFAULT 0,
+    arek_rabatt   numeric(12, 2) NOT NULL DEFAULT 0,
+    arek_aktiv    boolean NOT NULL DEFAULT true,
+    arek_editor   smallint,
+    arek_editdat  timestamp,
+    PRIMARY KEY (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab)
+);
+
+-- price actions: head (pmak) and the sizes of an article in it (pmap)
+CREATE TABLE dbo.pmak (
+    pmak_mandant  smallint  NOT NULL,
+    pmak_key_pmak integer   NOT NULL,
+    pmak_nummer   integer,
+    pmak_bez      varchar(40),
+    pmak_von      timestamp NOT NULL,
+    pmak_bis      timestamp NOT NULL,
+    pmak_status   smallint  NOT NULL DEFAULT 0,
+    PRIMARY KEY (pmak_mandant, pmak_key_pmak)
+);
+
+CREATE TABLE dbo.pmap (
+    pmap_mandant  smallint NOT NULL,
+    pmap_key_pmap integer  NOT NULL,
+    pmap_key_pmak integer  NOT NULL,
+    pmap_key_agru integer  NOT NULL,
+    pmap_key_aaus smallint NOT NULL,
+    pmap_key_fili integer  NOT NULL,
+    pmap_pos_ref  smallint NOT NULL,
+    pmap_vk_neu   numeric(12, 2) NOT NULL DEFAULT 0,
+    pmap_deldat   timestamp,
+    PRIMARY KEY (pmap_mandant, pmap_key_pmap)
+);
+
+-- size labels US/UK/EU: label sets per category (etgr) and the labels of an article's sizes (aetg)
+CREATE TABLE dbo.etgr (
+    etgr_mandant   smallint    NOT NULL,
+    etgr_kategorie varchar(2)  NOT NULL,
+    etgr_bez       varchar(50) NOT NULL,
+    etgr_lfdnr     smallint    NOT NULL,
+    etgr_groesse   varchar(50),
+    etgr_editor    smallint,
+    etgr_editdat   timestamp,
+    PRIMARY KEY (etgr_mandant, etgr_kategorie, etgr_bez, etgr_lfdnr)
+);
+
+CREATE TABLE dbo.aetg (
+    aetg_mandant    smallint NOT NULL,
+    aetg_key_agru   integer  NOT NULL,
+    aetg_key_aaus   smallint NOT NULL,
+    aetg_pos_ref    smallint NOT NULL,
+    aetg_groesse_us varchar(50),
+    aetg_groesse_uk varchar(50),
+    aetg_groesse_eu varchar(50),
+    aetg_editor     smallint,
+    aetg_editdat    timestamp,
+    PRIMARY KEY (aetg_mandant, aetg_key_agru, aetg_key_aaus, aetg_pos_ref)
 );

@@ -8,7 +8,7 @@ namespace Implementationen
 	/// Bietet Funktionen, um auf Artikel-Aktionen zuzugreifen.
 	/// </summary>
 	[ServiceContract]
-	public interface IArtikelAktionService : IImplementation<ArtikelAktion>
+	public interface IArtikelAktionService
 	{
 		/// <summary>
 		/// Ermittelt die ArtikelAktionen für die Gegebene Artikelgruppe.

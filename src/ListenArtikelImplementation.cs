@@ -109,7 +109,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 };
         }
 
-        private Filterkriterium _ErstelleFilterkriterium(Filtertyp typ,string tabellenfeld,object wert, string operation)
+        private Filterkriterium _ErstelleFilterkriterium(Filtertyp typ,string tabellenfeld,object wert, Operator operation)
         {
             return new Filterkriterium
                 {

@@ -16,5 +16,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_absa { get; set; }
         [DataMember] public string aaus_futter { get; set; }
         [DataMember] public string aaus_sohle { get; set; }
+        [DataMember] public string aaus_lagerplatz { get; set; }
+        [DataMember] public bool? aaus_nos_aktiv { get; set; }
+        [DataMember] public string aaus_bild_name { get; set; }
     }
 }

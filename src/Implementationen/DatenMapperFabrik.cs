@@ -5,8 +5,9 @@ using System.Linq;
 namespace Implementationen
 {
     /// <summary>
-    /// Erzeugt den Mapper zu einer Mapper-Schnittstelle: die einzige nicht abstrakte Klasse der Assembly, die sie
-    /// implementiert und einen parameterlosen Konstruktor hat. (Aufrufer in Implementationen und mit using Implementationen.)
+    /// Erzeugt den Mapper zu einer Mapper-Schnittstelle: unter den nicht abstrakten Klassen der Assembly, die sie implementieren
+    /// und einen parameterlosen Konstruktor haben, die gleichnamige ohne das fuehrende I (IAausMapper: AausMapper), sonst die
+    /// einzige. (Aufrufer in Implementationen und mit using Implementationen.)
     /// </summary>
     public static class DatenMapperFabrik
     {
@@ -19,11 +20,13 @@ namespace Implementationen
                 var kandidaten = typeof(DatenMapperFabrik).Assembly.GetTypes()
                     .Where(x => x.IsClass && !x.IsAbstract && !x.IsGenericTypeDefinition && schnittstelle.IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
                     .ToList();
-                if (kandidaten.Count != 1)
+                var name = schnittstelle.IsInterface && schnittstelle.Name.StartsWith("I") ? schnittstelle.Name.Substring(1) : schnittstelle.Name;
+                var klasse = kandidaten.FirstOrDefault(x => x.Name == name) ?? (kandidaten.Count == 1 ? kandidaten[0] : null);
+                if (klasse == null)
                 {
                     throw new NotSupportedException(schnittstelle + ": " + kandidaten.Count + " Mapper gefunden.");
                 }
-                return kandidaten[0];
+                return klasse;
             });
             return (T)Activator.CreateInstance(klasse);
         }

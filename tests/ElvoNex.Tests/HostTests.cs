@@ -2,6 +2,7 @@ using System.Linq;
 using System.ServiceModel;
 using ElvoNex.Server;
 using GlobaleDefinitionen;
+using GlobaleDefinitionen.Interfaces;
 using Implementationen;
 using Xunit;
 
@@ -13,7 +14,10 @@ namespace ElvoNex.Tests
         [Fact]
         public void DerHostBietetJedenDienstUeberWcfAn()
         {
-            const int port = 18733;
+            var frei = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            frei.Start();
+            var port = ((System.Net.IPEndPoint)frei.LocalEndpoint).Port;
+            frei.Stop();
             var hosts = Program.OeffneDienste(port);
             try
             {
@@ -36,6 +40,10 @@ namespace ElvoNex.Tests
                 Datenbank.Fuehre("DELETE FROM dbo.shag; INSERT INTO dbo.shag VALUES (0, 9, 'Sneaker aus Leder')");
                 var shopDaten = new ChannelFactory<IShopDatenService>(binding, "http://127.0.0.1:" + port + "/ShopDatenImplementation").CreateChannel();
                 Assert.Equal("Sneaker aus Leder", shopDaten.HoleShopDatenFuer(Datenbank.Parameter, 9).Artikel.shag_memo);
+
+                Datenbank.Fuehre("DELETE FROM dbo.ambm; INSERT INTO dbo.ambm (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief, ambm_mindest_menge) VALUES (1, 10, 1, 5, 12)");
+                var ambm = new ChannelFactory<IAmbmService>(binding, "http://127.0.0.1:" + port + "/AmbmImplementation").CreateChannel();
+                Assert.Equal(12, ambm.HoleMindestbestellmengeFuerArtikel(Datenbank.Parameter, 10, 1, 5).ambm_mindest_menge);
             }
             finally
             {

@@ -12,5 +12,31 @@ namespace GlobaleDefinitionen.Extensions
                 aktion(element);
             }
         }
+
+        /// <summary>true, wenn die Liste da ist und mindestens ein Element hat.</summary>
+        public static bool HatElemente<T>(this IEnumerable<T> liste)
+        {
+            if (liste == null)
+            {
+                return false;
+            }
+            using (var e = liste.GetEnumerator())
+            {
+                return e.MoveNext();
+            }
+        }
+
+        /// <summary>true, wenn ein Element die Bedingung erfuellt.</summary>
+        public static bool Contains<T>(this IEnumerable<T> liste, Func<T, bool> bedingung)
+        {
+            foreach (var element in liste ?? new T[0])
+            {
+                if (bedingung(element))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -46,5 +46,11 @@ namespace GlobaleDefinitionen.Extensions
             }
             return ergebnis + artikelnummer.Substring(position);
         }
+
+        /// <summary>Der Text ohne fuehrende Nullen ("004012" wird "4012"); null bleibt null.</summary>
+        public static string EntferneFuehrendeNullen(this string text)
+        {
+            return text == null ? null : text.Trim().TrimStart('0');
+        }
     }
 }

@@ -1,0 +1,9 @@
+using ElvoNex.Datenzugriff;
+
+namespace Datenzugriff
+{
+    /// <summary>Der Mapper der Kassenbonpositionen einer Kundenretoure auf einer verschluesselten Datenbank (Option 5010); ret-a fuellt ihn.</summary>
+    public class RvwKassenbonPositionEncMapper : RvwKassenbonPositionMapper
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Zusatzattribute einer Ausfuehrung (Tabelle attr).</summary>
+    [DataContract]
+    public class Attr : AbbildungBasis
+    {
+        [DataMember] public short attr_mandant { get; set; }
+        [DataMember] public int attr_key_agru { get; set; }
+        [DataMember] public byte attr_key_aaus { get; set; }
+        [DataMember] public string attr_farb_bez { get; set; }
+        [DataMember] public string attr_matr_bez { get; set; }
+        [DataMember] public int? attr_bild_id { get; set; }
+        [DataMember] public short attr_editor { get; set; }
+        [DataMember] public DateTime? attr_editdat { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Eine Groessenposition einer Lieferantenbestellung (Tabelle bpag).</summary>
+    [DataContract]
+    public class Bpag : AbbildungBasis
+    {
+        [DataMember] public short bpag_mandant { get; set; }
+        [DataMember] public int bpag_bestnr { get; set; }
+        [DataMember] public short bpag_lfd_nr { get; set; }
+        [DataMember] public int bpag_key_agru { get; set; }
+        [DataMember] public byte bpag_key_aaus { get; set; }
+        [DataMember] public int bpag_key_fili { get; set; }
+        [DataMember] public byte bpag_pos_ref { get; set; }
+        [DataMember] public decimal bpag_ek_brutto { get; set; }
+        [DataMember] public decimal bpag_ek { get; set; }
+        [DataMember] public decimal bpag_ek_kosten { get; set; }
+        [DataMember] public int? bpag_key_akez { get; set; }
+    }
+}
