@@ -103,6 +103,7 @@ CREATE TABLE dbo.aaus (
     aaus_lagerplatz varchar(20),
     aaus_bild_name  varchar(100),
     aaus_nos_aktiv  boolean,
+    aaus_war_eing_dat timestamp,
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -466,3 +467,62 @@ CREATE TABLE dbo.aetg (
     aetg_editdat    timestamp,
     PRIMARY KEY (aetg_mandant, aetg_key_agru, aetg_key_aaus, aetg_pos_ref)
 );
+
+-- kz: stock bookings of an article variant (Bestandsart B stock, D dispo; Buchart 1 goods receipt, 2 order, 9 sale, 16 return).
+-- Sales are booked with a negative quantity. KennzahlenWerteBkorMapper, KennzahlenWerteZeitraumMapper, ArtikelBebuchtErmittler
+CREATE TABLE dbo.bkor (
+    bkor_key_bkor      serial PRIMARY KEY,
+    bkor_mandant       smallint NOT NULL,
+    bkor_key_agru      integer  NOT NULL,
+    bkor_key_aaus      smallint NOT NULL,
+    bkor_bestandsart   varchar(1) NOT NULL,
+    bkor_buchart       smallint NOT NULL,
+    bkor_menge         numeric(12, 3) NOT NULL DEFAULT 0,
+    bkor_ek_netto      numeric(12, 2) NOT NULL DEFAULT 0,
+    bkor_ek_brutto     numeric(12, 2) NOT NULL DEFAULT 0,
+    bkor_vk_ist_netto  numeric(12, 2) NOT NULL DEFAULT 0,
+    bkor_vk_ist_brutto numeric(12, 2) NOT NULL DEFAULT 0,
+    bkor_datum         timestamp NOT NULL
+);
+
+-- kz: order positions per article variant with their delivery date (BparMapper)
+CREATE TABLE dbo.bpar (
+    bpar_mandant   smallint NOT NULL,
+    bpar_bestnr    integer  NOT NULL,
+    bpar_lfd_nr    integer  NOT NULL,
+    bpar_key_agru  integer  NOT NULL,
+    bpar_key_aaus  smallint NOT NULL,
+    bpar_liefzeit  timestamp,
+    bpar_fs_anzahl integer,
+    PRIMARY KEY (bpar_mandant, bpar_bestnr, bpar_lfd_nr)
+);
+
+-- kz (RvwpImplementation, brought forward from ret-a): return positions; ret-a adds its columns
+CREATE TABLE dbo.rvwp (
+    rvwp_mandant          smallint NOT NULL,
+    rvwp_key_rvwp         integer  NOT NULL,
+    rvwp_key_agru         integer  NOT NULL,
+    rvwp_key_aaus         smallint NOT NULL,
+    rvwp_menge            numeric(12, 3) NOT NULL DEFAULT 0,
+    rvwp_retourennummer   varchar(20),
+    rvwp_posnr            integer,
+    rvwp_status_lieferant smallint NOT NULL DEFAULT 0,
+    rvwp_key_wunsch       integer,
+    rvwp_key_guts         integer,
+    rvwp_gutschriftswert  numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_antwortart       smallint,
+    rvwp_anlagedatum      timestamp,
+    PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
+);
+
+-- kz: column settings per context; context 'Kennzahlen' says which KPI fields are shown (AeinImplementation)
+CREATE TABLE dbo.aein (
+    aein_kontext     varchar(50)  NOT NULL,
+    aein_key_aein    varchar(50)  NOT NULL,
+    aein_attribut    varchar(50),
+    aein_spalten     varchar(255),
+    aein_reihenfolge integer      NOT NULL DEFAULT 0,
+    aein_istsichtbar boolean      NOT NULL DEFAULT true,
+    PRIMARY KEY (aein_kontext, aein_key_aein)
+);
+

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -19,5 +20,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_lagerplatz { get; set; }
         [DataMember] public bool? aaus_nos_aktiv { get; set; }
         [DataMember] public string aaus_bild_name { get; set; }
+        [DataMember] public DateTime? aaus_war_eing_dat { get; set; }
     }
 }

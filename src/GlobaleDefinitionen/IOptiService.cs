@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ServiceModel;
 
 namespace GlobaleDefinitionen
@@ -22,5 +23,9 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         int HoleIntWertMitDefault(ServerParameter serverParameter, int optionsNr, int defaultWert);
+
+        /// <summary>Je Option aus optionsKeyListe ("318,543") der Wert des Benutzers, sonst der fuer alle; Optionen ohne Wert fehlen.</summary>
+        [OperationContract]
+        IList<Opti> HoleOptionenMitKeyListeFuer(ServerParameter serverParameter, string optionsKeyListe);
     }
 }

@@ -8,7 +8,7 @@ namespace GlobaleDefinitionen
     public class Opti : AbbildungBasis
     {
         [DataMember] public short opti_mandant { get; set; }
-        [DataMember] public int opti_option { get; set; }
+        [DataMember] public short opti_option { get; set; }
         [DataMember] public string opti_userid { get; set; }
         [DataMember] public string opti_wert { get; set; }
         [DataMember] public DateTime? opti_editdat { get; set; }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
@@ -55,6 +56,26 @@ namespace Implementationen
         {
             int wert;
             return int.TryParse(HoleStringWertMitDefault(serverParameter, optionsNr, null), out wert) ? wert : defaultWert;
+        }
+
+        public IList<Opti> HoleOptionenMitKeyListeFuer(ServerParameter serverParameter, string optionsKeyListe)
+        {
+            var nummern = (optionsKeyListe ?? string.Empty).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries)
+                .Select(x => int.Parse(x.Trim())).Distinct().ToList();
+            if (nummern.Count == 0)
+            {
+                return new List<Opti>();
+            }
+            var optionen = HoleAlleFuerFilter(serverParameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_mandant", serverParameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.SelectIn, "opti_option", nummern)
+            });
+            return nummern
+                .Select(nr => optionen.FirstOrDefault(x => x.opti_option == nr && x.opti_userid == serverParameter.UserId)
+                              ?? optionen.FirstOrDefault(x => x.opti_option == nr && string.IsNullOrEmpty(x.opti_userid)))
+                .Where(x => x != null)
+                .ToList();
         }
     }
 }

@@ -44,6 +44,13 @@ namespace ElvoNex.Tests
                 Datenbank.Fuehre("DELETE FROM dbo.ambm; INSERT INTO dbo.ambm (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief, ambm_mindest_menge) VALUES (1, 10, 1, 5, 12)");
                 var ambm = new ChannelFactory<IAmbmService>(binding, "http://127.0.0.1:" + port + "/AmbmImplementation").CreateChannel();
                 Assert.Equal(12, ambm.HoleMindestbestellmengeFuerArtikel(Datenbank.Parameter, 10, 1, 5).ambm_mindest_menge);
+
+                // kz: Kennzahlen eines Artikels ueber WCF (nur Retourenmenge: ohne aein-Zeilen bleibt der Rest leer)
+                Datenbank.Fuehre("DELETE FROM dbo.rvwp; DELETE FROM dbo.aein; INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES (1, 1, 100, 1, 2); INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES ('Kennzahlen', 'RETOURENMENGE', true)");
+                var kennzahlen = new ChannelFactory<ElvoNex.Implementationen.Artikelverwaltung.IArtikelKennzahlenErmittler>(binding, "http://127.0.0.1:" + port + "/ArtikelKennzahlenErmittler").CreateChannel();
+                Assert.Equal(2m, kennzahlen.ErmittleFuer(Datenbank.Parameter, 100, 1).Kennzahlen_Retourenmenge);
+                var rvwp = new ChannelFactory<IRvwpService>(binding, "http://127.0.0.1:" + port + "/RvwpImplementation").CreateChannel();
+                Assert.Equal(2m, rvwp.HoleKennzahlenWerte(Datenbank.Parameter, 100, 1).Retourenmenge);
             }
             finally
             {

@@ -38,5 +38,14 @@ namespace GlobaleDefinitionen.Extensions
             }
             return false;
         }
+
+        /// <summary>Haengt elemente an liste an (wie List&lt;T&gt;.AddRange, fuer jede IList&lt;T&gt;).</summary>
+        public static void AddRange<T>(this IList<T> liste, IEnumerable<T> elemente)
+        {
+            foreach (var element in elemente)
+            {
+                liste.Add(element);
+            }
+        }
     }
 }

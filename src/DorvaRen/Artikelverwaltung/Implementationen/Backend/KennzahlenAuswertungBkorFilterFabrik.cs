@@ -96,7 +96,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
             };
         }
 
-        private Filterkriterium _ErstelleFilterkriterium(string feld, string feldOperator, object wert,
+        private Filterkriterium _ErstelleFilterkriterium(string feld, Operator feldOperator, object wert,
             Filtertyp typ = Filtertyp.Gleich)
         {
             return new Filterkriterium

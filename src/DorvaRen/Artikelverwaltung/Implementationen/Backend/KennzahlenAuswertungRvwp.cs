@@ -40,7 +40,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         private KennzahlenWerteRvwp _ErmittleKennzahlWerteBpar()
         {
             return _RvwpImplementation.HoleKennzahlenWerte(_ServerParameter, _Artikel.Grunddaten.agru_key_agru,
-                _Artikel.Ausfuehrung.aaus_key_aaus);
+                (byte)_Artikel.Ausfuehrung.aaus_key_aaus);
         }
     }
 }

@@ -1,0 +1,8 @@
+using GlobaleDefinitionen.Einstellungenverwaltung;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IAeinMapper : IDatenMapper<Aein>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IBparMapper : IDatenMapper<Bpar>
+    {
+        KennzahlenWerteBpar HoleKennzahlenWerte(ServerParameter serverParameter, int keyAgru, short keyAaus);
+    }
+}
