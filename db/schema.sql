@@ -311,6 +311,13 @@ CREATE TABLE dbo.lief (
     lief_mandant  smallint NOT NULL,
     lief_key_lief integer  NOT NULL,
     lief_kurz     varchar(20),
+    lief_lief     integer  NOT NULL DEFAULT 0,
+    lief_ilnummer varchar(13),
+    lief_land     varchar(3),
+    lief_spr      varchar(3),
+    lief_waer     varchar(3),
+    lief_editor   smallint NOT NULL DEFAULT 0,
+    lief_editdat  timestamp,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -526,3 +533,117 @@ CREATE TABLE dbo.aein (
     PRIMARY KEY (aein_kontext, aein_key_aein)
 );
 
+-- be-d: purchase conditions (akek), their assignments (akez) and condition groups (kond)
+CREATE TABLE dbo.akek (
+    akek_mandant        smallint      NOT NULL,
+    akek_key_akek       integer       NOT NULL,
+    akek_key_lief       integer       NOT NULL,
+    akek_key_fili       integer,
+    akek_key_agru       integer,
+    akek_bestnr         integer,
+    akek_key_raba       integer       NOT NULL,
+    akek_lfdnr          integer       NOT NULL DEFAULT 0,
+    akek_rabatt         numeric(9,2)  NOT NULL DEFAULT 0,
+    akek_aktiv          boolean       NOT NULL DEFAULT true,
+    akek_additiv        boolean       NOT NULL DEFAULT true,
+    akek_anfang         boolean       NOT NULL DEFAULT false,
+    akek_buchungsrabatt boolean       NOT NULL DEFAULT false,
+    akek_beig           varchar(10),
+    akek_key_sais       smallint,
+    akek_warengrp       varchar(10),
+    akek_datum_von      timestamp,
+    akek_datum_bis      timestamp,
+    akek_editor         smallint      NOT NULL DEFAULT 0,
+    akek_editdat        timestamp,
+    akek_anlageeditor   smallint      NOT NULL DEFAULT 0,
+    akek_anlagedatum    timestamp,
+    akek_deldat         timestamp,
+    PRIMARY KEY (akek_mandant, akek_key_akek)
+);
+
+CREATE TABLE dbo.akez (
+    akez_mandant  smallint NOT NULL,
+    akez_key_akez integer  NOT NULL,
+    akez_key_akek integer  NOT NULL,
+    PRIMARY KEY (akez_mandant, akez_key_akez, akez_key_akek)
+);
+
+CREATE TABLE dbo.kond (
+    kond_mandant  smallint     NOT NULL,
+    kond_key_kond integer      NOT NULL,
+    kond_kond     varchar(10),
+    kond_bez      varchar(40),
+    kond_rabatt   numeric(9,2) NOT NULL DEFAULT 0,
+    kond_editor   smallint     NOT NULL DEFAULT 0,
+    kond_editdat  timestamp,
+    PRIMARY KEY (kond_mandant, kond_key_kond)
+);
+
+-- be-d: discounts of suppliers (typ 'L', key = lief) and articles (typ 'A', key = agru, aaus): head, free, quantity
+CREATE TABLE dbo.rabk (
+    rabk_mandant  smallint   NOT NULL,
+    rabk_typ      varchar(1) NOT NULL,
+    rabk_key_rabk integer    NOT NULL,
+    rabk_key_aaus smallint   NOT NULL DEFAULT 0,
+    PRIMARY KEY (rabk_mandant, rabk_typ, rabk_key_rabk, rabk_key_aaus)
+);
+
+CREATE TABLE dbo.rabf (
+    rabf_mandant  smallint     NOT NULL,
+    rabf_typ      varchar(1)   NOT NULL,
+    rabf_key_rabk integer      NOT NULL,
+    rabf_key_aaus smallint     NOT NULL DEFAULT 0,
+    rabf_posnr    smallint     NOT NULL,
+    rabf_bez      varchar(40),
+    rabf_rabatt   numeric(9,2) NOT NULL DEFAULT 0,
+    rabf_aktiv    boolean      NOT NULL DEFAULT true,
+    rabf_additiv  boolean      NOT NULL DEFAULT false,
+    PRIMARY KEY (rabf_mandant, rabf_typ, rabf_key_rabk, rabf_key_aaus, rabf_posnr),
+    FOREIGN KEY (rabf_mandant, rabf_typ, rabf_key_rabk, rabf_key_aaus)
+        REFERENCES dbo.rabk (rabk_mandant, rabk_typ, rabk_key_rabk, rabk_key_aaus) ON DELETE CASCADE
+);
+
+CREATE TABLE dbo.rabm (
+    rabm_mandant  smallint      NOT NULL,
+    rabm_typ      varchar(1)    NOT NULL,
+    rabm_key_rabk integer       NOT NULL,
+    rabm_key_aaus smallint      NOT NULL DEFAULT 0,
+    rabm_posnr    smallint      NOT NULL,
+    rabm_abmenge  numeric(11,2) NOT NULL DEFAULT 0,
+    rabm_rabatt   numeric(9,2)  NOT NULL DEFAULT 0,
+    rabm_aktiv    boolean       NOT NULL DEFAULT true,
+    PRIMARY KEY (rabm_mandant, rabm_typ, rabm_key_rabk, rabm_key_aaus, rabm_posnr),
+    FOREIGN KEY (rabm_mandant, rabm_typ, rabm_key_rabk, rabm_key_aaus)
+        REFERENCES dbo.rabk (rabk_mandant, rabk_typ, rabk_key_rabk, rabk_key_aaus) ON DELETE CASCADE
+);
+
+-- be-d: suppliers, order heads and their dispo positions (ErmittlerLieferantFuerDispoKonditionen, AuftragsKonditionenAktualisierer)
+
+CREATE TABLE dbo.bkop (
+    bkop_mandant    smallint NOT NULL,
+    bkop_bestnr     integer  NOT NULL,
+    bkop_key_lief   integer  NOT NULL,
+    bkop_auftragsnr integer  NOT NULL DEFAULT 0,
+    bkop_key_saison smallint NOT NULL DEFAULT 0,
+    bkop_key_vert   integer  NOT NULL DEFAULT 0,
+    bkop_beig       varchar(10),
+    PRIMARY KEY (bkop_mandant, bkop_bestnr)
+);
+
+CREATE TABLE dbo.bpag (
+    bpag_mandant        smallint      NOT NULL,
+    bpag_bestnr         integer       NOT NULL,
+    bpag_lfd_nr         smallint      NOT NULL,
+    bpag_key_agru       integer       NOT NULL,
+    bpag_key_aaus       smallint      NOT NULL,
+    bpag_key_fili       integer       NOT NULL,
+    bpag_pos_ref        smallint      NOT NULL,
+    bpag_menge          numeric(11,2) NOT NULL DEFAULT 0,
+    bpag_eing_menge     numeric(11,2),
+    bpag_ek_brutto      numeric(11,2) NOT NULL DEFAULT 0,
+    bpag_ek             numeric(11,2) NOT NULL DEFAULT 0,
+    bpag_ek_kosten      numeric(11,2) NOT NULL DEFAULT 0,
+    bpag_vk_soll_brutto numeric(11,2) NOT NULL DEFAULT 0,
+    bpag_key_akez       integer,
+    PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref)
+);

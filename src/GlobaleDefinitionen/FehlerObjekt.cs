@@ -34,6 +34,9 @@ namespace GlobaleDefinitionen
 
         [DataMember] public List<Fehler> Fehlermeldungen { get; set; }
 
+        /// <summary>Der Schluessel des Datensatzes, den der Vorgang eingefuegt hat.</summary>
+        [DataMember] public string EingefuegterSchluessel { get; set; }
+
         public bool HatFehler()
         {
             return Fehlermeldungen != null && Fehlermeldungen.Count > 0;

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen.Buchungen
 {
-    /// <summary>Die neuen EK-Konditionen einer Bestellposition (Bestellung, Artikel, Ausfuehrung, laufende Nummer) mit ihren Groessen.</summary>
+    /// <summary>Neue EK-Konditionen fuer die Dispo-Positionen (bpag) einer Bestellung, eines Artikels und einer laufenden Nummer.</summary>
     [DataContract]
     public class BuchungDispoEkKonditionen
     {

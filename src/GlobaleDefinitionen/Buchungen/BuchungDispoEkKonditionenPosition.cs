@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen.Buchungen
 {
-    /// <summary>Eine Groesse einer Filiale in <see cref="BuchungDispoEkKonditionen"/> mit ihren EK-Werten.</summary>
+    /// <summary>Eine Dispo-Position (Filiale, Groesse) mit EK-Brutto, Kosten, neuem EK-Netto und der Konditionszuordnung.</summary>
     [DataContract]
     public class BuchungDispoEkKonditionenPosition
     {

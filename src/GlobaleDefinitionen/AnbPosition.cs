@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Eine Position einer Auftragsbestaetigung (ANB) mit ihren Groessen. Hier nur die Mitglieder, die be-d und die
+    /// mit be-d kommenden anb-b-Dateien brauchen; anb-a/anb-b ergaenzen den Rest.
+    /// </summary>
+    [DataContract]
+    public class AnbPosition : AbbildungBasis
+    {
+        public AnbPosition()
+        {
+            Groessen = new List<AnbPositionGroesse>();
+        }
+
+        [DataMember] public int BestellNr { get; set; }
+        [DataMember] public short LfdNr { get; set; }
+        [DataMember] public int KeyAgru { get; set; }
+        [DataMember] public byte KeyAaus { get; set; }
+        [DataMember] public int KeyFili { get; set; }
+        [DataMember] public int KeyLief { get; set; }
+        [DataMember] public string Waehrung { get; set; }
+        [DataMember] public List<AnbPositionGroesse> Groessen { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Eine Groesse einer ANB-Position (nur die Mitglieder, die be-d braucht; anb-a/anb-b ergaenzen).</summary>
+    [DataContract]
+    public class AnbPositionGroesse
+    {
+        [DataMember] public byte PosRef { get; set; }
+        [DataMember] public decimal EkBrutto { get; set; }
+        [DataMember] public decimal EkNetto { get; set; }
+        [DataMember] public decimal EkKosten { get; set; }
+        [DataMember] public decimal EkLief { get; set; }
+        [DataMember] public decimal Kurs { get; set; }
+        [DataMember] public int KeyWpag { get; set; }
+        [DataMember] public int KeyAkez { get; set; }
+        [DataMember] public int? KeyPrak { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Der Kopf einer Lieferantenbestellung (Tabelle bkop), Schluessel bkop_bestnr.</summary>
+    [DataContract]
+    public class Bkop : AbbildungBasis
+    {
+        [DataMember] public short bkop_mandant { get; set; }
+        [DataMember] public int bkop_bestnr { get; set; }
+        [DataMember] public int bkop_key_lief { get; set; }
+        [DataMember] public int bkop_auftragsnr { get; set; }
+        [DataMember] public short bkop_key_saison { get; set; }
+        [DataMember] public int bkop_key_vert { get; set; }
+        [DataMember] public string bkop_beig { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace GlobaleDefinitionen
+{
+    public interface IKondService : IImplementation<Kond>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GlobaleDefinitionen
+{
+    public interface IRabmService : IImplementation<Rabm>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class ErgebnisReduziereArtikelpreise
+    {
+        public ErgebnisReduziereArtikelpreise()
+        {
+            Buchungsfehler = new FehlerObjekt();
+        }
+
+        public FehlerObjekt Buchungsfehler { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class LiefImplementation : ImplementationenBasis<Lief, DatenMapper<Lief>>, ILiefService
+    {
+        public LiefImplementation() : base(new DatenMapper<Lief>())
+        {
+        }
+
+        public LiefImplementation(DatenMapper<Lief> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        {
+        }
+    }
+}
