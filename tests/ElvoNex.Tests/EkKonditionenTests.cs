@@ -149,23 +149,15 @@ namespace ElvoNex.Tests
                 INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 7, 'Sieben');
                 INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief) VALUES (1, 5000, 7);
                 INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref) VALUES (1, 5000, 1, 11, 1, 1, 1)");
-            const int port = 18741;
-            var hosts = Program.OeffneDienste(port);
-            try
-            {
-                var binding = new BasicHttpBinding();
-                var rabatt = new ChannelFactory<ILieferantenRabattErmittlerService>(binding, "http://127.0.0.1:" + port + "/LieferantenRabattErmittler").CreateChannel();
-                Assert.Equal(10m, rabatt.ErmittleRabattFuer(Datenbank.Parameter, 7));
-                Assert.Single(rabatt.ErmittleRabattListeFuer(Datenbank.Parameter, 7).RabattListe);
-                var ek = new ChannelFactory<ILieferantenEkKonditionsService>(binding, "http://127.0.0.1:" + port + "/LieferantenEkKonditionsImplementation").CreateChannel();
-                Assert.Single(ek.HoleKonditionenFuer(Datenbank.Parameter, new KonditionFilterParameter { KeyLief = 7 }).AkekListe);
-                var lief = new ChannelFactory<IErmittlerLieferantFuerDispoKonditionenService>(binding, "http://127.0.0.1:" + port + "/ErmittlerLieferantFuerDispoKonditionen").CreateChannel();
-                Assert.Equal(7, lief.ErmittleLieferantFuer(Datenbank.Parameter, 11).lief_key_lief);
-            }
-            finally
-            {
-                hosts.ForEach(x => x.Abort());
-            }
+            var port = Dienste.Port;
+            var binding = new BasicHttpBinding();
+            var rabatt = new ChannelFactory<ILieferantenRabattErmittlerService>(binding, "http://127.0.0.1:" + port + "/LieferantenRabattErmittler").CreateChannel();
+            Assert.Equal(10m, rabatt.ErmittleRabattFuer(Datenbank.Parameter, 7));
+            Assert.Single(rabatt.ErmittleRabattListeFuer(Datenbank.Parameter, 7).RabattListe);
+            var ek = new ChannelFactory<ILieferantenEkKonditionsService>(binding, "http://127.0.0.1:" + port + "/LieferantenEkKonditionsImplementation").CreateChannel();
+            Assert.Single(ek.HoleKonditionenFuer(Datenbank.Parameter, new KonditionFilterParameter { KeyLief = 7 }).AkekListe);
+            var lief = new ChannelFactory<IErmittlerLieferantFuerDispoKonditionenService>(binding, "http://127.0.0.1:" + port + "/ErmittlerLieferantFuerDispoKonditionen").CreateChannel();
+            Assert.Equal(7, lief.ErmittleLieferantFuer(Datenbank.Parameter, 11).lief_key_lief);
         }
     }
 }

@@ -135,25 +135,17 @@ INSERT INTO dbo.arvk VALUES (1, 100, 1, 3, 0, '2020-01-01', 89.95, 0, 99.95), (1
         [Fact]
         public void DieEpDiensteLaufenUeberWcf()
         {
-            const int port = 18734;
-            var hosts = Program.OeffneDienste(port);
-            try
-            {
-                var binding = new BasicHttpBinding();
-                var anfrage = new ChannelFactory<IEpArtikelAnfrageService>(binding, "http://127.0.0.1:" + port + "/EpArtikelAnfrageImplementation").CreateChannel();
-                Assert.Equal("123456", anfrage.HoleArtikelFuer(Datenbank.Parameter, "4001234567890").Artikelnummer);
-                var epza = new ChannelFactory<IEpzaService>(binding, "http://127.0.0.1:" + port + "/EpzaImplementation").CreateChannel();
-                Assert.False(epza.Speichere(Datenbank.Parameter, new Epza { Status = ElementStatus.Neu, epza_barcode_etikett = "9", epza_key_fili = 7 }).HatFehler());
-                Assert.Single(epza.HoleAlle(Datenbank.Parameter));
-                var epap = new ChannelFactory<IEpapService>(binding, "http://127.0.0.1:" + port + "/EpapImplementation").CreateChannel();
-                Assert.Equal("127.0.0.1", epap.HoleAlle(Datenbank.Parameter).Single().epap_adresse);
-                var aufhebung = new ChannelFactory<IEpAufhebungService>(binding, "http://127.0.0.1:" + port + "/EpAufhebungImplementation").CreateChannel();
-                Assert.False(aufhebung.HebeAufFallsVorhanden(Datenbank.Parameter, "77", 7).HatFehler());
-            }
-            finally
-            {
-                hosts.ForEach(x => x.Abort());
-            }
+            var port = Dienste.Port;
+            var binding = new BasicHttpBinding();
+            var anfrage = new ChannelFactory<IEpArtikelAnfrageService>(binding, "http://127.0.0.1:" + port + "/EpArtikelAnfrageImplementation").CreateChannel();
+            Assert.Equal("123456", anfrage.HoleArtikelFuer(Datenbank.Parameter, "4001234567890").Artikelnummer);
+            var epza = new ChannelFactory<IEpzaService>(binding, "http://127.0.0.1:" + port + "/EpzaImplementation").CreateChannel();
+            Assert.False(epza.Speichere(Datenbank.Parameter, new Epza { Status = ElementStatus.Neu, epza_barcode_etikett = "9", epza_key_fili = 7 }).HatFehler());
+            Assert.Single(epza.HoleAlle(Datenbank.Parameter));
+            var epap = new ChannelFactory<IEpapService>(binding, "http://127.0.0.1:" + port + "/EpapImplementation").CreateChannel();
+            Assert.Equal("127.0.0.1", epap.HoleAlle(Datenbank.Parameter).Single().epap_adresse);
+            var aufhebung = new ChannelFactory<IEpAufhebungService>(binding, "http://127.0.0.1:" + port + "/EpAufhebungImplementation").CreateChannel();
+            Assert.False(aufhebung.HebeAufFallsVorhanden(Datenbank.Parameter, "77", 7).HatFehler());
         }
     }
 }

@@ -14,48 +14,36 @@ namespace ElvoNex.Tests
         [Fact]
         public void DerHostBietetJedenDienstUeberWcfAn()
         {
-            var frei = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            frei.Start();
-            var port = ((System.Net.IPEndPoint)frei.LocalEndpoint).Port;
-            frei.Stop();
-            var hosts = Program.OeffneDienste(port);
-            try
-            {
-                Assert.Contains(hosts, x => x.BaseAddresses[0].AbsolutePath == "/TestImplementation");
-                var binding = new BasicHttpBinding();
-                var test = new ChannelFactory<ITestImplementation>(binding, "http://127.0.0.1:" + port + "/TestImplementation").CreateChannel();
-                Assert.Equal(5, test.Addiere(2, 3));
+            var port = Dienste.Port;
+                        var binding = new BasicHttpBinding();
+            var test = new ChannelFactory<ITestImplementation>(binding, "http://127.0.0.1:" + port + "/TestImplementation").CreateChannel();
+            Assert.Equal(5, test.Addiere(2, 3));
 
-                Datenbank.Fuehre("DELETE FROM dbo.imexpr");
-                Datenbank.Fuehre("INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
-                var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
-                Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
-                Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);
+            Datenbank.Fuehre("DELETE FROM dbo.imexpr");
+            Datenbank.Fuehre("INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
+            var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
+            Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
+            Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);
 
-                Datenbank.Fuehre("DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200)");
-                var artikelnummer = new ChannelFactory<IArtikelnummerVerwalterService>(binding, "http://127.0.0.1:" + port + "/ArtikelnummerVerwalterImplementation").CreateChannel();
-                var artikel = new Artikel { Status = ElementStatus.Neu, Grunddaten = new Agru(), Ausfuehrung = new Aaus() };
-                Assert.Equal("-01", artikelnummer.ErmittleArtikelnummerAus(Datenbank.Parameter, artikel, true));
+            Datenbank.Fuehre("DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200)");
+            var artikelnummer = new ChannelFactory<IArtikelnummerVerwalterService>(binding, "http://127.0.0.1:" + port + "/ArtikelnummerVerwalterImplementation").CreateChannel();
+            var artikel = new Artikel { Status = ElementStatus.Neu, Grunddaten = new Agru(), Ausfuehrung = new Aaus() };
+            Assert.Equal("-01", artikelnummer.ErmittleArtikelnummerAus(Datenbank.Parameter, artikel, true));
 
-                Datenbank.Fuehre("DELETE FROM dbo.shag; INSERT INTO dbo.shag VALUES (0, 9, 'Sneaker aus Leder')");
-                var shopDaten = new ChannelFactory<IShopDatenService>(binding, "http://127.0.0.1:" + port + "/ShopDatenImplementation").CreateChannel();
-                Assert.Equal("Sneaker aus Leder", shopDaten.HoleShopDatenFuer(Datenbank.Parameter, 9).Artikel.shag_memo);
+            Datenbank.Fuehre("DELETE FROM dbo.shag; INSERT INTO dbo.shag VALUES (0, 9, 'Sneaker aus Leder')");
+            var shopDaten = new ChannelFactory<IShopDatenService>(binding, "http://127.0.0.1:" + port + "/ShopDatenImplementation").CreateChannel();
+            Assert.Equal("Sneaker aus Leder", shopDaten.HoleShopDatenFuer(Datenbank.Parameter, 9).Artikel.shag_memo);
 
-                Datenbank.Fuehre("DELETE FROM dbo.ambm; INSERT INTO dbo.ambm (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief, ambm_mindest_menge) VALUES (1, 10, 1, 5, 12)");
-                var ambm = new ChannelFactory<IAmbmService>(binding, "http://127.0.0.1:" + port + "/AmbmImplementation").CreateChannel();
-                Assert.Equal(12, ambm.HoleMindestbestellmengeFuerArtikel(Datenbank.Parameter, 10, 1, 5).ambm_mindest_menge);
+            Datenbank.Fuehre("DELETE FROM dbo.ambm; INSERT INTO dbo.ambm (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief, ambm_mindest_menge) VALUES (1, 10, 1, 5, 12)");
+            var ambm = new ChannelFactory<IAmbmService>(binding, "http://127.0.0.1:" + port + "/AmbmImplementation").CreateChannel();
+            Assert.Equal(12, ambm.HoleMindestbestellmengeFuerArtikel(Datenbank.Parameter, 10, 1, 5).ambm_mindest_menge);
 
-                // kz: Kennzahlen eines Artikels ueber WCF (nur Retourenmenge: ohne aein-Zeilen bleibt der Rest leer)
-                Datenbank.Fuehre("DELETE FROM dbo.rvwp; DELETE FROM dbo.aein; INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES (1, 1, 100, 1, 2); INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES ('Kennzahlen', 'RETOURENMENGE', true)");
-                var kennzahlen = new ChannelFactory<ElvoNex.Implementationen.Artikelverwaltung.IArtikelKennzahlenErmittler>(binding, "http://127.0.0.1:" + port + "/ArtikelKennzahlenErmittler").CreateChannel();
-                Assert.Equal(2m, kennzahlen.ErmittleFuer(Datenbank.Parameter, 100, 1).Kennzahlen_Retourenmenge);
-                var rvwp = new ChannelFactory<IRvwpService>(binding, "http://127.0.0.1:" + port + "/RvwpImplementation").CreateChannel();
-                Assert.Equal(2m, rvwp.HoleKennzahlenWerte(Datenbank.Parameter, 100, 1).Retourenmenge);
-            }
-            finally
-            {
-                hosts.ForEach(x => x.Abort());
-            }
+            // kz: Kennzahlen eines Artikels ueber WCF (nur Retourenmenge: ohne aein-Zeilen bleibt der Rest leer)
+            Datenbank.Fuehre("DELETE FROM dbo.rvwp; DELETE FROM dbo.aein; INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES (1, 1, 100, 1, 2); INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES ('Kennzahlen', 'RETOURENMENGE', true)");
+            var kennzahlen = new ChannelFactory<ElvoNex.Implementationen.Artikelverwaltung.IArtikelKennzahlenErmittler>(binding, "http://127.0.0.1:" + port + "/ArtikelKennzahlenErmittler").CreateChannel();
+            Assert.Equal(2m, kennzahlen.ErmittleFuer(Datenbank.Parameter, 100, 1).Kennzahlen_Retourenmenge);
+            var rvwp = new ChannelFactory<IRvwpService>(binding, "http://127.0.0.1:" + port + "/RvwpImplementation").CreateChannel();
+            Assert.Equal(2m, rvwp.HoleKennzahlenWerte(Datenbank.Parameter, 100, 1).Retourenmenge);
         }
     }
 }
