@@ -85,6 +85,9 @@ CREATE TABLE dbo.agru (
     agru_trademark  varchar(10),
     agru_gg         varchar(10),
     agru_libez      varchar(40),
+    agru_matchcode  integer,
+    agru_risiko     varchar(10),
+    agru_memo       text,
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -134,6 +137,7 @@ CREATE TABLE dbo.wgru (
     wgru_warengrp varchar(10) NOT NULL,
     wgru_bez      varchar(40),
     wgru_fedas    varchar(6),
+    wgru_kurz     varchar(10),
     PRIMARY KEY (wgru_mandant, wgru_warengrp)
 );
 
@@ -304,6 +308,7 @@ CREATE TABLE dbo.grps (
     grps_gg      varchar(10) NOT NULL,
     grps_pos_ref smallint    NOT NULL,
     grps_groesse varchar(10),
+    grps_druck   varchar(10),
     PRIMARY KEY (grps_mandant, grps_gg, grps_pos_ref)
 );
 
@@ -340,6 +345,7 @@ CREATE TABLE dbo.arvk (
     arvk_aktiv      boolean  NOT NULL DEFAULT true,
     arvk_editor     smallint,
     arvk_editdat    timestamp,
+    arvk_key_pmak integer,
     PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab)
 );
 
@@ -434,6 +440,17 @@ CREATE TABLE dbo.pmak (
     pmak_von      timestamp NOT NULL,
     pmak_bis      timestamp NOT NULL,
     pmak_status   smallint  NOT NULL DEFAULT 0,
+    pmak_artikelanzeige_gruppierung smallint NOT NULL DEFAULT 0,
+    pmak_alle_umsaetze_anzeigen     boolean  NOT NULL DEFAULT false,
+    pmak_ohne_bestand_laden         boolean  NOT NULL DEFAULT false,
+    pmak_filter                     text,
+    pmak_aq_zeitraum_von            timestamp,
+    pmak_aq_zeitraum_bis            timestamp,
+    pmak_aq_von                     numeric(9, 2),
+    pmak_aq_bis                     numeric(9, 2),
+    pmak_profitability_von          numeric(9, 2),
+    pmak_profitability_bis          numeric(9, 2),
+    pmak_memo                       text,
     PRIMARY KEY (pmak_mandant, pmak_key_pmak)
 );
 
@@ -447,7 +464,12 @@ CREATE TABLE dbo.pmap (
     pmap_pos_ref  smallint NOT NULL,
     pmap_vk_neu   numeric(12, 2) NOT NULL DEFAULT 0,
     pmap_deldat   timestamp,
-    PRIMARY KEY (pmap_mandant, pmap_key_pmap)
+    pmap_kalkulation_neu numeric(12, 2),
+    pmap_reduziert       boolean  NOT NULL DEFAULT false,
+    pmap_editor          smallint,
+    pmap_editdat         timestamp,
+    pmap_deleditor       smallint,
+    PRIMARY KEY (pmap_mandant, pmap_key_pmak, pmap_key_pmap)
 );
 
 -- size labels US/UK/EU: label sets per category (etgr) and the labels of an article's sizes (aetg)
@@ -647,3 +669,357 @@ CREATE TABLE dbo.bpag (
     bpag_key_akez       integer,
     PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref)
 );
+
+-- pm-a: price actions (PMA). Head pmak, positions pmap (pmap_key_pmap counts per action), the table pmvk,
+-- stock per branch and size (abes), purchase prices from a date (arek), article figures (akpo), trademarks (trmk),
+-- Mandanten (mand), users (benu), stored settings (makro: the reduction matrix) and label print jobs (etdj).
+-- arvk_key_pmak marks the sales prices that closing an action wrote (SWR_AktionsPreise_IPOS).
+
+CREATE TABLE dbo.pmvk (
+    pmvk_mandant  smallint NOT NULL,
+    pmvk_key_pmvk integer  NOT NULL,
+    PRIMARY KEY (pmvk_mandant, pmvk_key_pmvk)
+);
+
+CREATE TABLE dbo.abes (
+    abes_mandant    smallint      NOT NULL,
+    abes_key_fili   integer       NOT NULL,
+    abes_key_agru   integer       NOT NULL,
+    abes_key_aaus   smallint      NOT NULL,
+    abes_pos_ref    smallint      NOT NULL,
+    abes_m_bestand  integer       NOT NULL DEFAULT 0,
+    abes_m_verkauft numeric(12,3) NOT NULL DEFAULT 0,
+    abes_m_leihgabe numeric(12,3) NOT NULL DEFAULT 0,
+    abes_m_transfer numeric(12,3) NOT NULL DEFAULT 0,
+    abes_m_dispo    numeric(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref)
+);
+
+CREATE TABLE dbo.akpo (
+    akpo_mandant        smallint NOT NULL,
+    akpo_key_agru       integer  NOT NULL,
+    akpo_key_aaus       smallint NOT NULL,
+    akpo_abvk_proz      numeric(9, 2),
+    akpo_lieferant      varchar(30),
+    akpo_scanbox        boolean  NOT NULL DEFAULT false,
+    akpo_weggefallen_am timestamp,
+    PRIMARY KEY (akpo_mandant, akpo_key_agru, akpo_key_aaus)
+);
+
+CREATE TABLE dbo.trmk (
+    trmk_mandant   smallint    NOT NULL,
+    trmk_trademark varchar(10) NOT NULL,
+    trmk_bez       varchar(40),
+    PRIMARY KEY (trmk_mandant, trmk_trademark)
+);
+
+CREATE TABLE dbo.mand (
+    mand_mandant smallint PRIMARY KEY,
+    mand_kurz    varchar(40)
+);
+
+CREATE TABLE dbo.benu (
+    benu_userid smallint PRIMARY KEY,
+    benu_login  varchar(30)
+);
+
+CREATE TABLE dbo.makro (
+    makro_mandant     smallint    NOT NULL,
+    makro_formular    varchar(60) NOT NULL,
+    makro_bezeichnung varchar(60) NOT NULL,
+    makro_wert        text,
+    PRIMARY KEY (makro_mandant, makro_formular, makro_bezeichnung)
+);
+
+CREATE TABLE dbo.etdj (
+    etdj_mandant      smallint NOT NULL,
+    etdj_nummer       integer  NOT NULL,
+    etdj_userid       smallint NOT NULL,
+    etdj_etikettentyp varchar(20),
+    etdj_key_fili     integer  NOT NULL,
+    etdj_key_agru     integer  NOT NULL,
+    etdj_key_aaus     smallint NOT NULL,
+    etdj_pos_ref      smallint NOT NULL,
+    etdj_menge        integer  NOT NULL
+);
+
+-- The product's stored procedures of the PMA as functions of the same name (called "SELECT * FROM dbo.Name(...)" with the
+-- parameters in order). The article list of an action is built in the work table "##crsAgruListe_<Guid>" (a temp table
+-- of type crsagruliste, dropped at commit): one row per stock row (branch and size) with the sales price row it falls
+-- under (the branch's before branch 0, the smallest price size from the size on, the latest from the action's start),
+-- or one row for an article without stock. @Where and @AbesFilialFilter are SQL conditions (" AND ...") on the article
+-- tables and on abes.
+CREATE TYPE dbo.crsagruliste AS (
+    agru_mandant smallint, agru_key_agru integer, aaus_key_aaus smallint, arvk_pos_ref smallint, arvk_key_fili integer,
+    agru_anr text, agru_bez text, agru_warengrp text, agru_libez text, agru_matchcode integer, agru_branche text,
+    agru_erlebnis text, agru_risiko text, agru_memo text,
+    aaus_war_eing_dat timestamp, aaus_lianr text, aaus_farbe text, aaus_form text, aaus_futter text, aaus_lagerplatz text,
+    aaus_matr text, aaus_absa text, aaus_sohle text, aaus_weite text, aaus_bild_name text,
+    arek_ek_waer text, arek_ek_lief numeric, arek_kurs numeric, arek_netto numeric, arek_brutto numeric,
+    arvk_vk_soll numeric, arvk_vk_mond numeric, arvk_vk_akt numeric, arvk_aufs numeric, arvk_vk_redu numeric,
+    arvk_fili numeric, arvk_neu numeric,
+    abes_m_verkauft numeric, abes_m_leihgabe numeric, abes_m_transfer numeric, abes_pos_ref smallint, abes_key_fili integer,
+    abes_m_bestand integer,
+    akpo_abvk_proz numeric, akpo_lieferant text, akpo_scanbox boolean, akpo_weggefallen_am timestamp,
+    lief_kurz text, trmk_trademark text, trmk_bez text, grps_groesse text, grps_druck text, sais_bez text,
+    menge integer, dispo integer, manuell boolean,
+    pmap_key_pmap integer, pmap_editor smallint, pmap_editdat timestamp, pmap_vk_neu numeric, pmap_kalkulation_neu numeric,
+    pmap_deldat timestamp, pmap_deleditor smallint, pmap_reduziert boolean,
+    profitability numeric, abverkaufsquote numeric, prof_btekwert numeric, prof_ekwert numeric, prof_vkwert numeric
+);
+
+CREATE OR REPLACE FUNCTION dbo.CreateCursorAgruListe(vcArtikelCursor text) RETURNS void LANGUAGE plpgsql AS $$
+BEGIN
+    EXECUTE format('CREATE TEMP TABLE %I OF dbo.crsagruliste ON COMMIT DROP', vcArtikelCursor);
+END $$;
+
+-- the articles for a new action: new price and calculation start from the current price
+CREATE OR REPLACE FUNCTION dbo.CreateAktionsArtikelListe_IPOS(mandant integer, "where" text, abesfilialfilter text,
+    ohnebestandladen boolean, pmakvon timestamp, pmakbis timestamp, vctabname text)
+    RETURNS SETOF dbo.crsagruliste LANGUAGE plpgsql AS $$
+BEGIN
+    EXECUTE format($q$
+INSERT INTO %I
+SELECT agru_mandant, agru_key_agru, aaus_key_aaus, preis.arvk_pos_ref, preis.arvk_key_fili,
+       agru_anr, agru_bez, agru_warengrp, agru_libez, agru_matchcode, agru_branche, agru_erlebnis, agru_risiko, agru_memo,
+       aaus_war_eing_dat, aaus_lianr, aaus_farbe, aaus_form, aaus_futter, aaus_lagerplatz, aaus_matr, aaus_absa, aaus_sohle,
+       aaus_weite, aaus_bild_name,
+       ek.arek_ek_waer, ek.arek_ek_lief, ek.arek_kurs, ek.arek_netto, ek.arek_brutto,
+       preis.arvk_vk_soll, preis.arvk_mond, preis.vk_akt,
+       CASE WHEN COALESCE(ek.arek_netto, 0) = 0 THEN 0 ELSE round(preis.vk_akt / ek.arek_netto, 2) END,
+       preis.arvk_vk_redu, COALESCE(fili_fili, 0), preis.vk_akt,
+       abes_m_verkauft, abes_m_leihgabe, abes_m_transfer, abes_pos_ref, abes_key_fili, abes_m_bestand,
+       akpo_abvk_proz, akpo_lieferant, akpo_scanbox, akpo_weggefallen_am,
+       lief_kurz, trmk_trademark, trmk_bez, grps_groesse, grps_druck, sais_bez,
+       COALESCE(abes_m_bestand, 0), COALESCE(abes_m_dispo, 0), false,
+       NULL, NULL, NULL, NULL, NULL, NULL, NULL, false, NULL, NULL, NULL, NULL, NULL
+  FROM dbo.agru
+  JOIN dbo.aaus ON aaus_mandant = agru_mandant AND aaus_key_agru = agru_key_agru
+  LEFT JOIN dbo.abes ON abes_mandant = agru_mandant AND abes_key_agru = agru_key_agru AND abes_key_aaus = aaus_key_aaus %s
+  JOIN LATERAL (SELECT arvk_pos_ref, arvk_key_fili, arvk_vk_soll, arvk_vk_redu, arvk_mond,
+                       COALESCE(NULLIF(arvk_vk_redu, 0), arvk_vk_soll) AS vk_akt
+                  FROM dbo.arvk
+                 WHERE arvk_mandant = agru_mandant AND arvk_key_agru = agru_key_agru AND arvk_key_aaus = aaus_key_aaus
+                   AND arvk_ab <= $3::date
+                   AND (abes_key_fili IS NULL OR (arvk_key_fili IN (0, abes_key_fili) AND arvk_pos_ref >= abes_pos_ref))
+                 ORDER BY arvk_key_fili = COALESCE(abes_key_fili, 0) DESC, arvk_pos_ref, arvk_ab DESC
+                 LIMIT 1) preis ON true
+  LEFT JOIN LATERAL (SELECT arek_ek_waer, arek_ek_lief, arek_kurs, arek_netto, arek_brutto
+                       FROM dbo.arek
+                      WHERE arek_mandant = agru_mandant AND arek_key_agru = agru_key_agru AND arek_key_aaus = aaus_key_aaus
+                        AND arek_ab <= $3::date AND arek_pos_ref >= COALESCE(abes_pos_ref, preis.arvk_pos_ref)
+                      ORDER BY arek_pos_ref, arek_ab DESC
+                      LIMIT 1) ek ON true
+  LEFT JOIN dbo.akpo ON akpo_mandant = agru_mandant AND akpo_key_agru = agru_key_agru AND akpo_key_aaus = aaus_key_aaus
+  LEFT JOIN dbo.lief ON lief_mandant = agru_mandant AND lief_key_lief = agru_key_lief
+  LEFT JOIN dbo.trmk ON trmk_mandant = agru_mandant AND trmk_trademark = agru_trademark
+  LEFT JOIN dbo.grps ON grps_mandant = agru_mandant AND grps_gg = agru_gg AND grps_pos_ref = COALESCE(abes_pos_ref, preis.arvk_pos_ref)
+  LEFT JOIN dbo.sais ON sais_mandant = agru_mandant AND sais_key_saison = agru_key_saison
+  LEFT JOIN dbo.fili ON fili_mandant = agru_mandant AND fili_key_fili = preis.arvk_key_fili
+ WHERE agru_mandant = $1 AND agru_deldat IS NULL %s AND ($2 OR COALESCE(abes_m_bestand, 0) > 0)$q$,
+        vctabname, abesfilialfilter, "where") USING mandant, ohnebestandladen, pmakvon;
+    RETURN QUERY EXECUTE format('SELECT * FROM %I', vctabname);
+END $$;
+
+-- the positions of an action with their articles; the stock is summed over the stock rows that fall under the
+-- position's price row (the action's own prices left out)
+CREATE OR REPLACE FUNCTION dbo.CreateVorhandeneAktionsArtikelListe_IPOS(mandant integer, keypmak integer, abesfili text,
+    "where" text, pmakvon timestamp, pmakbis timestamp, vctabname text)
+    RETURNS SETOF dbo.crsagruliste LANGUAGE plpgsql AS $$
+BEGIN
+    EXECUTE format($q$
+INSERT INTO %I
+SELECT agru_mandant, agru_key_agru, aaus_key_aaus, pmap_pos_ref, pmap_key_fili,
+       agru_anr, agru_bez, agru_warengrp, agru_libez, agru_matchcode, agru_branche, agru_erlebnis, agru_risiko, agru_memo,
+       aaus_war_eing_dat, aaus_lianr, aaus_farbe, aaus_form, aaus_futter, aaus_lagerplatz, aaus_matr, aaus_absa, aaus_sohle,
+       aaus_weite, aaus_bild_name,
+       ek.arek_ek_waer, ek.arek_ek_lief, ek.arek_kurs, ek.arek_netto, ek.arek_brutto,
+       preis.arvk_vk_soll, preis.arvk_mond, preis.vk_akt,
+       CASE WHEN COALESCE(ek.arek_netto, 0) = 0 THEN 0 ELSE round(preis.vk_akt / ek.arek_netto, 2) END,
+       preis.arvk_vk_redu, COALESCE(fili_fili, 0), preis.vk_akt,
+       bestand.verkauft, bestand.leihgabe, bestand.transfer, bestand.pos_ref, bestand.key_fili, bestand.menge,
+       akpo_abvk_proz, akpo_lieferant, akpo_scanbox, akpo_weggefallen_am,
+       lief_kurz, trmk_trademark, trmk_bez, grps_groesse, grps_druck, sais_bez,
+       COALESCE(bestand.menge, 0), COALESCE(bestand.dispo, 0), false,
+       pmap_key_pmap, pmap_editor, pmap_editdat, pmap_vk_neu, pmap_kalkulation_neu, pmap_deldat, pmap_deleditor, pmap_reduziert,
+       NULL, NULL, NULL, NULL, NULL
+  FROM dbo.pmap
+  JOIN dbo.agru ON agru_mandant = pmap_mandant AND agru_key_agru = pmap_key_agru
+  JOIN dbo.aaus ON aaus_mandant = pmap_mandant AND aaus_key_agru = pmap_key_agru AND aaus_key_aaus = pmap_key_aaus
+  LEFT JOIN LATERAL (SELECT arvk_vk_soll, arvk_vk_redu, arvk_mond, COALESCE(NULLIF(arvk_vk_redu, 0), arvk_vk_soll) AS vk_akt
+                       FROM dbo.arvk
+                      WHERE arvk_mandant = pmap_mandant AND arvk_key_agru = pmap_key_agru AND arvk_key_aaus = pmap_key_aaus
+                        AND arvk_pos_ref = pmap_pos_ref AND arvk_key_fili = pmap_key_fili AND arvk_ab <= $3::date
+                        AND arvk_key_pmak IS DISTINCT FROM pmap_key_pmak
+                      ORDER BY arvk_ab DESC
+                      LIMIT 1) preis ON true
+  LEFT JOIN LATERAL (SELECT SUM(abes_m_verkauft) AS verkauft, SUM(abes_m_leihgabe) AS leihgabe, SUM(abes_m_transfer) AS transfer,
+                            MIN(abes_pos_ref) AS pos_ref, MIN(abes_key_fili) AS key_fili, SUM(abes_m_bestand)::integer AS menge,
+                            SUM(abes_m_dispo) AS dispo
+                       FROM dbo.abes
+                       JOIN LATERAL (SELECT arvk_pos_ref, arvk_key_fili
+                                       FROM dbo.arvk
+                                      WHERE arvk_mandant = abes_mandant AND arvk_key_agru = abes_key_agru AND arvk_key_aaus = abes_key_aaus
+                                        AND arvk_key_fili IN (0, abes_key_fili) AND arvk_pos_ref >= abes_pos_ref
+                                        AND arvk_ab <= $3::date AND arvk_key_pmak IS DISTINCT FROM pmap_key_pmak
+                                      ORDER BY arvk_key_fili = abes_key_fili DESC, arvk_pos_ref, arvk_ab DESC
+                                      LIMIT 1) zu ON true
+                      WHERE abes_mandant = pmap_mandant AND abes_key_agru = pmap_key_agru AND abes_key_aaus = pmap_key_aaus
+                        AND zu.arvk_pos_ref = pmap_pos_ref AND zu.arvk_key_fili = pmap_key_fili %s) bestand ON true
+  LEFT JOIN LATERAL (SELECT arek_ek_waer, arek_ek_lief, arek_kurs, arek_netto, arek_brutto
+                       FROM dbo.arek
+                      WHERE arek_mandant = pmap_mandant AND arek_key_agru = pmap_key_agru AND arek_key_aaus = pmap_key_aaus
+                        AND arek_ab <= $3::date AND arek_pos_ref >= pmap_pos_ref
+                      ORDER BY arek_pos_ref, arek_ab DESC
+                      LIMIT 1) ek ON true
+  LEFT JOIN dbo.akpo ON akpo_mandant = agru_mandant AND akpo_key_agru = agru_key_agru AND akpo_key_aaus = aaus_key_aaus
+  LEFT JOIN dbo.lief ON lief_mandant = agru_mandant AND lief_key_lief = agru_key_lief
+  LEFT JOIN dbo.trmk ON trmk_mandant = agru_mandant AND trmk_trademark = agru_trademark
+  LEFT JOIN dbo.grps ON grps_mandant = agru_mandant AND grps_gg = agru_gg AND grps_pos_ref = pmap_pos_ref
+  LEFT JOIN dbo.sais ON sais_mandant = agru_mandant AND sais_key_saison = agru_key_saison
+  LEFT JOIN dbo.fili ON fili_mandant = agru_mandant AND fili_key_fili = pmap_key_fili
+ WHERE pmap_mandant = $1 AND pmap_key_pmak = $2 %s$q$,
+        vctabname, abesfili, "where") USING mandant, keypmak, pmakvon;
+    RETURN QUERY EXECUTE format('SELECT * FROM %I', vctabname);
+END $$;
+
+-- sell-through quote (sold * 100 / (sold + stock)) and profitability ((VK value - EK value of the sold) * 100 / gross EK
+-- value) per article variant; the rows whose figures lie within the given bounds
+CREATE OR REPLACE FUNCTION dbo.AddProfAndAqToAktionsArtikelliste(vimandant integer, vdvon timestamp, vdbis timestamp,
+    vnaqvon numeric, vnaqbis numeric, vnprofvon numeric, vnprofbis numeric, vctabname text)
+    RETURNS SETOF dbo.crsagruliste LANGUAGE plpgsql AS $$
+BEGIN
+    EXECUTE format($q$
+UPDATE %I SET prof_vkwert = COALESCE(abes_m_verkauft, 0) * COALESCE(arvk_vk_akt, 0),
+              prof_ekwert = COALESCE(abes_m_verkauft, 0) * COALESCE(arek_netto, 0),
+              prof_btekwert = (COALESCE(abes_m_verkauft, 0) + COALESCE(abes_m_bestand, 0)) * COALESCE(arek_brutto, 0)$q$, vctabname);
+    EXECUTE format($q$
+UPDATE %1$I t SET abverkaufsquote = k.aq, profitability = k.prof
+  FROM (SELECT agru_key_agru, aaus_key_aaus,
+               CASE WHEN SUM(COALESCE(abes_m_verkauft, 0) + COALESCE(abes_m_bestand, 0)) = 0 THEN 0
+                    ELSE SUM(COALESCE(abes_m_verkauft, 0)) * 100 / SUM(COALESCE(abes_m_verkauft, 0) + COALESCE(abes_m_bestand, 0)) END AS aq,
+               CASE WHEN SUM(prof_btekwert) = 0 THEN 0
+                    ELSE (SUM(prof_vkwert) - SUM(prof_ekwert)) * 100 / SUM(prof_btekwert) END AS prof
+          FROM %1$I
+         GROUP BY agru_key_agru, aaus_key_aaus) k
+ WHERE t.agru_key_agru = k.agru_key_agru AND t.aaus_key_aaus = k.aaus_key_aaus$q$, vctabname);
+    RETURN QUERY EXECUTE format($q$
+SELECT * FROM %I
+ WHERE ($1 IS NULL OR abverkaufsquote >= $1) AND ($2 IS NULL OR abverkaufsquote <= $2)
+   AND ($3 IS NULL OR profitability >= $3) AND ($4 IS NULL OR profitability <= $4)
+ ORDER BY agru_key_agru, aaus_key_aaus, arvk_key_fili, arvk_pos_ref, abes_key_fili, abes_pos_ref$q$, vctabname)
+        USING vnaqvon, vnaqbis, vnprofvon, vnprofbis;
+END $$;
+
+-- closing an action: its positions' new prices become reduced sales prices from pmak_von, and from the day after pmak_bis
+-- the price before comes back (both rows marked with the action, earlier ones of the action replaced); with a label
+-- print job, the stock of the action's articles is added to the user's last job or, with neuerdruckjob, to a new one.
+-- 0: done, 1: no such action.
+CREATE OR REPLACE FUNCTION dbo.SWR_AktionsPreise_IPOS(mandant integer, userid integer, aktion integer, etikettentyp text,
+    druckjoberstellen boolean, neuerdruckjob boolean) RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    kopf dbo.pmak;
+    job  integer;
+BEGIN
+    SELECT * INTO kopf FROM dbo.pmak WHERE pmak_mandant = mandant AND pmak_key_pmak = aktion;
+    IF NOT FOUND THEN
+        RETURN 1;
+    END IF;
+    DELETE FROM dbo.arvk WHERE arvk_mandant = mandant AND arvk_key_pmak = aktion;
+    INSERT INTO dbo.arvk (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab, arvk_vk_soll,
+                          arvk_vk_redu, arvk_mond, arvk_key_pmak)
+    SELECT pmap_mandant, pmap_key_agru, pmap_key_aaus, pmap_pos_ref, pmap_key_fili, tag.ab, alt.arvk_vk_soll,
+           CASE WHEN tag.beginn THEN pmap_vk_neu ELSE alt.arvk_vk_redu END, alt.arvk_mond, aktion
+      FROM dbo.pmap
+     CROSS JOIN (VALUES (kopf.pmak_von::date, kopf.pmak_von::date, true),
+                        (kopf.pmak_bis::date + 1, kopf.pmak_bis::date, false)) tag(ab, stichtag, beginn)
+      JOIN LATERAL (SELECT arvk_vk_soll, arvk_vk_redu, arvk_mond
+                      FROM dbo.arvk
+                     WHERE arvk_mandant = pmap_mandant AND arvk_key_agru = pmap_key_agru AND arvk_key_aaus = pmap_key_aaus
+                       AND arvk_pos_ref = pmap_pos_ref AND arvk_key_fili = pmap_key_fili AND arvk_ab <= tag.stichtag
+                     ORDER BY arvk_ab DESC
+                     LIMIT 1) alt ON true
+     WHERE pmap_mandant = mandant AND pmap_key_pmak = aktion AND pmap_deldat IS NULL AND tag.ab IS NOT NULL
+    ON CONFLICT (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab)
+    DO UPDATE SET arvk_vk_redu = EXCLUDED.arvk_vk_redu, arvk_key_pmak = EXCLUDED.arvk_key_pmak;
+    IF druckjoberstellen THEN
+        SELECT MAX(etdj_nummer) INTO job FROM dbo.etdj WHERE etdj_mandant = mandant AND etdj_userid = userid;
+        IF job IS NULL OR neuerdruckjob THEN
+            SELECT COALESCE(MAX(etdj_nummer), 0) + 1 INTO job FROM dbo.etdj WHERE etdj_mandant = mandant;
+        END IF;
+        INSERT INTO dbo.etdj (etdj_mandant, etdj_nummer, etdj_userid, etdj_etikettentyp, etdj_key_fili, etdj_key_agru,
+                              etdj_key_aaus, etdj_pos_ref, etdj_menge)
+        SELECT abes_mandant, job, userid, etikettentyp, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand
+          FROM dbo.abes
+         WHERE abes_mandant = mandant AND abes_m_bestand > 0
+           AND EXISTS (SELECT 1 FROM dbo.pmap
+                        WHERE pmap_mandant = abes_mandant AND pmap_key_pmak = aktion AND pmap_deldat IS NULL
+                          AND pmap_key_agru = abes_key_agru AND pmap_key_aaus = abes_key_aaus AND pmap_key_fili IN (0, abes_key_fili));
+    END IF;
+    RETURN 0;
+END $$;
+
+-- after a date change: a closed action (status 7) writes its prices anew for the new dates
+CREATE OR REPLACE FUNCTION dbo.SWR_AktionsPreise_Aktualisieren_IPOS(mandant integer, userid integer, aktion integer)
+    RETURNS integer LANGUAGE plpgsql AS $$
+BEGIN
+    IF EXISTS (SELECT 1 FROM dbo.pmak WHERE pmak_mandant = mandant AND pmak_key_pmak = aktion AND pmak_status = 7) THEN
+        RETURN dbo.SWR_AktionsPreise_IPOS(mandant, userid, aktion, NULL, false, false);
+    END IF;
+    RETURN 0;
+END $$;
+
+-- the labelling list of an action: per position and branch with stock the sizes ("size::quantity@@"), the quantity, the
+-- price before the action and the new one, in the order @Sortierung (an ORDER BY text)
+CREATE OR REPLACE FUNCTION dbo.ErmittleReportAktionsArtikelListe_IPOS(mandant integer, keypmak integer, sortierung text)
+    RETURNS TABLE (agru_key_agru integer, aaus_key_aaus smallint, agru_anr text, agru_matchcode integer, aaus_lianr text,
+                   agru_libez text, pmak_memo text, lief_lief integer, lief_kurz text, fili_fili numeric, fili_kurz text,
+                   grsp_druck_von text, grsp_druck_bis text, arvk_vk_akt numeric, pmap_vk_neu numeric, abes_m_bestand integer,
+                   farb_farbe text, farb_bez text, weit_weite text, weit_bez text, trmk_trademark text, trmk_bez text,
+                   erle_erlebnis text, erle_bez text, sais_saison smallint, sais_bez text, wgru_warengrp text, wgru_kurz text,
+                   pmap_key_pmap integer, aaus_bild_name text, sortiment text, pmap_pos_ref smallint)
+    LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY EXECUTE format($q$
+SELECT agru_key_agru, aaus_key_aaus, agru_anr::text, agru_matchcode, aaus_lianr::text, agru_libez::text, pmak_memo, lief_lief,
+       lief_kurz::text, fili_fili, fili_kurz::text, bestand.groesse_von, bestand.groesse_bis, preis.vk_akt AS arvk_vk_akt,
+       pmap_vk_neu, bestand.menge AS abes_m_bestand, farb_farbe::text, farb_bez::text, weit_weite::text, weit_bez::text,
+       trmk_trademark::text, trmk_bez::text, erle_erlebnis::text, erle_bez::text, sais_saison, sais_bez::text,
+       wgru_warengrp::text, wgru_kurz::text, pmap_key_pmap, aaus_bild_name::text, bestand.sortiment, pmap_pos_ref
+  FROM dbo.pmap
+  JOIN dbo.pmak ON pmak_mandant = pmap_mandant AND pmak_key_pmak = pmap_key_pmak
+  JOIN dbo.agru ON agru_mandant = pmap_mandant AND agru_key_agru = pmap_key_agru
+  JOIN dbo.aaus ON aaus_mandant = pmap_mandant AND aaus_key_agru = pmap_key_agru AND aaus_key_aaus = pmap_key_aaus
+  LEFT JOIN LATERAL (SELECT COALESCE(NULLIF(arvk_vk_redu, 0), arvk_vk_soll) AS vk_akt
+                       FROM dbo.arvk
+                      WHERE arvk_mandant = pmap_mandant AND arvk_key_agru = pmap_key_agru AND arvk_key_aaus = pmap_key_aaus
+                        AND arvk_pos_ref = pmap_pos_ref AND arvk_key_fili = pmap_key_fili AND arvk_ab <= pmak_von::date
+                        AND arvk_key_pmak IS DISTINCT FROM pmap_key_pmak
+                      ORDER BY arvk_ab DESC
+                      LIMIT 1) preis ON true
+  JOIN LATERAL (SELECT abes_key_fili AS key_fili, SUM(abes_m_bestand)::integer AS menge,
+                       string_agg(COALESCE(grps_druck, abes_pos_ref::text) || '::' || abes_m_bestand || '@@', '' ORDER BY abes_pos_ref) AS sortiment,
+                       (array_agg(grps_druck::text ORDER BY abes_pos_ref))[1] AS groesse_von,
+                       (array_agg(grps_druck::text ORDER BY abes_pos_ref DESC))[1] AS groesse_bis
+                  FROM dbo.abes
+                  JOIN LATERAL (SELECT arvk_pos_ref, arvk_key_fili
+                                  FROM dbo.arvk
+                                 WHERE arvk_mandant = abes_mandant AND arvk_key_agru = abes_key_agru AND arvk_key_aaus = abes_key_aaus
+                                   AND arvk_key_fili IN (0, abes_key_fili) AND arvk_pos_ref >= abes_pos_ref
+                                   AND arvk_ab <= pmak_von::date AND arvk_key_pmak IS DISTINCT FROM pmap_key_pmak
+                                 ORDER BY arvk_key_fili = abes_key_fili DESC, arvk_pos_ref, arvk_ab DESC
+                                 LIMIT 1) zu ON true
+                  LEFT JOIN dbo.grps ON grps_mandant = abes_mandant AND grps_gg = agru_gg AND grps_pos_ref = abes_pos_ref
+                 WHERE abes_mandant = pmap_mandant AND abes_key_agru = pmap_key_agru AND abes_key_aaus = pmap_key_aaus
+                   AND abes_m_bestand > 0 AND zu.arvk_pos_ref = pmap_pos_ref AND zu.arvk_key_fili = pmap_key_fili
+                 GROUP BY abes_key_fili) bestand ON true
+  LEFT JOIN dbo.lief ON lief_mandant = agru_mandant AND lief_key_lief = agru_key_lief
+  LEFT JOIN dbo.fili ON fili_mandant = pmap_mandant AND fili_key_fili = bestand.key_fili
+  LEFT JOIN dbo.farb ON farb_mandant = aaus_mandant AND farb_farbe = aaus_farbe
+  LEFT JOIN dbo.weit ON weit_mandant = aaus_mandant AND weit_weite = aaus_weite
+  LEFT JOIN dbo.trmk ON trmk_mandant = agru_mandant AND trmk_trademark = agru_trademark
+  LEFT JOIN dbo.erle ON erle_mandant = agru_mandant AND erle_erlebnis = agru_erlebnis
+  LEFT JOIN dbo.sais ON sais_mandant = agru_mandant AND sais_key_saison = agru_key_saison
+  LEFT JOIN dbo.wgru ON wgru_mandant = agru_mandant AND wgru_warengrp = agru_warengrp
+ WHERE pmap_mandant = $1 AND pmap_key_pmak = $2 AND pmap_deldat IS NULL %s$q$, sortierung) USING mandant, keypmak;
+END $$;

@@ -31,5 +31,16 @@ namespace ElvoNex.Datenzugriff
         {
             return new DbZugriff(Verbindungstext);
         }
+
+        /// <summary>Ein neuer Datenzugriff, als der verlangte Typ (IDbZugriff).</summary>
+        public static T Erzeuge<T>() where T : class
+        {
+            var dbZugriff = ErzeugeDbZugriff() as T;
+            if (dbZugriff == null)
+            {
+                throw new InvalidOperationException("DatenzugriffFabrik erzeugt kein " + typeof(T).Name + ".");
+            }
+            return dbZugriff;
+        }
     }
 }

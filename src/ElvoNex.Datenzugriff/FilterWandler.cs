@@ -40,17 +40,29 @@ namespace ElvoNex.Datenzugriff
         {
             foreach (var wert in filter ?? Enumerable.Empty<Filterkriterium>())
             {
-                var verknuepfung = wert.Filtertyp == Filtertyp.Oder ? _Oder : _Und;
-                if (wert.FilterListe != null && wert.FilterListe.Count > 0)
-                {
-                    _HaengeFilterkriterienListeAn(wert, verknuepfung);
-                }
-                else if (!string.IsNullOrEmpty(wert.Tabellenfeld))
-                {
-                    _HaengeFilterkriteriumAn(wert, verknuepfung);
-                }
+                _ErweitereFilterUm(wert);
             }
             _EntferneAbschliessendesAndOderOr();
+        }
+
+        /// <summary>Haengt ein Kriterium (oder seine geklammerte FilterListe) mit seiner Verknuepfung an.</summary>
+        protected void _ErweitereFilterUm(Filterkriterium wert)
+        {
+            var verknuepfung = _Filtertyp(wert);
+            if (wert.FilterListe != null && wert.FilterListe.Count > 0)
+            {
+                _HaengeFilterkriterienListeAn(wert, verknuepfung);
+            }
+            else if (!string.IsNullOrEmpty(wert.Tabellenfeld))
+            {
+                _HaengeFilterkriteriumAn(wert, verknuepfung);
+            }
+        }
+
+        /// <summary>Die Verknuepfung des Kriteriums mit dem folgenden: " OR " fuer Oder, sonst " AND ".</summary>
+        protected string _Filtertyp(Filterkriterium wert)
+        {
+            return wert.Filtertyp == Filtertyp.Oder ? _Oder : _Und;
         }
 
         protected virtual void _HaengeFilterkriterienListeAn(Filterkriterium wert, string verknuepfung)
@@ -108,7 +120,7 @@ namespace ElvoNex.Datenzugriff
             return System.Convert.ToString(wert);
         }
 
-        private string _ErzeugeParameterFuer(object wert)
+        protected virtual string _ErzeugeParameterFuer(object wert)
         {
             var name = "@f" + Parameter.Count;
             Parameter.Add(name, wert);

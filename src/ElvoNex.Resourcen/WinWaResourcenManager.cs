@@ -11,7 +11,7 @@ namespace ElvoNex.Resourcen
         private static readonly Dictionary<string, string> _Texte = _LadeTexte();
 
         /// <summary>Ein Resourcenmanager mit der Kultur der Sprache (leer: de-DE).</summary>
-        public static IWinWaResourcenManager ErstelleResourcenManager(string sprache)
+        public static WinWaResourcenManager ErstelleResourcenManager(string sprache)
         {
             var manager = new WinWaResourcenManager();
             manager.SetzeKulturAusSprache(sprache);

@@ -28,9 +28,9 @@ namespace GlobaleDefinitionen
             return new Filterkriterium { Filtertyp = filtertyp, Operator = @operator, Tabellenfeld = tabellenfeld, Wert = wert };
         }
 
-        public static List<Filterkriterium> FilterkriterienFuer(Filtertyp filtertyp, Operator @operator, string tabellenfeld, object wert = null)
+        public static List<Filterkriterium> FilterkriterienFuer(Filtertyp filtertypeId, Operator filteroperatorId, string propertyname, object value = null)
         {
-            return new List<Filterkriterium> { FilterkriteriumFuer(filtertyp, @operator, tabellenfeld, wert) };
+            return new List<Filterkriterium> { FilterkriteriumFuer(filtertypeId, filteroperatorId, propertyname, value) };
         }
 
         /// <summary>Wie oben; das Tabellenfeld ist die Eigenschaft der Abbildung, die feld auswaehlt (s => s.shbi_key_agru).</summary>

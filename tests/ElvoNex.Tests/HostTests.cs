@@ -44,6 +44,12 @@ namespace ElvoNex.Tests
             Assert.Equal(2m, kennzahlen.ErmittleFuer(Datenbank.Parameter, 100, 1).Kennzahlen_Retourenmenge);
             var rvwp = new ChannelFactory<IRvwpService>(binding, "http://127.0.0.1:" + port + "/RvwpImplementation").CreateChannel();
             Assert.Equal(2m, rvwp.HoleKennzahlenWerte(Datenbank.Parameter, 100, 1).Retourenmenge);
+
+            Datenbank.Fuehre("DELETE FROM dbo.pmak; INSERT INTO dbo.pmak (pmak_mandant, pmak_key_pmak, pmak_nummer, pmak_von) VALUES (1, 5, 5, '2026-01-01'); DELETE FROM dbo.benu; INSERT INTO dbo.benu VALUES (7, 'jdoe')");
+            var pmaAktion = new ChannelFactory<IPmaAktionService>(binding, "http://127.0.0.1:" + port + "/PmaAktionImplementation").CreateChannel();
+            Assert.Equal(5, pmaAktion.HoleAlleKopfdaten(Datenbank.Parameter).Single().pmak_key_pmak);
+            var pmaReport = new ChannelFactory<IPmaReportService>(binding, "http://127.0.0.1:" + port + "/PmaReportImplementation").CreateChannel();
+            Assert.Equal("jdoe", pmaReport.HoleEditor(Datenbank.Parameter));
         }
     }
 }

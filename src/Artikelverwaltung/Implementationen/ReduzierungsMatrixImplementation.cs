@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using ElvoNex;
+using ElvoNex.Tools;
 using GlobaleDefinitionen;
 
 namespace Implementationen

@@ -12,6 +12,18 @@ namespace GlobaleDefinitionen.Extensions
             return text.Substring(0, startindex) + ersatz + text.Substring(startindex + ersatz.Length);
         }
 
+        /// <summary>Hoechstens die ersten laenge Zeichen; null bleibt null.</summary>
+        public static string Left(this string text, int laenge)
+        {
+            return text == null || text.Length <= laenge ? text : text.Substring(0, laenge);
+        }
+
+        /// <summary>Der Text ohne ende, wenn er damit endet.</summary>
+        public static string EntferneAmEnde(this string text, string ende)
+        {
+            return text != null && text.EndsWith(ende) ? text.Substring(0, text.Length - ende.Length) : text;
+        }
+
         /// <summary>Der Pfad mit einem abschliessenden Trenner (unter Windows "\").</summary>
         public static string AddBackslash(this string pfad)
         {

@@ -8,6 +8,6 @@ namespace Implementationen
     public interface IAusfuehrerPmaReportAktionArtikelHoler
     {
         void InitialisiereAusfuehrer(IDbZugriff dbZugriff);
-        PmaArtikellisteReportErgebnis Execute(ServerParameter serverParameter, PmaArtikellisteReportHolenParameter parameter);
+        PmaArtikellisteReportErgebnis Execute(ServerParameter serverParameter, PmaArtikellisteReportHolenParameter reportParameter);
     }
 }

@@ -363,7 +363,7 @@ namespace Implementationen
             var paramBuchung = new PmaAktionSpeichernParameter
                 {
                     Aktion = kopf.pmak_key_pmak,
-                    Mandant = serverParameter.Mandant,
+                    Mandant = (byte)serverParameter.Mandant,
                     NurBisDatum = bisDatumIstNeuGenug ? (byte) 1 : (byte) 0,
                 };
 
@@ -415,7 +415,7 @@ namespace Implementationen
                 
                 var paramBuchung = new PmaAktionAbschlussParameter
                 {
-                    Mandant = serverParameter.Mandant,
+                    Mandant = (byte)serverParameter.Mandant,
                     Aktion = aktion.Kopf.pmak_key_pmak,
                     EtikettenTyp = etikettenTyp,
                     DruckJobErstellen = druckJobErstellen,

@@ -3,6 +3,8 @@ namespace Implementationen
     using System;
     using System.Linq;
 
+    using ElvoNex.Tools;
+
     using global::GlobaleDefinitionen;
     using global::GlobaleDefinitionen.Extensions;
 
