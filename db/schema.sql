@@ -438,7 +438,7 @@ CREATE TABLE dbo.pmak (
     pmak_nummer   integer,
     pmak_bez      varchar(40),
     pmak_von      timestamp NOT NULL,
-    pmak_bis      timestamp NOT NULL,
+    pmak_bis      timestamp,
     pmak_status   smallint  NOT NULL DEFAULT 0,
     pmak_artikelanzeige_gruppierung smallint NOT NULL DEFAULT 0,
     pmak_alle_umsaetze_anzeigen     boolean  NOT NULL DEFAULT false,

@@ -31,7 +31,7 @@ INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_bez, agru_ware
 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe, aaus_bild_name) VALUES (1, 100, 1, 'SW', 'b1.png'), (1, 200, 1, 'BR', NULL);
 INSERT INTO dbo.arvk (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab, arvk_vk_soll, arvk_vk_redu, arvk_mond)
   VALUES (1, 100, 1, 10, 0, '2020-01-01', 100, 0, 120), (1, 200, 1, 10, 0, '2020-01-01', 150, 0, 150);
-INSERT INTO dbo.arek VALUES (1, 100, 1, 10, '2020-01-01', 'EUR', 40, 1, 40, 50);
+INSERT INTO dbo.arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_ek_waer, arek_ek_lief, arek_kurs, arek_netto, arek_brutto) VALUES (1, 100, 1, 10, '2020-01-01', 'EUR', 40, 1, 40, 50);
 INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand, abes_m_verkauft)
   VALUES (1, 7, 100, 1, 3, 2, 6), (1, 7, 100, 1, 4, -1, 0), (1, 8, 100, 1, 3, 5, 0), (1, 7, 200, 1, 3, 4, 0);
 INSERT INTO dbo.grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse, grps_druck) VALUES (1, 'D', 3, '42', '42'), (1, 'D', 4, '43', '43');
