@@ -61,6 +61,7 @@ CREATE TABLE dbo.arau (
     arau_key_gebe smallint NOT NULL,
     arau_position smallint NOT NULL,
     arau_element  integer  NOT NULL,
+    arau_spalte   smallint,
     PRIMARY KEY (arau_key_gebe, arau_position)
 );
 
@@ -116,6 +117,8 @@ CREATE TABLE dbo.sais (
     sais_key_saison smallint NOT NULL,
     sais_saison     smallint,
     sais_bez        varchar(40),
+    sais_jzkz       smallint,
+    sais_von        date,
     PRIMARY KEY (sais_mandant, sais_key_saison)
 );
 
@@ -1023,3 +1026,98 @@ SELECT agru_key_agru, aaus_key_aaus, agru_anr::text, agru_matchcode, aaus_lianr:
   LEFT JOIN dbo.wgru ON wgru_mandant = agru_mandant AND wgru_warengrp = agru_warengrp
  WHERE pmap_mandant = $1 AND pmap_key_pmak = $2 AND pmap_deldat IS NULL %s$q$, sortierung) USING mandant, keypmak;
 END $$;
+
+-- Standardbridge import: the rows of an imported CSV file (brik: the file), the import defaults per supplier (lein, 0 = all),
+-- the business areas (gebe: Fedas or not) and the Fedas subgroups (funt)
+CREATE TABLE dbo.brie (
+    brie_key_brie            integer PRIMARY KEY,
+    brie_key_brik            integer  NOT NULL,
+    brie_key_lief            integer  NOT NULL DEFAULT 0,
+    brie_key_agru            integer  NOT NULL DEFAULT 0,
+    brie_key_saison          integer,
+    brie_sais_sais           smallint,
+    brie_importstatus        smallint NOT NULL DEFAULT 0,
+    brie_fehlermeldung       text,
+    brie_originalzeile       text,
+    brie_hersteller_nr       numeric(6, 0),
+    brie_hersteller_bez      varchar(50),
+    brie_hersteller_gln      varchar(14),
+    brie_anr                 varchar(16),
+    brie_hersteller_anr      varchar(50),
+    brie_vedes_anr           varchar(50),
+    brie_modell              varchar(30),
+    brie_gg                  varchar(7),
+    brie_ek_brutto           numeric(12, 2) NOT NULL DEFAULT 0,
+    brie_ek_netto            numeric(12, 2),
+    brie_vk_soll             numeric(12, 2),
+    brie_vk_redu             numeric(12, 2),
+    brie_uvp                 numeric(12, 2),
+    brie_mwst_proz           numeric(5, 2),
+    brie_warengrp            varchar(6),
+    brie_bildname            varchar(20),
+    brie_matchcode           integer,
+    brie_groesse             varchar(4),
+    brie_grps_druck          varchar(7),
+    brie_grps_int_pos        integer,
+    brie_hersteller_gtin     varchar(14),
+    brie_etikettenbarcode    varchar(50),
+    brie_filiale             numeric(4, 0),
+    brie_bestand             integer,
+    brie_weit_weite          varchar(4),
+    brie_weit_bez            varchar(25),
+    brie_erle_erlebnis       varchar(3),
+    brie_erle_bez            varchar(25),
+    brie_absa_absa           varchar(3),
+    brie_absa_bez            varchar(25),
+    brie_form_form           varchar(3),
+    brie_form_bez            varchar(25),
+    brie_sohl_sohle          varchar(3),
+    brie_sohl_bez            varchar(25),
+    brie_futt_futter         varchar(3),
+    brie_futt_bez            varchar(25),
+    brie_matr_matr           varchar(3),
+    brie_matr_bez            varchar(25),
+    brie_farb_farbe          varchar(3),
+    brie_farb_bez            varchar(25),
+    brie_saisonname          varchar(8),
+    brie_original_fabbez     varchar(50),
+    brie_original_matrbez    varchar(50),
+    brie_trmk_trademark      varchar(4),
+    brie_trmk_bez            varchar(35),
+    brie_stkz_stkz           varchar(6),
+    brie_stkz_bez            varchar(25),
+    brie_kond_kond           varchar(6),
+    brie_kond_bez            varchar(50),
+    brie_festpreis           boolean NOT NULL DEFAULT false,
+    brie_kein_etikett        boolean NOT NULL DEFAULT false,
+    brie_sortiert            boolean NOT NULL DEFAULT false,
+    brie_min_bestellwert     numeric(12, 2),
+    brie_min_bestellmenge    integer,
+    brie_ek_abwicklung       varchar(150),
+    brie_shoptext            text,
+    brie_onlineartikel       boolean NOT NULL DEFAULT false,
+    brie_etiketten_typ       varchar(49),
+    brie_werbemittel         varchar(30),
+    brie_serv_bez            varchar(50),
+    brie_bemerkung           text
+);
+
+CREATE TABLE dbo.lein (
+    lein_key_lief     integer PRIMARY KEY,
+    lein_default_farb varchar(3),
+    lein_default_matr varchar(3),
+    lein_default_wgru varchar(6)
+);
+
+CREATE TABLE dbo.gebe (
+    gebe_key_gebe smallint PRIMARY KEY,
+    gebe_fedas    boolean
+);
+
+CREATE TABLE dbo.funt (
+    funt_fkat varchar(1) NOT NULL,
+    funt_ferl varchar(2) NOT NULL,
+    funt_fhpt varchar(2) NOT NULL,
+    funt_funt varchar(1) NOT NULL,
+    PRIMARY KEY (funt_fkat, funt_ferl, funt_fhpt, funt_funt)
+);

@@ -1,6 +1,11 @@
+using System.Collections.ObjectModel;
+
 namespace GlobaleDefinitionen
 {
+    /// <summary>Die Lieferanten und Hersteller (lief).</summary>
     public interface ILiefService : IImplementation<Lief>
     {
+        /// <summary>Die Hersteller, denen der Artikelimport seine Zeilen zuordnet: alle Lieferanten des Mandanten.</summary>
+        ObservableCollection<Lief> HoleAlleFuerArtikelImport(ServerParameter parameter);
     }
 }

@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.ServiceModel;
+using ElvoNex.Datenzugriff;
 
 namespace GlobaleDefinitionen
 {
     [ServiceContract]
     public interface IOptiService
     {
+        void InitialisiereImplementation(IDbZugriff dbZugriff);
+
         [OperationContract]
         string HoleStringWert(ServerParameter serverParameter, int optionsNr);
 

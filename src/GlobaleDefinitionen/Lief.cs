@@ -9,7 +9,7 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public short lief_mandant { get; set; }
         [DataMember] public int lief_key_lief { get; set; }
-        [DataMember] public int lief_lief { get; set; }
+        [DataMember] public decimal lief_lief { get; set; }
         [DataMember] public string lief_kurz { get; set; }
         [DataMember] public string lief_ilnummer { get; set; }
         [DataMember] public string lief_land { get; set; }

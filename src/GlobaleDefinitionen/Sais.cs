@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 
@@ -11,6 +12,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short sais_key_saison { get; set; }
         [DataMember] public byte sais_saison { get; set; }
         [DataMember] public string sais_bez { get; set; }
+        [DataMember] public byte sais_jzkz { get; set; }
+        [DataMember] public DateTime sais_von { get; set; }
 
         public override string Key
         {

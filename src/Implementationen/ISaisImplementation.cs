@@ -6,5 +6,7 @@ namespace Implementationen
     public interface ISaisImplementation : IImplementation<Sais>
     {
         ObservableCollection<Sais> ErmittleAktuelleListeFuer(ServerParameter parameter, byte saisonnummer);
+
+        Sais ErmittleSaisonStandardware(ServerParameter parameter);
     }
 }

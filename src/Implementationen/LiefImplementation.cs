@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -11,6 +12,11 @@ namespace Implementationen
 
         public LiefImplementation(DatenMapper<Lief> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+        }
+
+        public ObservableCollection<Lief> HoleAlleFuerArtikelImport(ServerParameter parameter)
+        {
+            return HoleAlleFuerFilter(parameter, new[] { Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "lief_mandant", parameter.Mandant) });
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -6,6 +7,8 @@ namespace Implementationen
 {
     public class SaisImplementation : ImplementationenBasis<Sais, DatenMapper<Sais>>, ISaisImplementation
     {
+        private readonly IOptiService _OptiService = new OptiImplementation();
+
         public SaisImplementation() : base(new DatenMapper<Sais>())
         {
         }
@@ -22,6 +25,13 @@ namespace Implementationen
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "sais_mandant", parameter.Mandant),
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "sais_saison", saisonnummer)
             });
+        }
+
+        /// <summary>Die Saison der Standardware: von den Saisons mit der Saisonnummer aus Option 135 die zuletzt beginnende; ohne Option null.</summary>
+        public Sais ErmittleSaisonStandardware(ServerParameter parameter)
+        {
+            var saisonnummer = _OptiService.HoleIntWertMitDefault(parameter, 135, -1);
+            return saisonnummer < 0 ? null : ErmittleAktuelleListeFuer(parameter, (byte)saisonnummer).OrderByDescending(x => x.sais_von).FirstOrDefault();
         }
     }
 }

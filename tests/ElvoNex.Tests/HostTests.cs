@@ -50,6 +50,10 @@ namespace ElvoNex.Tests
             Assert.Equal(5, pmaAktion.HoleAlleKopfdaten(Datenbank.Parameter).Single().pmak_key_pmak);
             var pmaReport = new ChannelFactory<IPmaReportService>(binding, "http://127.0.0.1:" + port + "/PmaReportImplementation").CreateChannel();
             Assert.Equal("jdoe", pmaReport.HoleEditor(Datenbank.Parameter));
+
+            Datenbank.Fuehre("DELETE FROM dbo.brie; INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_agru, brie_importstatus) VALUES (1, 9, -1, 3)");
+            var brie = new ChannelFactory<IBrieService>(binding, "http://127.0.0.1:" + port + "/BrieImplementation").CreateChannel();
+            Assert.Equal(1, brie.ErmittleAnzahlNochZuVerarbeitendeArtikel(Datenbank.Parameter, 9));
         }
     }
 }

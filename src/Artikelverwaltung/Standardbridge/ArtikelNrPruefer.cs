@@ -3,7 +3,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
     using System.Linq;
 
     using ElvoNex.Resourcen;
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     public class ArtikelNrPruefer : BriePrueferBasis {
         private byte _AnzahlStellenArtNr;

@@ -1,5 +1,5 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     public class FormPruefer : BrieEigenschaftsPrueferBasis {
         public FormPruefer() {

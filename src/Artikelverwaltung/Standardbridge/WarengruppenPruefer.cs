@@ -1,7 +1,7 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
     using System.Linq;
 
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     // ReSharper disable once InheritdocConsiderUsage
     public class WarengruppenPruefer : BriePrueferBasis, IWarengruppenPruefer {

@@ -15,6 +15,12 @@ namespace GlobaleDefinitionen.Extensions
         /// <summary>Hoechstens die ersten laenge Zeichen; null bleibt null.</summary>
         public static string Left(this string text, int laenge)
         {
+            return text.KuerzeAuf(laenge);
+        }
+
+        /// <summary>Der Text, auf hoechstens laenge Zeichen gekuerzt.</summary>
+        public static string KuerzeAuf(this string text, int laenge)
+        {
             return text == null || text.Length <= laenge ? text : text.Substring(0, laenge);
         }
 

@@ -1,7 +1,7 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
     using System;
 
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     /// <summary>
     /// Basisklasse für das prüfen eines Brie-Satzes, der eine Nr und Bez-Eigenschaft enthält.

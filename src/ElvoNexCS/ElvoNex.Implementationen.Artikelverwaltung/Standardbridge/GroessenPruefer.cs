@@ -1,7 +1,7 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
     using System;
 
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     public class GroessenPruefer : BriePrueferBasis {
         public GroessenPruefer() {

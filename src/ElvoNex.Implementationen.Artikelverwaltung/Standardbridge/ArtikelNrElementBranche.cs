@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
+{
+    public class ArtikelNrElementBranche : ArtikelNrElement
+    {
+        public ArtikelNrElementBranche() : base(ArtikelNrBestandteilTyp.Branche)
+        {
+        }
+    }
+}

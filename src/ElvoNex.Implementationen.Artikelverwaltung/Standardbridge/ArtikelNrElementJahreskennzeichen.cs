@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
+{
+    public class ArtikelNrElementJahreskennzeichen : ArtikelNrElement
+    {
+        public ArtikelNrElementJahreskennzeichen() : base(ArtikelNrBestandteilTyp.Jahreskennzeichen)
+        {
+        }
+    }
+}

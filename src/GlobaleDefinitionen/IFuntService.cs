@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Fedas-Untergruppen (funt).</summary>
+    public interface IFuntService : IImplementation<Funt>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Geschaeftsbereiche (gebe).</summary>
+    public interface IGebeService : IImplementation<Gebe>
+    {
+    }
+}
