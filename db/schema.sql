@@ -670,7 +670,7 @@ CREATE TABLE dbo.bpag (
     bpag_ek_kosten      numeric(11,2) NOT NULL DEFAULT 0,
     bpag_vk_soll_brutto numeric(11,2) NOT NULL DEFAULT 0,
     bpag_key_akez       integer,
-    PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref)
+    PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
 );
 
 -- pm-a: price actions (PMA). Head pmak, positions pmap (pmap_key_pmap counts per action), the table pmvk,
@@ -690,7 +690,7 @@ CREATE TABLE dbo.abes (
     abes_key_agru   integer       NOT NULL,
     abes_key_aaus   smallint      NOT NULL,
     abes_pos_ref    smallint      NOT NULL,
-    abes_m_bestand  integer       NOT NULL DEFAULT 0,
+    abes_m_bestand  numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_verkauft numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_leihgabe numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_transfer numeric(12,3) NOT NULL DEFAULT 0,
@@ -1001,7 +1001,7 @@ SELECT agru_key_agru, aaus_key_aaus, agru_anr::text, agru_matchcode, aaus_lianr:
                       ORDER BY arvk_ab DESC
                       LIMIT 1) preis ON true
   JOIN LATERAL (SELECT abes_key_fili AS key_fili, SUM(abes_m_bestand)::integer AS menge,
-                       string_agg(COALESCE(grps_druck, abes_pos_ref::text) || '::' || abes_m_bestand || '@@', '' ORDER BY abes_pos_ref) AS sortiment,
+                       string_agg(COALESCE(grps_druck, abes_pos_ref::text) || '::' || abes_m_bestand::integer || '@@', '' ORDER BY abes_pos_ref) AS sortiment,
                        (array_agg(grps_druck::text ORDER BY abes_pos_ref))[1] AS groesse_von,
                        (array_agg(grps_druck::text ORDER BY abes_pos_ref DESC))[1] AS groesse_bis
                   FROM dbo.abes
@@ -1120,4 +1120,86 @@ CREATE TABLE dbo.funt (
     funt_fhpt varchar(2) NOT NULL,
     funt_funt varchar(1) NOT NULL,
     PRIMARY KEY (funt_fkat, funt_ferl, funt_fhpt, funt_funt)
+);
+
+-- bu: transfers between branches. lsbk is an article delivery note (its number, the package it travels in, booking kind 5 =
+-- direct branch transfer), lsbp its sizes: shipped quantity, still in transit (lsbp_menge_offen), StatusTransfer, last posting.
+CREATE TABLE dbo.lsbk (
+    lsbk_mandant  smallint    NOT NULL,
+    lsbk_key_lsbk integer     NOT NULL,
+    lsbk_nummer   varchar(20),
+    lsbk_paket    varchar(20),
+    lsbk_anlage   timestamp,
+    lsbk_userid   varchar(30),
+    lsbk_buchart  smallint    NOT NULL DEFAULT 0,
+    PRIMARY KEY (lsbk_mandant, lsbk_key_lsbk)
+);
+
+CREATE TABLE dbo.lsbp (
+    lsbp_mandant      smallint NOT NULL,
+    lsbp_key_lsbp     integer  NOT NULL,
+    lsbp_key_lsbk     integer  NOT NULL,
+    lsbp_von_key_fili integer  NOT NULL,
+    lsbp_an_key_fili  integer  NOT NULL,
+    lsbp_key_agru     integer  NOT NULL,
+    lsbp_key_aaus     smallint NOT NULL,
+    lsbp_pos_ref      smallint NOT NULL,
+    lsbp_menge        integer  NOT NULL DEFAULT 0,
+    lsbp_menge_offen  integer  NOT NULL DEFAULT 0,
+    lsbp_status       smallint NOT NULL DEFAULT 1,
+    lsbp_budat        timestamp,
+    PRIMARY KEY (lsbp_mandant, lsbp_key_lsbp)
+);
+
+CREATE TABLE dbo.lsbd (
+    lsbd_mandant  smallint NOT NULL,
+    lsbd_key_lsbd integer  NOT NULL,
+    PRIMARY KEY (lsbd_mandant, lsbd_key_lsbd)
+);
+
+-- bu: stock per branch and size (be-a adds the dispo columns it uses); abes_m_dispo are open dispos, abes_m_bestand the stock
+
+-- bu: goods movements of a posting, collected per computer (the WabeFueller classes)
+CREATE TABLE dbo.wabe (
+    wabe_referenz     varchar(40)   PRIMARY KEY,
+    wabe_pcname       varchar(64)   NOT NULL,
+    wabe_von_key_fili integer,
+    wabe_an_key_fili  integer,
+    wabe_key_agru     integer,
+    wabe_key_aaus     smallint,
+    wabe_pos_ref      smallint,
+    wabe_bkor_nummer  integer,
+    wabe_bebw_nummer  integer,
+    wabe_menge        numeric(12,3),
+    wabe_budat        timestamp,
+    wabe_key_pers     integer,
+    wabe_buchung_ok   boolean       NOT NULL DEFAULT false
+);
+
+-- bu: print-job lines the print client reads (DruckjobErzeuger): E labels, K record card, L delivery note; one job per drjo_jobnr
+CREATE TABLE dbo.drjo (
+    drjo_mandant      smallint      NOT NULL,
+    drjo_key_drjo     integer       NOT NULL,
+    drjo_jobnr        integer       NOT NULL,
+    drjo_userid       varchar(30),
+    drjo_drucktyp     smallint      NOT NULL,
+    drjo_art          varchar(1)    NOT NULL,
+    drjo_etikettentyp varchar(40),
+    drjo_key_agru     integer       NOT NULL,
+    drjo_key_aaus     smallint      NOT NULL,
+    drjo_key_fili     integer       NOT NULL DEFAULT 0,
+    drjo_pos_ref      smallint      NOT NULL DEFAULT 0,
+    drjo_menge        numeric(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (drjo_mandant, drjo_key_drjo)
+);
+
+-- bu: orders (head bkop, positions bpag per branch and size) as the bulk print reads them; be-a owns them with more columns
+
+-- bu: the Mandant's short name and the users' logins (transfer report), the request log (errors of background postings)
+
+CREATE TABLE dbo.reql (
+    reql_mandant   smallint NOT NULL,
+    reql_key_reql  integer  NOT NULL,
+    reql_exception text,
+    PRIMARY KEY (reql_mandant, reql_key_reql)
 );

@@ -97,7 +97,7 @@ namespace Implementationen
                                          _ErstelleFilterkriterium(Filtertyp.Normal,
                                                                   Operator.SelectIn,
                                                                   "opti_userid",
-                                                                  "0," + _ServerParameter.Editor.ToString(System.Globalization.CultureInfo.InvariantCulture))
+                                                                  "'0','" + _ServerParameter.Editor.ToString(System.Globalization.CultureInfo.InvariantCulture) + "'")
                                        };
     }
 

@@ -2,9 +2,9 @@ using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>Vergibt den naechsten Schluessel einer Tabelle.</summary>
     public interface ISchluesselGenerator
     {
+        void InitialisiereSchluesselGenerator(IDbZugriff dbZugriff);
         int HoleSchluesselFuer(ServerParameter serverParameter);
     }
 }

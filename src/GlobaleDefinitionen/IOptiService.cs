@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ServiceModel;
 using ElvoNex.Datenzugriff;
 
@@ -30,5 +31,8 @@ namespace GlobaleDefinitionen
         /// <summary>Je Option aus optionsKeyListe ("318,543") der Wert des Benutzers, sonst der fuer alle; Optionen ohne Wert fehlen.</summary>
         [OperationContract]
         IList<Opti> HoleOptionenMitKeyListeFuer(ServerParameter serverParameter, string optionsKeyListe);
+
+        [OperationContract]
+        ObservableCollection<Opti> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
     }
 }

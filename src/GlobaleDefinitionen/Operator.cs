@@ -33,6 +33,12 @@ namespace GlobaleDefinitionen
             return new Operator(sql);
         }
 
+        /// <summary>Der SQL-Operator als Text, wie ihn Aufrufer mit Text-Operatoren weitergeben.</summary>
+        public static implicit operator string(Operator @operator)
+        {
+            return @operator == null ? null : @operator.Sql;
+        }
+
         public static bool operator ==(Operator links, Operator rechts)
         {
             return Equals(links, rechts);

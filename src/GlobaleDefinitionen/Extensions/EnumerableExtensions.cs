@@ -39,8 +39,8 @@ namespace GlobaleDefinitionen.Extensions
             return false;
         }
 
-        /// <summary>Haengt elemente an liste an (wie List&lt;T&gt;.AddRange, fuer jede IList&lt;T&gt;).</summary>
-        public static void AddRange<T>(this IList<T> liste, IEnumerable<T> elemente)
+        /// <summary>Haengt elemente an liste an (wie List&lt;T&gt;.AddRange, fuer jede Sammlung, etwa eine ObservableCollection).</summary>
+        public static void AddRange<T>(this ICollection<T> liste, IEnumerable<T> elemente)
         {
             foreach (var element in elemente)
             {

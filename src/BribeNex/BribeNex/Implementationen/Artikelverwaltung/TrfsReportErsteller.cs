@@ -30,7 +30,7 @@ namespace Implementationen
 
         public IList<TrfsReport> ErstelleReportFuerSelviro(ServerParameter serverParameter, List<TrfsPosition> positionen)
         {
-            var report = _ReportService.HoleReportFuerSelviro(serverParameter, positionen);
+            var report = _ReportService.HoleReportFuerVedes(serverParameter, positionen);
             if (report != null)
             {
                 return new List<TrfsReport> {report};

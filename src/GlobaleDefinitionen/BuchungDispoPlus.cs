@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Eine Dispo-Plus-Buchung; hier mit dem, was zu ihr gedruckt wird (die Dispobuchung selbst kommt mit dem Dispo-Buchungsbereich).</summary>
+    [DataContract]
+    public class BuchungDispoPlus : IBuchung
+    {
+        [DataMember] public ServerParameter Parameter { get; set; }
+        [DataMember] public bool DruckeKarteiKarte { get; set; }
+        [DataMember] public bool DruckeLieferschein { get; set; }
+        [DataMember] public bool DruckeEtikett { get; set; }
+    }
+}

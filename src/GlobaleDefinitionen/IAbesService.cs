@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Bestaende je Filiale, Artikel, Ausfuehrung und Groesse (Tabelle abes).</summary>
+    [ServiceContract]
+    public interface IAbesService : IImplementation<Abes>
+    {
+        [OperationContract]
+        new ObservableCollection<Abes> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
+
+        [OperationContract]
+        new FehlerObjekt SpeichereListe(ServerParameter parameter, IList<Abes> liste);
+    }
+}
