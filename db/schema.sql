@@ -526,6 +526,7 @@ CREATE TABLE dbo.bpar (
     bpar_key_aaus  smallint NOT NULL,
     bpar_liefzeit  timestamp,
     bpar_fs_anzahl integer,
+    bpar_fs_eannr  varchar(20),
     PRIMARY KEY (bpar_mandant, bpar_bestnr, bpar_lfd_nr)
 );
 
@@ -648,10 +649,17 @@ CREATE TABLE dbo.bkop (
     bkop_mandant    smallint NOT NULL,
     bkop_bestnr     integer  NOT NULL,
     bkop_key_lief   integer  NOT NULL,
-    bkop_auftragsnr integer  NOT NULL DEFAULT 0,
+    bkop_auftragsnr varchar(20),
     bkop_key_saison smallint NOT NULL DEFAULT 0,
     bkop_key_vert   integer  NOT NULL DEFAULT 0,
     bkop_beig       varchar(10),
+    bkop_bestart       smallint NOT NULL DEFAULT 0,
+    bkop_statusbest    smallint NOT NULL DEFAULT 0,
+    bkop_statuswe      smallint NOT NULL DEFAULT 0,
+    bkop_bestellt      timestamp,
+    bkop_filialauftrag smallint NOT NULL DEFAULT 0,
+    bkop_vorl_auftrag  smallint NOT NULL DEFAULT 0,
+    bkop_memo          text,
     PRIMARY KEY (bkop_mandant, bkop_bestnr)
 );
 
@@ -670,6 +678,10 @@ CREATE TABLE dbo.bpag (
     bpag_ek_kosten      numeric(11,2) NOT NULL DEFAULT 0,
     bpag_vk_soll_brutto numeric(11,2) NOT NULL DEFAULT 0,
     bpag_key_akez       integer,
+    bpag_ek_lief        numeric(12,4) NOT NULL DEFAULT 0,
+    bpag_kurs           numeric(12,6) NOT NULL DEFAULT 0,
+    bpag_waer           varchar(3),
+    bpag_key_prak       integer,
     PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
 );
 
@@ -695,6 +707,9 @@ CREATE TABLE dbo.abes (
     abes_m_leihgabe numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_transfer numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_dispo    numeric(12,3) NOT NULL DEFAULT 0,
+    abes_min_best   integer       NOT NULL DEFAULT 0,
+    abes_max_best   integer       NOT NULL DEFAULT 0,
+    abes_editdat    timestamp,
     PRIMARY KEY (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref)
 );
 
@@ -1202,4 +1217,28 @@ CREATE TABLE dbo.reql (
     reql_key_reql  integer  NOT NULL,
     reql_exception text,
     PRIMARY KEY (reql_mandant, reql_key_reql)
+);
+
+-- be-a: fixed assortment of an order article per size (bafs_fs_name empty or 'FREI': free allocation)
+CREATE TABLE dbo.bafs (
+    bafs_mandant smallint NOT NULL,
+    bafs_bestnr  integer  NOT NULL,
+    bafs_lfd_nr  smallint NOT NULL,
+    bafs_pos_ref smallint NOT NULL,
+    bafs_fs_nr   integer  NOT NULL DEFAULT 0,
+    bafs_fs_name varchar(20),
+    bafs_menge   numeric(12,3),
+    PRIMARY KEY (bafs_mandant, bafs_bestnr, bafs_lfd_nr, bafs_pos_ref)
+);
+
+-- be-a: discount calculation of an article booked with a dispo (AvwRabattSpeicherer; key from schl 'prak')
+CREATE TABLE dbo.prak (
+    prak_mandant  smallint     NOT NULL,
+    prak_key_prak integer      NOT NULL,
+    prak_posnr    smallint     NOT NULL,
+    prak_key_agru integer      NOT NULL,
+    prak_bez      varchar(40),
+    prak_rabatt   numeric(6,2) NOT NULL DEFAULT 0,
+    prak_additiv  boolean      NOT NULL DEFAULT false,
+    PRIMARY KEY (prak_mandant, prak_key_prak, prak_posnr)
 );

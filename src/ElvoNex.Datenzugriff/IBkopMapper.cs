@@ -5,5 +5,7 @@ namespace ElvoNex.Datenzugriff
     public interface IBkopMapper : IDatenMapper<Bkop>
     {
         int? HoleKeyLiefDerLetztenBestellungFuer(ServerParameter serverParameter, int keyAgru);
+        int HoleNaechsteBestellnummer(ServerParameter serverParameter);
+        System.Collections.Generic.IList<string> HoleAuftragsnummernDieBeginnenMit(ServerParameter serverParameter, string anfang);
     }
 }

@@ -5,6 +5,7 @@ namespace ElvoNex.Datenzugriff
 {
     public interface IBpagMapper : IDatenMapper<Bpag>
     {
+        System.DateTime? ErmittleNaechstenLieferterminFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
         int AktualisiereEkKondition(ServerParameter serverParameter, BuchungDispoEkKonditionen buchung, BuchungDispoEkKonditionenPosition position);
     }
 }

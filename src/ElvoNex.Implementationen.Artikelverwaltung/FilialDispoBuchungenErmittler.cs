@@ -219,7 +219,7 @@ namespace Implementationen.Buchungen
         {
             try
             {
-                var filialAuftrag = _ErmittleAuftragkopfFuerDieFiliale(filiale.fili_fili);
+                var filialAuftrag = _ErmittleAuftragkopfFuerDieFiliale((int)filiale.fili_fili);
                 if (filialAuftrag == null)
                 {
                     ergebnis.Status = ErgebnisStatusEnum.Fehlschlag;

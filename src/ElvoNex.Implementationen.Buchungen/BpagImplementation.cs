@@ -1,3 +1,4 @@
+using System;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Implementationen;
@@ -13,6 +14,12 @@ namespace ElvoNex.Implementationen.Buchungen
 
         public BpagImplementation(IBpagMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+        }
+
+        public DateTime? ErmittleNaechstenLieferterminFuer(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.ErmittleNaechstenLieferterminFuer(parameter, keyAgru, keyAaus);
         }
     }
 }

@@ -42,6 +42,14 @@ namespace ElvoNex.Implementationen.Buchungen
             return Math.Round(ekBrutto * (100m - rabatt) / 100m + kosten, 2);
         }
 
+        public void BerechneEkNettoFuer(IEnumerable<BuchungDispoPlusPosition> positionen, ErweiterteRabattParameter rabattParameter)
+        {
+            foreach (var position in positionen ?? new List<BuchungDispoPlusPosition>())
+            {
+                position.EkNetto = BerechneEkNetto(position.KeyFili, position.EkBrutto, position.EkKosten, rabattParameter);
+            }
+        }
+
         private static IEnumerable<Akek> _GueltigeKonditionen(int keyFili, IEnumerable<Akek> konditionen)
         {
             return (konditionen ?? new List<Akek>())

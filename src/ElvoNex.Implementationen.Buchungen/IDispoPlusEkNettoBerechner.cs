@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Implementationen.Buchungen
@@ -9,5 +10,8 @@ namespace ElvoNex.Implementationen.Buchungen
 
         /// <summary>EK-Netto = EK-Brutto abzueglich Gesamtrabatt, plus Kosten, auf 2 Stellen.</summary>
         decimal BerechneEkNetto(int keyFili, decimal ekBrutto, decimal kosten, ErweiterteRabattParameter rabattParameter);
+
+        /// <summary>Setzt EkNetto jeder Position aus EkBrutto, EkKosten und den Konditionen ihrer Filiale.</summary>
+        void BerechneEkNettoFuer(IEnumerable<BuchungDispoPlusPosition> positionen, ErweiterteRabattParameter rabattParameter);
     }
 }

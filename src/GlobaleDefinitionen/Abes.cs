@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -13,5 +14,8 @@ namespace GlobaleDefinitionen
         [DataMember] public byte abes_pos_ref { get; set; }
         [DataMember] public decimal abes_m_dispo { get; set; }
         [DataMember] public decimal abes_m_bestand { get; set; }
+        [DataMember] public int abes_min_best { get; set; }
+        [DataMember] public int abes_max_best { get; set; }
+        [DataMember] public DateTime? abes_editdat { get; set; }
     }
 }

@@ -12,6 +12,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_anr { get; set; }
         [DataMember] public string agru_warengrp { get; set; }
         [DataMember] public short agru_key_saison { get; set; }
+        [DataMember] public int agru_key_lief { get; set; }
+        [DataMember] public string agru_gg { get; set; }
         [DataMember] public string agru_branche { get; set; }
         [DataMember] public string agru_erlebnis { get; set; }
         [DataMember] public string agru_fkat { get; set; }

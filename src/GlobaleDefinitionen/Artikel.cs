@@ -10,5 +10,12 @@ namespace GlobaleDefinitionen
         [DataMember] public Aaus Ausfuehrung { get; set; }
         [DataMember] public string Lfdnr { get; set; }
         [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
+        [DataMember] public Artikelpreise Artikelpreise { get; set; }
+
+        /// <summary>Die Preise aus Artikelpreise (null, solange es keine gibt).</summary>
+        public System.Collections.ObjectModel.ObservableCollection<PreisPosition> Preise
+        {
+            get { return Artikelpreise == null ? null : Artikelpreise.Preise; }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -9,7 +10,14 @@ namespace GlobaleDefinitionen
         [DataMember] public short bkop_mandant { get; set; }
         [DataMember] public int bkop_bestnr { get; set; }
         [DataMember] public int bkop_key_lief { get; set; }
-        [DataMember] public int bkop_auftragsnr { get; set; }
+        [DataMember] public string bkop_auftragsnr { get; set; }
+        [DataMember] public byte bkop_bestart { get; set; }
+        [DataMember] public byte bkop_statusbest { get; set; }
+        [DataMember] public byte bkop_statuswe { get; set; }
+        [DataMember] public DateTime? bkop_bestellt { get; set; }
+        [DataMember] public bool bkop_filialauftrag { get; set; }
+        [DataMember] public bool bkop_vorl_auftrag { get; set; }
+        [DataMember] public string bkop_memo { get; set; }
         [DataMember] public short bkop_key_saison { get; set; }
         [DataMember] public int bkop_key_vert { get; set; }
         [DataMember] public string bkop_beig { get; set; }

@@ -23,5 +23,9 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal bpag_ek_kosten { get; set; }
         [DataMember] public decimal bpag_vk_soll_brutto { get; set; }
         [DataMember] public int? bpag_key_akez { get; set; }
+        [DataMember] public decimal bpag_ek_lief { get; set; }
+        [DataMember] public decimal bpag_kurs { get; set; }
+        [DataMember] public string bpag_waer { get; set; }
+        [DataMember] public int? bpag_key_prak { get; set; }
     }
 }

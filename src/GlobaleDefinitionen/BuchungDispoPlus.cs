@@ -1,14 +1,30 @@
+using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Eine Dispo-Plus-Buchung; hier mit dem, was zu ihr gedruckt wird (die Dispobuchung selbst kommt mit dem Dispo-Buchungsbereich).</summary>
     [DataContract]
-    public class BuchungDispoPlus : IBuchung
+    public class BuchungDispoPlus : IBuchungDispoPlus
     {
+        public BuchungDispoPlus()
+        {
+            Positionen = new List<BuchungDispoPlusPosition>();
+        }
+
         [DataMember] public ServerParameter Parameter { get; set; }
+        [DataMember] public int KeyAgru { get; set; }
+        [DataMember] public byte KeyAaus { get; set; }
+        [DataMember] public int Bestellnummer { get; set; }
+        [DataMember] public DateTime Liefertermin { get; set; }
+        [DataMember] public string Waehrung { get; set; }
+        [DataMember] public string Katalognummer { get; set; }
+        [DataMember] public string Warengruppe { get; set; }
+        [DataMember] public int KeyVert { get; set; }
         [DataMember] public bool DruckeKarteiKarte { get; set; }
         [DataMember] public bool DruckeLieferschein { get; set; }
         [DataMember] public bool DruckeEtikett { get; set; }
+        [DataMember] public ErweiterteRabattParameter Einkaufskonditionen { get; set; }
+        [DataMember] public IList<BuchungDispoPlusPosition> Positionen { get; set; }
     }
 }

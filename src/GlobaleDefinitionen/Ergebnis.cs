@@ -14,6 +14,16 @@ namespace GlobaleDefinitionen
 
         [DataMember] public FehlerObjekt Fehler { get; set; }
 
+        /// <summary>Erfolg, Fehlschlag (erwarteter Fehler) oder Fehler (unerwartet, z. B. eine Ausnahme).</summary>
+        [DataMember] public ErgebnisStatusEnum Status { get; set; }
+
+        /// <summary>Ein unerwarteter Fehler: Status Fehler oder eine Meldung mit FehlerNummer.UnerwarteterFehler.</summary>
+        public bool FatalFehlerhaft()
+        {
+            return Status == ErgebnisStatusEnum.Fehler
+                   || (Fehler != null && Fehler.Fehlermeldungen != null && Fehler.Fehlermeldungen.Exists(x => x.Nummer == FehlerNummer.UnerwarteterFehler));
+        }
+
         public bool Erfolgreich()
         {
             return !Fehlerhaft();
@@ -41,7 +51,7 @@ namespace GlobaleDefinitionen
 
         public static Ergebnis Fehlschlag(FehlerObjekt fehler)
         {
-            return new Ergebnis { Fehler = fehler ?? new FehlerObjekt() };
+            return new Ergebnis { Fehler = fehler ?? new FehlerObjekt(), Status = ErgebnisStatusEnum.Fehlschlag };
         }
 
         public static Ergebnis Fehlschlag(string fehlermeldung, string details = null)
@@ -56,7 +66,9 @@ namespace GlobaleDefinitionen
 
         public static Ergebnis UnerwarteterFehler(string fehlermeldung)
         {
-            return Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+            var ergebnis = Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+            ergebnis.Status = ErgebnisStatusEnum.Fehler;
+            return ergebnis;
         }
 
     }
@@ -79,7 +91,7 @@ namespace GlobaleDefinitionen
 
         public static Ergebnis<T> Fehlschlag(FehlerObjekt fehler, T inhalt)
         {
-            return new Ergebnis<T> { Fehler = fehler ?? new FehlerObjekt(), Inhalt = inhalt };
+            return new Ergebnis<T> { Fehler = fehler ?? new FehlerObjekt(), Inhalt = inhalt, Status = ErgebnisStatusEnum.Fehlschlag };
         }
 
         public static new Ergebnis<T> Fehlschlag(string fehlermeldung, string details = null)
@@ -94,7 +106,9 @@ namespace GlobaleDefinitionen
 
         public static new Ergebnis<T> UnerwarteterFehler(string fehlermeldung)
         {
-            return Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+            var ergebnis = Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
+            ergebnis.Status = ErgebnisStatusEnum.Fehler;
+            return ergebnis;
         }
     }
 }

@@ -4,5 +4,20 @@ namespace GlobaleDefinitionen
     {
         /// <summary>Der Lieferant der letzten Bestellung (hoechste bkop_bestnr), die den Artikel enthaelt; null, wenn keine.</summary>
         int? HoleKeyLiefDerLetztenBestellungFuer(ServerParameter parameter, int keyAgru);
+
+        /// <summary>Speichert einen geaenderten Auftrag (Status Geaendert).</summary>
+        FehlerObjekt AktualisiereAuftrag(ServerParameter parameter, Bkop auftrag);
+
+        /// <summary>Ein neuer, noch nicht gespeicherter offener Auftrag des Lieferanten; Speichere vergibt bkop_bestnr.</summary>
+        Bkop ErstelleNeuenAuftrag(ServerParameter parameter, int keyLief);
+
+        /// <summary>Der zuletzt bestellte offene Auftrag (bkop_statuswe = 0) des Lieferanten, sonst null.</summary>
+        Bkop HoleJuengstenOffenenAuftrag(ServerParameter parameter, int keyLief);
+
+        /// <summary>Die groesste Auftragsnummer, die mit auftragsnummer beginnt (ohne Gross-/Kleinschreibung), sonst null.</summary>
+        string HoleLetzteAuftragsnummer(ServerParameter parameter, string auftragsnummer);
+
+        /// <summary>Alle Auftragsnummern "{auftragsnummer}_…".</summary>
+        System.Collections.Generic.IList<string> HoleAuftragsnummern(ServerParameter parameter, string auftragsnummer);
     }
 }

@@ -2,5 +2,7 @@ namespace GlobaleDefinitionen
 {
     public interface IBpagService : IImplementation<Bpag>
     {
+        /// <summary>Der frueheste Liefertermin ab heute (bpar_liefzeit) der offenen Dispos des Artikels, sonst null.</summary>
+        System.DateTime? ErmittleNaechstenLieferterminFuer(ServerParameter parameter, int keyAgru, byte keyAaus);
     }
 }

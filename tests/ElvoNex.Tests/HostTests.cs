@@ -54,6 +54,15 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre("DELETE FROM dbo.brie; INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_agru, brie_importstatus) VALUES (1, 9, -1, 3)");
             var brie = new ChannelFactory<IBrieService>(binding, "http://127.0.0.1:" + port + "/BrieImplementation").CreateChannel();
             Assert.Equal(1, brie.ErmittleAnzahlNochZuVerarbeitendeArtikel(Datenbank.Parameter, 9));
+
+            // be-a: offene Dispos eines Lieferanten ueber WCF
+            Datenbank.Fuehre(@"DELETE FROM dbo.bkop; DELETE FROM dbo.bpar; DELETE FROM dbo.bpag; DELETE FROM dbo.fili;
+                INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_kurz) VALUES (1, 10, 'F10');
+                INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr) VALUES (1, 500, 5, 'A500');
+                INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus) VALUES (1, 500, 1, 100, 1);
+                INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge) VALUES (1, 500, 1, 10, 3, 100, 1, 2)");
+            var offeneDispos = Dienste.Kanal<IOffeneDisposService>("OffeneDisposImplementation");
+            Assert.Equal("A500", offeneDispos.HoleOffeneDisposVonLieferant(Datenbank.Parameter, 5).Single().bkop_Auftragsnr);
         }
     }
 }

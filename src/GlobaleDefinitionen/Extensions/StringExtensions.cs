@@ -24,6 +24,13 @@ namespace GlobaleDefinitionen.Extensions
             return text == null || text.Length <= laenge ? text : text.Substring(0, laenge);
         }
 
+        /// <summary>Eine Eingabe als LIKE-Muster "beginnt mit": "*" wird "%", am Ende steht "%".</summary>
+        public static string PasseAnFuerInSuche(this string text)
+        {
+            var muster = (text ?? string.Empty).Trim().Replace('*', '%');
+            return muster.EndsWith("%") ? muster : muster + "%";
+        }
+
         /// <summary>Der Text ohne ende, wenn er damit endet.</summary>
         public static string EntferneAmEnde(this string text, string ende)
         {

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+using GlobaleDefinitionen.Interfaces.Buchungen;
+
+namespace ElvoNex.Implementationen.Buchungen
+{
+    /// <summary>
+    /// Bucht Dispo plus: je Buchung muss der Auftrag bkop_bestnr = Bestellnummer vorhanden und offen sein; der Auftragsartikel
+    /// (bpar) wird gefunden oder angelegt, je Position (Menge != 0) die bpag-Zeile erhoeht oder angelegt und abes_m_dispo erhoeht.
+    /// Ohne Datenzugriff in einer eigenen Transaktion, die bei einem Fehler zurueckgerollt wird.
+    /// </summary>
+    public class DispoPlusImplementation : IDispoPlusService
+    {
+        private readonly IDispoBuchungMapper _Mapper;
+        private readonly IDbSessionFactory _SessionFactory;
+
+        public DispoPlusImplementation() : this(new DispoBuchungMapper(), new DbSessionFactory())
+        {
+        }
+
+        public DispoPlusImplementation(IDispoBuchungMapper mapper, IDbSessionFactory sessionFactory)
+        {
+            _Mapper = mapper;
+            _SessionFactory = sessionFactory;
+        }
+
+        public FehlerObjekt Buche(IList<BuchungDispoPlus> buchungen)
+        {
+            try
+            {
+                return _SessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => Buche(buchungen, dbZugriff));
+            }
+            catch (Exception ex)
+            {
+                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
+                return new FehlerObjekt(ex.Message);
+            }
+        }
+
+        public FehlerObjekt Buche(IList<BuchungDispoPlus> buchungen, IDbZugriff dbZugriff)
+        {
+            var fehler = new FehlerObjekt();
+            try
+            {
+                _Mapper.InitialisiereMapper(dbZugriff);
+                foreach (var buchung in buchungen ?? new List<BuchungDispoPlus>())
+                {
+                    fehler.AddRange(_Buche(buchung));
+                }
+            }
+            catch (Exception ex)
+            {
+                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
+                fehler.Add(ex.Message);
+            }
+            return fehler;
+        }
+
+        private FehlerObjekt _Buche(BuchungDispoPlus buchung)
+        {
+            if (buchung == null || buchung.Positionen == null || !buchung.Positionen.Any(x => x.Menge != 0))
+            {
+                return new FehlerObjekt();
+            }
+            if (buchung.Parameter == null)
+            {
+                return new FehlerObjekt("Die Buchung hat keine Serverparameter.");
+            }
+            var auftrag = _Mapper.HoleAuftrag(buchung.Parameter, buchung.Bestellnummer);
+            if (auftrag == null)
+            {
+                return new FehlerObjekt(string.Format("Der Auftrag {0} ist nicht vorhanden.", buchung.Bestellnummer));
+            }
+            if (auftrag.bkop_statuswe != (byte)BkopStatuswe.Offen)
+            {
+                return new FehlerObjekt(string.Format("Der Auftrag {0} ist nicht offen.", auftrag.bkop_auftragsnr));
+            }
+            var laufendeNummer = _Mapper.ErmittleOderErstelleAuftragsartikel(buchung.Parameter, buchung);
+            foreach (var position in buchung.Positionen.Where(x => x.Menge != 0))
+            {
+                _Mapper.BucheDispoPlusPosition(buchung.Parameter, buchung, laufendeNummer, position);
+            }
+            return new FehlerObjekt();
+        }
+
+        private static string _BenutzerAus(IList<BuchungDispoPlus> buchungen)
+        {
+            var buchung = buchungen == null ? null : buchungen.FirstOrDefault(x => x != null && x.Parameter != null);
+            return buchung == null ? string.Empty : buchung.Parameter.UserId;
+        }
+    }
+}
