@@ -1242,3 +1242,65 @@ CREATE TABLE dbo.prak (
     prak_additiv  boolean      NOT NULL DEFAULT false,
     PRIMARY KEY (prak_mandant, prak_key_prak, prak_posnr)
 );
+
+-- marketplace price actions: head (mpak) and an article variant on a marketplace in it (mpap)
+CREATE TABLE dbo.mpak (
+    mpak_mandant                smallint  NOT NULL,
+    mpak_key_mpak               integer   NOT NULL,
+    mpak_nummer                 integer   NOT NULL,
+    mpak_von                    timestamp NOT NULL,
+    mpak_bis                    timestamp,
+    mpak_status                 smallint  NOT NULL DEFAULT 0,
+    mpak_filter                 text,
+    mpak_nos                    smallint  NOT NULL DEFAULT 0,
+    mpak_ohne_bestand_laden     boolean   NOT NULL DEFAULT false,
+    mpak_aktive_artikel_in_mapl boolean   NOT NULL DEFAULT false,
+    mpak_zeitraum_von           timestamp,
+    mpak_zeitraum_bis           timestamp,
+    mpak_aq_von                 numeric(12, 2),
+    mpak_aq_bis                 numeric(12, 2),
+    mpak_profitability_von      numeric(12, 2),
+    mpak_profitability_bis      numeric(12, 2),
+    mpak_uebernahmedatum        timestamp,
+    PRIMARY KEY (mpak_mandant, mpak_key_mpak)
+);
+
+CREATE TABLE dbo.mpap (
+    mpap_mandant         smallint NOT NULL,
+    mpap_key_mpak        integer  NOT NULL,
+    mpap_key_mpap        integer  NOT NULL,
+    mpap_key_agru        integer  NOT NULL,
+    mpap_key_aaus        smallint NOT NULL,
+    mpap_key_mapl        integer  NOT NULL,
+    mpap_ek_brutto       numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_ek_netto        numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_vk_akt          numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_vk_mp           numeric(12, 2),
+    mpap_vk_neu          numeric(12, 2),
+    mpap_kalkulation     numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_neu_kalkulation numeric(12, 2),
+    mpap_bestand         integer  NOT NULL DEFAULT 0,
+    mpap_aq_prozent      numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_prof_prozent    numeric(12, 2) NOT NULL DEFAULT 0,
+    mpap_weggefallen_am  timestamp,
+    PRIMARY KEY (mpap_mandant, mpap_key_mpap)
+);
+
+-- article variants listed on a marketplace
+CREATE TABLE dbo.ampl (
+    ampl_mandant  smallint NOT NULL,
+    ampl_key_agru integer  NOT NULL,
+    ampl_key_aaus smallint NOT NULL,
+    ampl_key_mapl integer  NOT NULL,
+    PRIMARY KEY (ampl_mandant, ampl_key_agru, ampl_key_aaus, ampl_key_mapl)
+);
+
+-- list settings: the columns of a list type
+CREATE TABLE dbo.ferg (
+    ferg_mandant        smallint NOT NULL,
+    ferg_key_ferg       integer  NOT NULL,
+    ferg_listentyp      varchar(10),
+    ferg_listenreferenz smallint NOT NULL,
+    ferg_sichtbar       boolean  NOT NULL DEFAULT true,
+    PRIMARY KEY (ferg_mandant, ferg_key_ferg, ferg_listenreferenz)
+);

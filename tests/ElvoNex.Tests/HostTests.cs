@@ -63,6 +63,9 @@ namespace ElvoNex.Tests
                 INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge) VALUES (1, 500, 1, 10, 3, 100, 1, 2)");
             var offeneDispos = Dienste.Kanal<IOffeneDisposService>("OffeneDisposImplementation");
             Assert.Equal("A500", offeneDispos.HoleOffeneDisposVonLieferant(Datenbank.Parameter, 5).Single().bkop_Auftragsnr);
+            Datenbank.Fuehre("DELETE FROM dbo.mpak; INSERT INTO dbo.mpak (mpak_mandant, mpak_key_mpak, mpak_nummer, mpak_von) VALUES (1, 4, 4, '2026-01-01'); DELETE FROM dbo.makro");
+            Assert.Equal(4, Dienste.Kanal<IMarktplatzPreiseAktionService>("MpaAktionImplementation").HoleKopfFuer(Datenbank.Parameter, 4).mpak_nummer);
+            Assert.Equal(100m, Dienste.Kanal<IMpaReduzierungsMatrixImplementation>("MpaReduzierungsMatrixImplementation").LadeListe(Datenbank.Parameter, ReduzierungsMatrixTyp.MarktplatzEk).Single().Bis);
         }
     }
 }

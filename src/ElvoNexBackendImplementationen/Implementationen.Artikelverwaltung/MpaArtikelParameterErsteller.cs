@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Datenzugriff;
+using ElvoNex.Tools;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Extensions;
 

@@ -3,6 +3,7 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using ElvoNex;
 using ElvoNex.Resourcen;
+using ElvoNex.Tools;
 using GlobaleDefinitionen;
 using System;
 

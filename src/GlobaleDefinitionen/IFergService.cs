@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Listeneinstellungen (ferg).</summary>
+    public interface IFergService : IImplementation<Ferg>
+    {
+    }
+}
