@@ -140,7 +140,15 @@ CREATE TABLE dbo.wgru (
     wgru_warengrp varchar(10) NOT NULL,
     wgru_bez      varchar(40),
     wgru_fedas    varchar(6),
-    wgru_kurz     varchar(10),
+    wgru_kurz     varchar(20),
+    wgru_kurz_kasse   varchar(20),
+    wgru_prlg         varchar(1),
+    wgru_datev_kost1  varchar(10),
+    wgru_datev_kost2  varchar(10),
+    wgru_risiko       varchar(1),
+    wgru_key_mwkz     smallint NOT NULL DEFAULT 0,
+    wgru_editor       smallint NOT NULL DEFAULT 0,
+    wgru_editdat      timestamp,
     PRIMARY KEY (wgru_mandant, wgru_warengrp)
 );
 
@@ -148,6 +156,8 @@ CREATE TABLE dbo.absa (
     absa_mandant smallint NOT NULL,
     absa_absa varchar(10) NOT NULL,
     absa_bez varchar(40),
+    absa_editor smallint NOT NULL DEFAULT 0,
+    absa_editdat timestamp,
     PRIMARY KEY (absa_mandant, absa_absa)
 );
 
@@ -162,6 +172,8 @@ CREATE TABLE dbo.erle (
     erle_mandant smallint NOT NULL,
     erle_erlebnis varchar(10) NOT NULL,
     erle_bez varchar(40),
+    erle_editor smallint NOT NULL DEFAULT 0,
+    erle_editdat timestamp,
     PRIMARY KEY (erle_mandant, erle_erlebnis)
 );
 
@@ -169,6 +181,8 @@ CREATE TABLE dbo.farb (
     farb_mandant smallint NOT NULL,
     farb_farbe varchar(10) NOT NULL,
     farb_bez varchar(40),
+    farb_editor smallint NOT NULL DEFAULT 0,
+    farb_editdat timestamp,
     PRIMARY KEY (farb_mandant, farb_farbe)
 );
 
@@ -176,6 +190,8 @@ CREATE TABLE dbo.form (
     form_mandant smallint NOT NULL,
     form_form varchar(10) NOT NULL,
     form_bez varchar(40),
+    form_editor smallint NOT NULL DEFAULT 0,
+    form_editdat timestamp,
     PRIMARY KEY (form_mandant, form_form)
 );
 
@@ -183,6 +199,8 @@ CREATE TABLE dbo.futt (
     futt_mandant smallint NOT NULL,
     futt_futter varchar(10) NOT NULL,
     futt_bez varchar(40),
+    futt_editor smallint NOT NULL DEFAULT 0,
+    futt_editdat timestamp,
     PRIMARY KEY (futt_mandant, futt_futter)
 );
 
@@ -190,6 +208,8 @@ CREATE TABLE dbo.matr (
     matr_mandant smallint NOT NULL,
     matr_matr varchar(10) NOT NULL,
     matr_bez varchar(40),
+    matr_editor smallint NOT NULL DEFAULT 0,
+    matr_editdat timestamp,
     PRIMARY KEY (matr_mandant, matr_matr)
 );
 
@@ -197,6 +217,8 @@ CREATE TABLE dbo.sohl (
     sohl_mandant smallint NOT NULL,
     sohl_sohle varchar(10) NOT NULL,
     sohl_bez varchar(40),
+    sohl_editor smallint NOT NULL DEFAULT 0,
+    sohl_editdat timestamp,
     PRIMARY KEY (sohl_mandant, sohl_sohle)
 );
 
@@ -204,6 +226,8 @@ CREATE TABLE dbo.weit (
     weit_mandant smallint NOT NULL,
     weit_weite varchar(10) NOT NULL,
     weit_bez varchar(40),
+    weit_editor smallint NOT NULL DEFAULT 0,
+    weit_editdat timestamp,
     PRIMARY KEY (weit_mandant, weit_weite)
 );
 
@@ -241,7 +265,10 @@ CREATE TABLE dbo.shbi (
 -- the Mandant's master data (ILN)
 CREATE TABLE dbo.mans (
     mans_mandant  smallint PRIMARY KEY,
-    mans_ilnummer varchar(13)
+    mans_ilnummer varchar(13),
+    mans_spr      varchar(3),
+    mans_land     varchar(3),
+    mans_hauswaer varchar(3)
 );
 
 -- marketplaces and their prices per article variant
@@ -728,6 +755,8 @@ CREATE TABLE dbo.trmk (
     trmk_mandant   smallint    NOT NULL,
     trmk_trademark varchar(10) NOT NULL,
     trmk_bez       varchar(40),
+    trmk_editor    smallint NOT NULL DEFAULT 0,
+    trmk_editdat   timestamp,
     PRIMARY KEY (trmk_mandant, trmk_trademark)
 );
 
@@ -1114,7 +1143,13 @@ CREATE TABLE dbo.brie (
     brie_etiketten_typ       varchar(49),
     brie_werbemittel         varchar(30),
     brie_serv_bez            varchar(50),
-    brie_bemerkung           text
+    brie_bemerkung           text,
+    brie_serv_serv           varchar(6),
+    brie_key_serv            integer,
+    brie_key_stkz            integer,
+    brie_key_kond            integer,
+    brie_fedasrefgg          varchar(7),
+    brie_fedasherkunft       smallint
 );
 
 CREATE TABLE dbo.lein (
@@ -1126,7 +1161,8 @@ CREATE TABLE dbo.lein (
 
 CREATE TABLE dbo.gebe (
     gebe_key_gebe smallint PRIMARY KEY,
-    gebe_fedas    boolean
+    gebe_fedas    boolean,
+    gebe_len_wgru smallint
 );
 
 CREATE TABLE dbo.funt (
@@ -1304,3 +1340,90 @@ CREATE TABLE dbo.ferg (
     ferg_sichtbar       boolean  NOT NULL DEFAULT true,
     PRIMARY KEY (ferg_mandant, ferg_key_ferg, ferg_listenreferenz)
 );
+
+-- sb-c: master data that the Standardbridge import creates or completes (besides absa, erle, farb, form, futt, matr,
+-- sohl, weit, trmk, wgru, kond and lief above): services, assortment codes, the supplier's address, VAT codes, and the
+-- size runs made from FEDAS size runs
+CREATE TABLE dbo.serv (
+    serv_mandant  smallint NOT NULL,
+    serv_key_serv integer  NOT NULL,
+    serv_serv     varchar(6),
+    serv_bez      varchar(50),
+    serv_editor   smallint NOT NULL DEFAULT 0,
+    serv_editdat  timestamp,
+    PRIMARY KEY (serv_mandant, serv_key_serv)
+);
+
+CREATE TABLE dbo.stkz (
+    stkz_mandant  smallint NOT NULL,
+    stkz_key_stkz integer  NOT NULL,
+    stkz_stkz     varchar(6),
+    stkz_bez      varchar(25),
+    stkz_editor   smallint NOT NULL DEFAULT 0,
+    stkz_editdat  timestamp,
+    PRIMARY KEY (stkz_mandant, stkz_key_stkz)
+);
+
+CREATE TABLE dbo.adre (
+    adre_key_adre   integer PRIMARY KEY,
+    adre_ansart     smallint,
+    adre_typ        smallint,
+    adre_land       varchar(3),
+    adre_name1      varchar(60),
+    adre_name2      varchar(60),
+    adre_memo       text,
+    adre_editor     smallint NOT NULL DEFAULT 0,
+    adre_editdat    timestamp,
+    adre_anrede     varchar(30),
+    adre_strasse    varchar(60),
+    adre_pofa       varchar(20),
+    adre_plz        varchar(10),
+    adre_plzpofa    varchar(10),
+    adre_ort        varchar(40),
+    adre_telefon    varchar(30),
+    adre_telefax    varchar(30),
+    adre_internet   varchar(100),
+    adre_email      varchar(100),
+    adre_anre       smallint,
+    adre_titel      varchar(30),
+    adre_infix      varchar(20),
+    adre_pofa_ort   varchar(40),
+    adre_hausnummer varchar(10),
+    adre_mobiltel   varchar(30),
+    adre_initials   varchar(10),
+    adre_kategorie  smallint
+);
+
+CREATE TABLE dbo.mwkz (
+    mwkz_key_mwkz smallint PRIMARY KEY,
+    mwkz_mwst_typ smallint
+);
+
+CREATE TABLE dbo.grga (
+    grga_mandant     smallint   NOT NULL,
+    grga_gg          varchar(7) NOT NULL,
+    grga_gg_herkunft varchar(7) NOT NULL,
+    grga_fedasrefgg  varchar(7),
+    grga_herkunft    smallint,
+    grga_editor      smallint   NOT NULL DEFAULT 0,
+    grga_editdat     timestamp,
+    PRIMARY KEY (grga_mandant, grga_gg)
+);
+
+-- SWR_ErzeugeFedasGg: the size run of the Standardbridge fedasgg (from herkunft, referring to fedasrefgg) gets its own
+-- size run: the next number from the key counter (schl, table grga) unless it has one; returns 0 (done)
+CREATE OR REPLACE FUNCTION dbo.SWR_ErzeugeFedasGg(mandant integer, userid integer, fedasgg text, fedasrefgg text, herkunft integer)
+    RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    neu integer;
+BEGIN
+    IF EXISTS (SELECT 1 FROM dbo.grga WHERE grga_mandant = mandant AND grga_gg_herkunft = fedasgg) THEN
+        RETURN 0;
+    END IF;
+    INSERT INTO dbo.schl (schl_mandant, schl_tabelle, schl_letzter) VALUES (mandant, 'grga', 1)
+        ON CONFLICT (schl_mandant, schl_tabelle) DO UPDATE SET schl_letzter = schl.schl_letzter + 1
+        RETURNING schl_letzter INTO neu;
+    INSERT INTO dbo.grga (grga_mandant, grga_gg, grga_gg_herkunft, grga_fedasrefgg, grga_herkunft, grga_editor, grga_editdat)
+        VALUES (mandant, neu::text, fedasgg, fedasrefgg, herkunft, userid, now());
+    RETURN 0;
+END $$;

@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short absa_mandant { get; set; }
         [DataMember] public string absa_absa { get; set; }
         [DataMember] public string absa_bez { get; set; }
+        [DataMember] public short absa_editor { get; set; }
+        [DataMember] public System.DateTime? absa_editdat { get; set; }
 
         public override string Key
         {

@@ -78,6 +78,12 @@ namespace GlobaleDefinitionen
         [DataMember] public string brie_etiketten_typ { get; set; }
         [DataMember] public string brie_werbemittel { get; set; }
         [DataMember] public string brie_serv_bez { get; set; }
+        [DataMember] public string brie_serv_serv { get; set; }
+        [DataMember] public int? brie_key_serv { get; set; }
+        [DataMember] public int? brie_key_stkz { get; set; }
+        [DataMember] public int? brie_key_kond { get; set; }
+        [DataMember] public string brie_fedasrefgg { get; set; }
+        [DataMember] public byte? brie_fedasherkunft { get; set; }
         [DataMember] public string brie_bemerkung { get; set; }
 
         /// <summary>Haengt die Meldung an die Fehlermeldungen der Zeile an (durch ein Leerzeichen getrennt).</summary>

@@ -39,6 +39,7 @@ namespace GlobaleDefinitionen
             return Fehlerhaft();
         }
 
+        /// <summary>Ob ein unerwarteter Fehler darunter ist.</summary>
         public override string ToString()
         {
             return Fehler == null ? string.Empty : Fehler.ToString();
@@ -109,6 +110,12 @@ namespace GlobaleDefinitionen
             var ergebnis = Fehlschlag(new FehlerObjekt(fehlermeldung, null, FehlerNummer.UnerwarteterFehler));
             ergebnis.Status = ErgebnisStatusEnum.Fehler;
             return ergebnis;
+        }
+
+        public static Ergebnis<T> UnerwarteterFehler(FehlerObjekt fehler)
+        {
+            fehler.Fehlermeldungen.ForEach(x => x.Nummer = FehlerNummer.UnerwarteterFehler);
+            return Fehlschlag(fehler);
         }
     }
 }

@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short erle_mandant { get; set; }
         [DataMember] public string erle_erlebnis { get; set; }
         [DataMember] public string erle_bez { get; set; }
+        [DataMember] public short erle_editor { get; set; }
+        [DataMember] public System.DateTime? erle_editdat { get; set; }
 
         public override string Key
         {

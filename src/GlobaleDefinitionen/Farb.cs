@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short farb_mandant { get; set; }
         [DataMember] public string farb_farbe { get; set; }
         [DataMember] public string farb_bez { get; set; }
+        [DataMember] public short farb_editor { get; set; }
+        [DataMember] public System.DateTime? farb_editdat { get; set; }
 
         public override string Key
         {

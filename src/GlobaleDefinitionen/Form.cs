@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short form_mandant { get; set; }
         [DataMember] public string form_form { get; set; }
         [DataMember] public string form_bez { get; set; }
+        [DataMember] public short form_editor { get; set; }
+        [DataMember] public System.DateTime? form_editdat { get; set; }
 
         public override string Key
         {

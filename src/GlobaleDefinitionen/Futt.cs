@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short futt_mandant { get; set; }
         [DataMember] public string futt_futter { get; set; }
         [DataMember] public string futt_bez { get; set; }
+        [DataMember] public short futt_editor { get; set; }
+        [DataMember] public System.DateTime? futt_editdat { get; set; }
 
         public override string Key
         {

@@ -7,5 +7,8 @@ namespace GlobaleDefinitionen
     {
         /// <summary>Die Hersteller, denen der Artikelimport seine Zeilen zuordnet: alle Lieferanten des Mandanten.</summary>
         ObservableCollection<Lief> HoleAlleFuerArtikelImport(ServerParameter parameter);
+
+        /// <summary>Die hoechste Lieferantennummer (lief_lief) des Mandanten, 0 ohne Lieferanten.</summary>
+        decimal ErmittleMaxLieferantennummer(ServerParameter parameter);
     }
 }

@@ -8,5 +8,8 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public short mans_mandant { get; set; }
         [DataMember] public string mans_ilnummer { get; set; }
+        [DataMember] public string mans_spr { get; set; }
+        [DataMember] public string mans_land { get; set; }
+        [DataMember] public string mans_hauswaer { get; set; }
     }
 }

@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short matr_mandant { get; set; }
         [DataMember] public string matr_matr { get; set; }
         [DataMember] public string matr_bez { get; set; }
+        [DataMember] public short matr_editor { get; set; }
+        [DataMember] public System.DateTime? matr_editdat { get; set; }
 
         public override string Key
         {

@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short sohl_mandant { get; set; }
         [DataMember] public string sohl_sohle { get; set; }
         [DataMember] public string sohl_bez { get; set; }
+        [DataMember] public short sohl_editor { get; set; }
+        [DataMember] public System.DateTime? sohl_editdat { get; set; }
 
         public override string Key
         {

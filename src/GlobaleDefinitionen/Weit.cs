@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short weit_mandant { get; set; }
         [DataMember] public string weit_weite { get; set; }
         [DataMember] public string weit_bez { get; set; }
+        [DataMember] public short weit_editor { get; set; }
+        [DataMember] public System.DateTime? weit_editdat { get; set; }
 
         public override string Key
         {

@@ -10,6 +10,15 @@ namespace GlobaleDefinitionen
         [DataMember] public string wgru_warengrp { get; set; }
         [DataMember] public string wgru_bez { get; set; }
         [DataMember] public string wgru_fedas { get; set; }
+        [DataMember] public string wgru_kurz { get; set; }
+        [DataMember] public string wgru_kurz_kasse { get; set; }
+        [DataMember] public string wgru_prlg { get; set; }
+        [DataMember] public string wgru_datev_kost1 { get; set; }
+        [DataMember] public string wgru_datev_kost2 { get; set; }
+        [DataMember] public string wgru_risiko { get; set; }
+        [DataMember] public short wgru_key_mwkz { get; set; }
+        [DataMember] public short wgru_editor { get; set; }
+        [DataMember] public System.DateTime? wgru_editdat { get; set; }
 
         public override string Key
         {

@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class AbsaImplementation : ImplementationenBasis<Absa, DatenMapper<Absa>>, IImplementation<Absa>
+    public class AbsaImplementation : ImplementationenBasis<Absa, DatenMapper<Absa>>, IAbsaService
     {
-        public AbsaImplementation() : base(new DatenMapper<Absa>())
+        public AbsaImplementation() : base(new StammdatenMapper<Absa>("absa_mandant", "absa_absa"))
         {
         }
 

@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class ErleImplementation : ImplementationenBasis<Erle, DatenMapper<Erle>>, IImplementation<Erle>
+    public class ErleImplementation : ImplementationenBasis<Erle, DatenMapper<Erle>>, IErleService
     {
-        public ErleImplementation() : base(new DatenMapper<Erle>())
+        public ErleImplementation() : base(new StammdatenMapper<Erle>("erle_mandant", "erle_erlebnis"))
         {
         }
 

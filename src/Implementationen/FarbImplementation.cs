@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class FarbImplementation : ImplementationenBasis<Farb, DatenMapper<Farb>>, IImplementation<Farb>
+    public class FarbImplementation : ImplementationenBasis<Farb, DatenMapper<Farb>>, IFarbService
     {
-        public FarbImplementation() : base(new DatenMapper<Farb>())
+        public FarbImplementation() : base(new StammdatenMapper<Farb>("farb_mandant", "farb_farbe"))
         {
         }
 

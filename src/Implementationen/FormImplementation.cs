@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class FormImplementation : ImplementationenBasis<Form, DatenMapper<Form>>, IImplementation<Form>
+    public class FormImplementation : ImplementationenBasis<Form, DatenMapper<Form>>, IFormService
     {
-        public FormImplementation() : base(new DatenMapper<Form>())
+        public FormImplementation() : base(new StammdatenMapper<Form>("form_mandant", "form_form"))
         {
         }
 

@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class FuttImplementation : ImplementationenBasis<Futt, DatenMapper<Futt>>, IImplementation<Futt>
+    public class FuttImplementation : ImplementationenBasis<Futt, DatenMapper<Futt>>, IFuttService
     {
-        public FuttImplementation() : base(new DatenMapper<Futt>())
+        public FuttImplementation() : base(new StammdatenMapper<Futt>("futt_mandant", "futt_futter"))
         {
         }
 

@@ -5,7 +5,7 @@ namespace Implementationen
 {
     public class KondImplementation : ImplementationenBasis<Kond, DatenMapper<Kond>>, IKondService
     {
-        public KondImplementation() : base(new DatenMapper<Kond>())
+        public KondImplementation() : base(new StammdatenMapper<Kond>("kond_mandant", "kond_key_kond"))
         {
         }
 

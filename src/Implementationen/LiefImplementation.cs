@@ -4,19 +4,25 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class LiefImplementation : ImplementationenBasis<Lief, DatenMapper<Lief>>, ILiefService
+    public class LiefImplementation : ImplementationenBasis<Lief, LiefMapper>, ILiefService
     {
-        public LiefImplementation() : base(new DatenMapper<Lief>())
+        public LiefImplementation() : base(new LiefMapper())
         {
         }
 
-        public LiefImplementation(DatenMapper<Lief> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        public LiefImplementation(LiefMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
         }
 
         public ObservableCollection<Lief> HoleAlleFuerArtikelImport(ServerParameter parameter)
         {
             return HoleAlleFuerFilter(parameter, new[] { Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "lief_mandant", parameter.Mandant) });
+        }
+
+        public decimal ErmittleMaxLieferantennummer(ServerParameter parameter)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.ErmittleMaxLieferantennummer(parameter);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -11,6 +12,11 @@ namespace Implementationen
 
         public MansImplementation(MansMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+        }
+
+        public Mans HoleStandardwerteMitBezeichnung(ServerParameter parameter)
+        {
+            return HoleAlle(parameter).FirstOrDefault();
         }
     }
 }

@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class MatrImplementation : ImplementationenBasis<Matr, DatenMapper<Matr>>, IImplementation<Matr>
+    public class MatrImplementation : ImplementationenBasis<Matr, DatenMapper<Matr>>, IMatrService
     {
-        public MatrImplementation() : base(new DatenMapper<Matr>())
+        public MatrImplementation() : base(new StammdatenMapper<Matr>("matr_mandant", "matr_matr"))
         {
         }
 

@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class SohlImplementation : ImplementationenBasis<Sohl, DatenMapper<Sohl>>, IImplementation<Sohl>
+    public class SohlImplementation : ImplementationenBasis<Sohl, DatenMapper<Sohl>>, ISohlService
     {
-        public SohlImplementation() : base(new DatenMapper<Sohl>())
+        public SohlImplementation() : base(new StammdatenMapper<Sohl>("sohl_mandant", "sohl_sohle"))
         {
         }
 

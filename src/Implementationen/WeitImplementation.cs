@@ -3,9 +3,9 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class WeitImplementation : ImplementationenBasis<Weit, DatenMapper<Weit>>, IImplementation<Weit>
+    public class WeitImplementation : ImplementationenBasis<Weit, DatenMapper<Weit>>, IWeitService
     {
-        public WeitImplementation() : base(new DatenMapper<Weit>())
+        public WeitImplementation() : base(new StammdatenMapper<Weit>("weit_mandant", "weit_weite"))
         {
         }
 

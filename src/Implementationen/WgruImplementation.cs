@@ -3,14 +3,20 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    public class WgruImplementation : ImplementationenBasis<Wgru, DatenMapper<Wgru>>, IImplementation<Wgru>
+    public class WgruImplementation : ImplementationenBasis<Wgru, WgruMapper>, IWgruService
     {
-        public WgruImplementation() : base(new DatenMapper<Wgru>())
+        public WgruImplementation() : base(new WgruMapper())
         {
         }
 
-        public WgruImplementation(DatenMapper<Wgru> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        public WgruImplementation(WgruMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+        }
+
+        public FehlerObjekt PruefeWarengruppenhierarchie(ServerParameter parameter)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.PruefeWarengruppenhierarchie(parameter);
         }
     }
 }

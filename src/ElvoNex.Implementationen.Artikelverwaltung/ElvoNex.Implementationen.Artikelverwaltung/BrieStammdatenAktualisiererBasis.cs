@@ -309,7 +309,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 
                 kennzeichen = string.Concat(buchstabe, i);
 
-                if (_VorhandeneStammdaten.All(cik => cik.Kennzeichen != kennzeichen))
+                if (_VorhandeneStammdaten.All(cik => cik.Key != kennzeichen))
                 {
                     break;
                 }
@@ -328,7 +328,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         protected virtual T1 _SucheAbbildung()
         {
             var gefundeneAbbildung = !string.IsNullOrWhiteSpace(_BrieNr)
-                ? _VorhandeneStammdaten.FirstOrDefault(cik => cik.Kennzeichen == _BrieNr) : default(T1);
+                ? _VorhandeneStammdaten.FirstOrDefault(cik => cik.Key == _BrieNr) : default(T1);
 
             if (!object.Equals(gefundeneAbbildung, null))
             {
@@ -345,7 +345,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 return false;
             }
 
-            return _VorhandeneStammdaten.Any(cik => cik.Kennzeichen == _BrieNr);
+            return _VorhandeneStammdaten.Any(cik => cik.Key == _BrieNr);
         }
 
         protected bool _BezeichnungInIposVorhanden()
@@ -375,7 +375,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 return _BezeichnungInIposVorhanden();
             }
 
-            return _VorhandeneStammdaten.Any(cik => cik.Kennzeichen == _BrieNr);
+            return _VorhandeneStammdaten.Any(cik => cik.Key == _BrieNr);
         }
 
         protected virtual bool _BrieStammdatenInIposNichtVorhanden()

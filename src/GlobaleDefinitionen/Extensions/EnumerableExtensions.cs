@@ -39,6 +39,19 @@ namespace GlobaleDefinitionen.Extensions
             return false;
         }
 
+        /// <summary>Je Schluessel das erste Element, in der Reihenfolge der Liste.</summary>
+        public static IEnumerable<T> DistinctBy<T, TSchluessel>(this IEnumerable<T> liste, Func<T, TSchluessel> schluessel)
+        {
+            var gesehen = new HashSet<TSchluessel>();
+            foreach (var element in liste)
+            {
+                if (gesehen.Add(schluessel(element)))
+                {
+                    yield return element;
+                }
+            }
+        }
+
         /// <summary>Haengt elemente an liste an (wie List&lt;T&gt;.AddRange, fuer jede Sammlung, etwa eine ObservableCollection).</summary>
         public static void AddRange<T>(this ICollection<T> liste, IEnumerable<T> elemente)
         {

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IAusfuehrerSwrErzeugeFedasGg
+    {
+        BuchungsergebnisSwrErzeugeFedasGg Execute(ServerParameter serverParameter, IBuchungsparameterSwrErzeugeFedasGg parameter);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Absatz (absa).</summary>
+    public interface IAbsaService : IImplementation<Absa>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Adressen (adre).</summary>
+    public interface IAdreService : IImplementation<Adre>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Erlebnis (erle).</summary>
+    public interface IErleService : IImplementation<Erle>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Farbe (farb).</summary>
+    public interface IFarbService : IImplementation<Farb>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Form (form).</summary>
+    public interface IFormService : IImplementation<Form>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Futter (futt).</summary>
+    public interface IFuttService : IImplementation<Futt>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Material (matr).</summary>
+    public interface IMatrService : IImplementation<Matr>
+    {
+    }
+}

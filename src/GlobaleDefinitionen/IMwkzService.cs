@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Mehrwertsteuerkennzeichen (mwkz).</summary>
+    public interface IMwkzService : IImplementation<Mwkz>
+    {
+    }
+}

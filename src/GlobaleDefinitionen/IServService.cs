@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Service (serv).</summary>
+    public interface IServService : IImplementation<Serv>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Sohle (sohl).</summary>
+    public interface ISohlService : IImplementation<Sohl>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Sortimentskennzeichen (stkz).</summary>
+    public interface IStkzService : IImplementation<Stkz>
+    {
+    }
+}

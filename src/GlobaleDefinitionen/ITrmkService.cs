@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Handelsmarke (trmk).</summary>
+    public interface ITrmkService : IImplementation<Trmk>
+    {
+    }
+}

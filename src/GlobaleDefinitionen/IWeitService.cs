@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Stammdaten Weite (weit).</summary>
+    public interface IWeitService : IImplementation<Weit>
+    {
+    }
+}

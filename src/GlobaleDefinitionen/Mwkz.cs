@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Ein Mehrwertsteuerkennzeichen (Tabelle mwkz).</summary>
+    [DataContract]
+    public class Mwkz : AbbildungBasis
+    {
+        [DataMember] public short mwkz_key_mwkz { get; set; }
+    }
+}

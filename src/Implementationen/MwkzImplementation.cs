@@ -1,0 +1,12 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class MwkzImplementation : ImplementationenBasis<Mwkz, DatenMapper<Mwkz>>, IMwkzService
+    {
+        public MwkzImplementation() : base(new DatenMapper<Mwkz>())
+        {
+        }
+    }
+}
