@@ -89,6 +89,10 @@ CREATE TABLE dbo.agru (
     agru_matchcode  integer,
     agru_risiko     varchar(10),
     agru_memo       text,
+    agru_fedas      varchar(6),
+    agru_edi_artikel boolean NOT NULL DEFAULT false,
+    agru_anlagedatum timestamp,
+    agru_editor     smallint NOT NULL DEFAULT 0,
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -108,6 +112,19 @@ CREATE TABLE dbo.aaus (
     aaus_bild_name  varchar(100),
     aaus_nos_aktiv  boolean,
     aaus_war_eing_dat timestamp,
+    aaus_min_index    smallint,
+    aaus_max_index    smallint,
+    aaus_originalbild varchar(100),
+    aaus_nos_mindestmenge integer NOT NULL DEFAULT 0,
+    aaus_ordernr      varchar(30),
+    aaus_noos_nl      boolean NOT NULL DEFAULT false,
+    aaus_onlineartikel boolean NOT NULL DEFAULT false,
+    aaus_imp_art      varchar(10),
+    aaus_herst_anr    varchar(30),
+    aaus_aktion       smallint,
+    aaus_anlagedatum  timestamp,
+    aaus_editor       smallint NOT NULL DEFAULT 0,
+    aaus_editdat      timestamp,
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -389,6 +406,12 @@ CREATE TABLE dbo.attr (
     attr_bild_id  integer,
     attr_editor   smallint,
     attr_editdat  timestamp,
+    attr_oss      boolean NOT NULL DEFAULT false,
+    attr_geschlecht integer,
+    attr_export_schuhe24 boolean NOT NULL DEFAULT false,
+    attr_nos_faehig boolean NOT NULL DEFAULT false,
+    attr_eveinheit varchar(10),
+    attr_wwsident varchar(30),
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
 );
 
@@ -737,6 +760,7 @@ CREATE TABLE dbo.abes (
     abes_min_best   integer       NOT NULL DEFAULT 0,
     abes_max_best   integer       NOT NULL DEFAULT 0,
     abes_editdat    timestamp,
+    abes_m_reserviert numeric(12,3) NOT NULL DEFAULT 0,
     PRIMARY KEY (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref)
 );
 
@@ -1427,3 +1451,25 @@ BEGIN
         VALUES (mandant, neu::text, fedasgg, fedasrefgg, herkunft, userid, now());
     RETURN 0;
 END $$;
+
+-- FEDAS: warengroup per FEDAS code (fwgr), article genders (ages); document positions (blgp)
+CREATE TABLE dbo.fwgr (
+    fwgr_mandant  smallint   NOT NULL,
+    fwgr_fedas    varchar(6) NOT NULL,
+    fwgr_warengrp varchar(10),
+    PRIMARY KEY (fwgr_mandant, fwgr_fedas)
+);
+
+CREATE TABLE dbo.ages (
+    ages_mandant    smallint NOT NULL,
+    ages_geschlecht integer  NOT NULL,
+    PRIMARY KEY (ages_mandant, ages_geschlecht)
+);
+
+CREATE TABLE dbo.blgp (
+    blgp_mandant  smallint NOT NULL,
+    blgp_key_blgp integer  NOT NULL,
+    blgp_key_agru integer  NOT NULL,
+    blgp_erledigt boolean  NOT NULL DEFAULT false,
+    PRIMARY KEY (blgp_mandant, blgp_key_blgp)
+);

@@ -20,6 +20,16 @@ namespace ElvoNex.Datenzugriff
             _SqlSelectAlle = "SELECT * FROM dbo.abes WHERE abes_mandant = @Mandant " + PlatzhalterWhere;
         }
 
+        public Abes ErmittleBestandssummenFuer(ServerParameter serverParameter, int keyAgru)
+        {
+            return _HoleAlleFuerFilter(serverParameter,
+                Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.Gleich, "abes_key_agru", keyAgru), @"
+SELECT SUM(abes_m_bestand) AS abes_m_bestand, SUM(abes_m_dispo) AS abes_m_dispo, SUM(abes_m_leihgabe) AS abes_m_leihgabe,
+       SUM(abes_m_transfer) AS abes_m_transfer, SUM(abes_m_reserviert) AS abes_m_reserviert
+  FROM dbo.abes WITH (NOLOCK)
+ WHERE abes_mandant = @Mandant " + PlatzhalterWhere)[0];
+        }
+
         protected override IDataParameter[] _ErstelleParameterListeFuerLoeschung(Abes element)
         {
             return new IDataParameter[]

@@ -7,7 +7,7 @@ namespace ElvoNex.Datenzugriff
     /// <summary>Ob es zu einer Ausfuehrung eines Artikels Bestandsbuchungen (bkor) gibt.</summary>
     public class ArtikelBebuchtErmittler : IArtikelBebuchtErmittler
     {
-        private IDbZugriff _DbZugriff;
+        protected IDbZugriff _DbZugriff;
 
         public ArtikelBebuchtErmittler()
         {

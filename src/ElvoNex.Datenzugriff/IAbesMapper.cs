@@ -4,5 +4,6 @@ namespace ElvoNex.Datenzugriff
 {
     public interface IAbesMapper : IDatenMapper<Abes>
     {
+        Abes ErmittleBestandssummenFuer(ServerParameter serverParameter, int keyAgru);
     }
 }

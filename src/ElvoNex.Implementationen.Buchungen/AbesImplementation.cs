@@ -14,5 +14,10 @@ namespace ElvoNex.Implementationen.Buchungen
         public AbesImplementation(IAbesMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
         }
+
+        public Abes ErmittleBestandssummenFuer(ServerParameter parameter, int keyAgru)
+        {
+            return Mapper.ErmittleBestandssummenFuer(parameter, keyAgru);
+        }
     }
 }

@@ -21,5 +21,21 @@ namespace GlobaleDefinitionen
         [DataMember] public bool? aaus_nos_aktiv { get; set; }
         [DataMember] public string aaus_bild_name { get; set; }
         [DataMember] public DateTime? aaus_war_eing_dat { get; set; }
+        [DataMember] public byte? aaus_min_index { get; set; }
+        [DataMember] public byte? aaus_max_index { get; set; }
+        [DataMember] public string aaus_originalbild { get; set; }
+        [DataMember] public int aaus_nos_mindestmenge { get; set; }
+        [DataMember] public string aaus_ordernr { get; set; }
+        [DataMember] public bool aaus_noos_nl { get; set; }
+        [DataMember] public bool aaus_onlineartikel { get; set; }
+        [DataMember] public string aaus_imp_art { get; set; }
+        [DataMember] public string aaus_herst_anr { get; set; }
+        [DataMember] public short? aaus_aktion { get; set; }
+        [DataMember] public DateTime? aaus_anlagedatum { get; set; }
+        [DataMember] public short aaus_editor { get; set; }
+        [DataMember] public DateTime? aaus_editdat { get; set; }
+        /// <summary>Das Bild der Ausfuehrung, wie der Client es schickt (keine Spalte).</summary>
+        [DataMember] public byte[] ArtikelImage { get; set; }
+        [DataMember] public ElementStatus BildStatus { get; set; }
     }
 }

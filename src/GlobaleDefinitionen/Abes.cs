@@ -14,6 +14,9 @@ namespace GlobaleDefinitionen
         [DataMember] public byte abes_pos_ref { get; set; }
         [DataMember] public decimal abes_m_dispo { get; set; }
         [DataMember] public decimal abes_m_bestand { get; set; }
+        [DataMember] public decimal abes_m_leihgabe { get; set; }
+        [DataMember] public decimal abes_m_transfer { get; set; }
+        [DataMember] public decimal abes_m_reserviert { get; set; }
         [DataMember] public int abes_min_best { get; set; }
         [DataMember] public int abes_max_best { get; set; }
         [DataMember] public DateTime? abes_editdat { get; set; }

@@ -22,6 +22,11 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_funt { get; set; }
         [DataMember] public DateTime? agru_deldat { get; set; }
         [DataMember] public DateTime? agru_editdat { get; set; }
+        [DataMember] public int agru_matchcode { get; set; }
+        [DataMember] public string agru_fedas { get; set; }
+        [DataMember] public bool agru_edi_artikel { get; set; }
+        [DataMember] public DateTime? agru_anlagedatum { get; set; }
+        [DataMember] public short agru_editor { get; set; }
 
         public override string Key
         {

@@ -13,6 +13,12 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_farb_bez { get; set; }
         [DataMember] public string attr_matr_bez { get; set; }
         [DataMember] public int? attr_bild_id { get; set; }
+        [DataMember] public bool attr_oss { get; set; }
+        [DataMember] public int? attr_geschlecht { get; set; }
+        [DataMember] public bool attr_export_schuhe24 { get; set; }
+        [DataMember] public bool attr_nos_faehig { get; set; }
+        [DataMember] public string attr_eveinheit { get; set; }
+        [DataMember] public string attr_wwsident { get; set; }
         [DataMember] public short attr_editor { get; set; }
         [DataMember] public DateTime? attr_editdat { get; set; }
     }

@@ -8,6 +8,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string Fehlermeldung { get; set; }
         [DataMember] public string Details { get; set; }
         [DataMember] public FehlerNummer Nummer { get; set; }
+        [DataMember] public string Anzeigetext { get; set; }
+        public FehlerNummer Fehlernummer { get { return Nummer; } set { Nummer = value; } }
 
         public override string ToString()
         {

@@ -16,6 +16,7 @@ namespace GlobaleDefinitionen
         PositionenDurch2TeArbeiterGebucht,
         ReplikationEpFehlgeschlagen,
         BkorProblemNichtUnterstuetzt,
-        SystemEnumBaueExceptionMessage
+        SystemEnumBaueExceptionMessage,
+        EintrittsdatumBereitsVorhanden
     }
 }

@@ -13,5 +13,9 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         new FehlerObjekt SpeichereListe(ServerParameter parameter, IList<Abes> liste);
+
+        /// <summary>Die Summen der Mengen eines Artikels ueber alle Filialen, Ausfuehrungen und Groessen.</summary>
+        [OperationContract]
+        Abes ErmittleBestandssummenFuer(ServerParameter parameter, int keyAgru);
     }
 }

@@ -13,5 +13,11 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         string ErmittleNaechsteFreieArtikelnummer(ServerParameter parameter, string artikelnummer, int startIndex, int laenge);
+
+        [OperationContract]
+        FehlerObjekt SetzeLoeschkennzeichenFuer(ServerParameter parameter, int keyAgru);
+
+        [OperationContract]
+        Agru ErmittleNaechstenArtikelFuer(ServerParameter parameter, int keyAgru);
     }
 }

@@ -34,6 +34,36 @@ namespace Implementationen
             return Speichere(parameter, agru);
         }
 
+        /// <summary>Ein geloeschter Artikel bleibt mit seinem Loeschdatum (agru_deldat) stehen.</summary>
+        public FehlerObjekt SetzeLoeschkennzeichenFuer(ServerParameter parameter, int keyAgru)
+        {
+            var agru = Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_key_agru", keyAgru)
+            }).FirstOrDefault();
+            if (agru == null)
+            {
+                return new FehlerObjekt(StaticsResourcen.Resourcen["Kein_Artikel_vorhanden"]);
+            }
+            agru.agru_deldat = DateTime.Now;
+            agru.Status = ElementStatus.Geaendert;
+            return Speichere(parameter, agru);
+        }
+
+        /// <summary>Der nicht geloeschte Artikel mit dem naechsten Schluessel nach keyAgru, sonst der davor; keiner: null.</summary>
+        public Agru ErmittleNaechstenArtikelFuer(ServerParameter parameter, int keyAgru)
+        {
+            var artikel = Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.IstNull, "agru_deldat"),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Ungleich, "agru_key_agru", keyAgru)
+            });
+            return artikel.Where(x => x.agru_key_agru > keyAgru).OrderBy(x => x.agru_key_agru).FirstOrDefault()
+                   ?? artikel.Where(x => x.agru_key_agru < keyAgru).OrderByDescending(x => x.agru_key_agru).FirstOrDefault();
+        }
+
         public bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer)
         {
             return !Mapper.HoleAlleFuerFilter(parameter, new[]

@@ -67,5 +67,12 @@ namespace ElvoNex.Tests
             Assert.Equal(4, Dienste.Kanal<IMarktplatzPreiseAktionService>("MpaAktionImplementation").HoleKopfFuer(Datenbank.Parameter, 4).mpak_nummer);
             Assert.Equal(100m, Dienste.Kanal<IMpaReduzierungsMatrixImplementation>("MpaReduzierungsMatrixImplementation").LadeListe(Datenbank.Parameter, ReduzierungsMatrixTyp.MarktplatzEk).Single().Bis);
         }
+
+        [Fact]
+        public void FwgrUeberWcf()
+        {
+            Datenbank.Fuehre("DELETE FROM dbo.fwgr; INSERT INTO dbo.fwgr VALUES (1, '123456', 'WG1')");
+            Assert.Equal("WG1", Dienste.Kanal<IFwgrService>("FwgrImplementation").ErmittleWarengruppeFuer(Datenbank.Parameter, "123456"));
+        }
     }
 }

@@ -5,6 +5,12 @@ namespace GlobaleDefinitionen.Extensions
 {
     public static class StringExtensions
     {
+        /// <summary>string.IsNullOrWhiteSpace als Erweiterung.</summary>
+        public static bool IsNullOrWhiteSpace(this string text)
+        {
+            return string.IsNullOrWhiteSpace(text);
+        }
+
         /// <summary>Ersetzt ab startindex so viele Zeichen, wie ersatz lang ist; ein zu kurzer Text wird mit Leerzeichen verlaengert.</summary>
         public static string ErsetzenAb(this string text, int startindex, string ersatz)
         {

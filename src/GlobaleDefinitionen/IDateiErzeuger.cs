@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    public interface IDateiErzeuger
+    {
+        void SchreibeDatenInDatei(string dateinameMitPfad, byte[] daten);
+    }
+}

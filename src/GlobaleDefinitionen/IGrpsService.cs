@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Groessen der Groessengaenge (grps). Nur im Prozess genutzt: ohne [ServiceContract].</summary>
+    public interface IGrpsService : IImplementation<Grps>
+    {
+    }
+}

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using ElvoNex.Datenzugriff;
+using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
+using GlobaleDefinitionen;
+using Implementationen;
+using Implementationen.Artikelverwaltung;
+using Xunit;
+
+namespace ElvoNex.Tests
+{
+    [Collection("Datenbank")]
+    public class ArtikelATests
+    {
+        private static ServerParameter P => Datenbank.Parameter;
+
+        [Fact]
+        public void FedasWarengruppeUndGeschlecht()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.fwgr; DELETE FROM dbo.fges; DELETE FROM dbo.ages;
+                INSERT INTO dbo.fwgr VALUES (1, '123456', 'WG1'), (2, '123456', 'WG2');
+                INSERT INTO dbo.fges VALUES ('123456', 2); INSERT INTO dbo.ages VALUES (1, 2)");
+            var fwgr = new FwgrImplementation();
+            Assert.Equal("WG1", fwgr.ErmittleWarengruppeFuer(P, "123456"));
+            Assert.Equal(string.Empty, fwgr.ErmittleWarengruppeFuer(P, "12345"));
+            Assert.Equal(string.Empty, fwgr.ErmittleWarengruppeFuer(P, "654321"));
+
+            var zuordner = new FedasGeschlechtZuordner();
+            zuordner.InitialisiereImplementation(DatenzugriffFabrik.ErzeugeDbZugriff());
+            var artikel = new Artikeldaten { Grunddaten = new Agru { agru_fedas = "123456" }, Ausfuehrung = new Aaus { aaus_mandant = 1, aaus_key_agru = 10 } };
+            zuordner.OrdneZu(P, artikel);
+            Assert.Equal(2, artikel.Attribute.attr_geschlecht);
+            Assert.Equal(ElementStatus.Angelegt, artikel.Attribute.Status);
+            artikel.Attribute.attr_geschlecht = 1;
+            zuordner.OrdneZu(P, artikel);
+            Assert.Equal(1, artikel.Attribute.attr_geschlecht);
+            var ohneFedas = new Artikeldaten { Grunddaten = new Agru { agru_fedas = "999999" }, Ausfuehrung = new Aaus() };
+            zuordner.OrdneZu(P, ohneFedas);
+            Assert.Null(ohneFedas.Attribute.attr_geschlecht);
+        }
+
+        [Fact]
+        public void ArtikelLoeschenPruefenUndKennzeichnen()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.abes; DELETE FROM dbo.blgp; DELETE FROM dbo.aean;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr) VALUES (1, 10, 'A10'), (1, 11, 'A11'), (1, 12, 'A12'), (1, 13, 'A13');
+                UPDATE dbo.agru SET agru_deldat = now() WHERE agru_key_agru = 13;
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand, abes_m_reserviert) VALUES (1, 1, 10, 1, 1, 0, 1), (1, 2, 10, 1, 2, 2, 0);
+                INSERT INTO dbo.blgp VALUES (1, 1, 11, false), (1, 2, 12, true);
+                INSERT INTO dbo.aean (aean_mandant, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_ean13) VALUES (1, 12, 1, 1, '4000000000012')");
+            var dienst = new ArtikelloeschenImplementation();
+            var fehler = dienst.Loesche(P, 10);
+            Assert.Equal(2, fehler.Fehlermeldungen.Count);
+            Assert.Contains("Reservierungen", fehler.Anzeigetext());
+            Assert.Contains("offenen Belegen", dienst.Loesche(P, 11).Anzeigetext());
+            var ergebnis = dienst.Loesche(P, 12);
+            Assert.False(ergebnis.HatFehler());
+            Assert.Equal("11", ergebnis.EingefuegterSchluessel);
+            Assert.Equal(true, Datenbank.Skalar("SELECT agru_deldat IS NOT NULL FROM dbo.agru WHERE agru_key_agru = 12"));
+            Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.aean"));
+        }
+
+        [Fact]
+        public void BestandsbuchungenUndMinMaxGroessen()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.bkor; DELETE FROM dbo.grps;
+                INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 10, 1, 'L', 1, now());
+                INSERT INTO dbo.grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse) VALUES (1, 'D', 1, '36'), (1, 'D', 2, '37'), (1, 'D', 3, '38'), (2, 'D', 3, 'X')");
+            var mengen = new MengenPruefer();
+            mengen.Initialisiere(DatenzugriffFabrik.ErzeugeDbZugriff());
+            mengen.Pruefe(P, 10, 1);
+            Assert.True(mengen.HatBestandsbuchungen);
+            mengen.Pruefe(P, 10, 2);
+            Assert.False(mengen.HatBestandsbuchungen);
+
+            var groessen = new ArtikelMinMaxGroessenErmittler();
+            groessen.ErmittelGroessenFuer(P, 1, 3, "D");
+            Assert.Equal("36", groessen.MinGroesse);
+            Assert.Equal("38", groessen.MaxGroesse);
+        }
+
+        [Fact]
+        public void MinMaxIndexPruefen()
+        {
+            var pruefer = new MinMaxPruefer();
+            var artikel = new Artikel { Grunddaten = new Agru(), Ausfuehrung = new Aaus { aaus_min_index = 2, aaus_max_index = 5 } };
+            Assert.False(pruefer.MussDerMinMaxIndexNichtGeprueftWerden(artikel));
+            var bestand = new MinMaxIndex { MinIndex = 3, MaxIndex = 6 };
+            Assert.Equal((byte?)2, pruefer.PruefeMinIndex(P, artikel, bestand));
+            Assert.Null(pruefer.PruefeMaxIndex(P, artikel, bestand));
+            artikel.Grunddaten.agru_edi_artikel = true;
+            Assert.True(pruefer.MussDerMinMaxIndexNichtGeprueftWerden(artikel));
+        }
+
+        [Fact]
+        public void ArtikelnummerPruefen()
+        {
+            var pruefer = new ArtikelnummerPruefer();
+            Assert.True(pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = " " } }).HatFehler());
+            Assert.Contains("Leerzeichen", pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = "A 1" } }).Anzeigetext());
+            Assert.True(pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = "A1~" } }).HatFehler());
+        }
+    }
+}
