@@ -406,12 +406,13 @@ CREATE TABLE dbo.attr (
     attr_bild_id  integer,
     attr_editor   smallint,
     attr_editdat  timestamp,
-    attr_oss      boolean NOT NULL DEFAULT false,
+    attr_oss      boolean  NOT NULL DEFAULT false,
     attr_geschlecht integer,
     attr_export_schuhe24 boolean NOT NULL DEFAULT false,
     attr_nos_faehig boolean NOT NULL DEFAULT false,
     attr_eveinheit varchar(10),
     attr_wwsident varchar(30),
+    attr_noei_eigenschaft varchar(40),
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
 );
 
@@ -757,10 +758,11 @@ CREATE TABLE dbo.abes (
     abes_m_leihgabe numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_transfer numeric(12,3) NOT NULL DEFAULT 0,
     abes_m_dispo    numeric(12,3) NOT NULL DEFAULT 0,
-    abes_min_best   integer       NOT NULL DEFAULT 0,
-    abes_max_best   integer       NOT NULL DEFAULT 0,
+    abes_min_best   numeric(12,3),
+    abes_max_best   numeric(12,3),
     abes_editdat    timestamp,
     abes_m_reserviert numeric(12,3) NOT NULL DEFAULT 0,
+    abes_editdat_nos timestamp,
     PRIMARY KEY (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref)
 );
 
@@ -1472,4 +1474,40 @@ CREATE TABLE dbo.blgp (
     blgp_key_agru integer  NOT NULL,
     blgp_erledigt boolean  NOT NULL DEFAULT false,
     PRIMARY KEY (blgp_mandant, blgp_key_blgp)
+);
+
+-- be-c: NOS settings (nose per supplier, nosl per article, noei properties)
+CREATE TABLE dbo.nose (
+    nose_mandant     smallint NOT NULL,
+    nose_key_lief    integer  NOT NULL,
+    nose_aktiv       boolean  NOT NULL DEFAULT false,
+    nose_start_datum timestamp NOT NULL,
+    nose_end_datum   timestamp,
+    PRIMARY KEY (nose_mandant, nose_key_lief)
+);
+
+CREATE TABLE dbo.nosl (
+    nosl_mandant           smallint NOT NULL,
+    nosl_key_agru          integer  NOT NULL,
+    nosl_key_aaus          smallint NOT NULL,
+    nosl_key_lief          integer  NOT NULL,
+    nosl_ohne_startvorgang boolean  NOT NULL DEFAULT false,
+    nosl_editor            smallint,
+    nosl_editdat           timestamp,
+    PRIMARY KEY (nosl_mandant, nosl_key_agru, nosl_key_aaus)
+);
+
+CREATE TABLE dbo.noei (
+    noei_mandant     smallint    NOT NULL,
+    noei_key_noei    integer     NOT NULL,
+    noei_eigenschaft varchar(40) NOT NULL,
+    PRIMARY KEY (noei_mandant, noei_key_noei)
+);
+
+CREATE TABLE dbo.nosm (
+    nosm_mandant                 smallint NOT NULL,
+    nosm_key_lief                integer  NOT NULL,
+    nosm_aktiv                   boolean  NOT NULL DEFAULT false,
+    nosm_pro_filiale_ein_auftrag boolean  NOT NULL DEFAULT false,
+    PRIMARY KEY (nosm_mandant, nosm_key_lief)
 );

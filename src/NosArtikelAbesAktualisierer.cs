@@ -144,6 +144,7 @@ namespace Implementationen
         {
             var neuerAbes = new Abes
                 {
+                    abes_mandant = _ServerParameter.Mandant,
                     abes_key_aaus = _KeyAaus,
                     abes_key_agru = _KeyAgru,
                     abes_key_fili = menge.KeyFili,

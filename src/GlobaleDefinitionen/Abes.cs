@@ -17,8 +17,9 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal abes_m_leihgabe { get; set; }
         [DataMember] public decimal abes_m_transfer { get; set; }
         [DataMember] public decimal abes_m_reserviert { get; set; }
-        [DataMember] public int abes_min_best { get; set; }
-        [DataMember] public int abes_max_best { get; set; }
+        [DataMember] public decimal? abes_min_best { get; set; }
+        [DataMember] public decimal? abes_max_best { get; set; }
         [DataMember] public DateTime? abes_editdat { get; set; }
+        [DataMember] public DateTime? abes_editdat_nos { get; set; }
     }
 }

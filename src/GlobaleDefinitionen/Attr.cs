@@ -19,6 +19,7 @@ namespace GlobaleDefinitionen
         [DataMember] public bool attr_nos_faehig { get; set; }
         [DataMember] public string attr_eveinheit { get; set; }
         [DataMember] public string attr_wwsident { get; set; }
+        [DataMember] public string attr_noei_eigenschaft { get; set; }
         [DataMember] public short attr_editor { get; set; }
         [DataMember] public DateTime? attr_editdat { get; set; }
     }

@@ -73,6 +73,16 @@ namespace ElvoNex.Tests
         {
             Datenbank.Fuehre("DELETE FROM dbo.fwgr; INSERT INTO dbo.fwgr VALUES (1, '123456', 'WG1')");
             Assert.Equal("WG1", Dienste.Kanal<IFwgrService>("FwgrImplementation").ErmittleWarengruppeFuer(Datenbank.Parameter, "123456"));
+
+            // be-c: NOS-Stand eines Artikels ueber WCF
+            Datenbank.Fuehre(@"DELETE FROM dbo.nose; DELETE FROM dbo.nosl; DELETE FROM dbo.lief; DELETE FROM dbo.aaus;
+                INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 5, 'LiefA');
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_nos_aktiv) VALUES (1, 100, 1, true);
+                INSERT INTO dbo.nose (nose_mandant, nose_key_lief, nose_aktiv, nose_start_datum) VALUES (1, 5, true, CURRENT_DATE);
+                INSERT INTO dbo.nosl (nosl_mandant, nosl_key_agru, nosl_key_aaus, nosl_key_lief) VALUES (1, 100, 1, 5)");
+            var nosInfo = Dienste.Kanal<INosArtikelVerwaltungService>("NosArtikelVerwaltungImplementation").LiefereNosStatusFuer(Datenbank.Parameter, 100, 1, 5);
+            Assert.True(nosInfo.NosAktiv && nosInfo.IstDerLieferantNosAktiv);
+            Assert.Equal("LiefA", nosInfo.Lieferant);
         }
     }
 }

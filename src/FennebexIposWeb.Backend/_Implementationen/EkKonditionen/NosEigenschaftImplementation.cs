@@ -169,6 +169,7 @@ namespace Implementationen
 				{
 					_AttrListe.Add(new Attr()
 					{
+						attr_mandant = _ServerParameter.Mandant,
 						attr_key_agru = nosEigenschaft.agru_key_agru,
 						attr_key_aaus = nosEigenschaft.aaus_key_aaus,
 						attr_noei_eigenschaft = nosEigenschaft.noei_eigenschaft,

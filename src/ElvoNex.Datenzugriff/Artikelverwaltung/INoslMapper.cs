@@ -1,0 +1,8 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff.Artikelverwaltung
+{
+    public interface INoslMapper : IDatenMapper<Nosl>
+    {
+    }
+}

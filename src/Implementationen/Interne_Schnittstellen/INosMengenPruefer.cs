@@ -1,0 +1,8 @@
+namespace Implementationen
+{
+    public interface INosMengenPruefer
+    {
+        decimal? LiefereWertGroesser0(decimal? wert, decimal? bisherigerWert);
+        bool PassenMinUndMaxNichtZusammen(decimal? minMenge, decimal? maxMenge);
+    }
+}
