@@ -1511,3 +1511,49 @@ CREATE TABLE dbo.nosm (
     nosm_pro_filiale_ein_auftrag boolean  NOT NULL DEFAULT false,
     PRIMARY KEY (nosm_mandant, nosm_key_lief)
 );
+
+-- be-b: supplier order numbers of order positions per branch and size (BplaAktualisierer, BplaImplementation.LoescheFuer)
+CREATE TABLE dbo.bpla (
+    bpla_mandant              smallint NOT NULL,
+    bpla_bestnr               integer  NOT NULL,
+    bpla_lfd_nr               integer  NOT NULL,
+    bpla_key_agru             integer  NOT NULL,
+    bpla_key_aaus             smallint NOT NULL,
+    bpla_key_fili             integer  NOT NULL,
+    bpla_pos_ref              smallint NOT NULL,
+    bpla_auftragsnr_lieferant varchar(40)
+);
+
+-- be-b: selections of a till (articles handed out on approval until returned; AwalImplementation, kasse's AuswahlVerarbeiter)
+CREATE TABLE dbo.awal (
+    awal_mandant         smallint      NOT NULL,
+    awal_key_fili        integer       NOT NULL,
+    awal_kasse           smallint      NOT NULL,
+    awal_key_kast        integer       NOT NULL,
+    awal_bonnr           integer       NOT NULL,
+    awal_bonpos          integer       NOT NULL,
+    awal_key_agru        integer       NOT NULL DEFAULT 0,
+    awal_key_aaus        smallint,
+    awal_pos_ref         smallint,
+    awal_menge           numeric(12,3) NOT NULL DEFAULT 0,
+    awal_menge_offen     numeric(12,3) NOT NULL DEFAULT 0,
+    awal_offen           boolean,
+    awal_vk_akt          numeric(12,2) NOT NULL DEFAULT 0,
+    awal_vk_soll         numeric(12,2) NOT NULL DEFAULT 0,
+    awal_ausgabe_datum   timestamp,
+    awal_rueckgabe_datum timestamp,
+    awal_belegnummer     varchar(40),
+    PRIMARY KEY (awal_mandant, awal_key_fili, awal_kasse, awal_key_kast, awal_bonnr, awal_bonpos)
+);
+
+-- be-b: dkar and dlie (DkarImplementation, DlieImplementation); the code names only mandant and key
+CREATE TABLE dbo.dkar (
+    dkar_mandant  smallint NOT NULL,
+    dkar_key_dkar integer  NOT NULL,
+    PRIMARY KEY (dkar_mandant, dkar_key_dkar)
+);
+CREATE TABLE dbo.dlie (
+    dlie_mandant  smallint NOT NULL,
+    dlie_key_dlie integer  NOT NULL,
+    PRIMARY KEY (dlie_mandant, dlie_key_dlie)
+);

@@ -79,6 +79,7 @@ namespace ElvoNex.Implementationen.Buchungen
                 return new FehlerObjekt(string.Format("Der Auftrag {0} ist nicht offen.", auftrag.bkop_auftragsnr));
             }
             var laufendeNummer = _Mapper.ErmittleOderErstelleAuftragsartikel(buchung.Parameter, buchung);
+            buchung.LfdNr = laufendeNummer;
             foreach (var position in buchung.Positionen.Where(x => x.Menge != 0))
             {
                 _Mapper.BucheDispoPlusPosition(buchung.Parameter, buchung, laufendeNummer, position);

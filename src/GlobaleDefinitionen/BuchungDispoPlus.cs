@@ -16,6 +16,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyAgru { get; set; }
         [DataMember] public byte KeyAaus { get; set; }
         [DataMember] public int Bestellnummer { get; set; }
+        [DataMember] public short LfdNr { get; set; }
         [DataMember] public DateTime Liefertermin { get; set; }
         [DataMember] public string Waehrung { get; set; }
         [DataMember] public string Katalognummer { get; set; }

@@ -9,6 +9,7 @@ namespace GlobaleDefinitionen
         int KeyAgru { get; set; }
         byte KeyAaus { get; set; }
         int Bestellnummer { get; set; }
+        short LfdNr { get; set; }
         DateTime Liefertermin { get; set; }
         string Waehrung { get; set; }
         string Katalognummer { get; set; }

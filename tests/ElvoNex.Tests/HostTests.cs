@@ -83,6 +83,13 @@ namespace ElvoNex.Tests
             var nosInfo = Dienste.Kanal<INosArtikelVerwaltungService>("NosArtikelVerwaltungImplementation").LiefereNosStatusFuer(Datenbank.Parameter, 100, 1, 5);
             Assert.True(nosInfo.NosAktiv && nosInfo.IstDerLieferantNosAktiv);
             Assert.Equal("LiefA", nosInfo.Lieferant);
+
+            // be-b: Lieferanten-Auftragsnummern einer Bestellung ueber WCF loeschen
+            Datenbank.Fuehre(@"DELETE FROM dbo.bpla; INSERT INTO dbo.bpla (bpla_mandant, bpla_bestnr, bpla_lfd_nr, bpla_key_agru, bpla_key_aaus, bpla_key_fili, bpla_pos_ref, bpla_auftragsnr_lieferant)
+                VALUES (1, 500, 1, 100, 1, 10, 3, 'L1'), (1, 501, 1, 100, 1, 10, 3, 'L2')");
+            var bpla = Dienste.Kanal<IBplaService>("BplaImplementation");
+            Assert.False(bpla.LoescheFuer(Datenbank.Parameter, 500).HatFehler());
+            Assert.Equal("L2", bpla.HoleAlle(Datenbank.Parameter).Single().bpla_auftragsnr_lieferant);
         }
     }
 }

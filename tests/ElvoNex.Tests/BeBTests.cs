@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElvoNex.Implementationen.Artikelverwaltung.Bestelluebersicht;
+using GlobaleDefinitionen;
+using Implementationen;
+using ElvoNex.Implementationen.Artikelverwaltung.Buchungen;
+using Implementationen.Buchungen;
+using Xunit;
+
+namespace ElvoNex.Tests
+{
+    [Collection("Datenbank")]
+    public class BeBTests
+    {
+        private static void _Auftrag()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.bkop; DELETE FROM dbo.bpar; DELETE FROM dbo.bpag; DELETE FROM dbo.bafs; DELETE FROM dbo.abes; DELETE FROM dbo.bpla; DELETE FROM dbo.opti;
+                INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr, bkop_statuswe) VALUES (1, 500, 5, 'A500', 0);
+                INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus) VALUES (1, 500, 1, 100, 1);
+                INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge, bpag_eing_menge)
+                    VALUES (1, 500, 1, 10, 3, 100, 1, 5, 2), (1, 500, 1, 11, 3, 100, 1, 4, 0);
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_dispo) VALUES (1, 10, 100, 1, 3, 3), (1, 11, 100, 1, 3, 4);");
+        }
+
+        [Fact]
+        public void OffeneMengenDerAusgewaehltenAuftraegeWerdenStorniert()
+        {
+            _Auftrag();
+            var details = new List<LieferantenBestellungDetails> { new LieferantenBestellungDetails { bpag_bestnr = 500, bpag_lfd_nr = 1, bpag_key_fili = 10, bpag_key_agru = 100, bpag_key_aaus = 1 } };
+
+            var fehler = new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(Datenbank.Parameter, details);
+
+            Assert.False(fehler.HatFehler(), fehler.ToString());
+            Assert.Equal(2m, Convert.ToDecimal(Datenbank.Skalar("SELECT bpag_menge FROM dbo.bpag WHERE bpag_key_fili = 10")));
+            Assert.Equal(4m, Convert.ToDecimal(Datenbank.Skalar("SELECT bpag_menge FROM dbo.bpag WHERE bpag_key_fili = 11")));
+            Assert.True(new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(Datenbank.Parameter, new List<LieferantenBestellungDetails>()).HatFehler());
+            Assert.True(new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(null, details).HatFehler());
+        }
+
+        [Fact]
+        public void LieferantenAuftragsnummerJeDispoPlusPositionUndLoeschenJeBestellung()
+        {
+            _Auftrag();
+            var plus = new BuchungDispoPlus
+            {
+                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 1, Bestellnummer = 500, Liefertermin = DateTime.Today,
+                Positionen = new List<BuchungDispoPlusPosition> { new BuchungDispoPlusPosition { KeyFili = 10, PosRef = 4, Menge = 1 }, new BuchungDispoPlusPosition { KeyFili = 11, PosRef = 4, Menge = 1 } }
+            };
+            Assert.False(new DispoImplementation().BucheDispoPlusUndDispoMinus(new List<BuchungDispoPlus> { plus }, null, null, null, null).Fehler.HatFehler());
+            var aktualisierer = new BplaAktualisierer();
+
+            Assert.False(aktualisierer.Aktualisiere(Datenbank.Parameter, new List<IBuchung> { plus }, "").HatFehler());
+            Assert.Equal(0L, Convert.ToInt64(Datenbank.Skalar("SELECT COUNT(*) FROM dbo.bpla")));
+            aktualisierer.Aktualisiere(Datenbank.Parameter, new List<IBuchung> { plus }, "L-77");
+            aktualisierer.Aktualisiere(Datenbank.Parameter, new List<IBuchung> { plus }, "L-77");
+            var bplas = new BplaImplementation().HoleAlle(Datenbank.Parameter);
+            Assert.Equal(new[] { 10, 11 }, bplas.Select(x => x.bpla_key_fili).OrderBy(x => x));
+            Assert.All(bplas, x => Assert.Equal(1, x.bpla_lfd_nr));
+
+            Assert.False(aktualisierer.Loesche(Datenbank.Parameter, 0, "L-77").HatFehler());
+            Assert.Equal(2, new BplaImplementation().HoleAlle(Datenbank.Parameter).Count);
+            aktualisierer.Loesche(Datenbank.Parameter, 500, "L-77");
+            Assert.Empty(new BplaImplementation().HoleAlle(Datenbank.Parameter));
+        }
+
+        [Fact]
+        public void AuswahlenEinerKasseSpeichernUndFiltern()
+        {
+            Datenbank.Fuehre("DELETE FROM dbo.awal");
+            var awal = new AwalImplementation();
+            awal.Speichere(Datenbank.Parameter, new Awal { Status = ElementStatus.Neu, awal_mandant = 1, awal_key_fili = 10, awal_kasse = 2, awal_key_kast = 3, awal_bonnr = 44, awal_bonpos = 1, awal_key_agru = 100, awal_menge = 2, awal_menge_offen = 2, awal_offen = true, awal_vk_akt = 59.9m });
+            awal.Speichere(Datenbank.Parameter, new Awal { Status = ElementStatus.Neu, awal_mandant = 1, awal_key_fili = 10, awal_kasse = 2, awal_key_kast = 3, awal_bonnr = 45, awal_bonpos = 1 });
+
+            var gefunden = awal.HoleAlleFuerFilter(Datenbank.Parameter, new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Alle, Operator.Gleich, "awal_bonnr", 44) }).Single();
+            Assert.Equal(59.9m, gefunden.awal_vk_akt);
+            Assert.True(gefunden.awal_offen);
+        }
+    }
+}
