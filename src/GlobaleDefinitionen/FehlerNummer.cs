@@ -17,6 +17,7 @@ namespace GlobaleDefinitionen
         ReplikationEpFehlgeschlagen,
         BkorProblemNichtUnterstuetzt,
         SystemEnumBaueExceptionMessage,
-        EintrittsdatumBereitsVorhanden
+        EintrittsdatumBereitsVorhanden,
+        KeinedatenVorhanden
     }
 }

@@ -19,5 +19,8 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         Agru ErmittleNaechstenArtikelFuer(ServerParameter parameter, int keyAgru);
+
+        [OperationContract]
+        Agru HoleArtikelFuer(ServerParameter parameter, int keyAgru);
     }
 }

@@ -64,6 +64,16 @@ namespace Implementationen
                    ?? artikel.Where(x => x.agru_key_agru < keyAgru).OrderByDescending(x => x.agru_key_agru).FirstOrDefault();
         }
 
+        /// <summary>Die Grunddaten eines Artikels des Mandanten; keine: null.</summary>
+        public Agru HoleArtikelFuer(ServerParameter parameter, int keyAgru)
+        {
+            return Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_key_agru", keyAgru)
+            }).FirstOrDefault();
+        }
+
         public bool IstDieArtikelnummerEindeutig(ServerParameter parameter, string artikelnummer)
         {
             return !Mapper.HoleAlleFuerFilter(parameter, new[]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
@@ -99,6 +100,51 @@ namespace ElvoNex.Tests
             Assert.True(pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = " " } }).HatFehler());
             Assert.Contains("Leerzeichen", pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = "A 1" } }).Anzeigetext());
             Assert.True(pruefer.Pruefe(P, new Artikel { Grunddaten = new Agru { agru_anr = "A1~" } }).HatFehler());
+        }
+    
+
+        private static Artikeldaten _BearbeiteterArtikel(AenderungsErmittler ermittler)
+        {
+            var artikel = ermittler.LadeOriginalartikel(P, 20, 1);
+            artikel.Grunddaten.agru_gg = "E";
+            artikel.Artikelpreise = new Artikelpreise();
+            return artikel;
+        }
+
+        [Fact]
+        public void AenderungenBuchenUndEdiZuordnungNachziehen()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.ambm; DELETE FROM dbo.bkor; DELETE FROM dbo.brie;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_gg, agru_key_lief, agru_branche) VALUES (1, 20, 'A20', 'D', 5, 'B1');
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 20, 1, 'rot'), (1, 20, 2, 'blau');
+                INSERT INTO dbo.attr (attr_mandant, attr_key_agru, attr_key_aaus) VALUES (1, 20, 1);
+                INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_lief, brie_key_agru, brie_gg) VALUES (1, 1, 5, 20, 'D'), (2, 1, 5, 21, 'D')");
+            var ermittler = new AenderungsErmittler();
+            var artikel = _BearbeiteterArtikel(ermittler);
+            artikel.Grunddaten.agru_branche = "B2";
+            var bucher = new AenderungsBucher(new MengenPruefer(), ermittler, new AenderungsAusfuehrer(), new EdiZuordnungAusAenderungAktualisierer());
+            bucher.InitialisiereBucher(DatenzugriffFabrik.ErzeugeDbZugriff());
+            Assert.False(bucher.LadeOriginalartikel(P, artikel).HatFehler());
+            Assert.True(artikel.Artikelpreise.GroessengangHatSichGeaendert);
+            var aenderungen = ermittler.Ermittle(P, artikel);
+            Assert.Equal(new[] { "agru_branche", "agru_gg" }, aenderungen.Select(x => x.Feldname).OrderBy(x => x));
+            Assert.Equal("bkor_gg", aenderungen.Single(x => x.Bkor != null).Bkor.Feldname);
+
+            Assert.False(bucher.Buche(P, artikel).HatFehler());
+            Assert.Equal("E", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 1"));
+            Assert.Equal("D", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 2"));
+
+            // Mit Bestandsbuchungen darf der Groessengang nicht geaendert werden, eine reine Bezeichnung schon.
+            Datenbank.Fuehre(@"INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 20, 1, 'L', 1, now());
+                UPDATE dbo.brie SET brie_gg = 'D'");
+            artikel = _BearbeiteterArtikel(ermittler);
+            bucher.LadeOriginalartikel(P, artikel);
+            Assert.Equal(FehlerNummer.BkorProblemNichtUnterstuetzt, bucher.Buche(P, artikel).Fehlermeldungen.Single().Nummer);
+            Assert.Equal("D", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 1"));
+            artikel.Grunddaten.agru_gg = "D";
+            artikel.Grunddaten.agru_anr = "A20N";
+            Assert.False(bucher.Buche(P, artikel).HatFehler());
+            Assert.Equal("A20N", Datenbank.Skalar("SELECT brie_anr FROM dbo.brie WHERE brie_key_brie = 1"));
         }
     }
 }

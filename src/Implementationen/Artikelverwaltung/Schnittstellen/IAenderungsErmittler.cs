@@ -1,6 +1,5 @@
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
-using ElvoNex.GlobaleDefinitionen.Informations;
 using GlobaleDefinitionen;
 using System.Collections.Generic;
 
