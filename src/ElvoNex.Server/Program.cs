@@ -5,6 +5,9 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Threading;
+using ElvoNex.Implementationen.Artikelverwaltung;
+using GlobaleDefinitionen;
+using Task = GlobaleDefinitionen.Task;
 
 namespace ElvoNex.Server
 {
@@ -16,6 +19,10 @@ namespace ElvoNex.Server
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 1 && args[0] == "--task")
+            {
+                return FuehreTaskAus(args[1]);
+            }
             var port = args.Length > 1 && args[0] == "--port" ? int.Parse(args[1]) : int.Parse(ConfigurationManager.AppSettings["Port"] ?? "8733");
             var hosts = OeffneDienste(port);
             foreach (var host in hosts)
@@ -32,6 +39,32 @@ namespace ElvoNex.Server
             {
                 host.Close();
             }
+            return 0;
+        }
+
+        /// <summary>
+        /// Fuehrt den geplanten Task (ein Wert von Tasks) mit dem ITaskAusfuehrer aus, den die erste Modulfabrik dazu erzeugt;
+        /// 0 wenn er lief, 1 wenn es den Task oder seinen Ausfuehrer nicht gibt.
+        /// </summary>
+        public static int FuehreTaskAus(string name)
+        {
+            if (!Enum.TryParse(name, out Tasks task) || !Enum.IsDefined(typeof(Tasks), task))
+            {
+                Console.Error.WriteLine("Unbekannter Task " + name + ", moeglich: " + string.Join(", ", Enum.GetNames(typeof(Tasks))));
+                return 1;
+            }
+            var ausfuehrer = typeof(Program).Assembly.GetTypes()
+                .Where(x => x.IsClass && !x.IsAbstract && typeof(IFabrik).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
+                .Select(x => ((IFabrik)Activator.CreateInstance(x)).Erzeuge<ITaskAusfuehrer>(task))
+                .FirstOrDefault(x => x != null);
+            if (ausfuehrer == null)
+            {
+                Console.Error.WriteLine("Keine Fabrik erzeugt einen Ausfuehrer fuer " + name);
+                return 1;
+            }
+            var parameter = new ServerParameter { UserId = "Task", Mandant = short.Parse(ConfigurationManager.AppSettings["Mandant"] ?? "1") };
+            ausfuehrer.FuehreAus(new Task { task_name = name }, parameter);
+            Console.WriteLine("Task " + name + " beendet.");
             return 0;
         }
 

@@ -91,5 +91,12 @@ namespace ElvoNex.Tests
             Assert.False(bpla.LoescheFuer(Datenbank.Parameter, 500).HatFehler());
             Assert.Equal("L2", bpla.HoleAlle(Datenbank.Parameter).Single().bpla_auftragsnr_lieferant);
         }
+
+        [Fact]
+        public void TaskMitUnbekanntemNamenEndetMitFehler()
+        {
+            Assert.Equal(1, Program.Main(new[] { "--task", "KEIN_TASK" }));
+            Assert.Equal(1, Program.Main(new[] { "--task", "0" }));
+        }
     }
 }
