@@ -93,7 +93,12 @@ CREATE TABLE dbo.agru (
     agru_edi_artikel boolean NOT NULL DEFAULT false,
     agru_anlagedatum timestamp,
     agru_editor     smallint NOT NULL DEFAULT 0,
-    PRIMARY KEY (agru_mandant, agru_key_agru)
+    PRIMARY KEY (agru_mandant, agru_key_agru),
+    agru_key_gebe smallint NOT NULL DEFAULT 0,
+    agru_sais_saison smallint NOT NULL DEFAULT 0,
+    agru_jzkz smallint NOT NULL DEFAULT 0,
+    agru_key_mwkz smallint NOT NULL DEFAULT 0,
+    agru_ettyp varchar(10)
 );
 
 CREATE TABLE dbo.aaus (
@@ -125,7 +130,13 @@ CREATE TABLE dbo.aaus (
     aaus_anlagedatum  timestamp,
     aaus_editor       smallint NOT NULL DEFAULT 0,
     aaus_editdat      timestamp,
-    PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
+    PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus),
+    aaus_farbbez varchar(40),
+    aaus_formbez varchar(40),
+    aaus_futtbez varchar(40),
+    aaus_absabez varchar(40),
+    aaus_matrbez varchar(40),
+    aaus_sohlebez varchar(40)
 );
 
 -- master data that article numbers are built from, looked up by the start of their key
@@ -413,7 +424,16 @@ CREATE TABLE dbo.attr (
     attr_eveinheit varchar(10),
     attr_wwsident varchar(30),
     attr_noei_eigenschaft varchar(40),
-    PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
+    PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus),
+    attr_festpreis boolean NOT NULL DEFAULT false,
+    attr_kein_etikett boolean NOT NULL DEFAULT false,
+    attr_key_serv integer,
+    attr_key_kond integer,
+    attr_sortiert boolean NOT NULL DEFAULT false,
+    attr_key_stkz integer,
+    attr_vedes_lieferantenanr varchar(40),
+    attr_werbemittel varchar(40),
+    attr_ek_abwicklung varchar(40)
 );
 
 CREATE TABLE dbo.ambm (
@@ -1175,7 +1195,12 @@ CREATE TABLE dbo.brie (
     brie_key_stkz            integer,
     brie_key_kond            integer,
     brie_fedasrefgg          varchar(7),
-    brie_fedasherkunft       smallint
+    brie_fedasherkunft       smallint,
+    brie_mandant smallint NOT NULL DEFAULT 1,
+    brie_key_aaus smallint NOT NULL DEFAULT 0,
+    brie_pos_ref             smallint NOT NULL DEFAULT 0,
+    brie_editor              integer  NOT NULL DEFAULT 0,
+    brie_editdat             timestamp
 );
 
 CREATE TABLE dbo.lein (
@@ -1188,7 +1213,8 @@ CREATE TABLE dbo.lein (
 CREATE TABLE dbo.gebe (
     gebe_key_gebe smallint PRIMARY KEY,
     gebe_fedas    boolean,
-    gebe_len_wgru smallint
+    gebe_len_wgru smallint,
+    gebe_mandant smallint NOT NULL DEFAULT 1
 );
 
 CREATE TABLE dbo.funt (
@@ -1422,7 +1448,33 @@ CREATE TABLE dbo.adre (
 
 CREATE TABLE dbo.mwkz (
     mwkz_key_mwkz smallint PRIMARY KEY,
-    mwkz_mwst_typ smallint
+    mwkz_mwst_typ smallint,
+    mwkz_auswaehlbar boolean NOT NULL DEFAULT true
+);
+
+CREATE TABLE dbo.kalk (
+    kalk_mandant     smallint NOT NULL,
+    kalk_key_kalk    integer  NOT NULL,
+    kalk_key_lief    integer  NOT NULL DEFAULT 0,
+    kalk_warengrp    varchar(10) NOT NULL DEFAULT '',
+    kalk_ek_bis      numeric(12,2) NOT NULL,
+    kalk_kalkulation numeric(12,2) NOT NULL,
+    PRIMARY KEY (kalk_mandant, kalk_key_kalk)
+);
+
+CREATE TABLE dbo.prlp (
+    prlp_mandant  smallint NOT NULL,
+    prlp_key_prlp integer  NOT NULL,
+    prlp_prlg     varchar(10) NOT NULL,
+    prlp_vk_bis   numeric(12,2) NOT NULL,
+    PRIMARY KEY (prlp_mandant, prlp_key_prlp)
+);
+
+CREATE TABLE dbo.mwst (
+    mwst_key_mwst integer  PRIMARY KEY,
+    mwst_key_mwkz smallint NOT NULL,
+    mwst_proz     numeric(5,2) NOT NULL,
+    mwst_ab       timestamp NOT NULL
 );
 
 CREATE TABLE dbo.grga (

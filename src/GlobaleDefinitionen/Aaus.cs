@@ -37,5 +37,12 @@ namespace GlobaleDefinitionen
         /// <summary>Das Bild der Ausfuehrung, wie der Client es schickt (keine Spalte).</summary>
         [DataMember] public byte[] ArtikelImage { get; set; }
         [DataMember] public ElementStatus BildStatus { get; set; }
+        [DataMember] public string aaus_farbbez { get; set; }
+        [DataMember] public string aaus_formbez { get; set; }
+        [DataMember] public string aaus_futtbez { get; set; }
+        [DataMember] public string aaus_lianr { get; set; }
+        [DataMember] public string aaus_absabez { get; set; }
+        [DataMember] public string aaus_matrbez { get; set; }
+        [DataMember] public string aaus_sohlebez { get; set; }
     }
 }

@@ -27,6 +27,17 @@ namespace GlobaleDefinitionen
         [DataMember] public bool agru_edi_artikel { get; set; }
         [DataMember] public DateTime? agru_anlagedatum { get; set; }
         [DataMember] public short agru_editor { get; set; }
+        [DataMember] public byte agru_key_gebe { get; set; }
+        [DataMember] public byte agru_sais_saison { get; set; }
+        [DataMember] public byte agru_jzkz { get; set; }
+        [DataMember] public string agru_bez { get; set; }
+        [DataMember] public short agru_key_mwkz { get; set; }
+        [DataMember] public string agru_limod { get; set; }
+        [DataMember] public string agru_libez { get; set; }
+        [DataMember] public string agru_memo { get; set; }
+        [DataMember] public string agru_ettyp { get; set; }
+        [DataMember] public string agru_trademark { get; set; }
+        [DataMember] public string agru_risiko { get; set; }
 
         public override string Key
         {

@@ -23,6 +23,7 @@ namespace GlobaleDefinitionen
         Warengruppe = 102,
         Lfdnr = 200,
         laufendeNummer = Lfdnr,
+        Eigenschaft200 = Lfdnr,
         SonderzeichenMinus = 201,
         SonderzeichenPlus = 202,
         SonderzeichenUnterstrich = 203,

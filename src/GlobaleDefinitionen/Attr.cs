@@ -22,5 +22,14 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_noei_eigenschaft { get; set; }
         [DataMember] public short attr_editor { get; set; }
         [DataMember] public DateTime? attr_editdat { get; set; }
+        [DataMember] public bool attr_festpreis { get; set; }
+        [DataMember] public bool attr_kein_etikett { get; set; }
+        [DataMember] public int? attr_key_serv { get; set; }
+        [DataMember] public int? attr_key_kond { get; set; }
+        [DataMember] public bool attr_sortiert { get; set; }
+        [DataMember] public int? attr_key_stkz { get; set; }
+        [DataMember] public string attr_vedes_lieferantenanr { get; set; }
+        [DataMember] public string attr_werbemittel { get; set; }
+        [DataMember] public string attr_ek_abwicklung { get; set; }
     }
 }

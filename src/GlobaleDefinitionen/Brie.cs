@@ -42,6 +42,9 @@ namespace GlobaleDefinitionen
         [DataMember] public string brie_etikettenbarcode { get; set; }
         [DataMember] public decimal? brie_filiale { get; set; }
         [DataMember] public int? brie_bestand { get; set; }
+        [DataMember] public byte brie_pos_ref { get; set; }
+        [DataMember] public int brie_editor { get; set; }
+        [DataMember] public System.DateTime? brie_editdat { get; set; }
         [DataMember] public string brie_weit_weite { get; set; }
         [DataMember] public string brie_weit_bez { get; set; }
         [DataMember] public string brie_erle_erlebnis { get; set; }
@@ -85,6 +88,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string brie_fedasrefgg { get; set; }
         [DataMember] public byte? brie_fedasherkunft { get; set; }
         [DataMember] public string brie_bemerkung { get; set; }
+        [DataMember] public short brie_mandant { get; set; }
+        [DataMember] public byte brie_key_aaus { get; set; }
 
         /// <summary>Haengt die Meldung an die Fehlermeldungen der Zeile an (durch ein Leerzeichen getrennt).</summary>
         public void ErgaenzeFehlermeldung(string fehlermeldung)

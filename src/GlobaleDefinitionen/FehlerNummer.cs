@@ -18,6 +18,7 @@ namespace GlobaleDefinitionen
         BkorProblemNichtUnterstuetzt,
         SystemEnumBaueExceptionMessage,
         EintrittsdatumBereitsVorhanden,
-        KeinedatenVorhanden
+        KeinedatenVorhanden,
+        MaximaleAnzahlSaetzeErreicht
     }
 }

@@ -9,5 +9,6 @@ namespace GlobaleDefinitionen
         [DataMember] public short gebe_key_gebe { get; set; }
         [DataMember] public bool? gebe_fedas { get; set; }
         [DataMember] public short? gebe_len_wgru { get; set; }
+        [DataMember] public short gebe_mandant { get; set; }
     }
 }

@@ -22,5 +22,8 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         Agru HoleArtikelFuer(ServerParameter parameter, int keyAgru);
+
+        [OperationContract]
+        System.Collections.Generic.List<string> ErmittleVerwendeteArtikelnummern(ServerParameter parameter);
     }
 }

@@ -5,5 +5,6 @@ namespace GlobaleDefinitionen
         bool ExistiertDasVerzeichnis(string pfad);
         void ErstelleVerzeichnis(string pfad);
         string BestimmeVerzeichnis(string dateinameMitPfad);
+        string Combine(string pfad, string unterverzeichnis);
     }
 }

@@ -11,7 +11,13 @@ namespace GlobaleDefinitionen
         ErmittelnFehlgeschlagen = 2,
         /// <summary>Der Artikel der Zeile ist geprueft und kann angelegt werden.</summary>
         ArtikelweiseGeprueft = 3,
+        /// <summary>Artikelweise geprueft, die Stammdaten mithilfe der Mapping-Tabellen ergaenzt (BrieStammdatenPruefer): bereit zur Artikelanlage.</summary>
+        MithilfeVonMappingTabellen = ArtikelweiseGeprueft,
         InArbeit = 5,
-        ErfolgreichImportiert = 6
+        ErfolgreichImportiert = 6,
+        /// <summary>Der Artikel der Zeile ist angelegt, ihr Bestand noch nicht gebucht.</summary>
+        ArtikelGespeichert = 7,
+        /// <summary>Artikel und Bestand der Zeile sind gespeichert.</summary>
+        Gespeichert = 8
     }
 }

@@ -18,5 +18,10 @@ namespace GlobaleDefinitionen
         {
             return Path.GetDirectoryName(DateiBasisOperationen.Pfad(dateinameMitPfad));
         }
+
+        public string Combine(string pfad, string unterverzeichnis)
+        {
+            return DateiBasisOperationen.Pfad(Path.Combine(pfad, unterverzeichnis));
+        }
     }
 }

@@ -34,6 +34,15 @@ namespace Implementationen
             return Speichere(parameter, agru);
         }
 
+        /// <summary>Die Artikelnummern aller Artikel des Mandanten.</summary>
+        public System.Collections.Generic.List<string> ErmittleVerwendeteArtikelnummern(ServerParameter parameter)
+        {
+            return Mapper.HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "agru_mandant", parameter.Mandant)
+            }).Select(x => x.agru_anr).ToList();
+        }
+
         /// <summary>Ein geloeschter Artikel bleibt mit seinem Loeschdatum (agru_deldat) stehen.</summary>
         public FehlerObjekt SetzeLoeschkennzeichenFuer(ServerParameter parameter, int keyAgru)
         {

@@ -17,7 +17,7 @@ namespace Implementationen
         private readonly IMwstService _MwstService;
         private readonly IMwkzService _MwkzService;
         private readonly IFiliService _FiliService;
-        private readonly ISaisService _SaisService;
+        private readonly ISaisImplementation _SaisService;
         private readonly IGebeService _GebeService;
         private readonly ISchluesselGeneratorBasis _SchluesselGenerator;
         private readonly IWinWaResourcenManager _WinWaResourcenManager;
@@ -40,7 +40,7 @@ namespace Implementationen
         {
         }
 
-        public AutoBridgeArtikelAnlageWerteErmittler(IBrieService brieService, IMwstService mwstService, IMwkzService mwkzService, ISaisService saisService, IFiliService filiService, IGebeService gebeService, ISchluesselGeneratorBasis schluesselGenerator, IWinWaResourcenManager winWaResourcenManager)
+        public AutoBridgeArtikelAnlageWerteErmittler(IBrieService brieService, IMwstService mwstService, IMwkzService mwkzService, ISaisImplementation saisService, IFiliService filiService, IGebeService gebeService, ISchluesselGeneratorBasis schluesselGenerator, IWinWaResourcenManager winWaResourcenManager)
         {
             _BrieService = brieService;
             _MwstService = mwstService;
@@ -181,7 +181,7 @@ namespace Implementationen
                 throw new ErgebnisFehler("Es wurde kein gebe-Eintrag für diesen Mandanten gefunden.");
             }
 
-            return gebe.gebe_key_gebe;
+            return (byte)gebe.gebe_key_gebe;
         }
 
         private IList<Sais> _ErmittleSaisons(ServerParameter serverParameter)

@@ -18,6 +18,23 @@ namespace GlobaleDefinitionen.Extensions
             return text.Substring(0, startindex) + ersatz + text.Substring(startindex + ersatz.Length);
         }
 
+        /// <summary>Fuegt einfuegetext an der Stelle startindex ein (hinter einem zu kurzen Text).</summary>
+        public static string FuegeTextEinAbStelle(this string text, int startindex, string einfuegetext)
+        {
+            text = text ?? string.Empty;
+            return text.Insert(System.Math.Min(startindex, text.Length), einfuegetext);
+        }
+
+        /// <summary>Entfernt ab startindex anzahl Zeichen, soweit der Text so lang ist.</summary>
+        public static string EntferneZeichenAbStelle(this string text, int startindex, int anzahl)
+        {
+            if (text == null || startindex >= text.Length)
+            {
+                return text;
+            }
+            return text.Remove(startindex, System.Math.Min(anzahl, text.Length - startindex));
+        }
+
         /// <summary>Hoechstens die ersten laenge Zeichen; null bleibt null.</summary>
         public static string Left(this string text, int laenge)
         {

@@ -134,7 +134,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 
         private Artikel _ErstelleArtikelAusBrieArtikelErzeugerParameter(ServerParameter serverParameter, BrieArtikelErzeugerParameter brieArtikelErzeugerParameter)
         {
-            return new Artikel()
+            return new Artikeldaten()
             {
                 Grunddaten = brieArtikelErzeugerParameter.Agru,
                 Ausfuehrung = brieArtikelErzeugerParameter.Aaus,

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Mehrwertsteuersaetze (mwst).</summary>
+    public interface IMwstService : IImplementation<Mwst>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class MwstImplementation : ImplementationenBasis<Mwst, DatenMapper<Mwst>>, IMwstService
+    {
+        public MwstImplementation() : base(new DatenMapper<Mwst>())
+        {
+        }
+    }
+}
