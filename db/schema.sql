@@ -89,6 +89,7 @@ CREATE TABLE dbo.agru (
     agru_matchcode  integer,
     agru_risiko     varchar(10),
     agru_memo       text,
+    agru_vpe1 integer, agru_vpe2 integer, agru_vpe3 integer, agru_vpe4 integer, agru_vpe5 integer, agru_vpe6 integer,
     agru_fedas      varchar(6),
     agru_edi_artikel boolean NOT NULL DEFAULT false,
     agru_anlagedatum timestamp,
@@ -122,6 +123,7 @@ CREATE TABLE dbo.aaus (
     aaus_originalbild varchar(100),
     aaus_nos_mindestmenge integer NOT NULL DEFAULT 0,
     aaus_ordernr      varchar(30),
+    aaus_katalognr    varchar(30),
     aaus_noos_nl      boolean NOT NULL DEFAULT false,
     aaus_onlineartikel boolean NOT NULL DEFAULT false,
     aaus_imp_art      varchar(10),
@@ -381,6 +383,8 @@ CREATE TABLE dbo.lief (
     lief_waer     varchar(3),
     lief_editor   smallint NOT NULL DEFAULT 0,
     lief_editdat  timestamp,
+    lief_mbm      numeric(12, 2) NOT NULL DEFAULT 0,
+    lief_mbw      numeric(12, 2) NOT NULL DEFAULT 0,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -731,6 +735,8 @@ CREATE TABLE dbo.bkop (
     bkop_filialauftrag smallint NOT NULL DEFAULT 0,
     bkop_vorl_auftrag  smallint NOT NULL DEFAULT 0,
     bkop_memo          text,
+    bkop_art_edi       smallint,
+    bkop_key_fili_lieferort integer,
     PRIMARY KEY (bkop_mandant, bkop_bestnr)
 );
 
@@ -1561,6 +1567,7 @@ CREATE TABLE dbo.nosm (
     nosm_key_lief                integer  NOT NULL,
     nosm_aktiv                   boolean  NOT NULL DEFAULT false,
     nosm_pro_filiale_ein_auftrag boolean  NOT NULL DEFAULT false,
+    nosm_vpe_aufrunden           boolean  NOT NULL DEFAULT false,
     PRIMARY KEY (nosm_mandant, nosm_key_lief)
 );
 

@@ -52,18 +52,43 @@ namespace ElvoNex.Implementationen.Buchungen
             return Speichere(parameter, auftrag);
         }
 
-        public Bkop ErstelleNeuenAuftrag(ServerParameter parameter, int keyLief)
+        public Bkop ErstelleNeuenAuftrag(ServerParameter parameter, int keyLief, int keyVert = 0)
         {
             return new Bkop
             {
                 bkop_mandant = parameter.Mandant,
                 bkop_key_lief = keyLief,
+                bkop_key_vert = keyVert,
                 bkop_bestart = (byte)BkopBestart.Normal,
                 bkop_statusbest = (byte)BkopStatusbest.Neu,
                 bkop_statuswe = (byte)BkopStatuswe.Offen,
                 bkop_bestellt = DatumsBereitsteller.Jetzt(),
                 Status = ElementStatus.Neu
             };
+        }
+
+        public Bkop HoleBkopFuer(ServerParameter parameter, string auftragsnummer)
+        {
+            return HoleAlleFuerFilter(parameter, new List<Filterkriterium>
+                {
+                    Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "bkop_mandant", parameter.Mandant),
+                    Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "bkop_auftragsnr", auftragsnummer ?? string.Empty)
+                }).FirstOrDefault();
+        }
+
+        public FehlerObjekt AktualisiereArtEdiPdf(ServerParameter parameter, int bestnr, byte artEdi)
+        {
+            var auftrag = HoleAlleFuerFilter(parameter, new List<Filterkriterium>
+                {
+                    Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "bkop_mandant", parameter.Mandant),
+                    Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "bkop_bestnr", bestnr)
+                }).FirstOrDefault();
+            if (auftrag == null)
+            {
+                return new FehlerObjekt("Kein Auftrag.");
+            }
+            auftrag.bkop_art_edi = artEdi;
+            return AktualisiereAuftrag(parameter, auftrag);
         }
 
         public Bkop HoleJuengstenOffenenAuftrag(ServerParameter parameter, int keyLief)

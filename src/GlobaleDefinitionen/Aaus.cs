@@ -26,6 +26,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_originalbild { get; set; }
         [DataMember] public int aaus_nos_mindestmenge { get; set; }
         [DataMember] public string aaus_ordernr { get; set; }
+        [DataMember] public string aaus_katalognr { get; set; }
         [DataMember] public bool aaus_noos_nl { get; set; }
         [DataMember] public bool aaus_onlineartikel { get; set; }
         [DataMember] public string aaus_imp_art { get; set; }

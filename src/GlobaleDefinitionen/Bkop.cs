@@ -21,5 +21,7 @@ namespace GlobaleDefinitionen
         [DataMember] public short bkop_key_saison { get; set; }
         [DataMember] public int bkop_key_vert { get; set; }
         [DataMember] public string bkop_beig { get; set; }
+        [DataMember] public byte? bkop_art_edi { get; set; }
+        [DataMember] public int? bkop_key_fili_lieferort { get; set; }
     }
 }

@@ -18,5 +18,6 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal VkSollBrutto { get; set; }
         [DataMember] public int? KeyPrak { get; set; }
         [DataMember] public int? KeyAkez { get; set; }
+        [DataMember] public string Referenz { get; set; }
     }
 }

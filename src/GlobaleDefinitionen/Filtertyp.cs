@@ -35,6 +35,7 @@ namespace GlobaleDefinitionen
         Equal = Gleich,
         Equalsrequest = Gleich,
         Exakt = Gleich,
+        Büro = Gleich,
 
         Text = 4,
         Stringfilter = Text,

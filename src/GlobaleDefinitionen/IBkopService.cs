@@ -9,7 +9,13 @@ namespace GlobaleDefinitionen
         FehlerObjekt AktualisiereAuftrag(ServerParameter parameter, Bkop auftrag);
 
         /// <summary>Ein neuer, noch nicht gespeicherter offener Auftrag des Lieferanten; Speichere vergibt bkop_bestnr.</summary>
-        Bkop ErstelleNeuenAuftrag(ServerParameter parameter, int keyLief);
+        Bkop ErstelleNeuenAuftrag(ServerParameter parameter, int keyLief, int keyVert = 0);
+
+        /// <summary>Der Auftrag des Mandanten mit dieser Auftragsnummer, sonst null.</summary>
+        Bkop HoleBkopFuer(ServerParameter parameter, string auftragsnummer);
+
+        /// <summary>Setzt die Auftragsart EDI (2) oder Papier (1) des Auftrags.</summary>
+        FehlerObjekt AktualisiereArtEdiPdf(ServerParameter parameter, int bestnr, byte artEdi);
 
         /// <summary>Der zuletzt bestellte offene Auftrag (bkop_statuswe = 0) des Lieferanten, sonst null.</summary>
         Bkop HoleJuengstenOffenenAuftrag(ServerParameter parameter, int keyLief);

@@ -12,5 +12,11 @@ namespace Implementationen
             LogSchreiber.SchreibeException(exception, serverParameter == null ? string.Empty : serverParameter.UserId, "IPOS");
             return Ergebnis.Fehlschlag(exception.Message);
         }
+
+        protected Ergebnis<T> _BehandleTypedException<T>(ServerParameter serverParameter, Exception exception)
+        {
+            LogSchreiber.SchreibeException(exception, serverParameter == null ? string.Empty : serverParameter.UserId, "IPOS");
+            return Ergebnis<T>.Fehlschlag(exception);
+        }
     }
 }

@@ -8,5 +8,7 @@ namespace Implementationen
         ObservableCollection<Sais> ErmittleAktuelleListeFuer(ServerParameter parameter, byte saisonnummer);
 
         Sais ErmittleSaisonStandardware(ServerParameter parameter);
+
+        Sais ErmittleSaisonBeiNeuanlage(ServerParameter parameter);
     }
 }

@@ -94,6 +94,13 @@ namespace Implementationen
             return ElvoNex.Resourcen.WinWaResourcenManager.ErstelleResourcenManager(sprache)[schluessel];
         }
 
+        /// <summary>Eine Ausnahme eines Dienstes mit Ergebnis: geloggt und zum Fehlschlag.</summary>
+        protected Ergebnis<T> _BehandleTypedException<T>(ServerParameter serverParameter, Exception exception)
+        {
+            LogSchreiber.SchreibeException(exception, serverParameter == null ? string.Empty : serverParameter.UserId, "IPOS");
+            return Ergebnis<T>.Fehlschlag(exception);
+        }
+
         protected void _ErstelleBenoetigtenMapper(ServerParameter parameter)
         {
             if (Mapper == null && _Erzeuge != null)

@@ -33,5 +33,13 @@ namespace Implementationen
             var saisonnummer = _OptiService.HoleIntWertMitDefault(parameter, 135, -1);
             return saisonnummer < 0 ? null : ErmittleAktuelleListeFuer(parameter, (byte)saisonnummer).OrderByDescending(x => x.sais_von).FirstOrDefault();
         }
+
+        /// <summary>Die Saison für neue Artikel und Aufträge: die des Mandanten, die zuletzt begonnen hat (sais_von bis heute).</summary>
+        public Sais ErmittleSaisonBeiNeuanlage(ServerParameter parameter)
+        {
+            var heute = DatumsBereitsteller.Jetzt();
+            return HoleAlleFuerFilter(parameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.Gleich, "sais_mandant", parameter.Mandant))
+                .Where(x => x.sais_von <= heute).OrderByDescending(x => x.sais_von).FirstOrDefault();
+        }
     }
 }

@@ -84,6 +84,12 @@ namespace ElvoNex.Tests
             Assert.True(nosInfo.NosAktiv && nosInfo.IstDerLieferantNosAktiv);
             Assert.Equal("LiefA", nosInfo.Lieferant);
 
+            // be-c: NOSM-Bestellvorschlaege ueber WCF
+            NosmTests.Grunddaten();
+            var nosm = Dienste.Kanal<INosmArtikelService>("NosmArtikelImplementation").LadeBestellvorgaenge(Datenbank.Parameter,
+                new ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.NOSM.NosmFilterParameter { KeyLief = 5 });
+            Assert.Contains("\"VorschlagMenge\":6", nosm.Inhalt.JsonListenElemente);
+
             // be-b: Lieferanten-Auftragsnummern einer Bestellung ueber WCF loeschen
             Datenbank.Fuehre(@"DELETE FROM dbo.bpla; INSERT INTO dbo.bpla (bpla_mandant, bpla_bestnr, bpla_lfd_nr, bpla_key_agru, bpla_key_aaus, bpla_key_fili, bpla_pos_ref, bpla_auftragsnr_lieferant)
                 VALUES (1, 500, 1, 100, 1, 10, 3, 'L1'), (1, 501, 1, 100, 1, 10, 3, 'L2')");

@@ -6,6 +6,7 @@ using System.ServiceModel;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.NOSM;
+using ElvoNex.Tools;
 using GlobaleDefinitionen.Extensions;
 using GlobaleDefinitionen;
 

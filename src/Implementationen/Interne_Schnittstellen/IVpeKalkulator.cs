@@ -1,0 +1,11 @@
+namespace Implementationen
+{
+    public interface IVpeKalkulator
+    {
+        bool IstDieMengePassend { get; }
+        decimal DifferenzPlus { get; }
+        decimal DifferenzMinus { get; }
+        void SetzeWerteFuer(params int?[] vpe);
+        void KalkuliereFuer(decimal menge);
+    }
+}
