@@ -11,54 +11,17 @@ namespace ElvoNex.Implementationen.Buchungen
     /// Bucht Dispo minus: jede Position (Menge != 0) muss einer offenen Dispo zugeordnet sein (Bestellnummer, LaufendeNummer);
     /// deren bpag_menge sinkt um die Menge (nur wenn so viel offen ist) und abes_m_dispo ebenso. Sonst ein Fehler je Position.
     /// </summary>
-    public class DispoMinusImplementation : IDispoMinusService
+    public class DispoMinusImplementation : DispoBuchungImplementationBasis<BuchungDispoMinus>, IDispoMinusService
     {
-        private readonly IDispoBuchungMapper _Mapper;
-        private readonly IDbSessionFactory _SessionFactory;
-
         public DispoMinusImplementation() : this(new DispoBuchungMapper(), new DbSessionFactory())
         {
         }
 
-        public DispoMinusImplementation(IDispoBuchungMapper mapper, IDbSessionFactory sessionFactory)
+        public DispoMinusImplementation(IDispoBuchungMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
-            _Mapper = mapper;
-            _SessionFactory = sessionFactory;
         }
 
-        public FehlerObjekt Buche(IList<BuchungDispoMinus> buchungen)
-        {
-            try
-            {
-                return _SessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => Buche(buchungen, dbZugriff));
-            }
-            catch (Exception ex)
-            {
-                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
-                return new FehlerObjekt(ex.Message);
-            }
-        }
-
-        public FehlerObjekt Buche(IList<BuchungDispoMinus> buchungen, IDbZugriff dbZugriff)
-        {
-            var fehler = new FehlerObjekt();
-            try
-            {
-                _Mapper.InitialisiereMapper(dbZugriff);
-                foreach (var buchung in buchungen ?? new List<BuchungDispoMinus>())
-                {
-                    fehler.AddRange(_Buche(buchung));
-                }
-            }
-            catch (Exception ex)
-            {
-                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
-                fehler.Add(ex.Message);
-            }
-            return fehler;
-        }
-
-        private FehlerObjekt _Buche(BuchungDispoMinus buchung)
+        protected override FehlerObjekt _Buche(BuchungDispoMinus buchung)
         {
             var fehler = new FehlerObjekt();
             if (buchung == null || !buchung.HatPositionen())
@@ -83,12 +46,6 @@ namespace ElvoNex.Implementationen.Buchungen
                 }
             }
             return fehler;
-        }
-
-        private static string _BenutzerAus(IList<BuchungDispoMinus> buchungen)
-        {
-            var buchung = buchungen == null ? null : buchungen.FirstOrDefault(x => x != null && x.Parameter != null);
-            return buchung == null ? string.Empty : buchung.Parameter.UserId;
         }
     }
 }

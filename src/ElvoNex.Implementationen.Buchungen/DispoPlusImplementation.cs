@@ -12,54 +12,17 @@ namespace ElvoNex.Implementationen.Buchungen
     /// (bpar) wird gefunden oder angelegt, je Position (Menge != 0) die bpag-Zeile erhoeht oder angelegt und abes_m_dispo erhoeht.
     /// Ohne Datenzugriff in einer eigenen Transaktion, die bei einem Fehler zurueckgerollt wird.
     /// </summary>
-    public class DispoPlusImplementation : IDispoPlusService
+    public class DispoPlusImplementation : DispoBuchungImplementationBasis<BuchungDispoPlus>, IDispoPlusService
     {
-        private readonly IDispoBuchungMapper _Mapper;
-        private readonly IDbSessionFactory _SessionFactory;
-
         public DispoPlusImplementation() : this(new DispoBuchungMapper(), new DbSessionFactory())
         {
         }
 
-        public DispoPlusImplementation(IDispoBuchungMapper mapper, IDbSessionFactory sessionFactory)
+        public DispoPlusImplementation(IDispoBuchungMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
-            _Mapper = mapper;
-            _SessionFactory = sessionFactory;
         }
 
-        public FehlerObjekt Buche(IList<BuchungDispoPlus> buchungen)
-        {
-            try
-            {
-                return _SessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => Buche(buchungen, dbZugriff));
-            }
-            catch (Exception ex)
-            {
-                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
-                return new FehlerObjekt(ex.Message);
-            }
-        }
-
-        public FehlerObjekt Buche(IList<BuchungDispoPlus> buchungen, IDbZugriff dbZugriff)
-        {
-            var fehler = new FehlerObjekt();
-            try
-            {
-                _Mapper.InitialisiereMapper(dbZugriff);
-                foreach (var buchung in buchungen ?? new List<BuchungDispoPlus>())
-                {
-                    fehler.AddRange(_Buche(buchung));
-                }
-            }
-            catch (Exception ex)
-            {
-                LogSchreiber.SchreibeException(ex, _BenutzerAus(buchungen), "IPOS");
-                fehler.Add(ex.Message);
-            }
-            return fehler;
-        }
-
-        private FehlerObjekt _Buche(BuchungDispoPlus buchung)
+        protected override FehlerObjekt _Buche(BuchungDispoPlus buchung)
         {
             if (buchung == null || buchung.Positionen == null || !buchung.Positionen.Any(x => x.Menge != 0))
             {
@@ -85,12 +48,6 @@ namespace ElvoNex.Implementationen.Buchungen
                 _Mapper.BucheDispoPlusPosition(buchung.Parameter, buchung, laufendeNummer, position);
             }
             return new FehlerObjekt();
-        }
-
-        private static string _BenutzerAus(IList<BuchungDispoPlus> buchungen)
-        {
-            var buchung = buchungen == null ? null : buchungen.FirstOrDefault(x => x != null && x.Parameter != null);
-            return buchung == null ? string.Empty : buchung.Parameter.UserId;
         }
     }
 }
