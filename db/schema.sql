@@ -1204,9 +1204,44 @@ CREATE TABLE dbo.brie (
     brie_fedasherkunft       smallint,
     brie_mandant smallint NOT NULL DEFAULT 1,
     brie_key_aaus smallint NOT NULL DEFAULT 0,
+    brie_selviro_anr         varchar(16),
     brie_pos_ref             smallint NOT NULL DEFAULT 0,
     brie_editor              integer  NOT NULL DEFAULT 0,
     brie_editdat             timestamp
+);
+
+CREATE TABLE dbo.brik (
+    brik_key_brik                         integer PRIMARY KEY,
+    brik_mandant                          smallint NOT NULL,
+    brik_dateiname                        varchar(255),
+    brik_importstatus                     smallint NOT NULL DEFAULT 0,
+    brik_anzahl_datensaetze               integer NOT NULL DEFAULT 0,
+    brik_anzahl_artikel                   integer NOT NULL DEFAULT 0,
+    brik_anzahl_artikel_plus_groesse      integer NOT NULL DEFAULT 0,
+    brik_anzahl_bilder                    integer NOT NULL DEFAULT 0,
+    brik_anzahl_hersteller                integer NOT NULL DEFAULT 0,
+    brik_bestand_menge                    numeric(14, 2) NOT NULL DEFAULT 0,
+    brik_bestand_ek_brutto_wert           numeric(14, 2) NOT NULL DEFAULT 0,
+    brik_bestand_ek_netto_wert            numeric(14, 2) NOT NULL DEFAULT 0,
+    brik_bestand_vk_soll_wert             numeric(14, 2) NOT NULL DEFAULT 0,
+    brik_bestand_vk_redu_wert             numeric(14, 2) NOT NULL DEFAULT 0,
+    brik_anzahl_fehlerhafte_gtins         integer NOT NULL DEFAULT 0,
+    brik_anzahl_fehlerhafte_positionen    integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_ek_brutto            integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_groesse              integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_hersteller           integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_saison               integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_vk_soll              integer NOT NULL DEFAULT 0,
+    brik_anzahl_ohne_wg                   integer NOT NULL DEFAULT 0,
+    brik_anzahl_bereits_erstellte_artikel integer NOT NULL DEFAULT 0,
+    brik_editor                           integer NOT NULL DEFAULT 0,
+    brik_editdat                          timestamp
+);
+
+-- the matchcode counter of a Mandant (AmgcRefeUpdater sets it to the highest agru_matchcode)
+CREATE TABLE dbo.refe_agmc (
+    refe_mandant smallint PRIMARY KEY,
+    refe_zaehler integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE dbo.lein (

@@ -90,6 +90,25 @@ namespace GlobaleDefinitionen
         [DataMember] public string brie_bemerkung { get; set; }
         [DataMember] public short brie_mandant { get; set; }
         [DataMember] public byte brie_key_aaus { get; set; }
+        [DataMember] public string brie_selviro_anr { get; set; }
+
+        /// <summary>Der Hersteller der Zeile: seine Nummer, sonst seine Bezeichnung.</summary>
+        public string Hersteller
+        {
+            get { return brie_hersteller_nr.HasValue ? brie_hersteller_nr.Value.ToString("0") : brie_hersteller_bez; }
+        }
+
+        /// <summary>Die Artikelnummer der Zeile: die des Herstellers, sonst brie_anr.</summary>
+        public string Artikelnummer
+        {
+            get { return string.IsNullOrWhiteSpace(brie_hersteller_anr) ? brie_anr : brie_hersteller_anr; }
+        }
+
+        /// <summary>Die Groesse der Zeile: die eingegebene, sonst die Druckgroesse.</summary>
+        public string Artikelgroesse
+        {
+            get { return string.IsNullOrWhiteSpace(brie_groesse) ? brie_grps_druck : brie_groesse; }
+        }
 
         /// <summary>Haengt die Meldung an die Fehlermeldungen der Zeile an (durch ein Leerzeichen getrennt).</summary>
         public void ErgaenzeFehlermeldung(string fehlermeldung)

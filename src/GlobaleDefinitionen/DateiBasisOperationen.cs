@@ -47,6 +47,21 @@ namespace GlobaleDefinitionen
             }
         }
 
+        public void SchreibeByteArrayInDatei(string dateinameMitPfad, byte[] inhalt)
+        {
+            File.WriteAllBytes(Pfad(dateinameMitPfad), inhalt);
+        }
+
+        public void ErstelleVerzeichnis(string pfad)
+        {
+            Directory.CreateDirectory(Pfad(pfad));
+        }
+
+        public string AendereDateiExtension(string dateiname, string extension)
+        {
+            return Path.ChangeExtension(dateiname, extension);
+        }
+
         public void DateiKopieren(string quelle, string ziel)
         {
             File.Copy(Pfad(quelle), Pfad(ziel), true);

@@ -9,6 +9,12 @@ namespace GlobaleDefinitionen
     [DataContract]
     public class FehlerObjekt
     {
+        /// <summary>Eine Meldung, wo ein FehlerObjekt erwartet wird (etwa Ergebnis&lt;T&gt;.Fehlschlag(meldung, inhalt)).</summary>
+        public static implicit operator FehlerObjekt(string fehlermeldung)
+        {
+            return new FehlerObjekt(fehlermeldung);
+        }
+
         public FehlerObjekt()
         {
             Fehlermeldungen = new List<Fehler>();

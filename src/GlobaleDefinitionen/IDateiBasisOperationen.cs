@@ -18,5 +18,8 @@ namespace GlobaleDefinitionen
         void VerzeichnisLoeschen(string pfad, bool rekursiv);
         void ZipDateiEntpacken(string zipDateinameMitPfad, string zielPfad);
         string FuegeZusammen(string pfad, string name);
+        void SchreibeByteArrayInDatei(string dateinameMitPfad, byte[] inhalt);
+        void ErstelleVerzeichnis(string pfad);
+        string AendereDateiExtension(string dateiname, string extension);
     }
 }

@@ -101,6 +101,19 @@ namespace Implementationen
             return Ergebnis<T>.Fehlschlag(exception);
         }
 
+        /// <summary>Eine Ausnahme eines Dienstes ohne Inhalt: geloggt und zum Fehlschlag.</summary>
+        protected Ergebnis _BehandleException(ServerParameter serverParameter, Exception exception)
+        {
+            LogSchreiber.SchreibeException(exception, serverParameter == null ? string.Empty : serverParameter.UserId, "IPOS");
+            return Ergebnis.Fehlschlag(exception);
+        }
+
+        /// <summary>Die Fehler eines Ergebnisses als Fehlschlag mit Inhaltstyp T.</summary>
+        protected Ergebnis<T> _GibTypedFehlermeldungZurueck<T>(Ergebnis ergebnis)
+        {
+            return Ergebnis<T>.Fehlschlag(ergebnis.Fehler);
+        }
+
         protected void _ErstelleBenoetigtenMapper(ServerParameter parameter)
         {
             if (Mapper == null && _Erzeuge != null)

@@ -54,6 +54,8 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre("DELETE FROM dbo.brie; INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_agru, brie_importstatus) VALUES (1, 9, -1, 3)");
             var brie = new ChannelFactory<IBrieService>(binding, "http://127.0.0.1:" + port + "/BrieImplementation").CreateChannel();
             Assert.Equal(1, brie.ErmittleAnzahlNochZuVerarbeitendeArtikel(Datenbank.Parameter, 9));
+            Datenbank.Fuehre("DELETE FROM dbo.brik; INSERT INTO dbo.brik (brik_key_brik, brik_mandant, brik_dateiname, brik_importstatus) VALUES (9, 1, 'bridge.csv', 2)");
+            Assert.Equal("bridge.csv", Dienste.Kanal<IAutoBridgeService>("AutoBridgeImplementation").HoleLetzteAuswertungsdaten(Datenbank.Parameter).Inhalt.Dateiname);
 
             // be-a: offene Dispos eines Lieferanten ueber WCF
             Datenbank.Fuehre(@"DELETE FROM dbo.bkop; DELETE FROM dbo.bpar; DELETE FROM dbo.bpag; DELETE FROM dbo.fili;

@@ -95,7 +95,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
         private void _TrageFehlerInDieImportzeilenEin(IEnumerable<Brie> importsZeilen, string fehler) {
             importsZeilen.ToList().ForEach(zeile => {
                 zeile.ErgaenzeFehlermeldung(fehler);
-                zeile.brie_importstatus = (byte)Importstatus.Fehler;
+                zeile.brie_importstatus = (byte)ImportStatus.Fehler;
                 zeile.Status = ElementStatus.Geaendert;
             });
         }

@@ -5,7 +5,7 @@ using System.Linq;
 namespace ElvoNex.Tools.CsvExport
 {
     /// <summary>Wandelt Zeilen einer CSV-Datei (TZeile) in Abbildungen (T); die abgeleitete Klasse wandelt eine Zeile.</summary>
-    public abstract class CsvWandlerBasis<TZeile, T>
+    public abstract class CsvWandlerBasis<TZeile, T> : ICsvWandler<TZeile, T>
     {
         public T Wandle(TZeile zeile)
         {
@@ -13,6 +13,11 @@ namespace ElvoNex.Tools.CsvExport
         }
 
         public List<T> Wandle(ObservableCollection<TZeile> liste)
+        {
+            return liste.Select(_Wandle).ToList();
+        }
+
+        public IList<T> Wandle(IEnumerable<TZeile> liste)
         {
             return liste.Select(_Wandle).ToList();
         }

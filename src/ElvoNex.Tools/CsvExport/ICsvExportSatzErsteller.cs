@@ -1,0 +1,7 @@
+namespace ElvoNex.Tools.CsvExport
+{
+    public interface ICsvExportSatzErsteller<T>
+    {
+        string ErstelleZeileAus(T zeile);
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
+{
+    public interface IStandardWarengruppeErmittler
+    {
+        Wgru Ermittle(ServerParameter serverParameter, string warengruppe);
+    }
+}
