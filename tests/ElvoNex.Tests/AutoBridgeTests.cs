@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    /// <summary>AutoBridge (sb-b): hochladen, einlesen, artikelweise pruefen, fehlerhafte Zeilen exportieren, loeschen; Matchcode-Zaehler.</summary>
+    /// <summary>AutoBridge (sb-b): hochladen, einlesen, artikelweise pruefen, fehlerhafte Zeilen exportieren, loeschen.</summary>
     [Collection("Datenbank")]
     public class AutoBridgeTests : IDisposable
     {
@@ -108,18 +108,6 @@ INSERT INTO dbo.grga VALUES (1, 'H1', 'FH1', 'REF', 2, 0, NULL);");
             Assert.All(unbekannt, x => Assert.Equal((byte)ImportStatus.Fehler, x.brie_importstatus));
             Assert.Equal("Es wurde kein Groessengang mit diesen Groessen gefunden.", unbekannt[0].brie_fehlermeldung);
             Assert.Equal("Die Groessen 41 sind in einer Filiale mehrfach vorhanden.", doppelt[0].brie_fehlermeldung);
-        }
-
-        [Fact]
-        public void MatchcodeZaehlerWirdAufDenHoechstenMatchcodeGesetzt()
-        {
-            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.refe_agmc;
-INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_matchcode) VALUES (1, 1, 17), (1, 2, 23), (2, 3, 99);
-INSERT INTO dbo.refe_agmc VALUES (1, 5), (2, 5);");
-
-            new AmgcRefeUpdater().AktualisiereRefe(Datenbank.Parameter);
-
-            Assert.Equal("23 5", string.Join(" ", Datenbank.Skalar("SELECT string_agg(refe_zaehler::text, ' ' ORDER BY refe_mandant) FROM dbo.refe_agmc")));
         }
     }
 }

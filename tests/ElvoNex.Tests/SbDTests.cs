@@ -45,9 +45,14 @@ VALUES ({key}, 60, 3, 500, 7, 4, 2, '', 'Pumps', 'G1', '{groesse}', {posRef}, '{
             _Zeile(1, 1, "40", "4006381333931", "NULL", 2);
             _Zeile(2, 2, "41", "4006381333948", "NULL", 3);
 
-            var ergebnis = new AutoBridgeArtikelAnlageImplementation().LegeArtikelAn(Datenbank.Parameter, new Brik { brik_key_brik = 60 });
+            Datenbank.Fuehre(@"DELETE FROM dbo.brik; DELETE FROM dbo.refe_agmc; INSERT INTO dbo.refe_agmc VALUES (1, 0);
+INSERT INTO dbo.brik (brik_key_brik, brik_mandant, brik_dateiname, brik_importstatus) VALUES (60, 1, 'b.csv', 3)");
 
-            Assert.True(ergebnis.Erfolgreich(), ergebnis.ToString());
+            var ergebnis = new AutoBridgeImplementation().ArtikelAnlegen(Datenbank.Parameter, "b.csv");
+
+            Assert.True(ergebnis.Erfolgreich(), ergebnis.Fehler?.ToString());
+            Assert.Equal((byte)ImportStatus.IstImportiert, ergebnis.Inhalt.BrikImportstatus);
+            Assert.Equal(Datenbank.Skalar("SELECT agru_matchcode FROM dbo.agru"), Datenbank.Skalar("SELECT refe_zaehler FROM dbo.refe_agmc"));
             Assert.Equal("Pumps", Datenbank.Skalar("SELECT agru_bez FROM dbo.agru WHERE agru_key_agru = 500 AND agru_key_mwkz = 2 AND agru_jzkz = 6"));
             Assert.Equal(2L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.aean WHERE aean_key_agru = 500"));
             Assert.Equal(50m, Datenbank.Skalar("SELECT MAX(arvk_vk_soll) FROM dbo.arvk WHERE arvk_key_agru = 500 AND arvk_aufs = 2.5 AND arvk_key_prlp = 3"));
