@@ -298,7 +298,9 @@ CREATE TABLE dbo.mans (
     mans_ilnummer varchar(13),
     mans_spr      varchar(3),
     mans_land     varchar(3),
-    mans_hauswaer varchar(3)
+    mans_hauswaer varchar(3),
+    mans_brief_firmenlogo varchar(260),
+    mans_key_adre integer
 );
 
 -- marketplaces and their prices per article variant
@@ -327,6 +329,7 @@ CREATE TABLE dbo.fili (
     fili_land     varchar(3),
     fili_ilnummer varchar(13),
     fili_deldat   timestamp,
+    fili_key_adre integer,
     PRIMARY KEY (fili_mandant, fili_key_fili)
 );
 
@@ -385,6 +388,9 @@ CREATE TABLE dbo.lief (
     lief_editdat  timestamp,
     lief_mbm      numeric(12, 2) NOT NULL DEFAULT 0,
     lief_mbw      numeric(12, 2) NOT NULL DEFAULT 0,
+    lief_retouren_filialweise boolean NOT NULL DEFAULT false,
+    lief_ansart_retoure smallint NOT NULL DEFAULT 1,
+    lief_ist_vereinigung boolean NOT NULL DEFAULT false,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -620,6 +626,20 @@ CREATE TABLE dbo.rvwp (
     rvwp_gutschriftswert  numeric(12, 2) NOT NULL DEFAULT 0,
     rvwp_antwortart       smallint,
     rvwp_anlagedatum      timestamp,
+    rvwp_key_lief         integer,
+    rvwp_key_fili         integer,
+    rvwp_ek_brutto        numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_kosten_mwst_proz numeric(5, 2) NOT NULL DEFAULT 0,
+    rvwp_versandkosten    numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_versandkosten_mwst_proz numeric(5, 2) NOT NULL DEFAULT 0,
+    rvwp_reparatur        numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_sonstiges1       numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_sonstiges2       numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_bemerkung        varchar(255),
+    rvwp_lieferscheinnummer varchar(30),
+    rvwp_we_datum         timestamp,
+    rvwp_editor           smallint,
+    rvwp_editdat          timestamp,
     PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
 );
 
@@ -819,7 +839,10 @@ CREATE TABLE dbo.mand (
 
 CREATE TABLE dbo.benu (
     benu_userid smallint PRIMARY KEY,
-    benu_login  varchar(30)
+    benu_login  varchar(30),
+    benu_name   varchar(60),
+    benu_email  varchar(100),
+    benu_telefon varchar(30)
 );
 
 CREATE TABLE dbo.makro (
@@ -1650,4 +1673,21 @@ CREATE TABLE dbo.dlie (
     dlie_mandant  smallint NOT NULL,
     dlie_key_dlie integer  NOT NULL,
     PRIMARY KEY (dlie_mandant, dlie_key_dlie)
+);
+
+-- Return slips (ret-b): a printed slip to a supplier; its key is the return number (key generator "rvwb").
+CREATE TABLE dbo.rvwb (
+    rvwb_mandant        smallint NOT NULL,
+    rvwb_key_rvwb       integer  NOT NULL,
+    rvwb_retourenart    smallint NOT NULL DEFAULT 0,
+    rvwb_druckdatum     timestamp NOT NULL,
+    rvwb_druckart       smallint NOT NULL DEFAULT 0,
+    rvwb_key_lief       integer  NOT NULL,
+    rvwb_lief_ansart    smallint NOT NULL DEFAULT 0,
+    rvwb_key_absender   integer  NOT NULL DEFAULT 0,
+    rvwb_filialweise    boolean  NOT NULL DEFAULT false,
+    rvwb_retourennummer varchar(20),
+    rvwb_editor         smallint NOT NULL DEFAULT 0,
+    rvwb_editdat        timestamp,
+    PRIMARY KEY (rvwb_mandant, rvwb_key_rvwb)
 );

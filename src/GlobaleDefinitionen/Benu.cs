@@ -8,5 +8,8 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public short benu_userid { get; set; }
         [DataMember] public string benu_login { get; set; }
+        [DataMember] public string benu_name { get; set; }
+        [DataMember] public string benu_email { get; set; }
+        [DataMember] public string benu_telefon { get; set; }
     }
 }

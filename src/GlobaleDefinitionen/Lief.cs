@@ -17,6 +17,9 @@ namespace GlobaleDefinitionen
         [DataMember] public string lief_waer { get; set; }
         [DataMember] public short lief_editor { get; set; }
         [DataMember] public DateTime? lief_editdat { get; set; }
+        [DataMember] public bool lief_retouren_filialweise { get; set; }
+        [DataMember] public short lief_ansart_retoure { get; set; }
+        [DataMember] public bool lief_ist_vereinigung { get; set; }
 
         public override string Key
         {

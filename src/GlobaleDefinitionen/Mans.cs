@@ -11,5 +11,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string mans_spr { get; set; }
         [DataMember] public string mans_land { get; set; }
         [DataMember] public string mans_hauswaer { get; set; }
+        [DataMember] public string mans_brief_firmenlogo { get; set; }
     }
 }

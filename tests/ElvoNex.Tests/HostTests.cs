@@ -98,6 +98,16 @@ namespace ElvoNex.Tests
             var bpla = Dienste.Kanal<IBplaService>("BplaImplementation");
             Assert.False(bpla.LoescheFuer(Datenbank.Parameter, 500).HatFehler());
             Assert.Equal("L2", bpla.HoleAlle(Datenbank.Parameter).Single().bpla_auftragsnr_lieferant);
+
+            // ret-b: Retourenbelege ueber WCF erstellen und festlegen, Lieferantenkopf nach Anschriftart
+            RetourenBelegTests.Daten(false);
+            var belegService = Dienste.Kanal<IRetourenBelegService>("RetourenBelegImplementation");
+            var belegParameter = new ElvoNex.GlobaleDefinitionen.RetourenBelegparameter { Retouren = new[] { 1, 2 }, Reportsart = RetourenReportsart.Festlegen, Druckart = RetourenDruckart.Sammeldruck };
+            var belege = belegService.HoleAlleFuerParameter(Datenbank.Parameter, belegParameter);
+            Assert.Equal(2, belege.Single().Artikel.Count);
+            belegService.AktualisiereReports(Datenbank.Parameter, belegParameter, belege);
+            Assert.Equal("1", Datenbank.Skalar("SELECT rvwb_retourennummer FROM dbo.rvwb"));
+            Assert.Equal("Lieferant Retourenlager", Dienste.Kanal<IRetourenBelegkopfService>("RetourenBelegkopfImplementation").HoleLieferantenNachAnschriftart(Datenbank.Parameter, 5, 2).Adre.adre_name1);
         }
 
         [Fact]
