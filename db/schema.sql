@@ -1691,3 +1691,61 @@ CREATE TABLE dbo.rvwb (
     rvwb_editdat        timestamp,
     PRIMARY KEY (rvwb_mandant, rvwb_key_rvwb)
 );
+
+-- art-d: columns the MAS feature takeover copies (agru/aaus/attr) and the active flag of a marketplace
+ALTER TABLE dbo.agru
+    ADD COLUMN agru_schaufensterartikel boolean NOT NULL DEFAULT false,
+    ADD COLUMN agru_valuta smallint,
+    ADD COLUMN agru_ursprungsland varchar(60),
+    ADD COLUMN agru_key_lief_bevorzugt integer;
+ALTER TABLE dbo.aaus
+    ADD COLUMN aaus_eigenschaft1 varchar(60),
+    ADD COLUMN aaus_eigenschaft2 varchar(60),
+    ADD COLUMN aaus_abschlag numeric(9,2),
+    ADD COLUMN aaus_lagernum varchar(60),
+    ADD COLUMN aaus_post_it varchar(60);
+ALTER TABLE dbo.attr
+    ADD COLUMN attr_grosshandel boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_herst_artnr varchar(60),
+    ADD COLUMN attr_katalog_bez varchar(60),
+    ADD COLUMN attr_key_anla integer,
+    ADD COLUMN attr_key_brei integer,
+    ADD COLUMN attr_key_einl integer,
+    ADD COLUMN attr_key_hoch integer,
+    ADD COLUMN attr_key_naen integer,
+    ADD COLUMN attr_key_nama integer,
+    ADD COLUMN attr_key_napl integer,
+    ADD COLUMN attr_key_napr integer,
+    ADD COLUMN attr_key_nave integer,
+    ADD COLUMN attr_key_okat integer,
+    ADD COLUMN attr_key_omat integer,
+    ADD COLUMN attr_key_ofar integer,
+    ADD COLUMN attr_key_tief integer,
+    ADD COLUMN attr_key_vart integer,
+    ADD COLUMN attr_key_wass integer,
+    ADD COLUMN attr_lief_artnr varchar(60),
+    ADD COLUMN attr_lieferzeit varchar(60),
+    ADD COLUMN attr_matr_id integer,
+    ADD COLUMN attr_oeas varchar(60),
+    ADD COLUMN attr_ofedas varchar(60),
+    ADD COLUMN attr_prospekt boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_schopfair24 boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_tls boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_vland varchar(60),
+    ADD COLUMN attr_verschluss varchar(60),
+    ADD COLUMN attr_vertriebsstatus varchar(60),
+    ADD COLUMN attr_wasserdicht boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_wechselfussbett boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_weite_bez varchar(60),
+    ADD COLUMN attr_weite_id integer,
+    ADD COLUMN attr_werbeartikel boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_zugabe boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_zugabefaehig boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_farb_eas varchar(60),
+    ADD COLUMN attr_farb_id integer,
+    ADD COLUMN attr_masse varchar(60),
+    ADD COLUMN attr_bestand_demo integer,
+    ADD COLUMN attr_ohne_bestand boolean NOT NULL DEFAULT false,
+    ADD COLUMN attr_kassen_service boolean NOT NULL DEFAULT false;
+ALTER TABLE dbo.mapl ADD COLUMN mapl_aktiv boolean NOT NULL DEFAULT false;
+ALTER TABLE dbo.bkop ADD COLUMN bkop_auftrag_lief varchar(20);

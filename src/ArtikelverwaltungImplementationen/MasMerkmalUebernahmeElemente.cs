@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Implementationen;
 using ElvoNex.Implementationen.Artikelverwaltung.aaus;
 using ElvoNex.Implementationen.Artikelverwaltung.agru;
 using ElvoNex.Implementationen.Artikelverwaltung.attr;

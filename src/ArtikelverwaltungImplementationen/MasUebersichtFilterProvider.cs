@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Extensions;
-using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Implementationen;
 
 namespace Implementationen
 {    

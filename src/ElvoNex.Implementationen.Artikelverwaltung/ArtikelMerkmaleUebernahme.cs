@@ -1,6 +1,6 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung
 {
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     public abstract class ArtikelMerkmaleUebernahme : IArtikelMerkmaleUebernahme
     {
@@ -24,6 +24,8 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 
             artikel.Status = _SetzeStatusAufVeraendert(artikel.Status);
         }
+
+        protected abstract void _SetzeStatusAufVeraendert(Artikel artikel);
 
         protected ElementStatus _SetzeStatusAufVeraendert(ElementStatus status)
         {

@@ -45,5 +45,10 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_absabez { get; set; }
         [DataMember] public string aaus_matrbez { get; set; }
         [DataMember] public string aaus_sohlebez { get; set; }
+        [DataMember] public string aaus_eigenschaft1 { get; set; }
+        [DataMember] public string aaus_eigenschaft2 { get; set; }
+        [DataMember] public decimal? aaus_abschlag { get; set; }
+        [DataMember] public string aaus_lagernum { get; set; }
+        [DataMember] public string aaus_post_it { get; set; }
     }
 }

@@ -38,6 +38,10 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_ettyp { get; set; }
         [DataMember] public string agru_trademark { get; set; }
         [DataMember] public string agru_risiko { get; set; }
+        [DataMember] public bool agru_schaufensterartikel { get; set; }
+        [DataMember] public short? agru_valuta { get; set; }
+        [DataMember] public string agru_ursprungsland { get; set; }
+        [DataMember] public int? agru_key_lief_bevorzugt { get; set; }
 
         public override string Key
         {

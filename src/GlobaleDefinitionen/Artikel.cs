@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Ein Artikel: seine Grunddaten (agru), die bearbeitete Ausfuehrung (aaus) und die laufende Nummer seiner Artikelnummer.</summary>
+    /// <summary>Ein Artikel: seine Grunddaten (agru), die bearbeitete Ausfuehrung (aaus), ihre Attribute (attr), ihre Marktplaetze und die laufende Nummer seiner Artikelnummer.</summary>
     [DataContract]
     public class Artikel : AbbildungBasis
     {
@@ -11,6 +11,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string Lfdnr { get; set; }
         [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
         [DataMember] public Artikelpreise Artikelpreise { get; set; }
+        [DataMember] public Attr Attribute { get; set; }
+        [DataMember] public Marktplaetze Marktplaetze { get; set; }
 
         /// <summary>Die Preise aus Artikelpreise (null, solange es keine gibt).</summary>
         public System.Collections.ObjectModel.ObservableCollection<PreisPosition> Preise

@@ -8,7 +8,6 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public ArtikeldatenKennzahlen Kennzahlen { get; set; }
         [DataMember] public Ambm ArtikelMindestBestellMenge { get; set; }
-        [DataMember] public Attr Attribute { get; set; }
         [DataMember] public System.Collections.Generic.IList<Aean> AeanGroessenListe { get; set; }
         [DataMember] public bool ArtikelWurdeBebucht { get; set; }
         [DataMember] public bool ArtikelHatBarcodes { get; set; }

@@ -17,7 +17,7 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal arvk_vk_akt { get; set; }
         [DataMember] public decimal arvk_vk_redu { get; set; }
         [DataMember] public decimal arvk_vk_auswert { get; set; }
-        [DataMember] public decimal arvk_mond { get; set; }
+        [DataMember] public decimal? arvk_mond { get; set; }
         [DataMember] public decimal arvk_aufs { get; set; }
         [DataMember] public short arvk_aktion { get; set; }
         [DataMember] public int arvk_key_prlp { get; set; }

@@ -10,5 +10,6 @@ namespace GlobaleDefinitionen
         public string BindingName { get; set; }
         public string ResourceKey { get; set; }
         public string Anzeigetyp { get; set; }
+        public bool NichtAnzeigen { get; set; }
     }
 }

@@ -1,10 +1,10 @@
 namespace ElvoNex.Implementationen.Artikelverwaltung.aaus
 {
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
     public abstract class ArtikelMerkmaleUebernahmeAaus : ArtikelMerkmaleUebernahme
     {
-        protected void _SetzeStatusAufVeraendert(Artikel artikel) 
+        protected override void _SetzeStatusAufVeraendert(Artikel artikel) 
         {
             artikel.Ausfuehrung.Status = _SetzeStatusAufVeraendert(artikel.Ausfuehrung.Status);
         }

@@ -54,6 +54,12 @@ namespace GlobaleDefinitionen.Extensions
             return muster.EndsWith("%") ? muster : muster + "%";
         }
 
+        /// <summary>Eine Eingabe als LIKE-Muster: die Platzhalter "*" und "?" werden "%" und "_".</summary>
+        public static string ErsetzeSuchplatzhalter(this string text)
+        {
+            return (text ?? string.Empty).Trim().Replace('*', '%').Replace('?', '_');
+        }
+
         /// <summary>Der Text ohne ende, wenn er damit endet.</summary>
         public static string EntferneAmEnde(this string text, string ende)
         {
