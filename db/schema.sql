@@ -391,6 +391,7 @@ CREATE TABLE dbo.lief (
     lief_retouren_filialweise boolean NOT NULL DEFAULT false,
     lief_ansart_retoure smallint NOT NULL DEFAULT 1,
     lief_ist_vereinigung boolean NOT NULL DEFAULT false,
+    lief_vereinigung boolean NOT NULL DEFAULT false,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -757,6 +758,7 @@ CREATE TABLE dbo.bkop (
     bkop_memo          text,
     bkop_art_edi       smallint,
     bkop_key_fili_lieferort integer,
+    bkop_druckdat timestamp,
     PRIMARY KEY (bkop_mandant, bkop_bestnr)
 );
 
@@ -842,7 +844,8 @@ CREATE TABLE dbo.benu (
     benu_login  varchar(30),
     benu_name   varchar(60),
     benu_email  varchar(100),
-    benu_telefon varchar(30)
+    benu_telefon varchar(30),
+    benu_domainlogin varchar(100)
 );
 
 CREATE TABLE dbo.makro (
@@ -1749,3 +1752,11 @@ ALTER TABLE dbo.attr
     ADD COLUMN attr_kassen_service boolean NOT NULL DEFAULT false;
 ALTER TABLE dbo.mapl ADD COLUMN mapl_aktiv boolean NOT NULL DEFAULT false;
 ALTER TABLE dbo.bkop ADD COLUMN bkop_auftrag_lief varchar(20);
+
+CREATE TABLE dbo.lfkn (
+    lfkn_mandant      smallint NOT NULL,
+    lfkn_key_lief     integer  NOT NULL,
+    lfkn_key_fili     integer  NOT NULL,
+    lfkn_kundennummer varchar(20),
+    PRIMARY KEY (lfkn_mandant, lfkn_key_lief, lfkn_key_fili)
+);

@@ -3,27 +3,31 @@ using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>Die Filialen als Absender: fili mit der Anschrift (adre) aus fili_key_adre.</summary>
+    /// <summary>Die nicht geloeschten Filialen (fili) des Mandanten mit ihrer Anschrift (adre aus fili_key_adre).</summary>
     public class BestellFilialeMapper : DatenMapper<BestellFiliale>, IBestellFilialeMapper
     {
+        private readonly DatenMapper<Fili> _FiliMapper = new DatenMapper<Fili>();
+        private readonly DatenMapper<Adre> _AdreMapper = new DatenMapper<Adre>();
+
         protected override void _DefiniereGenerierteSqlStatements()
         {
             _SqlSelectAlle = @"
-SELECT *
-  FROM dbo.fili WITH (NOLOCK)
-  LEFT JOIN dbo.adre WITH (NOLOCK)
+SELECT fili.*, adre.*,
+       fili_key_fili AS KeyFili
+  FROM dbo.fili fili WITH (NOLOCK)
+  LEFT JOIN dbo.adre adre WITH (NOLOCK)
     ON adre_key_adre = fili_key_adre
- WHERE fili_mandant = @Mandant " + PlatzhalterWhere + @"
+ WHERE fili_mandant = @Mandant
+   AND fili_deldat IS NULL " + PlatzhalterWhere + @"
  ORDER BY fili_fili";
         }
 
         public override BestellFiliale ErzeugeDatenObjektAus(IDataRecord datensatz)
         {
-            return new BestellFiliale
-            {
-                Fili = new DatenMapper<Fili>().ErzeugeUndAktualisiereDatenObjektAus((IDataReader)datensatz),
-                Adre = _ErmittleWert<int?>(datensatz, "adre_key_adre") == null ? null : new DatenMapper<Adre>().ErzeugeUndAktualisiereDatenObjektAus((IDataReader)datensatz)
-            };
+            var filiale = base.ErzeugeDatenObjektAus(datensatz);
+            filiale.Fili = _FiliMapper.ErzeugeDatenObjektAus(datensatz);
+            filiale.Adre = _ErmittleWert<int?>(datensatz, "adre_key_adre") == null ? null : _AdreMapper.ErzeugeDatenObjektAus(datensatz);
+            return filiale;
         }
     }
 }

@@ -35,6 +35,13 @@ SELECT bkop_auftragsnr
    AND UPPER(bkop_auftragsnr) LIKE UPPER(@Anfang) || '%'
  ORDER BY bkop_auftragsnr DESC";
 
+        private const string _SqlSetzeAufBestellt = @"
+UPDATE dbo.bkop
+   SET bkop_statusbest = 1,
+       bkop_druckdat   = CURRENT_TIMESTAMP
+ WHERE bkop_mandant = @Mandant
+   AND bkop_bestnr = ANY(@BestNr)";
+
         public BkopMapper()
         {
         }
@@ -53,6 +60,15 @@ SELECT bkop_auftragsnr
             return wert == null ? (int?)null : Convert.ToInt32(wert);
         }
     
+
+        public int SetzeStatusAufBestelltUndDruckDatum(ServerParameter serverParameter, List<int> bestellNummern)
+        {
+            _PruefeServerParameter(serverParameter);
+            _ServerParameter = serverParameter;
+            var parameter = _ErstelleParameterliste();
+            parameter["@BestNr"] = bestellNummern.ToArray();
+            return DbZugriff.FuehreBefehlAus(_SqlSetzeAufBestellt, parameter);
+        }
 
         public int HoleNaechsteBestellnummer(ServerParameter serverParameter)
         {

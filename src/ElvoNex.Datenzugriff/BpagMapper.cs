@@ -37,6 +37,16 @@ SELECT MIN(bpar_liefzeit)
    AND bpag_menge - COALESCE(bpag_eing_menge, 0) > 0
    AND bpar_liefzeit >= CURRENT_DATE";
 
+        private const string _SqlAnzahlDerFilialen = @"
+SELECT COUNT(DISTINCT bpag_key_fili) AS AnzahlDerFilialenImAuftrag,
+       MIN(bpag_key_fili)            AS bpag_key_fili
+  FROM dbo.bpag WITH (NOLOCK)
+ WHERE bpag_mandant = @Mandant
+   AND bpag_bestnr  = @BestNr
+HAVING COUNT(*) > 0";
+
+        private readonly DatenMapper<FilialenImAuftrag> _FilialenMapper = new DatenMapper<FilialenImAuftrag>();
+
         public BpagMapper()
         {
         }
@@ -52,6 +62,14 @@ SELECT MIN(bpar_liefzeit)
                 { "@Mandant", serverParameter.Mandant }, { "@KeyAgru", keyAgru }, { "@KeyAaus", (short)keyAaus }
             });
             return wert == null ? (DateTime?)null : Convert.ToDateTime(wert);
+        }
+
+        public FilialenImAuftrag ErmittleAnzahlDerFilialenImAuftrag(ServerParameter serverParameter, int bestellNr)
+        {
+            FilialenImAuftrag ergebnis = null;
+            DbZugriff.LiesDaten(_SqlAnzahlDerFilialen, new Dictionary<string, object> { { "@Mandant", serverParameter.Mandant }, { "@BestNr", bestellNr } },
+                reader => ergebnis = reader.Read() ? _FilialenMapper.ErzeugeDatenObjektAus(reader) : null);
+            return ergebnis;
         }
 
         protected override IDataParameter[] _ErstelleParameterListeFuerLoeschung(Bpag element)

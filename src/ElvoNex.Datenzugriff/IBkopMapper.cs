@@ -7,5 +7,6 @@ namespace ElvoNex.Datenzugriff
         int? HoleKeyLiefDerLetztenBestellungFuer(ServerParameter serverParameter, int keyAgru);
         int HoleNaechsteBestellnummer(ServerParameter serverParameter);
         System.Collections.Generic.IList<string> HoleAuftragsnummernDieBeginnenMit(ServerParameter serverParameter, string anfang);
+        int SetzeStatusAufBestelltUndDruckDatum(ServerParameter serverParameter, System.Collections.Generic.List<int> bestellNummern);
     }
 }

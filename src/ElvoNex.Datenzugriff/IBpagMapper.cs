@@ -6,6 +6,7 @@ namespace ElvoNex.Datenzugriff
     public interface IBpagMapper : IDatenMapper<Bpag>
     {
         System.DateTime? ErmittleNaechstenLieferterminFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+        FilialenImAuftrag ErmittleAnzahlDerFilialenImAuftrag(ServerParameter serverParameter, int bestellNr);
         int AktualisiereEkKondition(ServerParameter serverParameter, BuchungDispoEkKonditionen buchung, BuchungDispoEkKonditionenPosition position);
     }
 }

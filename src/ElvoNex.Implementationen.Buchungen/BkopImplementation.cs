@@ -110,6 +110,13 @@ namespace ElvoNex.Implementationen.Buchungen
             return Mapper.HoleAuftragsnummernDieBeginnenMit(parameter, auftragsnummer).FirstOrDefault();
         }
 
+        public FehlerObjekt SetzeStatusAufBestelltUndDruckDatum(ServerParameter parameter, List<int> bestellNummern)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            Mapper.SetzeStatusAufBestelltUndDruckDatum(parameter, bestellNummern);
+            return new FehlerObjekt();
+        }
+
         public IList<string> HoleAuftragsnummern(ServerParameter parameter, string auftragsnummer)
         {
             _ErstelleBenoetigtenMapper(parameter);

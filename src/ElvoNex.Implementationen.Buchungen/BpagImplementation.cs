@@ -21,5 +21,11 @@ namespace ElvoNex.Implementationen.Buchungen
             _ErstelleBenoetigtenMapper(parameter);
             return Mapper.ErmittleNaechstenLieferterminFuer(parameter, keyAgru, keyAaus);
         }
+
+        public FilialenImAuftrag ErmittleAnzahlDerFilialenImAuftrag(ServerParameter parameter, int bestellNr)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.ErmittleAnzahlDerFilialenImAuftrag(parameter, bestellNr);
+        }
     }
 }

@@ -79,6 +79,10 @@ namespace ElvoNex.Server
         public static List<ServiceHost> OeffneDienste(int port)
         {
             var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+            // Unter Mono wartet jeder ServiceHost mit zwei Threads des Pools (Annehmen, Empfangen): er muss sie sofort bekommen.
+            var threads = 2 * Dienstklassen().Count() + 50;
+            System.Threading.ThreadPool.SetMaxThreads(threads + 500, threads + 500);
+            System.Threading.ThreadPool.SetMinThreads(threads, threads);
             var hosts = new List<ServiceHost>();
             foreach (var klasse in Dienstklassen())
             {

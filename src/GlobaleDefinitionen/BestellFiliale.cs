@@ -2,16 +2,12 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Eine Filiale als Absender eines Belegs: Filiale (fili) und ihre Anschrift.</summary>
+    /// <summary>Eine Filiale (fili), an die bestellt wird oder die einen Beleg schickt, mit ihrer Anschrift (adre aus fili_key_adre).</summary>
     [DataContract]
-    public class BestellFiliale
+    public class BestellFiliale : AbbildungBasis
     {
+        [DataMember] public int KeyFili { get; set; }
         [DataMember] public Fili Fili { get; set; }
         [DataMember] public Adre Adre { get; set; }
-
-        public int KeyFili
-        {
-            get { return Fili == null ? 0 : Fili.fili_key_fili; }
-        }
     }
 }

@@ -2,18 +2,14 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Der Mandant als Absender eines Belegs: Stammdaten (mans), Mandant (mand), Anschrift und Logo.</summary>
+    /// <summary>Der Absender eines Bestell- oder Retourenbriefs: Mandant (mand, mans) mit Anschrift (adre aus mans_key_adre) und Logo.</summary>
     [DataContract]
-    public class BestellMandant
+    public class BestellMandant : AbbildungBasis
     {
-        [DataMember] public Mans Mans { get; set; }
+        [DataMember] public int KeyMand { get; set; }
         [DataMember] public Mand Mand { get; set; }
+        [DataMember] public Mans Mans { get; set; }
         [DataMember] public Adre Adre { get; set; }
         [DataMember] public byte[] Logo { get; set; }
-
-        public short KeyMand
-        {
-            get { return Mand == null ? (short)0 : Mand.mand_mandant; }
-        }
     }
 }

@@ -10,5 +10,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string grps_gg { get; set; }
         [DataMember] public byte grps_pos_ref { get; set; }
         [DataMember] public string grps_groesse { get; set; }
+        [DataMember] public string grps_druck { get; set; }
     }
 }

@@ -4,10 +4,12 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Die Filialen als Absender von Belegen.</summary>
     [ServiceContract]
     public interface IBestellFilialeService : IImplementation<BestellFiliale>
     {
+        [OperationContract]
+        new ObservableCollection<BestellFiliale> HoleAlle(ServerParameter parameter);
+
         [OperationContract]
         new ObservableCollection<BestellFiliale> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
     }

@@ -4,11 +4,13 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Der Mandant als Absender von Belegen.</summary>
     [ServiceContract]
     public interface IBestellMandantService : IImplementation<BestellMandant>
     {
         [OperationContract]
         new ObservableCollection<BestellMandant> HoleAlle(ServerParameter parameter);
+
+        [OperationContract]
+        new ObservableCollection<BestellMandant> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
     }
 }

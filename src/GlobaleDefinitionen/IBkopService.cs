@@ -25,5 +25,7 @@ namespace GlobaleDefinitionen
 
         /// <summary>Alle Auftragsnummern "{auftragsnummer}_…".</summary>
         System.Collections.Generic.IList<string> HoleAuftragsnummern(ServerParameter parameter, string auftragsnummer);
+        /// <summary>Setzt die Auftraege auf bestellt (bkop_statusbest = 1) und ihr Druckdatum auf heute.</summary>
+        FehlerObjekt SetzeStatusAufBestelltUndDruckDatum(ServerParameter parameter, System.Collections.Generic.List<int> bestellNummern);
     }
 }

@@ -74,7 +74,7 @@ namespace Implementationen
                 }
                 else
                 {
-                    pos = artikel.Bpar.bpar_lfd_nr;
+                    pos = (short)artikel.Bpar.bpar_lfd_nr;
                 }
                 _SetzeArtikelZusammen(bestellParameter, artikel, sortimente, artNrAufbau, artikelMitSortimenten, pos);
             }

@@ -76,5 +76,98 @@ namespace ElvoNex.Tests
             Assert.Equal(59.9m, gefunden.awal_vk_akt);
             Assert.True(gefunden.awal_offen);
         }
+
+        /// <summary>Auftrag 600 an Lieferant 5 mit einer Position, Groessen 3 und 4 in Filiale 10, Groesse 3 in Filiale 11.</summary>
+        internal static void Bestellbrief()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.bkop; DELETE FROM dbo.bpar; DELETE FROM dbo.bpag; DELETE FROM dbo.opti; DELETE FROM dbo.lief; DELETE FROM dbo.fili;
+                DELETE FROM dbo.mand; DELETE FROM dbo.mans; DELETE FROM dbo.benu; DELETE FROM dbo.lfkn; DELETE FROM dbo.agru WHERE agru_key_agru = 100; DELETE FROM dbo.grps WHERE grps_gg = 'GG1';
+                INSERT INTO dbo.mand (mand_mandant, mand_kurz) VALUES (1, 'Schuhhaus');
+                INSERT INTO dbo.mans (mans_mandant) VALUES (1);
+                INSERT INTO dbo.benu (benu_userid, benu_login, benu_domainlogin) VALUES (7, 'MEIER', 'test');
+                INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_lief, lief_kurz) VALUES (1, 5, 4711, 'Schuh&Co');
+                INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES (1, 10, 1, 'Nord'), (1, 11, 2, 'Sued');
+                INSERT INTO dbo.lfkn (lfkn_mandant, lfkn_key_lief, lfkn_key_fili, lfkn_kundennummer) VALUES (1, 5, 10, 'K-10');
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_gg) VALUES (1, 100, 'GG1');
+                INSERT INTO dbo.grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse) VALUES (1, 'GG1', 3, '38'), (1, 'GG1', 4, '39');
+                INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr, bkop_bestellt) VALUES (1, 600, 5, 'A600', '2026-03-01');
+                INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus) VALUES (1, 600, 1, 100, 1);
+                INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge, bpag_ek, bpag_ek_brutto)
+                    VALUES (1, 600, 1, 10, 3, 100, 1, 2, 40, 50), (1, 600, 1, 10, 4, 100, 1, 1, 45, 50), (1, 600, 1, 11, 3, 100, 1, 3, 40, 50);");
+        }
+
+        private static BestellParameter _Parameter(BestellBriefGruppierung gruppierung, bool mitFilialadressen = false)
+        {
+            return new BestellParameter { BestellNr = new List<int> { 600 }, DruckBestellBrief = true, Gruppierung = gruppierung, BestellbriefMitFilialadressen = mitFilialadressen };
+        }
+
+        [Fact]
+        public void BestellbriefFuerAlleFilialenZusammenSetztDenAuftragAufBestellt()
+        {
+            Bestellbrief();
+
+            var brief = new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.Artikelweise)).Single();
+
+            Assert.Equal(6m, brief.GesamtMenge);
+            Assert.Equal(125m, brief.GesamtWert);
+            Assert.Equal(16.67m, brief.Artikel.Single().Rabatt);
+            Assert.Equal(3, brief.Artikel.Single().Sortimente.Count);
+            Assert.Equal("MEIER", brief.Benutzer);
+            Assert.Equal("Schuhhaus", brief.Mandanten.Mand.mand_kurz);
+            Assert.StartsWith("Auftragsnummer A600 /  vom", brief.DetailTitel);
+            Assert.EndsWith("an Schuh&amp;Co", brief.DetailTitel);
+            Assert.EndsWith("ArtikellisteSubReportArtikelweise.trdx", brief.SubReport);
+            Assert.Equal(1, Convert.ToInt32(Datenbank.Skalar("SELECT bkop_statusbest FROM dbo.bkop WHERE bkop_bestnr = 600")));
+            Assert.NotNull(Datenbank.Skalar("SELECT bkop_druckdat FROM dbo.bkop WHERE bkop_bestnr = 600"));
+        }
+
+        [Fact]
+        public void BestellbriefFilialweiseJeFilialeMitKundennummer()
+        {
+            Bestellbrief();
+
+            var briefe = new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.FilialweiseGetrennt));
+
+            Assert.Equal(new[] { 10, 11 }, briefe.Select(x => x.KeyFili));
+            Assert.Equal(new[] { 3m, 3m }, briefe.Select(x => x.GesamtMenge));
+            Assert.Equal(new[] { "K-10", "" }, briefe.Select(x => x.FilialKundenNr));
+            Assert.Equal("1 Nord", briefe[0].FilialKurz);
+        }
+
+        [Fact]
+        public void BestellbriefMitFilialadresseNurBeiEinerFilialeImAuftrag()
+        {
+            Bestellbrief();
+            Assert.Equal(0, new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.Artikelweise, true)).Single().KeyFili);
+            Datenbank.Fuehre("DELETE FROM dbo.bpag WHERE bpag_key_fili = 11");
+
+            var brief = new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.Artikelweise, true)).Single();
+
+            Assert.Equal(10, brief.KeyFili);
+            Assert.Equal("K-10", brief.FilialKundenNr);
+        }
+
+        [Fact]
+        public void BestellbriefNachPositionFuelltFehlendeGroessenJeFilialeAuf()
+        {
+            Bestellbrief();
+
+            var artikel = new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.Position)).Single().Artikel.Single();
+
+            Assert.Equal(4, artikel.Sortimente.Count);
+            var aufgefuellt = artikel.Sortimente.Single(x => x.Status == ElementStatus.Neu);
+            Assert.Equal(11, aufgefuellt.KeyFili);
+            Assert.Equal(4, aufgefuellt.Grps.grps_pos_ref);
+            Assert.True(artikel.SummeAnzeigen);
+        }
+
+        [Fact]
+        public void BestellbriefOhneBestellnummerOderMandantScheitert()
+        {
+            Bestellbrief();
+            Assert.Throws<ArgumentException>(() => new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, new BestellParameter { BestellNr = new List<int>() }));
+            Datenbank.Fuehre("DELETE FROM dbo.mand");
+            Assert.Throws<System.Data.DataException>(() => new BestellBriefImplementation().HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(BestellBriefGruppierung.Artikelweise)));
+        }
     }
 }

@@ -108,6 +108,12 @@ namespace ElvoNex.Tests
             belegService.AktualisiereReports(Datenbank.Parameter, belegParameter, belege);
             Assert.Equal("1", Datenbank.Skalar("SELECT rvwb_retourennummer FROM dbo.rvwb"));
             Assert.Equal("Lieferant Retourenlager", Dienste.Kanal<IRetourenBelegkopfService>("RetourenBelegkopfImplementation").HoleLieferantenNachAnschriftart(Datenbank.Parameter, 5, 2).Adre.adre_name1);
+            // be-b: Bestellbrief-Daten ueber WCF
+            BeBTests.Bestellbrief();
+            var brief = Dienste.Kanal<IBestellBriefService>("BestellBriefImplementation").HoleAlleFuerParameter(Datenbank.Parameter,
+                new BestellParameter { BestellNr = new System.Collections.Generic.List<int> { 600 }, Gruppierung = BestellBriefGruppierung.FilialweiseGetrennt });
+            Assert.Equal(new[] { "K-10", "" }, brief.Select(x => x.FilialKundenNr));
+            Assert.Equal(2, brief[0].Artikel.Single().Sortimente.Count);
         }
 
         [Fact]

@@ -66,6 +66,12 @@ namespace GlobaleDefinitionen.Extensions
             return text != null && text.EndsWith(ende) ? text.Substring(0, text.Length - ende.Length) : text;
         }
 
+        /// <summary>Der Text mit HTML-Zeichen (&amp;amp; &amp;lt; …) fuer die Sonderzeichen, die HTML-Textfelder der Berichte sonst deuten.</summary>
+        public static string WandleSonderZeichenInHtmlZeichenFuer(this string text)
+        {
+            return System.Net.WebUtility.HtmlEncode(text);
+        }
+
         /// <summary>Der Pfad mit einem abschliessenden Trenner (unter Windows "\").</summary>
         public static string AddBackslash(this string pfad)
         {
