@@ -781,6 +781,7 @@ CREATE TABLE dbo.bpag (
     bpag_kurs           numeric(12,6) NOT NULL DEFAULT 0,
     bpag_waer           varchar(3),
     bpag_key_prak       integer,
+    bpag_key_vert       integer,
     PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
 );
 
@@ -1759,4 +1760,42 @@ CREATE TABLE dbo.lfkn (
     lfkn_key_fili     integer  NOT NULL,
     lfkn_kundennummer varchar(20),
     PRIMARY KEY (lfkn_mandant, lfkn_key_lief, lfkn_key_fili)
+);
+
+-- anb-b: goods-in positions per size (wpag: distribution key, assignment to a condition akez) and the log of
+-- distribution changes (vlog) for dispo positions (bpag by bestnr, lfd_nr; bpag_key_vert) and goods-in positions.
+CREATE TABLE dbo.wpag (
+    wpag_mandant  smallint      NOT NULL,
+    wpag_key_wpag integer       NOT NULL,
+    wpag_key_wkop integer       NOT NULL,
+    wpag_key_wpar smallint      NOT NULL,
+    wpag_pos_ref  smallint      NOT NULL DEFAULT 0,
+    wpag_menge    numeric(11,2) NOT NULL DEFAULT 0,
+    wpag_key_vert integer,
+    wpag_key_akez integer,
+    PRIMARY KEY (wpag_mandant, wpag_key_wpag)
+);
+
+CREATE TABLE dbo.vlog (
+    vlog_mandant      smallint  NOT NULL,
+    vlog_key_vlog     serial    NOT NULL,
+    vlog_bestnr       integer,
+    vlog_lfd_nr       integer,
+    vlog_key_wpag     integer,
+    vlog_key_vert_alt integer,
+    vlog_key_vert_neu integer   NOT NULL,
+    vlog_editor       smallint,
+    vlog_editdat      timestamp NOT NULL,
+    PRIMARY KEY (vlog_mandant, vlog_key_vlog)
+);
+
+-- anb-b: discount distribution of an order confirmation (prap; key from schl 'prak', as it goes into bpag_key_prak)
+CREATE TABLE dbo.prap (
+    prap_mandant  smallint     NOT NULL,
+    prap_key_prap integer      NOT NULL,
+    prap_posnr    smallint     NOT NULL,
+    prap_bez      varchar(40),
+    prap_rabatt   numeric(6,2) NOT NULL DEFAULT 0,
+    prap_additiv  boolean      NOT NULL DEFAULT false,
+    PRIMARY KEY (prap_mandant, prap_key_prap, prap_posnr)
 );

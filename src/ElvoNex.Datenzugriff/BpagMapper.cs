@@ -47,6 +47,13 @@ HAVING COUNT(*) > 0";
 
         private readonly DatenMapper<FilialenImAuftrag> _FilialenMapper = new DatenMapper<FilialenImAuftrag>();
 
+        private const string _SqlAendereVerteilung = @"
+UPDATE dbo.bpag
+   SET bpag_key_vert = @KeyVert
+ WHERE bpag_mandant = @Mandant
+   AND bpag_bestnr  = @BestNr
+   AND bpag_lfd_nr  = @LfdNr";
+
         public BpagMapper()
         {
         }
@@ -82,6 +89,17 @@ HAVING COUNT(*) > 0";
                 new NpgsqlParameter("@bpag_key_fili", element.bpag_key_fili),
                 new NpgsqlParameter("@bpag_pos_ref", (short)element.bpag_pos_ref)
             };
+        }
+
+        public int AendereVerteilung(ServerParameter serverParameter, BpagParameter position, int keyVert)
+        {
+            _PruefeServerParameter(serverParameter);
+            _ServerParameter = serverParameter;
+            var parameter = _ErstelleParameterliste();
+            parameter["@KeyVert"] = keyVert;
+            parameter["@BestNr"] = position.BestNr;
+            parameter["@LfdNr"] = (short)position.LfdNr;
+            return DbZugriff.FuehreBefehlAus(_SqlAendereVerteilung, parameter);
         }
 
         public int AktualisiereEkKondition(ServerParameter serverParameter, BuchungDispoEkKonditionen buchung, BuchungDispoEkKonditionenPosition position)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Implementationen;
@@ -26,6 +27,24 @@ namespace ElvoNex.Implementationen.Buchungen
         {
             _ErstelleBenoetigtenMapper(parameter);
             return Mapper.ErmittleAnzahlDerFilialenImAuftrag(parameter, bestellNr);
+        }
+
+        public FehlerObjekt AendereVerteilung(ServerParameter parameter, IList<BpagParameter> parameterListe, int keyVert)
+        {
+            try
+            {
+                _ErstelleBenoetigtenMapper(parameter);
+                foreach (var position in parameterListe)
+                {
+                    Mapper.AendereVerteilung(parameter, position, keyVert);
+                }
+                return new FehlerObjekt();
+            }
+            catch (Exception ex)
+            {
+                LogSchreiber.SchreibeException(ex, parameter.UserId, "IPOS");
+                return new FehlerObjekt("Verteilung der Dispo-Positionen konnte nicht geaendert werden.");
+            }
         }
     }
 }

@@ -23,5 +23,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyLief { get; set; }
         [DataMember] public string Waehrung { get; set; }
         [DataMember] public List<AnbPositionGroesse> Groessen { get; set; }
+        [DataMember] public string Beig { get; set; }
+        [DataMember] public bool Ausgewaehlt { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace Implementationen
         private const string _KeineAktuelleSaionErmittelt = "Die aktuelle Saison konnte nicht ermittelt werden!";
         private const string _FehlerBeiSaisonAenderung = "Die Artikel konnten nicht fortgeschrieben werden!";
 
-        private readonly ISaisService _SaisService;
+        private readonly ISaisImplementation _SaisService;
         private readonly IAnbSaisonAenderungDurchfuehrer _SaisonAenderungsDurchfuehrer;
 
 
@@ -21,7 +21,7 @@ namespace Implementationen
         {
         }
 
-        public ArtikelSaisonFortSchreiber(ISaisService saisService, IAnbSaisonAenderungDurchfuehrer saisonAenderungsDurchfuehrer)
+        public ArtikelSaisonFortSchreiber(ISaisImplementation saisService, IAnbSaisonAenderungDurchfuehrer saisonAenderungsDurchfuehrer)
         {
             _SaisService = saisService;
             _SaisonAenderungsDurchfuehrer = saisonAenderungsDurchfuehrer;

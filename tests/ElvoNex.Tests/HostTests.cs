@@ -117,6 +117,20 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void AnbLieferterminUndWareneingangUeberWcf()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.bpar; DELETE FROM dbo.wpag; DELETE FROM dbo.vlog;
+                INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus) VALUES (1, 500, 1, 100, 1);
+                INSERT INTO dbo.wpag (wpag_mandant, wpag_key_wpag, wpag_key_wkop, wpag_key_wpar, wpag_key_vert) VALUES (1, 900, 70, 1, 1)");
+            Assert.False(Dienste.Kanal<IAnbLieferterminService>("AnbLieferterminImplementation").AktualisiereLiefertermin(Datenbank.Parameter,
+                new[] { new AnbAusgewaehltePosition { BestellNr = 500, LaufendeNr = 1 } }, new System.DateTime(2027, 3, 1)).HatFehler());
+            Assert.Equal(new System.DateTime(2027, 3, 1), Datenbank.Skalar("SELECT bpar_liefzeit FROM dbo.bpar"));
+            Assert.False(Dienste.Kanal<IWpagService>("WpagImplementation").AktualisiereVerteilschluessel(Datenbank.Parameter, new[] { 900 }, 4).HatFehler());
+            Assert.False(Dienste.Kanal<IVlogService>("VlogImplementation").ProtokolliereFuerWareneingang(Datenbank.Parameter, new[] { 900 }, 5).HatFehler());
+            Assert.Equal("4>5", Datenbank.Skalar("SELECT vlog_key_vert_alt || '>' || vlog_key_vert_neu FROM dbo.vlog"));
+        }
+
+        [Fact]
         public void TaskMitUnbekanntemNamenEndetMitFehler()
         {
             Assert.Equal(1, Program.Main(new[] { "--task", "KEIN_TASK" }));

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Einkaufskonditionen (akek), die in der ANB fuer die ausgewaehlten Positionen uebernommen werden; auf Wunsch auch in die Artikelpreise.</summary>
+    [DataContract]
+    public class AnbErweiterteRabatteUebernehmenParameter : ErweiterteRabattParameter
+    {
+        [DataMember] public IList<AnbPosition> AnbPositionen { get; set; }
+        [DataMember] public bool RabatteInArtikelpreise { get; set; }
+    }
+}
