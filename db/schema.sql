@@ -1773,6 +1773,8 @@ CREATE TABLE dbo.wpag (
     wpag_menge    numeric(11,2) NOT NULL DEFAULT 0,
     wpag_key_vert integer,
     wpag_key_akez integer,
+    wpag_ek_brutto numeric(12,2) NOT NULL DEFAULT 0,
+    wpag_ek_netto  numeric(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (wpag_mandant, wpag_key_wpag)
 );
 
@@ -1799,3 +1801,76 @@ CREATE TABLE dbo.prap (
     prap_additiv  boolean      NOT NULL DEFAULT false,
     PRIMARY KEY (prap_mandant, prap_key_prap, prap_posnr)
 );
+
+-- rk: goods receipts for invoice control: wkop (receipt), wpar (package of an article), wpag (size position),
+-- ivok/ivop (invoice head/position), wezi (invoice <-> goods-receipt assignment)
+CREATE TABLE dbo.wkop (
+    wkop_key_wkop      integer   NOT NULL PRIMARY KEY,
+    wkop_eingangsdatum timestamp,
+    wkop_key_lief      integer NOT NULL DEFAULT 0,
+    wkop_key_fili      integer,
+    wkop_beig          varchar(10)
+);
+CREATE TABLE dbo.wpar (
+    wpar_key_wpar integer NOT NULL PRIMARY KEY,
+    wpar_key_wkop integer NOT NULL,
+    wpar_key_agru integer NOT NULL
+);
+CREATE TABLE dbo.ivok (
+    ivok_key_ivod       integer  NOT NULL,
+    ivok_key_ivok       smallint NOT NULL,
+    ivok_rechnungsnr    varchar(30),
+    ivok_rechnungsdatum timestamp,
+    ivok_status         smallint NOT NULL DEFAULT 0,
+    PRIMARY KEY (ivok_key_ivod, ivok_key_ivok)
+);
+CREATE TABLE dbo.ivop (
+    ivop_key_ivod integer  NOT NULL,
+    ivop_key_ivok smallint NOT NULL,
+    ivop_key_ivop integer  NOT NULL,
+    ivop_key_agru integer,
+    ivop_pos_ref  smallint NOT NULL DEFAULT 0,
+    ivop_menge    integer  NOT NULL DEFAULT 0,
+    ivop_status   smallint NOT NULL DEFAULT 0,
+    PRIMARY KEY (ivop_key_ivod, ivop_key_ivok, ivop_key_ivop)
+);
+CREATE TABLE dbo.wezi (
+    wezi_mandant              smallint NOT NULL DEFAULT 0,
+    wezi_key_wezi             integer  NOT NULL PRIMARY KEY,
+    wezi_key_ivod             integer  NOT NULL DEFAULT 0,
+    wezi_key_ivok             smallint NOT NULL DEFAULT 0,
+    wezi_key_ivop             integer  NOT NULL DEFAULT 0,
+    wezi_key_wkop             integer  NOT NULL DEFAULT 0,
+    wezi_key_wpar             integer  NOT NULL DEFAULT 0,
+    wezi_key_wpag             integer  NOT NULL,
+    wezi_menge                integer  NOT NULL DEFAULT 0,
+    wezi_ek_brutto            numeric(12,2) NOT NULL DEFAULT 0,
+    wezi_ek_netto             numeric(12,2) NOT NULL DEFAULT 0,
+    wezi_anreizpraemie_betrag numeric(12,2) NOT NULL DEFAULT 0,
+    wezi_rechnungsdatum       timestamp,
+    wezi_rechnungsnr_lief     varchar(30),
+    wezi_editor               smallint NOT NULL DEFAULT 0
+);
+
+-- INV_LoeseRechnungszuordnungenAuf: deletes the assignments (wezi) of invoice keyivod/keyivok, only those in the
+-- comma list keywezi when it is not empty (their goods-receipt quantity is free again), and sets the status of the
+-- invoice's positions and head from what stays assigned (as IvopMapper/IvokMapper.AktualisiereStatus); returns 0 (done)
+CREATE OR REPLACE FUNCTION dbo.INV_LoeseRechnungszuordnungenAuf(mandant integer, userid integer, keyivod integer, keyivok integer, keywezi text)
+    RETURNS integer LANGUAGE plpgsql AS $$
+BEGIN
+    DELETE FROM dbo.wezi
+     WHERE wezi_mandant = mandant AND wezi_key_ivod = keyivod AND wezi_key_ivok = keyivok
+       AND (COALESCE(trim(keywezi), '') = '' OR wezi_key_wezi = ANY(string_to_array(replace(keywezi, ' ', ''), ',')::integer[]));
+    UPDATE dbo.ivop ivop
+       SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
+                            FROM dbo.wezi wezi
+                           WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
+                             AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)
+     WHERE ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok;
+    UPDATE dbo.ivok ivok
+       SET ivok_status = (SELECT CASE WHEN COUNT(*) > 0 AND MIN(ivop.ivop_status) = 2 THEN 2 WHEN MAX(ivop.ivop_status) > 0 THEN 1 ELSE 0 END
+                            FROM dbo.ivop ivop
+                           WHERE ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok)
+     WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
+    RETURN 0;
+END $$;

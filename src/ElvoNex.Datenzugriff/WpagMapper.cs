@@ -6,16 +6,18 @@ using GlobaleDefinitionen;
 namespace ElvoNex.Datenzugriff
 {
     /// <summary>
-    /// Die Wareneingangspositionen (wpag). Zugeordnet ist eine Position, die einer Artikelkennzeichnung (wpag_key_akez) zugewiesen ist;
-    /// ihr Verteilschluessel steht in wpag_key_vert.
+    /// Die Wareneingangspositionen (wpag): die zugeordnete Menge ist die Summe ihrer Rechnungszuordnungen (wezi); die Zuordnung zu
+    /// einer Artikelkennzeichnung steht in wpag_key_akez, der Verteilschluessel in wpag_key_vert.
     /// </summary>
     public class WpagMapper : DatenMapper<Wpag>, IWpagMapper
     {
         private const string _SqlZugeordneteMenge = @"
-SELECT *
-  FROM dbo.wpag WITH (NOLOCK)
- WHERE wpag_mandant = @Mandant
-   AND wpag_key_akez IS NOT NULL <<PlatzhalterWhere>>";
+SELECT wpag.wpag_mandant, wpag.wpag_key_wpag, wpag.wpag_key_wkop, wpag.wpag_key_wpar, COALESCE(SUM(wezi.wezi_menge), 0) AS wpag_menge
+  FROM dbo.wpag wpag WITH (NOLOCK)
+  LEFT JOIN dbo.wezi wezi WITH (NOLOCK)
+    ON wezi.wezi_key_wpag = wpag.wpag_key_wpag
+ WHERE wpag.wpag_mandant = @Mandant " + PlatzhalterWhere + @"
+ GROUP BY wpag.wpag_mandant, wpag.wpag_key_wpag, wpag.wpag_key_wkop, wpag.wpag_key_wpar";
 
         private const string _SqlAktualisiereVerteilschluessel = @"
 UPDATE dbo.wpag

@@ -8,6 +8,7 @@ namespace GlobaleDefinitionen
     [ServiceContract]
     public interface IWpagService
     {
+        /// <summary>Die Positionen des Filters, je mit wpag_menge = der schon Rechnungen zugeordneten Menge (wezi).</summary>
         [OperationContract]
         ObservableCollection<Wpag> HoleZugeordneteMengeFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
 

@@ -14,5 +14,7 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal wpag_menge { get; set; }
         [DataMember] public int? wpag_key_vert { get; set; }
         [DataMember] public int? wpag_key_akez { get; set; }
+        [DataMember] public decimal wpag_ek_brutto { get; set; }
+        [DataMember] public decimal wpag_ek_netto { get; set; }
     }
 }

@@ -135,20 +135,13 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
-        public void ZuordnungenUndZugeordneteMengeDerWareneingaenge()
+        public void ZuordnungenDerWareneingaenge()
         {
             _Grunddaten();
             IWpagService wpag = new WpagImplementation();
-            var filter = new List<Filterkriterium>
-            {
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Immer, Operator.SelectIn, "wpag_key_wpag", "900, 901"),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Immer, Operator.Gleich, "wpag_key_wpar", 1),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Immer, Operator.Gleich, "wpag_key_wkop", 70)
-            };
-            Assert.Equal(901, wpag.HoleZugeordneteMengeFuerFilter(Datenbank.Parameter, filter).Single().wpag_key_wpag);
 
             Assert.False(wpag.AktualisiereZuordnungen(Datenbank.Parameter, 70, 1, new List<int> { 900 }, 56).HatFehler());
-            Assert.Equal(new[] { 3m, 4m }, wpag.HoleZugeordneteMengeFuerFilter(Datenbank.Parameter, filter).OrderBy(x => x.wpag_key_wpag).Select(x => x.wpag_menge));
+            Assert.Equal(56, Datenbank.Skalar("SELECT wpag_key_akez FROM dbo.wpag WHERE wpag_key_wpag = 900"));
             // 902 gehoert zu wpar 2: keine Zuordnung
             Assert.True(wpag.AktualisiereZuordnungen(Datenbank.Parameter, 70, 1, new List<int> { 902 }, 56).HatFehler());
         }

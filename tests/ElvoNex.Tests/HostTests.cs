@@ -128,6 +128,12 @@ namespace ElvoNex.Tests
             Assert.False(Dienste.Kanal<IWpagService>("WpagImplementation").AktualisiereVerteilschluessel(Datenbank.Parameter, new[] { 900 }, 4).HatFehler());
             Assert.False(Dienste.Kanal<IVlogService>("VlogImplementation").ProtokolliereFuerWareneingang(Datenbank.Parameter, new[] { 900 }, 5).HatFehler());
             Assert.Equal("4>5", Datenbank.Skalar("SELECT vlog_key_vert_alt || '>' || vlog_key_vert_neu FROM dbo.vlog"));
+            // rk: Verteilschluessel der Wareneingangspositionen und die zugeordneten Wareneingaenge einer Rechnung ueber WCF
+            RkTests.LegeWareneingangAn();
+            Assert.False(Dienste.Kanal<IWpagService>("WpagImplementation").AktualisiereVerteilschluessel(Datenbank.Parameter, new[] { 30 }, 9).HatFehler());
+            Assert.Equal(9, Datenbank.Skalar("SELECT wpag_key_vert FROM dbo.wpag WHERE wpag_key_wpag = 30"));
+            Datenbank.Fuehre("UPDATE dbo.wezi SET wezi_key_ivod = 7, wezi_key_ivok = 1, wezi_key_ivop = 1");
+            Assert.Equal(20, Dienste.Kanal<IInvZuordnungService>("InvZuordnungImplementation").HoleZugeordneteWareneingaenge(Datenbank.Parameter, 7, 1, 500).Single().KeyWpar);
         }
 
         [Fact]

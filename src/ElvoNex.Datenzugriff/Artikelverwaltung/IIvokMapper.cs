@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff.Artikelverwaltung
+{
+    public interface IIvokMapper : IDatenMapper<Ivok>
+    {
+        FehlerObjekt AktualisiereStatus(ServerParameter serverParameter);
+    }
+}

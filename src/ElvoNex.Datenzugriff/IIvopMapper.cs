@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IIvopMapper : IDatenMapper<Ivop>
+    {
+        FehlerObjekt AktualisiereStatus(ServerParameter serverParameter);
+    }
+}

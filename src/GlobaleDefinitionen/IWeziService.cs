@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Zuordnungen (wezi) von Rechnungspositionen zu Wareneingangspositionen.</summary>
+    public interface IWeziService : IImplementation<Wezi>
+    {
+    }
+}

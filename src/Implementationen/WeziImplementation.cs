@@ -1,0 +1,13 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>Die Zuordnungen (wezi) von Rechnungspositionen zu Wareneingangspositionen.</summary>
+    public class WeziImplementation : ImplementationenBasis<Wezi, IWeziMapper>, IWeziService
+    {
+        public WeziImplementation() : base(new WeziMapper())
+        {
+        }
+    }
+}
