@@ -1874,3 +1874,97 @@ BEGIN
      WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
     RETURN 0;
 END $$;
+
+-- kasse: kabt (cash receipts), kabp (receipt lines, KabpSchreiber / imported POS lines), kare (line reductions, KareSchreiber)
+CREATE TABLE dbo.kabt (
+    kabt_mandant  smallint NOT NULL,
+    kabt_key_fili integer  NOT NULL,
+    kabt_kasse    smallint NOT NULL,
+    kabt_key_kast integer  NOT NULL,
+    kabt_bonnr    integer  NOT NULL,
+    PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
+);
+CREATE TABLE dbo.kabp (
+    kabp_key_fili        integer       NOT NULL,
+    kabp_kasse           smallint      NOT NULL,
+    kabp_key_kast        integer       NOT NULL,
+    kabp_bonnr           integer       NOT NULL,
+    kabp_bonpos          integer       NOT NULL,
+    kabp_posart          smallint,
+    kabp_status          smallint      NOT NULL DEFAULT 0,
+    kabp_editdat         timestamp,
+    kabp_editor          smallint      NOT NULL DEFAULT 0,
+    kabp_key_pers        integer       NOT NULL DEFAULT 0,
+    kabp_key_agru        integer,
+    kabp_key_aaus        smallint,
+    kabp_pos_ref         smallint,
+    kabp_agru_prae       varchar(10),
+    kabp_agru_prwert     numeric(12,2),
+    kabp_anr             varchar(40),
+    kabp_eingabe         varchar(80),
+    kabp_bezeichnung     varchar(80),
+    kabp_groesse         varchar(10),
+    kabp_warengrp        varchar(20),
+    kabp_memo1           varchar(80),
+    kabp_memo2           varchar(80),
+    kabp_menge           integer,
+    kabp_vk_akt          numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vk_soll         numeric(12,2),
+    kabp_vk_ist          numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vk_vksoll       numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vkakt_hauswaer  numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vksoll_hauswaer numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vkist_hauswaer  numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_vkist_gesamt    numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_basispreis      numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_gesamt          numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_mwst            numeric(5,2),
+    kabp_mwst_betrag     numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_mwst_gesamt     numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_mwst_typ        smallint      NOT NULL DEFAULT 0,
+    kabp_rabatt          varchar(10),
+    kabp_rabatt_betrag   numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_rundung         numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_rundung_mwst    numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_redgru          char(1),
+    kabp_reklgru         char(1),
+    kabp_fehler          smallint,
+    kabp_set             boolean,
+    kabp_gwv             boolean       NOT NULL DEFAULT false,
+    kabp_hat_ersatz      boolean       NOT NULL DEFAULT false,
+    kabp_direktbuchung   boolean       NOT NULL DEFAULT false,
+    kabp_lagerretoure    boolean       NOT NULL DEFAULT false,
+    kabp_zugabe          smallint      NOT NULL DEFAULT 0,
+    kabp_datumbis        timestamp,
+    kabp_retourennummer  varchar(40),
+    kabp_tbst_was        integer       NOT NULL DEFAULT 0,
+    kabp_tbst_wo         integer       NOT NULL DEFAULT 0,
+    kabp_awal_key_fili   integer,
+    kabp_awal_kasse      smallint,
+    kabp_awal_key_kast   integer,
+    kabp_awal_bonnr      integer,
+    kabp_awal_bonpos     integer,
+    PRIMARY KEY (kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos)
+);
+CREATE TABLE dbo.kare (
+    kare_key_fili      integer       NOT NULL,
+    kare_kasse         smallint      NOT NULL,
+    kare_key_kast      integer       NOT NULL,
+    kare_bonnr         integer       NOT NULL,
+    kare_bonpos        integer       NOT NULL,
+    kare_redgru        char(1),
+    kare_redgru_betrag numeric(12,2) NOT NULL DEFAULT 0,
+    kare_aktion        varchar(20),
+    kare_aktion_betrag numeric(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (kare_key_fili, kare_kasse, kare_key_kast, kare_bonnr, kare_bonpos)
+);
+-- kasse: imda (imported POS records as text, ImdaImplementation)
+CREATE TABLE dbo.imda (
+    imda_mandant   smallint NOT NULL,
+    imda_importtyp smallint NOT NULL,
+    imda_importnr  integer  NOT NULL,
+    imda_satznr    integer  NOT NULL,
+    imda_status    smallint NOT NULL DEFAULT 0,
+    imda_daten     text,
+    PRIMARY KEY (imda_mandant, imda_importtyp, imda_importnr, imda_satznr)
+);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using ElvoNex.Server;
@@ -134,6 +135,22 @@ namespace ElvoNex.Tests
             Assert.Equal(9, Datenbank.Skalar("SELECT wpag_key_vert FROM dbo.wpag WHERE wpag_key_wpag = 30"));
             Datenbank.Fuehre("UPDATE dbo.wezi SET wezi_key_ivod = 7, wezi_key_ivok = 1, wezi_key_ivop = 1");
             Assert.Equal(20, Dienste.Kanal<IInvZuordnungService>("InvZuordnungImplementation").HoleZugeordneteWareneingaenge(Datenbank.Parameter, 7, 1, 500).Single().KeyWpar);
+            // kasse: Kassenbons (alle des Mandanten / nach Bonnummern) und Reduzierungen ueber WCF
+            Datenbank.Fuehre(@"DELETE FROM dbo.kabt; DELETE FROM dbo.kare; INSERT INTO dbo.kabt (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
+                VALUES (1, 10, 1, 3, 71), (1, 10, 1, 3, 72), (2, 10, 1, 3, 73)");
+            var kabt = Dienste.Kanal<IKabtService>("KabtImplementation");
+            Assert.Equal(new[] { 71, 72 }, kabt.HoleBonnsFuer(Datenbank.Parameter, new KassenbonUebersichtFilterParameter()).Select(x => x.kabt_bonnr));
+            Assert.Equal(72, kabt.HoleBonnsFuer(Datenbank.Parameter, new List<string> { "72", "73" }).Single().kabt_bonnr);
+            var kare = Dienste.Kanal<IKareService>("KareImplementation");
+            var filter = new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "kare_bonnr", 71) };
+            kare.SpeichereOderAktualisiere(Datenbank.Parameter, new Kare { kare_key_fili = 10, kare_kasse = 1, kare_key_kast = 3, kare_bonnr = 71, kare_bonpos = 1, kare_aktion_betrag = -5m }, filter);
+            kare.SpeichereOderAktualisiere(Datenbank.Parameter, new Kare { kare_key_fili = 10, kare_kasse = 1, kare_key_kast = 3, kare_bonnr = 71, kare_bonpos = 1, kare_aktion_betrag = -7m }, filter);
+            Assert.Equal(-7m, kare.HoleAlleFuerFilter(Datenbank.Parameter, filter).Single().kare_aktion_betrag);
+            KasseTests.Importsaetze();
+            var imda = Dienste.Kanal<IImdaService>("ImdaImplementation");
+            Assert.Equal(2, imda.HoleAnzahl(Datenbank.Parameter));
+            Assert.Equal(new[] { 2 }, imda.HoleAlleFuerNachbearbeitung(Datenbank.Parameter,
+                new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Equal, Operator.Gleich, "imda_importtyp", 2) }).Select(x => x.imda_satznr));
         }
 
         [Fact]
