@@ -95,9 +95,11 @@ CREATE TABLE dbo.agru (
     agru_anlagedatum timestamp,
     agru_editor     smallint NOT NULL DEFAULT 0,
     PRIMARY KEY (agru_mandant, agru_key_agru),
-    agru_key_gebe smallint NOT NULL DEFAULT 0,
+    agru_key_gebe smallint DEFAULT 0,
     agru_sais_saison smallint NOT NULL DEFAULT 0,
-    agru_jzkz smallint NOT NULL DEFAULT 0,
+    agru_jzkz smallint DEFAULT 0,
+    agru_schaufensterartikel boolean NOT NULL DEFAULT false,
+    agru_saisbez varchar(40),
     agru_key_mwkz smallint NOT NULL DEFAULT 0,
     agru_ettyp varchar(10)
 );
@@ -125,7 +127,7 @@ CREATE TABLE dbo.aaus (
     aaus_ordernr      varchar(30),
     aaus_katalognr    varchar(30),
     aaus_noos_nl      boolean NOT NULL DEFAULT false,
-    aaus_onlineartikel boolean NOT NULL DEFAULT false,
+    aaus_onlineartikel boolean DEFAULT false,
     aaus_imp_art      varchar(10),
     aaus_herst_anr    varchar(30),
     aaus_aktion       smallint,
@@ -150,6 +152,22 @@ CREATE TABLE dbo.sais (
     sais_jzkz       smallint,
     sais_von        date,
     PRIMARY KEY (sais_mandant, sais_key_saison)
+);
+
+-- art-a: seasons' codes (jzkz) and risk classes (risi) for new articles
+CREATE TABLE dbo.jzkz (
+    jzkz_mandant smallint NOT NULL,
+    jzkz_jzkz    smallint NOT NULL,
+    jzkz_bez     varchar(40),
+    PRIMARY KEY (jzkz_mandant, jzkz_jzkz)
+);
+
+CREATE TABLE dbo.risi (
+    risi_mandant  smallint    NOT NULL,
+    risi_risiko   varchar(10) NOT NULL,
+    risi_bez      varchar(40),
+    risi_standard boolean     NOT NULL DEFAULT false,
+    PRIMARY KEY (risi_mandant, risi_risiko)
 );
 
 CREATE TABLE dbo.fedas (
@@ -211,6 +229,7 @@ CREATE TABLE dbo.farb (
     farb_mandant smallint NOT NULL,
     farb_farbe varchar(10) NOT NULL,
     farb_bez varchar(40),
+    farb_standard boolean NOT NULL DEFAULT false,
     farb_editor smallint NOT NULL DEFAULT 0,
     farb_editdat timestamp,
     PRIMARY KEY (farb_mandant, farb_farbe)
@@ -306,7 +325,8 @@ CREATE TABLE dbo.mans (
 -- marketplaces and their prices per article variant
 CREATE TABLE dbo.mapl (
     mapl_key_mapl    integer PRIMARY KEY,
-    mapl_bezeichnung varchar(40)
+    mapl_bezeichnung varchar(40),
+    mapl_default_aktiv boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE dbo.mppr (
@@ -444,7 +464,23 @@ CREATE TABLE dbo.attr (
     attr_key_stkz integer,
     attr_vedes_lieferantenanr varchar(40),
     attr_werbemittel varchar(40),
-    attr_ek_abwicklung varchar(40)
+    attr_ek_abwicklung varchar(40),
+    attr_prime boolean NOT NULL DEFAULT false,
+    attr_ebay_plus boolean NOT NULL DEFAULT false,
+    attr_schuhe_de boolean NOT NULL DEFAULT false,
+    attr_zalando boolean NOT NULL DEFAULT false,
+    attr_ebay boolean NOT NULL DEFAULT false,
+    attr_amazon boolean NOT NULL DEFAULT false,
+    attr_spartoo boolean NOT NULL DEFAULT false,
+    attr_1_but boolean NOT NULL DEFAULT false,
+    attr_real boolean NOT NULL DEFAULT false,
+    attr_otto boolean NOT NULL DEFAULT false,
+    attr_mirapodo boolean NOT NULL DEFAULT false,
+    attr_hood boolean NOT NULL DEFAULT false,
+    attr_klingel boolean NOT NULL DEFAULT false,
+    attr_tamaris boolean NOT NULL DEFAULT false,
+    attr_check24 boolean NOT NULL DEFAULT false,
+    attr_yatego boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE dbo.ambm (
@@ -1698,7 +1734,6 @@ CREATE TABLE dbo.rvwb (
 
 -- art-d: columns the MAS feature takeover copies (agru/aaus/attr) and the active flag of a marketplace
 ALTER TABLE dbo.agru
-    ADD COLUMN agru_schaufensterartikel boolean NOT NULL DEFAULT false,
     ADD COLUMN agru_valuta smallint,
     ADD COLUMN agru_ursprungsland varchar(60),
     ADD COLUMN agru_key_lief_bevorzugt integer;

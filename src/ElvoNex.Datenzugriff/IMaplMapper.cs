@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
     public interface IMaplMapper : IDatenMapper<Mapl>
     {
+        IList<Mapl> HoleAktiveMarktplaetzeFuerDieArtikel(ServerParameter parameter, string kontext, string spaltenDefinition, IList<int> keyAgruListe);
     }
 }

@@ -1,8 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
+    /// <summary>
+    /// Die Marktplaetze (mapl). Die aktiven Marktplaetze der Artikel sind die Zeilen in ampl der Artikel fuer die Marktplaetze,
+    /// die in der Spalteneinstellung (aein) des Kontexts mit dieser Spaltendefinition als Spalte mapl_{key} stehen.
+    /// </summary>
     public class MaplMapper : DatenMapper<Mapl>, IMaplMapper
     {
+        private const string _SqlAktiveMarktplaetze = @"
+SELECT DISTINCT mapl.*, ampl_key_agru, TRUE AS mapl_aktiv
+  FROM dbo.mapl WITH (NOLOCK)
+  JOIN dbo.aein WITH (NOLOCK)
+    ON aein_kontext  = @Kontext
+   AND aein_spalten  = @SpaltenDefinition
+   AND aein_key_aein = 'mapl_' || mapl_key_mapl
+  JOIN dbo.ampl WITH (NOLOCK)
+    ON ampl_key_mapl = mapl_key_mapl
+ WHERE ampl_mandant = @Mandant " + PlatzhalterWhere;
+
+        private string _Kontext;
+        private string _SpaltenDefinition;
+
+        public IList<Mapl> HoleAktiveMarktplaetzeFuerDieArtikel(ServerParameter parameter, string kontext, string spaltenDefinition, IList<int> keyAgruListe)
+        {
+            if (keyAgruListe == null || keyAgruListe.Count == 0)
+            {
+                return new List<Mapl>();
+            }
+            _Kontext = kontext;
+            _SpaltenDefinition = spaltenDefinition;
+            return _HoleAlleFuerFilter(parameter, new List<Filterkriterium>
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.SelectIn, "ampl_key_agru", keyAgruListe.Distinct().ToList())
+            }, _SqlAktiveMarktplaetze).ToList();
+        }
+
+        protected override Dictionary<string, object> _ErstelleParameterliste()
+        {
+            var parameter = base._ErstelleParameterliste();
+            parameter["@Kontext"] = _Kontext ?? string.Empty;
+            parameter["@SpaltenDefinition"] = _SpaltenDefinition ?? string.Empty;
+            return parameter;
+        }
     }
 }

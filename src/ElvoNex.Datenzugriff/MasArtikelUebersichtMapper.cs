@@ -55,7 +55,7 @@ namespace ElvoNex.Datenzugriff
         /// <summary>Jede Spalte in die gleichnamige Eigenschaft; Ja/Nein-Merkmale (MasBoolWert) kommen als bool-Spalte.</summary>
         public override MasArtikelUebersicht ErzeugeDatenObjektAus(IDataRecord datensatz)
         {
-            var element = new MasArtikelUebersicht { Marktplaetze = new Marktplaetze() };
+            var element = new MasArtikelUebersicht { Marktplaetze = new ElvoNex.GlobaleDefinitionen.Marktplaetze() };
             for (int i = 0; i < datensatz.FieldCount; i++)
             {
                 var eigenschaft = typeof(MasArtikelUebersicht).GetProperty(datensatz.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);

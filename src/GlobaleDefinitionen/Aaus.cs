@@ -28,7 +28,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_ordernr { get; set; }
         [DataMember] public string aaus_katalognr { get; set; }
         [DataMember] public bool aaus_noos_nl { get; set; }
-        [DataMember] public bool aaus_onlineartikel { get; set; }
+        [DataMember] public bool? aaus_onlineartikel { get; set; }
         [DataMember] public string aaus_imp_art { get; set; }
         [DataMember] public string aaus_herst_anr { get; set; }
         [DataMember] public short? aaus_aktion { get; set; }

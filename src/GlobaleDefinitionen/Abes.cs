@@ -14,6 +14,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte abes_pos_ref { get; set; }
         [DataMember] public decimal abes_m_dispo { get; set; }
         [DataMember] public decimal abes_m_bestand { get; set; }
+        [DataMember] public decimal abes_m_verkauft { get; set; }
         [DataMember] public decimal abes_m_leihgabe { get; set; }
         [DataMember] public decimal abes_m_transfer { get; set; }
         [DataMember] public decimal abes_m_reserviert { get; set; }

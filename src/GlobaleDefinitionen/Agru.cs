@@ -27,9 +27,11 @@ namespace GlobaleDefinitionen
         [DataMember] public bool agru_edi_artikel { get; set; }
         [DataMember] public DateTime? agru_anlagedatum { get; set; }
         [DataMember] public short agru_editor { get; set; }
-        [DataMember] public byte agru_key_gebe { get; set; }
+        [DataMember] public byte? agru_key_gebe { get; set; }
         [DataMember] public byte agru_sais_saison { get; set; }
-        [DataMember] public byte agru_jzkz { get; set; }
+        [DataMember] public byte? agru_jzkz { get; set; }
+        [DataMember] public bool agru_schaufensterartikel { get; set; }
+        [DataMember] public string agru_saisbez { get; set; }
         [DataMember] public string agru_bez { get; set; }
         [DataMember] public short agru_key_mwkz { get; set; }
         [DataMember] public string agru_limod { get; set; }
@@ -38,7 +40,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_ettyp { get; set; }
         [DataMember] public string agru_trademark { get; set; }
         [DataMember] public string agru_risiko { get; set; }
-        [DataMember] public bool agru_schaufensterartikel { get; set; }
         [DataMember] public short? agru_valuta { get; set; }
         [DataMember] public string agru_ursprungsland { get; set; }
         [DataMember] public int? agru_key_lief_bevorzugt { get; set; }

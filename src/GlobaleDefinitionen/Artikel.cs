@@ -12,7 +12,9 @@ namespace GlobaleDefinitionen
         [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
         [DataMember] public Artikelpreise Artikelpreise { get; set; }
         [DataMember] public Attr Attribute { get; set; }
-        [DataMember] public Marktplaetze Marktplaetze { get; set; }
+        [DataMember] public Ambm ArtikelMindestBestellMenge { get; set; }
+        [DataMember] public bool ArtikelIstInAktion { get; set; }
+        [DataMember] public ElvoNex.GlobaleDefinitionen.Marktplaetze Marktplaetze { get; set; }
 
         /// <summary>Die Preise aus Artikelpreise (null, solange es keine gibt).</summary>
         public System.Collections.ObjectModel.ObservableCollection<PreisPosition> Preise

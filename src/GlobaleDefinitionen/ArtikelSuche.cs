@@ -10,6 +10,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_anr { get; set; }
         [DataMember] public int agru_matchcode { get; set; }
         [DataMember] public int aaus_key_aaus { get; set; }
+        [DataMember] public string aaus_bild_name { get; set; }
         [DataMember] public string attr_vedes_lieferantenanr { get; set; }
     }
 }

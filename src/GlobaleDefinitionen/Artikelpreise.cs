@@ -7,7 +7,7 @@ namespace GlobaleDefinitionen
 {
     /// <summary>Die EK/VK-Preise eines Artikels (je Filiale und Groesse) und seine Rabattkalkulation.</summary>
     [DataContract]
-    public class Artikelpreise : IArtikelpreise
+    public class Artikelpreise : AbbildungBasis, IArtikelpreise
     {
         public Artikelpreise()
         {

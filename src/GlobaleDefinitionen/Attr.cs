@@ -73,5 +73,21 @@ namespace GlobaleDefinitionen
         [DataMember] public int? attr_bestand_demo { get; set; }
         [DataMember] public bool attr_ohne_bestand { get; set; }
         [DataMember] public bool attr_kassen_service { get; set; }
+        [DataMember] public bool attr_prime { get; set; }
+        [DataMember] public bool attr_ebay_plus { get; set; }
+        [DataMember] public bool attr_schuhe_de { get; set; }
+        [DataMember] public bool attr_zalando { get; set; }
+        [DataMember] public bool attr_ebay { get; set; }
+        [DataMember] public bool attr_amazon { get; set; }
+        [DataMember] public bool attr_spartoo { get; set; }
+        [DataMember] public bool attr_1_but { get; set; }
+        [DataMember] public bool attr_real { get; set; }
+        [DataMember] public bool attr_otto { get; set; }
+        [DataMember] public bool attr_mirapodo { get; set; }
+        [DataMember] public bool attr_hood { get; set; }
+        [DataMember] public bool attr_klingel { get; set; }
+        [DataMember] public bool attr_tamaris { get; set; }
+        [DataMember] public bool attr_check24 { get; set; }
+        [DataMember] public bool attr_yatego { get; set; }
     }
 }

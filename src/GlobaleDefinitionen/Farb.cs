@@ -9,6 +9,7 @@ namespace GlobaleDefinitionen
         [DataMember] public short farb_mandant { get; set; }
         [DataMember] public string farb_farbe { get; set; }
         [DataMember] public string farb_bez { get; set; }
+        [DataMember] public bool farb_standard { get; set; }
         [DataMember] public short farb_editor { get; set; }
         [DataMember] public System.DateTime? farb_editdat { get; set; }
 

@@ -8,9 +8,9 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public int mapl_key_mapl { get; set; }
         [DataMember] public string mapl_bezeichnung { get; set; }
+        [DataMember] public bool mapl_default_aktiv { get; set; }
+        /// <summary>Nur bei den Marktplaetzen der Artikel: ob der Artikel dort aktiv ist, und welcher Artikel (aus ampl).</summary>
         [DataMember] public bool mapl_aktiv { get; set; }
-
-        /// <summary>Der Artikel, fuer den der Marktplatz gelesen wurde (aus ampl).</summary>
         [DataMember] public int ampl_key_agru { get; set; }
     }
 }

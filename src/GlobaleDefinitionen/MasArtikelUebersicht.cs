@@ -111,7 +111,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_wwsident { get; set; }
         [DataMember] public MasBoolWert attr_zugabe { get; set; }
         [DataMember] public MasBoolWert attr_zugabefaehig { get; set; }
-        [DataMember] public Marktplaetze Marktplaetze { get; set; }
+        [DataMember] public ElvoNex.GlobaleDefinitionen.Marktplaetze Marktplaetze { get; set; }
     }
 
     /// <summary>Ein Ja/Nein-Merkmal der MAS-Uebersicht.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -11,6 +12,12 @@ namespace Implementationen
 
         public FarbImplementation(DatenMapper<Farb> mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+        }
+
+        /// <summary>Die als Standard gekennzeichnete Farbe des Mandanten (farb_standard); ohne sie null.</summary>
+        public Farb HoleStandardFarbe(ServerParameter parameter)
+        {
+            return HoleAlleFuerFilter(parameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.Gleich, "farb_standard", true)).FirstOrDefault();
         }
     }
 }

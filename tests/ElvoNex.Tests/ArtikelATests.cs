@@ -146,5 +146,99 @@ namespace ElvoNex.Tests
             Assert.False(bucher.Buche(P, artikel).HatFehler());
             Assert.Equal("A20N", Datenbank.Skalar("SELECT brie_anr FROM dbo.brie WHERE brie_key_brie = 1"));
         }
+
+        [Fact]
+        public void ArtikelpreiseBestandUndBildEinerGroesse()
+        {
+            var ordner = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "art-a-bilder-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(ordner);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(ordner, "a20.jpg"), new byte[] { 1, 2, 3 });
+            Datenbank.Fuehre($@"DELETE FROM dbo.arvk; DELETE FROM dbo.arek; DELETE FROM dbo.abes; DELETE FROM dbo.opti;
+                INSERT INTO dbo.opti VALUES (1, 5001, '', '{ordner}', NULL);
+                INSERT INTO dbo.arvk (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab, arvk_vk_soll, arvk_vk_akt) VALUES
+                    (1, 20, 1, 3, 2, '2026-01-01', 50, 45), (1, 20, 1, 3, 2, '2026-06-01', 60, 55), (1, 20, 1, 3, 4, '2026-01-01', 70, 70);
+                INSERT INTO dbo.arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_brutto, arek_netto, arek_rabatt) VALUES
+                    (1, 20, 1, 3, '2025-12-01', 30, 25, 5), (1, 20, 1, 3, '2026-07-01', 40, 35, 0);
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand, abes_m_verkauft) VALUES (1, 2, 20, 1, 3, 4, 9)");
+            var artikel = new ArtikelSuche { agru_key_agru = 20, aaus_key_aaus = 1, aaus_bild_name = "a20.jpg" };
+            var verkauf = new ArtikelImplementation().HoleArtikelpreiseFuer(P, artikel, new GroesseSuche { grps_pos_ref = 3 }, 2, new System.DateTime(2026, 6, 15));
+            Assert.Equal(60m, verkauf.VkSoll);
+            Assert.Equal(55m, verkauf.VkAkt);
+            Assert.Equal(25m, verkauf.EkNetto);
+            Assert.Equal(5m, verkauf.Rabatt);
+            Assert.Equal(4, verkauf.BestandVerkauf);
+            Assert.Equal(new byte[] { 1, 2, 3 }, verkauf.ArtikelImage);
+            var ohnePreis = new ArtikelImplementation().HoleArtikelpreiseFuer(P, artikel, new GroesseSuche { grps_pos_ref = 3 }, 2, new System.DateTime(2025, 6, 1));
+            Assert.Equal(0m, ohnePreis.VkSoll);
+            Datenbank.Fuehre("DELETE FROM dbo.opti");
+        }
+
+        [Fact]
+        public void PreisAktionNurImZeitraumUndOhneGeloeschtePosition()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.pmak; DELETE FROM dbo.pmap;
+                INSERT INTO dbo.pmak (pmak_mandant, pmak_key_pmak, pmak_nummer, pmak_von, pmak_bis) VALUES (1, 1, 1, '2026-03-01', '2026-03-31');
+                INSERT INTO dbo.pmap (pmap_mandant, pmap_key_pmap, pmap_key_pmak, pmap_key_agru, pmap_key_aaus, pmap_key_fili, pmap_pos_ref, pmap_deldat) VALUES
+                    (1, 1, 1, 20, 1, 1, 1, NULL), (1, 2, 1, 20, 2, 1, 1, now())");
+            var dienst = new ArtikelImplementation();
+            Assert.True(dienst.IstArtikelInPreisAktion(P, 20, 1, new System.DateTime(2026, 3, 31, 12, 0, 0)));
+            Assert.False(dienst.IstArtikelInPreisAktion(P, 20, 1, new System.DateTime(2026, 4, 1)));
+            Assert.False(dienst.IstArtikelInPreisAktion(P, 20, 2, new System.DateTime(2026, 3, 15)));
+        }
+
+        [Fact]
+        public void AktiveMarktplaetzeDerArtikelNachSpalteneinstellung()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.mapl; DELETE FROM dbo.aein; DELETE FROM dbo.ampl;
+                INSERT INTO dbo.mapl VALUES (1, 'Schuhe.de'), (2, 'Otto');
+                INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_spalten) VALUES ('Merkmalsbearbeitung', 'mapl_1', 'S1'), ('Merkmalsbearbeitung', 'mapl_2', 'S2');
+                INSERT INTO dbo.ampl VALUES (1, 20, 1, 1), (1, 20, 1, 2), (1, 22, 1, 1), (2, 21, 1, 1)");
+            var marktplaetze = new ArtikelImplementation().HoleAktiveMarktplaetzeFuerDieArtikel(P, "Merkmalsbearbeitung", "S1", new List<int> { 20, 21 });
+            var marktplatz = Assert.Single(marktplaetze);
+            Assert.Equal(1, marktplatz.mapl_key_mapl);
+            Assert.Equal(20, marktplatz.ampl_key_agru);
+            Assert.True(marktplatz.mapl_aktiv);
+        }
+
+        [Fact]
+        public void NeuerArtikelMitStandardwerten()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.farb; DELETE FROM dbo.sais; DELETE FROM dbo.jzkz; DELETE FROM dbo.risi; DELETE FROM dbo.opti; DELETE FROM dbo.mapl;
+                DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200);
+                INSERT INTO dbo.farb (farb_mandant, farb_farbe, farb_bez, farb_standard) VALUES (1, 'SW', 'schwarz', true), (1, 'RT', 'rot', false);
+                INSERT INTO dbo.sais (sais_mandant, sais_key_saison, sais_saison, sais_bez, sais_jzkz, sais_von) VALUES (1, 4, 26, 'Sommer 26', 2, CURRENT_DATE - 10), (1, 5, 27, 'Winter 26', 3, CURRENT_DATE + 10);
+                INSERT INTO dbo.jzkz VALUES (1, 2, 'Sommer'), (1, 3, 'Winter');
+                INSERT INTO dbo.risi VALUES (1, '3', 'normal', true), (1, '1', 'hoch', false);
+                INSERT INTO dbo.opti VALUES (1, 543, '', '1', NULL);
+                INSERT INTO dbo.mapl VALUES (1, 'Schuhe.de', true), (2, 'Otto', false)");
+            var dienst = new ArtikeldatenStandardwerteImplementation();
+            var neu = dienst.ErzeugeArtikelMitStandardwerten(P, false);
+            Assert.Equal("SW", neu.Ausfuehrung.aaus_farbe);
+            Assert.Equal("schwarz", neu.Weitere.farb_bez);
+            Assert.Equal(4, neu.Grunddaten.agru_key_saison);
+            Assert.Equal("Sommer 26", neu.Grunddaten.agru_saisbez);
+            Assert.Equal((byte)2, neu.Grunddaten.agru_jzkz);
+            Assert.Equal("Sommer", neu.Weitere.jzkz_bez);
+            Assert.Equal("3", neu.Grunddaten.agru_risiko);
+            Assert.Equal("normal", neu.Weitere.risi_bez);
+            Assert.True(neu.Ausfuehrung.aaus_onlineartikel);
+            Assert.Equal(1, neu.Ausfuehrung.aaus_key_aaus);
+            Assert.False(string.IsNullOrEmpty(neu.Grunddaten.agru_anr));
+            Assert.Equal(new[] { true, false }, neu.Marktplaetze.OrderBy(x => x.mapl_key_mapl).Select(x => x.mapl_aktiv));
+
+            // Vorhandene Werte bleiben; ohne Standardfarbe bleibt die Farbe leer; gespeicherte Attribute bleiben
+            Datenbank.Fuehre("UPDATE dbo.farb SET farb_standard = false");
+            var attribute = new Attr { attr_oss = false };
+            var artikel = new Artikeldaten { Status = ElementStatus.Geaendert, Grunddaten = new Agru { agru_anr = "X1", agru_key_saison = 5, agru_jzkz = 3, agru_risiko = "1" }, Ausfuehrung = new Aaus(), Attribute = attribute };
+            dienst.SetzeStandardwerte(P, artikel, true);
+            Assert.Null(artikel.Ausfuehrung.aaus_farbe);
+            Assert.Equal(5, artikel.Grunddaten.agru_key_saison);
+            Assert.Equal((byte)3, artikel.Grunddaten.agru_jzkz);
+            Assert.Equal("1", artikel.Grunddaten.agru_risiko);
+            Assert.Equal("X1", artikel.Grunddaten.agru_anr);
+            Assert.Same(attribute, artikel.Attribute);
+            Assert.Null(artikel.Ausfuehrung.aaus_onlineartikel);
+            Datenbank.Fuehre("DELETE FROM dbo.opti");
+        }
     }
 }

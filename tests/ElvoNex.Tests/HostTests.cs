@@ -72,6 +72,37 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void ArtikelLesenUndSpeichernUeberWcf()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.ambm; DELETE FROM dbo.pmak; DELETE FROM dbo.pmap;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_key_lief) VALUES (1, 20, 'A20', 5), (1, 21, 'A21', 5), (2, 20, 'M2', 5);
+                UPDATE dbo.agru SET agru_deldat = now() WHERE agru_key_agru = 21;
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_lagerplatz) VALUES (1, 20, 1, 'R1'), (1, 21, 1, 'R2'), (2, 20, 1, 'R3');
+                INSERT INTO dbo.ambm (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief, ambm_mindest_menge) VALUES (1, 20, 1, 5, 6);
+                INSERT INTO dbo.pmak (pmak_mandant, pmak_key_pmak, pmak_nummer, pmak_von, pmak_bis) VALUES (1, 1, 1, now() - interval '1 day', now() + interval '1 day');
+                INSERT INTO dbo.pmap (pmap_mandant, pmap_key_pmap, pmap_key_pmak, pmap_key_agru, pmap_key_aaus, pmap_key_fili, pmap_pos_ref) VALUES (1, 1, 1, 20, 1, 1, 1)");
+            var dienst = Dienste.Kanal<IArtikelService>("ArtikelImplementation");
+            var artikel = dienst.HoleAlleFuerFilter(Datenbank.Parameter, new List<Filterkriterium>()).Single();
+            Assert.Equal("A20", artikel.Grunddaten.agru_anr);
+            Assert.Equal("R1", artikel.Ausfuehrung.aaus_lagerplatz);
+            Assert.Equal(6, artikel.ArtikelMindestBestellMenge.ambm_mindest_menge);
+            Assert.True(artikel.Attribute.attr_oss);
+            Assert.True(artikel.ArtikelIstInAktion);
+
+            artikel.Grunddaten.agru_anr = "A20-neu";
+            artikel.Grunddaten.Status = ElementStatus.Geaendert;
+            artikel.Ausfuehrung.aaus_lagerplatz = "R9";
+            artikel.Ausfuehrung.Status = ElementStatus.Geaendert;
+            dienst.SpeichereArtikel(Datenbank.Parameter, artikel);
+            Assert.Equal("A20-neu R9", Datenbank.Skalar("SELECT agru_anr || ' ' || aaus_lagerplatz FROM dbo.agru JOIN dbo.aaus ON aaus_mandant = agru_mandant AND aaus_key_agru = agru_key_agru WHERE agru_mandant = 1 AND agru_key_agru = 20"));
+            Assert.Equal("M2", Datenbank.Skalar("SELECT agru_anr FROM dbo.agru WHERE agru_mandant = 2"));
+
+            var neu = Dienste.Kanal<IArtikeldatenStandardwerteService>("ArtikeldatenStandardwerteImplementation").ErzeugeArtikel(Datenbank.Parameter);
+            Assert.True(neu.Attribute.attr_oss);
+            Assert.Equal(ElementStatus.Neu, neu.Grunddaten.Status);
+        }
+
+        [Fact]
         public void FwgrUeberWcf()
         {
             Datenbank.Fuehre("DELETE FROM dbo.fwgr; INSERT INTO dbo.fwgr VALUES (1, '123456', 'WG1')");

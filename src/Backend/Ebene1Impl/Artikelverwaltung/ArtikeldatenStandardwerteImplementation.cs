@@ -24,7 +24,7 @@ namespace Implementationen
 
         private readonly IArtikelnummerVerwalterService _ArtikelnummerVerwalterService;
         private readonly IFarbService _FarbService;
-        private readonly ISaisService _SaisService;
+        private readonly ISaisImplementation _SaisService;
         private readonly IJzkzService _JzkzService;
         private readonly IRisiService _RisiService;
         readonly IIAbbildungSucheService _AbbildungSucheService;
@@ -47,7 +47,7 @@ namespace Implementationen
         {
         }
 
-        public ArtikeldatenStandardwerteImplementation(IFarbService farbService, ISaisService saisService, IJzkzService jzkzService, IRisiService risiService,
+        public ArtikeldatenStandardwerteImplementation(IFarbService farbService, ISaisImplementation saisService, IJzkzService jzkzService, IRisiService risiService,
             IIAbbildungSucheService abbildungSucheService, IArtikelnummerVerwalterService artikelnummerVerwalterService, IOptiService optiService, IMaplService maplService)
         {
             _ArtikelnummerVerwalterService = artikelnummerVerwalterService;

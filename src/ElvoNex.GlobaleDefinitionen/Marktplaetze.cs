@@ -1,26 +1,9 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using GlobaleDefinitionen;
 
-namespace GlobaleDefinitionen
+namespace ElvoNex.GlobaleDefinitionen
 {
-    /// <summary>Ein Marktplatz eines Artikels mit seinem Aktiv-Kennzeichen.</summary>
-    [DataContract]
-    public class Marktplatz : AbbildungBasis
-    {
-        public Marktplatz()
-        {
-        }
-
-        public Marktplatz(Mapl mapl)
-        {
-            mapl_key_mapl = mapl.mapl_key_mapl;
-            mapl_aktiv = mapl.mapl_aktiv;
-        }
-
-        [DataMember] public int mapl_key_mapl { get; set; }
-        [DataMember] public bool mapl_aktiv { get; set; }
-    }
-
     /// <summary>Die Marktplaetze eines Artikels, ueber den Schluessel des Marktplatzes (mapl_key_mapl) angesprochen.</summary>
     [CollectionDataContract]
     public class Marktplaetze : List<Marktplatz>

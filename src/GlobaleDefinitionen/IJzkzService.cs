@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Jahreszeitenkennzeichen (jzkz).</summary>
+    public interface IJzkzService : IImplementation<Jzkz>
+    {
+    }
+}

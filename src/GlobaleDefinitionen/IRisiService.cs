@@ -1,0 +1,8 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Risikoklassen (risi).</summary>
+    public interface IRisiService : IImplementation<Risi>
+    {
+        Risi HoleStandardRisiko(ServerParameter parameter);
+    }
+}

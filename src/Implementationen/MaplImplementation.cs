@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class MaplImplementation : ImplementationenBasis<Mapl, IMaplMapper>, IMaplService
+    {
+        public MaplImplementation() : base(new MaplMapper())
+        {
+        }
+
+        public MaplImplementation(IMaplMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
+        {
+        }
+
+        public IList<Mapl> HoleAktiveMarktplaetzeFuerDieArtikel(ServerParameter parameter, string kontext, string spaltenDefinition, IList<int> keyAgruListe)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.HoleAktiveMarktplaetzeFuerDieArtikel(parameter, kontext, spaltenDefinition, keyAgruListe);
+        }
+    }
+}
