@@ -663,20 +663,45 @@ CREATE TABLE dbo.rvwp (
     rvwp_gutschriftswert  numeric(12, 2) NOT NULL DEFAULT 0,
     rvwp_antwortart       smallint,
     rvwp_anlagedatum      timestamp,
-    rvwp_key_lief         integer,
-    rvwp_key_fili         integer,
+    rvwp_key_lief         integer NOT NULL DEFAULT 0,
+    rvwp_key_fili         integer NOT NULL DEFAULT 0,
     rvwp_ek_brutto        numeric(12, 2) NOT NULL DEFAULT 0,
     rvwp_kosten_mwst_proz numeric(5, 2) NOT NULL DEFAULT 0,
-    rvwp_versandkosten    numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_versandkosten    numeric(12, 2),
     rvwp_versandkosten_mwst_proz numeric(5, 2) NOT NULL DEFAULT 0,
     rvwp_reparatur        numeric(12, 2) NOT NULL DEFAULT 0,
     rvwp_sonstiges1       numeric(12, 2) NOT NULL DEFAULT 0,
     rvwp_sonstiges2       numeric(12, 2) NOT NULL DEFAULT 0,
-    rvwp_bemerkung        varchar(255),
+    rvwp_bemerkung        text,
     rvwp_lieferscheinnummer varchar(30),
     rvwp_we_datum         timestamp,
     rvwp_editor           smallint,
     rvwp_editdat          timestamp,
+    rvwp_key_kund         integer,
+    rvwp_key_fili_bestand integer,
+    rvwp_pos_ref          smallint NOT NULL DEFAULT 0,
+    rvwp_status_kunde     smallint NOT NULL DEFAULT 0,
+    rvwp_retourenart      smallint NOT NULL DEFAULT 0,
+    rvwp_retourennummer_kasse_bereinigt varchar(30),
+    rvwp_bonnr_bereinigt  varchar(30),
+    rvwp_ek_netto         numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_key_wo           integer,
+    rvwp_key_grund        integer,
+    rvwp_erledigungsdatum timestamp,
+    rvwp_reva             varchar(10),
+    rvwp_rechnungsnummer  varchar(30),
+    rvwp_retoure          boolean NOT NULL DEFAULT false,
+    rvwp_reklamation      boolean NOT NULL DEFAULT false,
+    rvwp_key_pers         integer NOT NULL DEFAULT 0,
+    rvwp_kunde_hat_ersatz boolean NOT NULL DEFAULT false,
+    rvwp_ersatztext       varchar(255),
+    rvwp_vk_ist_brutto    numeric(12, 2) NOT NULL DEFAULT 0,
+    rvwp_vertrauenslimit  boolean NOT NULL DEFAULT false,
+    rvwp_bestand_reduzieren boolean NOT NULL DEFAULT false,
+    rvwp_bestand_gebucht  boolean NOT NULL DEFAULT false,
+    rvwp_bonnr            varchar(30),
+    rvwp_kunde_veroeffentlicht_am timestamp,
+    rvwp_antwort_datum    timestamp,
     PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
 );
 
@@ -2003,3 +2028,69 @@ CREATE TABLE dbo.imda (
     imda_daten     text,
     PRIMARY KEY (imda_mandant, imda_importtyp, imda_importnr, imda_satznr)
 );
+
+-- ret-a: vouchers (guts); a customer return's credit becomes one (RetourenGutscheinVerwalter)
+CREATE TABLE dbo.guts (
+    guts_mandant           smallint NOT NULL,
+    guts_key_guts          integer  NOT NULL,
+    guts_key_guta          integer  NOT NULL DEFAULT 0,
+    guts_nummer            varchar(30),
+    guts_key_fili          integer  NOT NULL DEFAULT 0,
+    guts_kasse             smallint NOT NULL DEFAULT 0,
+    guts_status            smallint NOT NULL DEFAULT 0,
+    guts_erzeugt           timestamp,
+    guts_gueltig_von       timestamp,
+    guts_betrag_erstellt   numeric(12, 2) NOT NULL DEFAULT 0,
+    guts_betrag_eingeloest numeric(12, 2) NOT NULL DEFAULT 0,
+    guts_fuer_verkauf      boolean  NOT NULL DEFAULT false,
+    guts_erzeugt_von       smallint NOT NULL DEFAULT 0,
+    guts_editor            smallint NOT NULL DEFAULT 0,
+    guts_editdat           timestamp,
+    guts_mwst              boolean  NOT NULL DEFAULT false,
+    guts_verkauft          timestamp,
+    guts_gutscheintyp      smallint NOT NULL DEFAULT 0,
+    guts_gesperrt          timestamp,
+    guts_gesperrt_von      smallint,
+    guts_aktion            smallint,
+    PRIMARY KEY (guts_mandant, guts_key_guts)
+);
+
+-- ret-a: the product's procedure LagerRetourenFilialverschiebung books a stock return: one rvwp row per size with a
+-- quantity (keys from the key counter schl, table rvwp); with bestandreduzieren the stock (abes) of the branch that holds
+-- the goods (vonkeyfili, else ankeyfili) goes down by it. Returns the new keys.
+CREATE OR REPLACE FUNCTION dbo.LagerRetourenFilialverschiebung(
+    mandant integer, editor integer, vonkeyfili integer, ankeyfili integer, keylief integer, keyagru integer, keyaaus integer,
+    buchungsdatum timestamp, keypers integer, kundehatersatz boolean, bemerkung text, kuerzelwo integer, kuerzelgrund integer,
+    kuerzelwunsch integer, eknetto numeric, ekbrutto numeric, ekkosten numeric, vkistbrutto numeric, vertrauenslimit boolean,
+    bestandreduzieren boolean, keyfilibestand integer, versandart text, versandkosten numeric, lieferscheinnr text,
+    rechnungsnr text, ersatztext text, sonstiges1 numeric, sonstiges2 numeric, wedatum timestamp, anlagedatum timestamp,
+    erledigungsdatum timestamp, posrefs integer[], mengen numeric[], istretoure boolean, istreklamation boolean)
+    RETURNS SETOF integer LANGUAGE plpgsql AS $$
+DECLARE
+    i integer;
+    neu integer;
+    bestandfili integer := CASE WHEN COALESCE(vonkeyfili, 0) = 0 THEN ankeyfili ELSE vonkeyfili END;
+BEGIN
+    FOR i IN 1 .. COALESCE(array_length(posrefs, 1), 0) LOOP
+        INSERT INTO dbo.schl (schl_mandant, schl_tabelle, schl_letzter) VALUES (mandant, 'rvwp', 1)
+            ON CONFLICT (schl_mandant, schl_tabelle) DO UPDATE SET schl_letzter = schl.schl_letzter + 1
+            RETURNING schl_letzter INTO neu;
+        INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_pos_ref, rvwp_menge, rvwp_key_fili,
+                              rvwp_key_fili_bestand, rvwp_key_lief, rvwp_key_pers, rvwp_kunde_hat_ersatz, rvwp_bemerkung, rvwp_key_wo,
+                              rvwp_key_grund, rvwp_key_wunsch, rvwp_ek_netto, rvwp_ek_brutto, rvwp_vk_ist_brutto, rvwp_vertrauenslimit,
+                              rvwp_status_lieferant, rvwp_bestand_reduzieren, rvwp_bestand_gebucht, rvwp_reva, rvwp_versandkosten,
+                              rvwp_lieferscheinnummer, rvwp_rechnungsnummer, rvwp_ersatztext, rvwp_sonstiges1, rvwp_sonstiges2,
+                              rvwp_we_datum, rvwp_anlagedatum, rvwp_erledigungsdatum, rvwp_retoure, rvwp_reklamation, rvwp_editdat)
+        VALUES (mandant, neu, keyagru, keyaaus, posrefs[i], mengen[i], ankeyfili, keyfilibestand, keylief, keypers, kundehatersatz,
+                bemerkung, NULLIF(kuerzelwo, 0), NULLIF(kuerzelgrund, 0), NULLIF(kuerzelwunsch, 0), eknetto, ekbrutto, vkistbrutto,
+                vertrauenslimit, CASE WHEN vertrauenslimit THEN 9 ELSE 0 END, bestandreduzieren, bestandreduzieren, versandart,
+                NULLIF(versandkosten, 0), lieferscheinnr, rechnungsnr, ersatztext, sonstiges1, sonstiges2, wedatum,
+                COALESCE(anlagedatum, buchungsdatum, now()), erledigungsdatum, istretoure, istreklamation, now());
+        IF bestandreduzieren THEN
+            UPDATE dbo.abes SET abes_m_bestand = abes_m_bestand - mengen[i], abes_editdat = now()
+             WHERE abes_mandant = mandant AND abes_key_fili = bestandfili AND abes_key_agru = keyagru
+               AND abes_key_aaus = keyaaus AND abes_pos_ref = posrefs[i];
+        END IF;
+        RETURN NEXT neu;
+    END LOOP;
+END $$;

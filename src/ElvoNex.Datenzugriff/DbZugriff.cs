@@ -93,7 +93,7 @@ namespace ElvoNex.Datenzugriff
                     {
                         foreach (var eintrag in parameter)
                         {
-                            befehl.Parameters.AddWithValue(eintrag.Key.TrimStart('@'), eintrag.Value ?? DBNull.Value);
+                            befehl.Parameters.AddWithValue(eintrag.Key.TrimStart('@'), eintrag.Value is Enum e ? Convert.ChangeType(e, Enum.GetUnderlyingType(e.GetType())) : eintrag.Value ?? DBNull.Value);
                         }
                     }
                     return ausfuehrung(befehl);

@@ -1,10 +1,9 @@
+using ElvoNex.GlobaleDefinitionen.Kundenbestellung;
+
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>
-    /// Mapper der Kassenbonpositionen einer Kundenretoure (kabp). Hier nur der Name, den DatenMapperFabrik (ret-a) braucht;
-    /// ret-a macht daraus IDatenMapper&lt;RvwKassenbonPosition&gt;.
-    /// </summary>
-    public interface IRvwKassenbonPositionMapper
+    /// <summary>Mapper der Kassenbonpositionen einer Kundenretoure (kabp).</summary>
+    public interface IRvwKassenbonPositionMapper : IDatenMapper<RvwKassenbonPosition>
     {
     }
 }

@@ -21,5 +21,9 @@ namespace ElvoNex.Datenzugriff
         KennzahlenWerteRvwp HoleKennzahlenWerte(ServerParameter serverParameter, int keyAgru, byte keyAaus);
 
         IList<Rvwp> HoleRetourenmenge(ServerParameter serverParameter, string tabellenname, IList<Filterkriterium> filterZeitraum);
+
+        IList<Rvwp> HoleWerteFuer(ServerParameter serverParameter, string keyRvwpListe);
+
+        FehlerObjekt SpeichereGutschrift(ServerParameter serverParameter, IList<Rvwp> elemente);
     }
 }

@@ -4,6 +4,8 @@ namespace ElvoNex.Datenzugriff
 {
     public interface ISchluesselGeneratorBasis
     {
+        void Initialisiere(IDbZugriff dbZugriff);
+
         int HoleSchluesselFuer(ServerParameter serverParameter, string tabelle);
     }
 }

@@ -1,7 +1,13 @@
+using ElvoNex.GlobaleDefinitionen.Kundenbestellung;
+
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>Der Mapper der Kassenbonpositionen einer Kundenretoure (kabp) auf einer unverschluesselten Datenbank; ret-a fuellt ihn.</summary>
-    public class RvwKassenbonPositionMapper : IRvwKassenbonPositionMapper
+    /// <summary>Der Mapper der Kassenbonpositionen einer Kundenretoure (kabp) auf einer unverschluesselten Datenbank.</summary>
+    public class RvwKassenbonPositionMapper : DatenMapper<RvwKassenbonPosition>, IRvwKassenbonPositionMapper
     {
+        protected override void _DefiniereGenerierteSqlStatements()
+        {
+            _SqlSelectAlle = "SELECT * FROM dbo.kabp WHERE kabp_mandant = @Mandant " + PlatzhalterWhere;
+        }
     }
 }

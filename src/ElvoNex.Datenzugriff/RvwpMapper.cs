@@ -87,6 +87,24 @@ SELECT rvwp_key_agru, rvwp_key_aaus, SUM(rvwp_menge) AS rvwp_menge
  GROUP BY rvwp_key_agru, rvwp_key_aaus");
         }
 
+        /// <summary>Die Retourenpositionen zu den Schluesseln (durch Komma getrennt), in der Reihenfolge ihrer Schluessel.</summary>
+        public IList<Rvwp> HoleWerteFuer(ServerParameter serverParameter, string keyRvwpListe)
+        {
+            return _HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.SelectIn, "rvwp_key_rvwp", keyRvwpListe),
+                "SELECT * FROM dbo.rvwp WHERE rvwp_mandant = @Mandant " + PlatzhalterWhere + " ORDER BY rvwp_key_rvwp");
+        }
+
+        /// <summary>Schreibt den Gutschriftswert der geaenderten Positionen.</summary>
+        public FehlerObjekt SpeichereGutschrift(ServerParameter serverParameter, IList<Rvwp> elemente)
+        {
+            foreach (var element in elemente.Where(x => x.Status == ElementStatus.Geaendert))
+            {
+                _FuehreAus(serverParameter, "UPDATE dbo.rvwp SET rvwp_gutschriftswert = @Wert WHERE rvwp_mandant = @Mandant AND rvwp_key_rvwp = @KeyRvwp",
+                    new Dictionary<string, object> { { "@KeyRvwp", element.rvwp_key_rvwp }, { "@Wert", element.rvwp_gutschriftswert } });
+            }
+            return AktuelleFehlermeldungen;
+        }
+
         private void _FuehreAus(ServerParameter serverParameter, string sql, Dictionary<string, object> werte)
         {
             _PruefeServerParameter(serverParameter);

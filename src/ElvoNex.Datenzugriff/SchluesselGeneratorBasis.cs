@@ -12,13 +12,19 @@ INSERT INTO dbo.schl (schl_mandant, schl_tabelle, schl_letzter) VALUES (@Mandant
     ON CONFLICT (schl_mandant, schl_tabelle) DO UPDATE SET schl_letzter = schl.schl_letzter + 1
 RETURNING schl_letzter";
 
-        private readonly IDbZugriff _DbZugriff;
+        private IDbZugriff _DbZugriff;
 
         public SchluesselGeneratorBasis() : this(DatenzugriffFabrik.ErzeugeDbZugriff())
         {
         }
 
         public SchluesselGeneratorBasis(IDbZugriff dbZugriff)
+        {
+            _DbZugriff = dbZugriff;
+        }
+
+        /// <summary>Die Schluessel kommen ab jetzt aus diesem Zugriff (etwa in dessen Transaktion).</summary>
+        public void Initialisiere(IDbZugriff dbZugriff)
         {
             _DbZugriff = dbZugriff;
         }

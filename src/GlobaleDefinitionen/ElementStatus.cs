@@ -21,6 +21,7 @@ namespace GlobaleDefinitionen
 
         Geaendert = 2,
         Veraendert = Geaendert,
+        Verändert = Geaendert,
         VERAENDERT = Geaendert,
         Ver = Geaendert,
         Changed = Geaendert,
@@ -30,6 +31,7 @@ namespace GlobaleDefinitionen
 
         Geloescht = 3,
         Gel = Geloescht,
+        Gelöscht = Geloescht,
         Deleted = Geloescht,
 
         Initialisiert = 4,

@@ -2,11 +2,11 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Eine gefundene Groesse eines Artikels (Position im Groessengang) mit ihrer Menge.</summary>
+    /// <summary>Eine Groesse (Positionsreferenz im Groessengang, grps_pos_ref) mit der erfassten Menge.</summary>
     [DataContract]
     public class GroesseSuche
     {
         [DataMember] public byte grps_pos_ref { get; set; }
-        [DataMember] public int Menge { get; set; }
+        [DataMember] public decimal Menge { get; set; }
     }
 }

@@ -18,6 +18,9 @@ namespace GlobaleDefinitionen
         FehlerObjekt SetzeLoeschkennzeichenFuer(ServerParameter parameter, int keyAgru);
 
         [OperationContract]
+        FehlerObjekt AktiviereFuer(ServerParameter parameter, int keyAgru);
+
+        [OperationContract]
         Agru ErmittleNaechstenArtikelFuer(ServerParameter parameter, int keyAgru);
 
         [OperationContract]

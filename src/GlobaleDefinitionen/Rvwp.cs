@@ -20,6 +20,38 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal rvwp_gutschriftswert { get; set; }
         [DataMember] public byte? rvwp_antwortart { get; set; }
         [DataMember] public DateTime? rvwp_anlagedatum { get; set; }
+        [DataMember] public decimal rvwp_ek_netto { get; set; }
+        [DataMember] public decimal rvwp_reparatur { get; set; }
+        [DataMember] public decimal rvwp_sonstiges1 { get; set; }
+        [DataMember] public decimal rvwp_sonstiges2 { get; set; }
+        [DataMember] public decimal? rvwp_versandkosten { get; set; }
+        [DataMember] public int? rvwp_key_wo { get; set; }
+        [DataMember] public int? rvwp_key_grund { get; set; }
+        [DataMember] public DateTime? rvwp_erledigungsdatum { get; set; }
+        [DataMember] public string rvwp_reva { get; set; }
+        [DataMember] public DateTime? rvwp_we_datum { get; set; }
+        [DataMember] public string rvwp_lieferscheinnummer { get; set; }
+        [DataMember] public string rvwp_rechnungsnummer { get; set; }
+        [DataMember] public string rvwp_bemerkung { get; set; }
+        [DataMember] public bool rvwp_retoure { get; set; }
+        [DataMember] public bool rvwp_reklamation { get; set; }
+        [DataMember] public int rvwp_key_fili { get; set; }
+        [DataMember] public int? rvwp_key_fili_bestand { get; set; }
+        [DataMember] public byte rvwp_pos_ref { get; set; }
+        [DataMember] public int rvwp_key_lief { get; set; }
+        [DataMember] public int rvwp_key_pers { get; set; }
+        [DataMember] public bool rvwp_kunde_hat_ersatz { get; set; }
+        [DataMember] public string rvwp_ersatztext { get; set; }
+        [DataMember] public decimal rvwp_ek_brutto { get; set; }
+        [DataMember] public decimal rvwp_vk_ist_brutto { get; set; }
+        [DataMember] public bool rvwp_vertrauenslimit { get; set; }
+        [DataMember] public bool rvwp_bestand_reduzieren { get; set; }
+        [DataMember] public bool rvwp_bestand_gebucht { get; set; }
+        [DataMember] public int? rvwp_key_kund { get; set; }
+        [DataMember] public string rvwp_bonnr { get; set; }
+        [DataMember] public byte rvwp_status_kunde { get; set; }
+        [DataMember] public DateTime? rvwp_kunde_veroeffentlicht_am { get; set; }
+        [DataMember] public DateTime? rvwp_antwort_datum { get; set; }
 
         public override string Key
         {

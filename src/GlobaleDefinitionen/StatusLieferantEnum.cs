@@ -1,10 +1,10 @@
 namespace GlobaleDefinitionen
 {
-    /// <summary>Der Status einer Retoure beim Lieferanten (rvwp_status_lieferant): 3 festgelegt, bis 8 offen beim Lieferanten, 9 erledigt.</summary>
+    /// <summary>Der Stand einer Retourenposition beim Lieferanten (rvwp_status_lieferant): unter 3 nicht veroeffentlicht, ab Ohne (8) nicht mehr offen, 9 erledigt.</summary>
     public enum StatusLieferantEnum : byte
     {
-        Ohne = 0,
         GedrucktNeu = 4,
+        Ohne = 8,
         Erledigt = 9
     }
 }

@@ -60,6 +60,19 @@ namespace Implementationen
             return Speichere(parameter, agru);
         }
 
+        /// <summary>Ein geloeschter Artikel wird wieder aktiv: sein Loeschdatum (agru_deldat) faellt weg.</summary>
+        public FehlerObjekt AktiviereFuer(ServerParameter parameter, int keyAgru)
+        {
+            var agru = HoleArtikelFuer(parameter, keyAgru);
+            if (agru == null)
+            {
+                return new FehlerObjekt(StaticsResourcen.Resourcen["Kein_Artikel_vorhanden"]);
+            }
+            agru.agru_deldat = null;
+            agru.Status = ElementStatus.Geaendert;
+            return Speichere(parameter, agru);
+        }
+
         /// <summary>Der nicht geloeschte Artikel mit dem naechsten Schluessel nach keyAgru, sonst der davor; keiner: null.</summary>
         public Agru ErmittleNaechstenArtikelFuer(ServerParameter parameter, int keyAgru)
         {

@@ -69,6 +69,11 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre("DELETE FROM dbo.mpak; INSERT INTO dbo.mpak (mpak_mandant, mpak_key_mpak, mpak_nummer, mpak_von) VALUES (1, 4, 4, '2026-01-01'); DELETE FROM dbo.makro");
             Assert.Equal(4, Dienste.Kanal<IMarktplatzPreiseAktionService>("MpaAktionImplementation").HoleKopfFuer(Datenbank.Parameter, 4).mpak_nummer);
             Assert.Equal(100m, Dienste.Kanal<IMpaReduzierungsMatrixImplementation>("MpaReduzierungsMatrixImplementation").LadeListe(Datenbank.Parameter, ReduzierungsMatrixTyp.MarktplatzEk).Single().Bis);
+
+            // ret-a: Kassenbonposition einer Kundenretoure ueber WCF
+            Datenbank.Fuehre("DELETE FROM dbo.kabp; INSERT INTO dbo.kabp (kabp_mandant, kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_menge) VALUES (1, 10, 2, 3, 44, 1, 4)");
+            Assert.Equal(4m, Dienste.Kanal<ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.Basis.IRvwKassenbonPositionService>("RvwKassenbonPositionImplementation")
+                .HoleFuer(Datenbank.Parameter, new ElvoNex.GlobaleDefinitionen.Kundenbestellung.Backend.RvwAusgewaehlteKassenbonPosition { KeyFili = 10, Kasse = 2, Kassenstart = 3, Bon = 44, Bonposition = 1 }).kabp_menge);
         }
 
         [Fact]

@@ -112,5 +112,11 @@ namespace GlobaleDefinitionen.Extensions
         {
             return text == null ? null : text.Trim().TrimStart('0');
         }
+
+        /// <summary>Der Text ohne jedes Vorkommen von zeichen ("12.345" ohne "." wird "12345").</summary>
+        public static string Remove(this string text, string zeichen)
+        {
+            return text.Replace(zeichen, string.Empty);
+        }
     }
 }

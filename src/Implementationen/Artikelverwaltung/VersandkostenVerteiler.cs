@@ -37,13 +37,13 @@ namespace Implementationen
         {
             return !versandkostenZuVerteilen.HasValue || versandkostenZuVerteilen <= 0
                 || retouren == null || !retouren.Any()
-                || retouren.All(r => r.rvwp_status_lieferant == StatusLieferantEnum.Ohne);
+                || retouren.All(r => r.rvwp_status_lieferant == (byte)StatusLieferantEnum.Ohne);
         }
 
         private void _Initialisiere(decimal? versandkostenZuVerteilen, IEnumerable<Rvwp> retouren)
         {
             _VersandkostenZuVerteilen = versandkostenZuVerteilen ?? 0;
-            _OffeneRetouren = retouren.Where(r => r.rvwp_status_lieferant < StatusLieferantEnum.Ohne).ToList();
+            _OffeneRetouren = retouren.Where(r => r.rvwp_status_lieferant < (byte)StatusLieferantEnum.Ohne).ToList();
         }
 
         private void _ErmittleGesamtRetourenwerten()
@@ -79,7 +79,7 @@ namespace Implementationen
         
         private void _FuegeRundungsdifferenzZuDerLetztenPositionHinzu(IList<Rvwp> rvwpListe)
         {
-            var offeneRetouren = rvwpListe.Where(x => x.rvwp_status_lieferant < StatusLieferantEnum.Ohne);
+            var offeneRetouren = rvwpListe.Where(x => x.rvwp_status_lieferant < (byte)StatusLieferantEnum.Ohne);
 
             var bisherigeVersandkosten = offeneRetouren.Sum(x => x.rvwp_versandkosten ?? 0);
 

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    [ServiceContract]
+    public interface IGutsService : IImplementation<Guts>
+    {
+        [OperationContract]
+        Guts Hole(ServerParameter parameter, string gutscheinnummer);
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace GlobaleDefinitionen
+{
+    [ServiceContract]
+    public interface IGutscheinService
+    {
+        [OperationContract]
+        string ErzeugeGutscheinnummernSuffix();
+    }
+}
