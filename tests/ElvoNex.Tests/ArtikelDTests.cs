@@ -32,7 +32,7 @@ namespace ElvoNex.Tests
             return new MasArtikelUebersicht
             {
                 agru_key_agru = 10, aaus_key_aaus = 1, agru_warengrp = "WG1", agru_key_saison = 3, agru_fedas = "111111", aaus_farbe = "rot",
-                attr_festpreis = new MasBoolWert(), attr_wasserdicht = new MasBoolWert(), Marktplaetze = new Marktplaetze()
+                attr_festpreis = new MasBoolWert(), attr_wasserdicht = new MasBoolWert(), Marktplaetze = new ElvoNex.GlobaleDefinitionen.Marktplaetze()
             };
         }
 
