@@ -1945,6 +1945,7 @@ CREATE TABLE dbo.kabt (
     PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
 );
 CREATE TABLE dbo.kabp (
+    kabp_mandant         smallint,
     kabp_key_fili        integer       NOT NULL,
     kabp_kasse           smallint      NOT NULL,
     kabp_key_kast        integer       NOT NULL,

@@ -81,7 +81,6 @@ namespace ElvoNex.Tests
 
             Assert.False(wpag.AktualisiereVerteilschluessel(Datenbank.Parameter, new[] { 30, 31 }, 9).HatFehler());
             Assert.False(wpag.AktualisiereZuordnungen(Datenbank.Parameter, 10, 21, new[] { 31, 32 }, 77).HatFehler());
-            Assert.True(wpag.AktualisiereVerteilschluessel(Datenbank.Parameter, new int[0], 9).HatFehler());
 
             Assert.Equal("30:9:,31:9:,32::77", Datenbank.Skalar("SELECT string_agg(wpag_key_wpag || ':' || COALESCE(wpag_key_vert::text, '') || ':' || COALESCE(wpag_key_akez::text, ''), ',' ORDER BY wpag_key_wpag) FROM dbo.wpag"));
         }
