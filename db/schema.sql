@@ -2095,3 +2095,12 @@ BEGIN
         RETURN NEXT neu;
     END LOOP;
 END $$;
+
+-- marketing objects: the mailbox (sender) order letters and return slips are mailed from
+CREATE TABLE dbo.mkto (
+    mkto_mandant  smallint NOT NULL,
+    mkto_key_mkto integer  NOT NULL,
+    mkto_name     varchar(60),
+    mkto_email    varchar(100),
+    PRIMARY KEY (mkto_mandant, mkto_key_mkto)
+);

@@ -10,4 +10,7 @@ public static class Fabriken
     {
         return GlobaleDefinitionen.Fabriken.EdiFabrik.Invoke();
     }
+
+    /// <summary>Gerufen als Fabriken.ReportsFabrik.Invoke().</summary>
+    public static readonly System.Func<IFabrik> ReportsFabrik = GlobaleDefinitionen.Fabriken.ReportsFabrik.Invoke;
 }

@@ -13,5 +13,7 @@ namespace ElvoNex.GlobaleDefinitionen
         [DataMember] public RetourenReportsart Reportsart { get; set; }
         [DataMember] public bool BemerkungDrucken { get; set; }
         [DataMember] public string ReportPfad { get; set; }
+        [DataMember] public bool Vorschau { get; set; }
+        [DataMember] public Dictionary<int, string> RetourenDictonary { get; set; }
     }
 }

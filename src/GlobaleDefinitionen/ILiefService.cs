@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace GlobaleDefinitionen
@@ -10,5 +11,8 @@ namespace GlobaleDefinitionen
 
         /// <summary>Die hoechste Lieferantennummer (lief_lief) des Mandanten, 0 ohne Lieferanten.</summary>
         decimal ErmittleMaxLieferantennummer(ServerParameter parameter);
+
+        /// <summary>Die Lieferanten der Schluessel mit der Mailadresse (adre_email) ihrer Bestell- bzw. Retourenanschrift (lief_ansart_retoure).</summary>
+        ObservableCollection<Lief> HoleAlleLieferantenMitEmailadresse(ServerParameter parameter, IList<string> keyLiefs, bool istRetoure);
     }
 }

@@ -20,6 +20,7 @@ namespace GlobaleDefinitionen
         [DataMember] public bool lief_retouren_filialweise { get; set; }
         [DataMember] public short lief_ansart_retoure { get; set; }
         [DataMember] public bool lief_ist_vereinigung { get; set; }
+        [DataMember] public string adre_email { get; set; }
 
         public override string Key
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
@@ -23,6 +24,12 @@ namespace Implementationen
         {
             _ErstelleBenoetigtenMapper(parameter);
             return Mapper.ErmittleMaxLieferantennummer(parameter);
+        }
+
+        public ObservableCollection<Lief> HoleAlleLieferantenMitEmailadresse(ServerParameter parameter, IList<string> keyLiefs, bool istRetoure)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.HoleAlleLieferantenMitEmailadresse(parameter, keyLiefs, istRetoure);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using ElvoNex.GlobaleDefinitionen;
 using ElvoNex.Resourcen;
+using ElvoNex.Tools;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Reports;
 
@@ -106,7 +107,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
             RetourenBelegparameter retourenBelegparameter;
             if ((decimal)_RetourenUebersicht.rvwp_retourenart == (decimal)RetourenArten.Lieferantenretoure)
             {
-                retourenBelegparameter = _HoleParameter(_RetourenUebersicht, RetourenReportsart.Lieferantenreoretoure);
+                retourenBelegparameter = _HoleParameter(_RetourenUebersicht, RetourenReportsart.Lieferantenretoure);
             }
             else if ((decimal)_RetourenUebersicht.rvwp_retourenart == (decimal)RetourenArten.Lagerretoure)
             {

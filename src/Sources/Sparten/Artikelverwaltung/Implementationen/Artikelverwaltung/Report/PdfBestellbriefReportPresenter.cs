@@ -7,6 +7,7 @@ using GlobaleDefinitionen;
 using GlobaleDefinitionen.Fabriken;
 using GlobaleDefinitionen.Reports;
 using ElvoNex.Resourcen;
+using ElvoNex.Tools;
 using Implementationen;
 
 

@@ -5,6 +5,7 @@ using GlobaleDefinitionen.Fabriken;
 using GlobaleDefinitionen.Reports;
 using ElvoNex.GlobaleDefinitionen;
 using ElvoNex.Resourcen;
+using ElvoNex.Tools;
 
 namespace ElvoNex.Implementationen.Artikelverwaltung.Report
 {
