@@ -1336,7 +1336,8 @@ CREATE TABLE dbo.lein (
     lein_key_lief     integer PRIMARY KEY,
     lein_default_farb varchar(3),
     lein_default_matr varchar(3),
-    lein_default_wgru varchar(6)
+    lein_default_wgru varchar(6),
+    lein_einheitlicher_liefertermin boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE dbo.gebe (

@@ -13,4 +13,9 @@ public static class Fabriken
 
     /// <summary>Gerufen als Fabriken.ReportsFabrik.Invoke().</summary>
     public static readonly System.Func<IFabrik> ReportsFabrik = GlobaleDefinitionen.Fabriken.ReportsFabrik.Invoke;
+
+    public static IFabrik KundenbestellungFabrik()
+    {
+        return GlobaleDefinitionen.Fabriken.KundenbestellungFabrik.Invoke();
+    }
 }

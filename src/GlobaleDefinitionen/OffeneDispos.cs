@@ -32,6 +32,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int bkop_key_lief { get; set; }
         [DataMember] public string bkop_Auftragsnr { get; set; }
         [DataMember] public string fili_kurz { get; set; }
+        [DataMember] public decimal fili_fili { get; set; }
         [DataMember] public string lief_kurz { get; set; }
         [DataMember] public string grps_groesse { get; set; }
     }

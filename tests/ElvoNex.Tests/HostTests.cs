@@ -151,6 +151,13 @@ namespace ElvoNex.Tests
                 new BestellParameter { BestellNr = new System.Collections.Generic.List<int> { 600 }, Gruppierung = BestellBriefGruppierung.FilialweiseGetrennt });
             Assert.Equal(new[] { "K-10", "" }, brief.Select(x => x.FilialKundenNr));
             Assert.Equal(2, brief[0].Artikel.Single().Sortimente.Count);
+            // be-b: offene Dispos ohne Kundenzuordnung und Orders ueber WCF
+            BeBKundenzuordnungTests.OffeneDispo();
+            Assert.Equal(4, Dienste.Kanal<IKundeEinerDispoZuordnenPositionService>("KundeEinerDispoZuordnenImplementation").LadeOffeneDisposOhneKundenzuordnung(Datenbank.Parameter, 100, 1).Single().Menge);
+            Datenbank.Fuehre("DELETE FROM dbo.order");
+            var order = Dienste.Kanal<IOrderService>("OrderImplemantation");
+            Assert.False(order.Speichere(Datenbank.Parameter, new Order { Status = ElementStatus.Neu, order_mandant = 1, order_key_order = 9 }).HatFehler());
+            Assert.Equal(9, order.HoleAlleFuerParameter(Datenbank.Parameter, new OrderFilterParameter()).Single().order_key_order);
         }
 
         [Fact]

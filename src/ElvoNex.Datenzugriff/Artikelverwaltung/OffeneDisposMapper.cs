@@ -15,7 +15,7 @@ SELECT bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_pos_ref, bpag_key_fili, bpag
        bpag_menge, COALESCE(bpag_eing_menge, 0) AS bpag_eing_menge, bpag_ek, bpag_ek_brutto, bpag_vk_soll_brutto,
        bafs_fs_name, bafs_fs_nr, bafs_menge,
        bpar_fs_eannr, bpar_fs_anzahl, bpar_liefzeit,
-       bkop_key_lief, bkop_auftragsnr, fili_kurz, lief_kurz,
+       bkop_key_lief, bkop_auftragsnr, fili_kurz, fili_fili, lief_kurz,
        COALESCE(grps_groesse, CAST(bpag_pos_ref AS varchar(10))) AS grps_groesse
   FROM dbo.bpag WITH (NOLOCK)
   JOIN dbo.bkop WITH (NOLOCK) ON bkop_mandant = bpag_mandant AND bkop_bestnr = bpag_bestnr
