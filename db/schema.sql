@@ -702,7 +702,38 @@ CREATE TABLE dbo.rvwp (
     rvwp_bonnr            varchar(30),
     rvwp_kunde_veroeffentlicht_am timestamp,
     rvwp_antwort_datum    timestamp,
+    rvwp_kaufdatum        timestamp,
+    rvwp_anlageeditor     smallint NOT NULL DEFAULT 0,
+    rvwp_ruecksendenummer varchar(30),
     PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
+);
+
+-- ret-a: saved defaults per mask (stand_control), user (stand_editor; 0 = all users) and property (stand_bez)
+CREATE TABLE dbo.stand (
+    stand_mandant smallint     NOT NULL,
+    stand_control varchar(100) NOT NULL,
+    stand_editor  smallint     NOT NULL,
+    stand_bez     varchar(100) NOT NULL,
+    stand_wert    varchar(255),
+    PRIMARY KEY (stand_mandant, stand_control, stand_editor, stand_bez)
+);
+
+-- ret-a: staff (RE-04 defaults of a return)
+CREATE TABLE dbo.pers (
+    pers_mandant  smallint NOT NULL,
+    pers_key_pers integer  NOT NULL,
+    pers_pers     numeric(6, 0),
+    pers_kurz     varchar(20),
+    PRIMARY KEY (pers_mandant, pers_key_pers)
+);
+
+-- ret-a: shipping methods with their shipping costs and VAT code (RE-04)
+CREATE TABLE dbo.reva (
+    reva_mandant  smallint    NOT NULL,
+    reva_reva     varchar(10) NOT NULL,
+    reva_revk     numeric(12, 2) NOT NULL DEFAULT 0,
+    reva_key_mwkz smallint    NOT NULL DEFAULT 0,
+    PRIMARY KEY (reva_mandant, reva_reva)
 );
 
 -- kz: column settings per context; context 'Kennzahlen' says which KPI fields are shown (AeinImplementation)

@@ -7,7 +7,7 @@ namespace ElvoNex.Datenzugriff
     {
         protected override void _DefiniereGenerierteSqlStatements()
         {
-            _SqlSelectAlle = "SELECT * FROM dbo.kabp WHERE kabp_mandant = @Mandant " + PlatzhalterWhere;
+            _SqlSelectAlle = "SELECT * FROM dbo.kabp WHERE 1 = 1 " + PlatzhalterWhere;
         }
     }
 }

@@ -8,5 +8,9 @@ namespace GlobaleDefinitionen
     public class RetourePosition : Rvwp
     {
         [DataMember] public IList<GroesseSuche> GroessenListe { get; set; }
+        [DataMember] public string pers_kurz { get; set; }
+        [DataMember] public decimal pers_pers { get; set; }
+        [DataMember] public string fili_kurz { get; set; }
+        [DataMember] public decimal fili_fili { get; set; }
     }
 }

@@ -52,6 +52,13 @@ namespace GlobaleDefinitionen
         [DataMember] public byte rvwp_status_kunde { get; set; }
         [DataMember] public DateTime? rvwp_kunde_veroeffentlicht_am { get; set; }
         [DataMember] public DateTime? rvwp_antwort_datum { get; set; }
+        [DataMember] public short rvwp_retourenart { get; set; }
+        [DataMember] public DateTime? rvwp_kaufdatum { get; set; }
+        [DataMember] public short rvwp_anlageeditor { get; set; }
+        [DataMember] public DateTime? rvwp_editdat { get; set; }
+        [DataMember] public string rvwp_ruecksendenummer { get; set; }
+        [DataMember] public decimal rvwp_kosten_mwst_proz { get; set; }
+        [DataMember] public decimal rvwp_versandkosten_mwst_proz { get; set; }
 
         public override string Key
         {

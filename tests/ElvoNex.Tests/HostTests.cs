@@ -71,9 +71,13 @@ namespace ElvoNex.Tests
             Assert.Equal(100m, Dienste.Kanal<IMpaReduzierungsMatrixImplementation>("MpaReduzierungsMatrixImplementation").LadeListe(Datenbank.Parameter, ReduzierungsMatrixTyp.MarktplatzEk).Single().Bis);
 
             // ret-a: Kassenbonposition einer Kundenretoure ueber WCF
-            Datenbank.Fuehre("DELETE FROM dbo.kabp; INSERT INTO dbo.kabp (kabp_mandant, kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_menge) VALUES (1, 10, 2, 3, 44, 1, 4)");
+            Datenbank.Fuehre("DELETE FROM dbo.kabp; INSERT INTO dbo.kabp (kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_menge) VALUES (10, 2, 3, 44, 1, 4)");
             Assert.Equal(4m, Dienste.Kanal<ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.Basis.IRvwKassenbonPositionService>("RvwKassenbonPositionImplementation")
                 .HoleFuer(Datenbank.Parameter, new ElvoNex.GlobaleDefinitionen.Kundenbestellung.Backend.RvwAusgewaehlteKassenbonPosition { KeyFili = 10, Kasse = 2, Kassenstart = 3, Bon = 44, Bonposition = 1 }).kabp_menge);
+            // ret-a: eine Retoure ueber WCF holen
+            Datenbank.Fuehre("DELETE FROM dbo.rvwp; INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES (1, 7, 100, 1, 2)");
+            Assert.Equal(2m, Dienste.Kanal<IRetourePositionService>("RetourePositionImplementation").HoleRetoureFuer(Datenbank.Parameter, 7).rvwp_menge);
+            Assert.Equal(1, Dienste.Kanal<IRetoureServiceMitStandardwerten>("RetoureImplementationMitStandardwerten").HoleLagerRetoureMitStandardwerten(Datenbank.Parameter).rvwp_retourenart);
         }
 
         [Fact]

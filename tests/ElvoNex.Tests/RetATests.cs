@@ -73,7 +73,7 @@ INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus,
         [Fact]
         public void DieKassenbonpositionEinerKundenretoureAktiviertIhrenArtikel()
         {
-            Datenbank.Fuehre("INSERT INTO dbo.kabp (kabp_mandant, kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_key_agru, kabp_menge) VALUES (1, 10, 2, 3, 44, 1, 100, 1), (1, 10, 2, 3, 44, 2, 100, 5)");
+            Datenbank.Fuehre("INSERT INTO dbo.kabp (kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_key_agru, kabp_menge) VALUES (10, 2, 3, 44, 1, 100, 1), (10, 2, 3, 44, 2, 100, 5)");
             var such = new RvwAusgewaehlteKassenbonPosition { KeyFili = 10, Kasse = 2, Kassenstart = 3, Bon = 44, Bonposition = 2, KeyAgru = 100 };
 
             Assert.Equal(5m, new RvwKassenbonPositionImplementation().HoleFuer(Datenbank.Parameter, such).kabp_menge);
@@ -238,6 +238,60 @@ UPDATE dbo.rvwp SET rvwp_ek_netto = 20, rvwp_status_lieferant = 9 WHERE rvwp_key
             mapper.SpeichereFuerKundenanschreiben(Datenbank.Parameter, retoure);
 
             Assert.Equal("3|2024-06-01 00:00:00|3.000", Datenbank.Skalar("SELECT rvwp_status_kunde || '|' || rvwp_kunde_veroeffentlicht_am || '|' || rvwp_menge FROM dbo.rvwp WHERE rvwp_mandant = 1 AND rvwp_key_rvwp = 1"));
+        }
+
+        [Fact]
+        public void EineRetoureWirdErfasstGeholtUndAlsLagerretoureJeGroesseGebucht()
+        {
+            Datenbank.Fuehre("DELETE FROM dbo.schl WHERE schl_tabelle = 'rvwp'; INSERT INTO dbo.schl (schl_mandant, schl_tabelle, schl_letzter) VALUES (1, 'rvwp', 50)");
+            var impl = new RetourePositionImplementation();
+            var neu = new RetourePosition { rvwp_mandant = 1, Status = ElementStatus.Neu, rvwp_key_agru = 100, rvwp_key_aaus = 1, rvwp_key_fili = 10, rvwp_pos_ref = 3, rvwp_menge = 2, rvwp_kunde_hat_ersatz = true };
+
+            var fehler = impl.Speichere(Datenbank.Parameter, neu);
+
+            Assert.False(fehler.HatFehler(), string.Join(";", fehler.Fehlermeldungen.Select(x => x.Fehlermeldung)));
+            Assert.Equal("51", fehler.EingefuegterSchluessel);
+            Assert.Equal(0m, Convert.ToDecimal(Datenbank.Skalar("SELECT abes_m_bestand FROM dbo.abes")));
+            Assert.True(impl.HoleRetoureFuer(Datenbank.Parameter, 51).rvwp_bestand_gebucht);
+            var lager = impl.SpeichereRetourenMitGroessenListe(Datenbank.Parameter, new RetourePosition { rvwp_mandant = 1, Status = ElementStatus.Neu, rvwp_key_agru = 100, rvwp_key_aaus = 1, rvwp_key_fili = 10,
+                GroessenListe = new List<GroesseSuche> { new GroesseSuche { grps_pos_ref = 3, Menge = 1 }, new GroesseSuche { grps_pos_ref = 4, Menge = 2 } } });
+            Assert.False(lager.Fehler.HatFehler(), string.Join(";", lager.Fehler.Fehlermeldungen.Select(x => x.Fehlermeldung)));
+            Assert.Equal(2, lager.Positionen.Count());
+            Assert.False(impl.UpdateListe(Datenbank.Parameter, new List<int> { 51 }, new RvwListenUpdate { Bemerkung = "x" }).HatFehler());
+            Assert.Equal("x", Datenbank.Skalar("SELECT rvwp_bemerkung FROM dbo.rvwp WHERE rvwp_key_rvwp = 51"));
+        }
+
+        [Fact]
+        public void EineNeueRetoureBekommtDieStandardwerteDesBenutzersVorDenenFuerAlle()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.stand; DELETE FROM dbo.pers; DELETE FROM dbo.fili; DELETE FROM dbo.reva; DELETE FROM dbo.mwst; DELETE FROM dbo.mwkz;
+INSERT INTO dbo.stand (stand_mandant, stand_control, stand_editor, stand_bez, stand_wert) VALUES
+ (1, 'RetourenVerwaltungControl', 0, 'rvwp_key_pers', '3'), (1, 'RetourenVerwaltungControl', 0, 'rvwp_key_fili', '10'), (1, 'RetourenVerwaltungControl', 0, 'rvwp_reva', 'DHL'),
+ (1, 'RetourenVerwaltungControl', 0, 'rvwp_bemerkung', 'alle'), (1, 'RetourenVerwaltungControl', 7, 'rvwp_bemerkung', 'meine'), (1, 'RetourenVerwaltungControl', 8, 'rvwp_bemerkung', 'fremd');
+INSERT INTO dbo.pers (pers_mandant, pers_key_pers, pers_pers, pers_kurz) VALUES (1, 3, 42, 'Anna');
+INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES (1, 10, 10, 'F10');
+INSERT INTO dbo.reva (reva_mandant, reva_reva, reva_revk, reva_key_mwkz) VALUES (1, 'DHL', 4.95, 2);
+INSERT INTO dbo.mwkz (mwkz_key_mwkz, mwkz_mwst_typ) VALUES (1, 1), (2, 2);
+INSERT INTO dbo.mwst (mwst_key_mwst, mwst_key_mwkz, mwst_proz, mwst_ab) VALUES (1, 1, 16, '2020-01-01'), (2, 1, 19, '2023-01-01'), (3, 2, 7, '2020-01-01'), (4, 1, 25, '2099-01-01')");
+            var impl = new RetoureImplementationMitStandardwerten();
+
+            var retoure = impl.HoleRetoureMitStandardwerten(Datenbank.Parameter);
+
+            Assert.Equal("0|meine|Anna|42|F10|10|19|4.95|7|7", string.Join("|", retoure.rvwp_retourenart, retoure.rvwp_bemerkung, retoure.pers_kurz, retoure.pers_pers, retoure.fili_kurz, retoure.fili_fili,
+                retoure.rvwp_kosten_mwst_proz.ToString("0.##"), retoure.rvwp_versandkosten.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), retoure.rvwp_versandkosten_mwst_proz.ToString("0.##"), retoure.rvwp_anlageeditor));
+            Assert.Equal(1, impl.HoleLagerRetoureMitStandardwerten(Datenbank.Parameter).rvwp_retourenart);
+
+            Assert.False(impl.SpeichereStandardwerte(new List<Standardwert> { new Standardwert { stand_control = "RetourenVerwaltungControl", stand_editor = 7, stand_bez = "rvwp_bemerkung", stand_wert = "neu" },
+                new Standardwert { stand_control = "RetourenVerwaltungControl", stand_editor = 7, stand_bez = "rvwp_menge", stand_wert = "abc" } }, Datenbank.Parameter).HatFehler());
+            var werte = impl.LadeStandardwerte(Datenbank.Parameter);
+            Assert.Equal(new[] { "alle", "neu" }, werte.Where(x => x.stand_bez == "rvwp_bemerkung").Select(x => x.stand_wert).OrderBy(x => x));
+            Assert.Equal("0", werte.Single(x => x.stand_bez == "rvwp_status_kunde").stand_wert);
+            Assert.Contains(impl.LadeUrsprungswerteDerStandardwerte(Datenbank.Parameter), x => x.stand_bez == "rvwp_bemerkung" && x.stand_wert == "" && x.stand_editor == 0);
+
+            // ein Standardwert, der nicht passt (rvwp_menge "abc"): die leere Retoure ohne Standardwerte
+            var leer = impl.HoleRetoureMitStandardwerten(Datenbank.Parameter);
+            Assert.Null(leer.rvwp_bemerkung);
+            Assert.Equal(0, leer.rvwp_key_pers);
         }
     }
 }

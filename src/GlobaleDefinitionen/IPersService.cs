@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Das Personal (pers).</summary>
+    public interface IPersService : IImplementation<Pers>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public class PersImplementation : ImplementationenBasis<Pers, DatenMapper<Pers>>, IPersService
+    {
+        public PersImplementation() : base(new DatenMapper<Pers>())
+        {
+        }
+    }
+}
