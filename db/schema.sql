@@ -1867,6 +1867,8 @@ CREATE TABLE dbo.wpag (
     wpag_key_akez integer,
     wpag_ek_brutto numeric(12,2) NOT NULL DEFAULT 0,
     wpag_ek_netto  numeric(12,2) NOT NULL DEFAULT 0,
+    wpag_key_fili integer,
+    wpag_vk_akt   numeric(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (wpag_mandant, wpag_key_wpag)
 );
 
@@ -1901,12 +1903,16 @@ CREATE TABLE dbo.wkop (
     wkop_eingangsdatum timestamp,
     wkop_key_lief      integer NOT NULL DEFAULT 0,
     wkop_key_fili      integer,
-    wkop_beig          varchar(10)
+    wkop_beig          varchar(10),
+    wkop_lieferscheinnr varchar(30),
+    wkop_rechnungsnr   varchar(30),
+    wkop_rechnungsdatum timestamp
 );
 CREATE TABLE dbo.wpar (
-    wpar_key_wpar integer NOT NULL PRIMARY KEY,
+    wpar_key_wpar integer NOT NULL,
     wpar_key_wkop integer NOT NULL,
-    wpar_key_agru integer NOT NULL
+    wpar_key_agru integer NOT NULL,
+    wpar_key_aaus smallint
 );
 CREATE TABLE dbo.ivok (
     ivok_key_ivod       integer  NOT NULL,
@@ -1977,7 +1983,7 @@ CREATE TABLE dbo.kabt (
     PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
 );
 CREATE TABLE dbo.kabp (
-    kabp_mandant         smallint,
+    kabp_mandant         smallint      NOT NULL DEFAULT 1,
     kabp_key_fili        integer       NOT NULL,
     kabp_kasse           smallint      NOT NULL,
     kabp_key_kast        integer       NOT NULL,

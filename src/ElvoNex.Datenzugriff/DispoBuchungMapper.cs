@@ -63,7 +63,7 @@ VALUES (@Mandant, @KeyFili, @KeyAgru, @KeyAaus, @PosRef, @Menge, 0, 0, @Jetzt)";
             _DbZugriff = dbZugriff;
         }
 
-        private IDbZugriff DbZugriff
+        protected IDbZugriff DbZugriff
         {
             get { return _DbZugriff ?? (_DbZugriff = DatenzugriffFabrik.ErzeugeDbZugriff()); }
         }

@@ -79,6 +79,14 @@ namespace ElvoNex.Implementationen.Buchungen
             return _Speichere(buchungen, zeilen, druckTyp, etikettenTyp);
         }
 
+        /// <summary>Etiketten fuer den ganzen Bestand (Bestandsart 2) der Artikel von Wareneingaengen, etwa nach der Saisonfortschreibung.</summary>
+        public FehlerObjekt ErzeugeEtikettenDruckJobsFuerBestand(IList<IBuchung> buchungen)
+        {
+            return ErzeugeEtikettenDruckJobsFuerBestand(buchungen.OfType<IBuchungWareneingang>()
+                .Select(x => (IBuchung)new BuchungDruck { Parameter = x.Parameter, KeyAgru = x.KeyAgru, KeyAaus = x.KeyAaus, DruckeEtikett = true })
+                .ToList(), 2, 0, null);
+        }
+
         private static decimal _ErmittleMenge(Abes bestand, int bestandsArt)
         {
             return (bestandsArt == 1 || bestandsArt == 3 ? bestand.abes_m_dispo : 0) + (bestandsArt == 2 || bestandsArt == 3 ? bestand.abes_m_bestand : 0);

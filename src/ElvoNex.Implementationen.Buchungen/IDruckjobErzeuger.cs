@@ -14,5 +14,7 @@ namespace ElvoNex.Implementationen.Buchungen
         FehlerObjekt Erzeuge(IList<IBuchung> buchungen, int druckTyp, string etikettenTyp);
 
         FehlerObjekt ErzeugeEtikettenDruckJobsFuerBestand(IList<IBuchung> buchungen, int bestandsArt, int druckTyp, string etikettenTyp);
+
+        FehlerObjekt ErzeugeEtikettenDruckJobsFuerBestand(IList<IBuchung> buchungen);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -23,6 +24,20 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyLief { get; set; }
         [DataMember] public string Waehrung { get; set; }
         [DataMember] public List<AnbPositionGroesse> Groessen { get; set; }
+        [DataMember] public int KeyWkop { get; set; }
+        [DataMember] public int Offen { get; set; }
+        [DataMember] public int DesAdvMenge { get; set; }
+        [DataMember] public int DesAdvStatus { get; set; }
+        [DataMember] public string Lieferscheinnummer { get; set; }
+        [DataMember] public DateTime? RechnungsDatum { get; set; }
+        [DataMember] public string PositionsId { get; set; }
+        [DataMember] public bool KundenbestellungZuGeordnet { get; set; }
+
+        /// <summary>Ob fuer die Position eine Lieferavis (DESADV) vorliegt.</summary>
+        public bool HatDesAdv()
+        {
+            return DesAdvMenge > 0;
+        }
         [DataMember] public string Beig { get; set; }
         [DataMember] public bool Ausgewaehlt { get; set; }
     }

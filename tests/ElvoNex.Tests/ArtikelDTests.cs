@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Datenzugriff;
+using ElvoNex.GlobaleDefinitionen;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using ElvoNex.Resourcen;
 using GlobaleDefinitionen;

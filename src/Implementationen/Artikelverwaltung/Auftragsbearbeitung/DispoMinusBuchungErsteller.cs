@@ -4,7 +4,6 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung
     using System.Collections.Generic;
     using System.Linq;
 
-    using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Auftragsbearbeitung;
 
     using global::GlobaleDefinitionen;
 

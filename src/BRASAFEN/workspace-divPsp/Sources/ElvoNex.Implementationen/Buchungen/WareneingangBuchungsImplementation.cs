@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Implementationen.Buchungen;
-using Extensions;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Buchungen;
 using GlobaleDefinitionen.Extensions;
