@@ -1983,7 +1983,7 @@ CREATE TABLE dbo.kabt (
     PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
 );
 CREATE TABLE dbo.kabp (
-    kabp_mandant         smallint      NOT NULL DEFAULT 1,
+    kabp_mandant         smallint,
     kabp_key_fili        integer       NOT NULL,
     kabp_kasse           smallint      NOT NULL,
     kabp_key_kast        integer       NOT NULL,
@@ -2141,4 +2141,13 @@ CREATE TABLE dbo.mkto (
     mkto_name     varchar(60),
     mkto_email    varchar(100),
     PRIMARY KEY (mkto_mandant, mkto_key_mkto)
+);
+
+-- sf-b: web-shop window articles imported back (SchaufensterArtikelAktualisierer; key from schl 'sarz')
+CREATE TABLE dbo.sarz (
+    sarz_mandant  smallint    NOT NULL,
+    sarz_key_sarz integer     NOT NULL,
+    sarz_key_wart integer     NOT NULL,
+    sarz_ean      varchar(20) NOT NULL,
+    PRIMARY KEY (sarz_mandant, sarz_key_sarz)
 );

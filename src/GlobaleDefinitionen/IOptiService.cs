@@ -34,5 +34,8 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         ObservableCollection<Opti> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
+
+        [OperationContract]
+        FehlerObjekt Speichere(ServerParameter parameter, Opti element);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -14,6 +15,11 @@ namespace GlobaleDefinitionen
         [DataMember] public int? lief_edem_empf { get; set; }
         [DataMember] public int? lief_key_mkto_abruf { get; set; }
         [DataMember] public int? lief_key_mkto_versand { get; set; }
+        [DataMember] public short bkop_key_saison { get; set; }
+        [DataMember] public string bkop_beig { get; set; }
+        [DataMember] public short bkop_statusbest { get; set; }
+        [DataMember] public DateTime? bkop_bestellt { get; set; }
+        [DataMember] public string Lieferant { get; set; }
 
         public override string Key
         {

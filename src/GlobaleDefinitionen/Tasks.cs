@@ -4,6 +4,7 @@ namespace GlobaleDefinitionen
     public enum Tasks
     {
         ARTMAN_EXPORT_MANUELLER_ARTIKEL = 1,
-        ARTMAN_EP_BEARBEITEN = 2
+        ARTMAN_EP_BEARBEITEN = 2,
+        ARTMAN_SCHAUFENSTER_IMPORT = 3
     }
 }

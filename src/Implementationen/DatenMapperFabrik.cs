@@ -30,5 +30,11 @@ namespace Implementationen
             });
             return (T)Activator.CreateInstance(klasse);
         }
+
+        /// <summary>Wie Erzeuge&lt;T&gt;() in der Gestalt des Mapper-Erzeugers der ImplementationenBasis.</summary>
+        public static T Erzeuge<T>(GlobaleDefinitionen.ServerParameter serverParameter, ElvoNex.Datenzugriff.IDbZugriff dbZugriff) where T : class
+        {
+            return Erzeuge<T>();
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace Implementationen
         private readonly IDbSessionFactory _SessionFactory;
         private IDbSession _DbSession;
         protected IDbZugriff _DbZugriff;
-        protected Func<TMapper> _Erzeuge;
+        protected Func<ServerParameter, IDbZugriff, TMapper> _Erzeuge;
 
         protected ImplementationenBasis(TMapper mapper) : this(mapper, new DbSessionFactory())
         {
@@ -39,8 +39,10 @@ namespace Implementationen
         public virtual void InitialisiereImplementation(IDbZugriff dbZugriff)
         {
             _DbZugriff = dbZugriff;
-            _ErstelleBenoetigtenMapper(null);
-            Mapper.InitialisiereMapper(dbZugriff);
+            if (Mapper != null)
+            {
+                Mapper.InitialisiereMapper(dbZugriff);
+            }
         }
 
         public virtual ObservableCollection<TElement> HoleAlle(ServerParameter parameter)
@@ -118,7 +120,11 @@ namespace Implementationen
         {
             if (Mapper == null && _Erzeuge != null)
             {
-                Mapper = _Erzeuge();
+                Mapper = _Erzeuge(parameter, _DbZugriff);
+                if (_DbZugriff != null)
+                {
+                    Mapper.InitialisiereMapper(_DbZugriff);
+                }
             }
         }
 

@@ -206,5 +206,22 @@ namespace ElvoNex.Tests
             Assert.Equal(1, Program.Main(new[] { "--task", "KEIN_TASK" }));
             Assert.Equal(1, Program.Main(new[] { "--task", "0" }));
         }
+
+        [Fact]
+        public void DieBestellpositionenKommenUeberWcf()
+        {
+            Datenbank.Fuehre("DELETE FROM dbo.bkop; DELETE FROM dbo.bpag; DELETE FROM dbo.agru; DELETE FROM dbo.lief; DELETE FROM dbo.opti WHERE opti_option = 5010");
+            Datenbank.Fuehre("INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 5, 'Lloyd')");
+            Datenbank.Fuehre("INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr) VALUES (1, 10, 5, 'A-10')");
+            Datenbank.Fuehre("INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr) VALUES (1, 500, 'X100')");
+            Datenbank.Fuehre("INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref, bpag_menge, bpag_eing_menge)"
+                + " VALUES (1, 10, 1, 500, 1, 1, 1, 3, 1), (1, 10, 2, 500, 2, 1, 1, 2, 2)");
+            var details = Dienste.Kanal<ILieferantenBestellungDetailsService>("LieferantenBestellungDetailsImplementation");
+            var offen = details.LadeBestellungDetailsFuerFilter(Datenbank.Parameter, new List<int> { 10 }, false, "%", "X1%", "%").Single();
+            Assert.Equal("Lloyd", offen.Lieferant);
+            Assert.Equal(3, offen.Menge);
+            Assert.Equal(2m, offen.MengeOffen);
+            Assert.Equal(2, details.LadeBestellungDetailsFuerFilter(Datenbank.Parameter, new List<int> { 10 }, true, "%", "%", "%").Count);
+        }
     }
 }

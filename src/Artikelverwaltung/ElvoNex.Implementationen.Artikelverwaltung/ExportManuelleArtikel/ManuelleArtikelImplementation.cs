@@ -11,7 +11,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.ExportManuelleArtikel
     {
         private readonly IManuelleArtikelMapper _ManuelleArtikelMapper;
 
-        public ManuelleArtikelImplementation() : this(Datenzugriff.Artikelverwaltung.DatenMapperFabrik.Erzeuge<IManuelleArtikelMapper>())
+        public ManuelleArtikelImplementation() : this(DatenMapperFabrik.Erzeuge<IManuelleArtikelMapper>())
         {
         }
 

@@ -6,11 +6,17 @@ using ElvoNex.Implementationen.Buchungen;
 using ElvoNex.Resourcen;
 using GlobaleDefinitionen;
 using Implementationen;
+using Implementationen.Schaufenster;
 
 namespace ElvoNex.Implementationen.Artikelverwaltung
 {
     public class ArtikelverwaltungFabrik : IFabrik
     {
+        public static IFabrik Invoke()
+        {
+            return new ArtikelverwaltungFabrik();
+        }
+
         public T Erzeuge<T>() where T : class
         {
             if ( typeof( T ) == typeof( IBkopService ) ) return new BkopImplementation() as T;
@@ -39,6 +45,9 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                     break;
                 case Tasks.ARTMAN_EP_BEARBEITEN:
                     ergebnis = new EpAktualisierungTaskAusfuehrer() as T;
+                    break;
+                case Tasks.ARTMAN_SCHAUFENSTER_IMPORT:
+                    ergebnis = new SchaufensterArtikelImportTaskAusfuehrer() as T;
                     break;
             }
 

@@ -1,0 +1,8 @@
+namespace ElvoNex.Datenzugriff
+{
+    /// <summary>Der Mapper der Bestellpositionen fuer eine verschluesselte Datenbank (Option 5010). Keine der Spalten,
+    /// die er liest, ist verschluesselt; er liest darum dasselbe wie der einfache Mapper.</summary>
+    public class LieferantenBestellungDetailsEncMapper : LieferantenBestellungDetailsMapper
+    {
+    }
+}
