@@ -1610,7 +1610,8 @@ CREATE TABLE dbo.adre (
 CREATE TABLE dbo.mwkz (
     mwkz_key_mwkz smallint PRIMARY KEY,
     mwkz_mwst_typ smallint,
-    mwkz_auswaehlbar boolean NOT NULL DEFAULT true
+    mwkz_auswaehlbar boolean NOT NULL DEFAULT true,
+    mwkz_bez      varchar(30)
 );
 
 CREATE TABLE dbo.kalk (
@@ -1635,7 +1636,8 @@ CREATE TABLE dbo.mwst (
     mwst_key_mwst integer  PRIMARY KEY,
     mwst_key_mwkz smallint NOT NULL,
     mwst_proz     numeric(5,2) NOT NULL,
-    mwst_ab       timestamp NOT NULL
+    mwst_ab       timestamp NOT NULL,
+    mwst_land     varchar(3)
 );
 
 CREATE TABLE dbo.grga (
@@ -1983,7 +1985,7 @@ CREATE TABLE dbo.kabt (
     PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
 );
 CREATE TABLE dbo.kabp (
-    kabp_mandant         smallint,
+    kabp_mandant         smallint      NOT NULL DEFAULT 0,
     kabp_key_fili        integer       NOT NULL,
     kabp_kasse           smallint      NOT NULL,
     kabp_key_kast        integer       NOT NULL,
@@ -2016,7 +2018,7 @@ CREATE TABLE dbo.kabp (
     kabp_vkist_hauswaer  numeric(12,2) NOT NULL DEFAULT 0,
     kabp_vkist_gesamt    numeric(12,2) NOT NULL DEFAULT 0,
     kabp_basispreis      numeric(12,2) NOT NULL DEFAULT 0,
-    kabp_gesamt          numeric(12,2) NOT NULL DEFAULT 0,
+    kabp_gesamt          numeric(12,2),
     kabp_mwst            numeric(5,2),
     kabp_mwst_betrag     numeric(12,2) NOT NULL DEFAULT 0,
     kabp_mwst_gesamt     numeric(12,2) NOT NULL DEFAULT 0,

@@ -7,6 +7,7 @@ namespace GlobaleDefinitionen
     public class GroesseSuche
     {
         [DataMember] public byte grps_pos_ref { get; set; }
+        [DataMember] public string grps_groesse { get; set; }
         [DataMember] public decimal Menge { get; set; }
     }
 }

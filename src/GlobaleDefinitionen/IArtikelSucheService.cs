@@ -6,5 +6,7 @@ namespace GlobaleDefinitionen
     public interface IArtikelSucheService
     {
         IList<ArtikelSuche> HoleSuchergebnisFuerVedes(ServerParameter serverParameter, string anr, string vedesAnr, string herstellerAnr, int keyLief);
+
+        IList<ArtikelSuche> HoleSuchergebnisViaArtikelnummer(ServerParameter serverParameter, string lieferantenArtikelnummer, string eingabe, int maximaleAnzahlTreffer);
     }
 }

@@ -12,5 +12,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int imda_satznr { get; set; }
         [DataMember] public byte imda_status { get; set; }
         [DataMember] public string imda_daten { get; set; }
+        /// <summary>Wie weit die Daten gewandelt sind (ImdaWandelstatus); keine Spalte.</summary>
+        [DataMember] public byte WandelStatus { get; set; }
     }
 }

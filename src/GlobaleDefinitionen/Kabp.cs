@@ -7,6 +7,7 @@ namespace GlobaleDefinitionen
     [DataContract]
     public class Kabp : AbbildungBasis
     {
+        [DataMember] public short kabp_mandant { get; set; }
         [DataMember] public int kabp_key_fili { get; set; }
         [DataMember] public byte kabp_kasse { get; set; }
         [DataMember] public int kabp_key_kast { get; set; }
@@ -39,7 +40,7 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal kabp_vkist_hauswaer { get; set; }
         [DataMember] public decimal kabp_vkist_gesamt { get; set; }
         [DataMember] public decimal kabp_basispreis { get; set; }
-        [DataMember] public decimal kabp_gesamt { get; set; }
+        [DataMember] public decimal? kabp_gesamt { get; set; }
         [DataMember] public decimal? kabp_mwst { get; set; }
         [DataMember] public decimal kabp_mwst_betrag { get; set; }
         [DataMember] public decimal kabp_mwst_gesamt { get; set; }

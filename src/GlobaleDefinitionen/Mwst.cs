@@ -9,6 +9,7 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public int mwst_key_mwst { get; set; }
         [DataMember] public short mwst_key_mwkz { get; set; }
+        [DataMember] public string mwst_land { get; set; }
         [DataMember] public decimal mwst_proz { get; set; }
         [DataMember] public DateTime mwst_ab { get; set; }
 

@@ -196,6 +196,7 @@ namespace ElvoNex.Tests
             KasseTests.Importsaetze();
             var imda = Dienste.Kanal<IImdaService>("ImdaImplementation");
             Assert.Equal(2, imda.HoleAnzahl(Datenbank.Parameter));
+            Assert.Equal(2, Dienste.Kanal<IInbPositionService>("InbPositionImplementation").HoleAnzahl(Datenbank.Parameter));
             Assert.Equal(new[] { 2 }, imda.HoleAlleFuerNachbearbeitung(Datenbank.Parameter,
                 new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Equal, Operator.Gleich, "imda_importtyp", 2) }).Select(x => x.imda_satznr));
         }
