@@ -1982,6 +1982,9 @@ CREATE TABLE dbo.kabt (
     kabt_kasse    smallint NOT NULL,
     kabt_key_kast integer  NOT NULL,
     kabt_bonnr    integer  NOT NULL,
+    kabt_bonart   smallint NOT NULL DEFAULT 1,
+    kabt_key_kund integer,
+    kabt_status   smallint NOT NULL DEFAULT 0,
     PRIMARY KEY (kabt_mandant, kabt_key_fili, kabt_kasse, kabt_key_kast, kabt_bonnr)
 );
 CREATE TABLE dbo.kabp (
@@ -2152,4 +2155,78 @@ CREATE TABLE dbo.sarz (
     sarz_key_wart integer     NOT NULL,
     sarz_ean      varchar(20) NOT NULL,
     PRIMARY KEY (sarz_mandant, sarz_key_sarz)
+);
+
+-- BES_EinheitlicherLiefertermin (EinheitlicherLieferterminAktualisierer): gives every position (bpar) of order bestnr the
+-- latest delivery date of its positions; returns 1 (not done) when no position has a delivery date, else 0
+CREATE OR REPLACE FUNCTION dbo.BES_EinheitlicherLiefertermin(mandant integer, userid integer, bestnr integer)
+    RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    termin timestamp;
+BEGIN
+    SELECT MAX(bpar_liefzeit) INTO termin FROM dbo.bpar WHERE bpar_mandant = mandant AND bpar_bestnr = bestnr;
+    IF termin IS NULL THEN
+        RETURN 1;
+    END IF;
+    UPDATE dbo.bpar SET bpar_liefzeit = termin WHERE bpar_mandant = mandant AND bpar_bestnr = bestnr;
+    RETURN 0;
+END $$;
+
+-- be-b BE-10: customer assignments of open dispos (diku); customer orders are bons of kind 51 (BonArten.Kundenbestellung)
+-- without a till (kabt_kasse 0, kabt_key_kast 0) for a customer, open while kabt_status is 0
+CREATE TABLE dbo.diku (
+    diku_mandant     smallint NOT NULL,
+    diku_key_diku    integer  NOT NULL,
+    diku_bestnr      integer  NOT NULL,
+    diku_lfdnr       smallint NOT NULL,
+    diku_key_fili    integer  NOT NULL,
+    diku_pos_ref     smallint NOT NULL,
+    diku_key_agru    integer  NOT NULL,
+    diku_key_aaus    smallint NOT NULL,
+    diku_key_kund    integer  NOT NULL,
+    diku_ansart      smallint,
+    diku_key_kdap    integer,
+    diku_menge       integer  NOT NULL,
+    diku_bemerkung   text,
+    diku_anlagedatum timestamp,
+    diku_editor      smallint,
+    PRIMARY KEY (diku_mandant, diku_key_diku)
+);
+
+-- be-b BE-13: order and orderdetail (only mandant and key are named by code)
+CREATE TABLE dbo."order" (
+    order_mandant   smallint NOT NULL,
+    order_key_order integer  NOT NULL,
+    PRIMARY KEY (order_mandant, order_key_order)
+);
+
+CREATE TABLE dbo.orderdetail (
+    orderdetail_mandant         smallint NOT NULL,
+    orderdetail_key_orderdetail integer  NOT NULL,
+    PRIMARY KEY (orderdetail_mandant, orderdetail_key_orderdetail)
+);
+
+CREATE TABLE dbo.kass (
+    kass_mandant  smallint NOT NULL,
+    kass_key_fili integer  NOT NULL,
+    kass_kasse    smallint NOT NULL,
+    kass_bez      varchar(30),
+    PRIMARY KEY (kass_mandant, kass_key_fili, kass_kasse)
+);
+
+CREATE TABLE dbo.kabk (
+    kabk_key_fili integer  NOT NULL,
+    kabk_kasse    smallint NOT NULL,
+    kabk_key_kast integer  NOT NULL,
+    kabk_bonnr    integer  NOT NULL,
+    kabk_key_kund integer  NOT NULL DEFAULT 0,
+    PRIMARY KEY (kabk_key_fili, kabk_kasse, kabk_key_kast, kabk_bonnr)
+);
+
+CREATE TABLE dbo.kund (
+    kund_mandant  smallint NOT NULL,
+    kund_key_kund integer  NOT NULL,
+    kund_kund     numeric(10, 0),
+    kund_kurz     varchar(30),
+    PRIMARY KEY (kund_mandant, kund_key_kund)
 );
