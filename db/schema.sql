@@ -1908,7 +1908,8 @@ CREATE TABLE dbo.wkop (
     wkop_beig          varchar(10),
     wkop_lieferscheinnr varchar(30),
     wkop_rechnungsnr   varchar(30),
-    wkop_rechnungsdatum timestamp
+    wkop_rechnungsdatum timestamp,
+    wkop_lieferschein_lief varchar(30)
 );
 CREATE TABLE dbo.wpar (
     wpar_key_wpar integer NOT NULL,
@@ -1922,6 +1923,12 @@ CREATE TABLE dbo.ivok (
     ivok_rechnungsnr    varchar(30),
     ivok_rechnungsdatum timestamp,
     ivok_status         smallint NOT NULL DEFAULT 0,
+    ivok_key_lief       integer,
+    ivok_iln_lief       varchar(13),
+    ivok_rechnungsnr_lief varchar(30),
+    ivok_betrag         numeric(12,2) NOT NULL DEFAULT 0,
+    ivok_rabatt         numeric(9,2)  NOT NULL DEFAULT 0,
+    ivok_erledigt       boolean  NOT NULL DEFAULT false,
     PRIMARY KEY (ivok_key_ivod, ivok_key_ivok)
 );
 CREATE TABLE dbo.ivop (
@@ -1932,6 +1939,13 @@ CREATE TABLE dbo.ivop (
     ivop_pos_ref  smallint NOT NULL DEFAULT 0,
     ivop_menge    integer  NOT NULL DEFAULT 0,
     ivop_status   smallint NOT NULL DEFAULT 0,
+    ivop_key_aaus smallint,
+    ivop_ean      varchar(20),
+    ivop_bestellnummer   varchar(30),
+    ivop_lieferschein_nr varchar(30),
+    ivop_auftragsnummer  varchar(30),
+    ivop_ek_brutto numeric(12,2) NOT NULL DEFAULT 0,
+    ivop_ek_netto  numeric(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (ivop_key_ivod, ivop_key_ivok, ivop_key_ivop)
 );
 CREATE TABLE dbo.wezi (
@@ -2230,3 +2244,95 @@ CREATE TABLE dbo.kund (
     kund_kurz     varchar(30),
     PRIMARY KEY (kund_mandant, kund_key_kund)
 );
+
+-- rk: INV_VerteileRechnungsrabatte: the invoice discount ivok_rabatt gives the net price of each of its positions
+CREATE OR REPLACE FUNCTION dbo.INV_VerteileRechnungsrabatte(mandant integer, userid integer, keyivod integer, keyivok integer)
+    RETURNS integer LANGUAGE plpgsql AS $$
+BEGIN
+    UPDATE dbo.ivop ivop
+       SET ivop_ek_netto = round(ivop.ivop_ek_brutto * (100 - ivok.ivok_rabatt) / 100, 2)
+      FROM dbo.ivok ivok
+     WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok
+       AND ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok;
+    RETURN 0;
+END $$;
+
+-- rk: INV_UebernehmeRechnungspreise: the invoice prices of the positions go into their assigned goods receipts
+-- (wezi, wpag); net price with the invoice discount only when rabatteinartikel, else the gross price
+CREATE OR REPLACE FUNCTION dbo.INV_UebernehmeRechnungspreise(mandant integer, userid integer, keyivod integer, keyivok integer, rabatteinartikel boolean)
+    RETURNS integer LANGUAGE plpgsql AS $$
+BEGIN
+    UPDATE dbo.wezi wezi
+       SET wezi_ek_brutto = ivop.ivop_ek_brutto,
+           wezi_ek_netto = CASE WHEN rabatteinartikel THEN ivop.ivop_ek_netto ELSE ivop.ivop_ek_brutto END
+      FROM dbo.ivop ivop
+     WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = keyivod AND wezi.wezi_key_ivok = keyivok
+       AND ivop.ivop_key_ivod = wezi.wezi_key_ivod AND ivop.ivop_key_ivok = wezi.wezi_key_ivok AND ivop.ivop_key_ivop = wezi.wezi_key_ivop;
+    UPDATE dbo.wpag wpag
+       SET wpag_ek_brutto = wezi.wezi_ek_brutto, wpag_ek_netto = wezi.wezi_ek_netto
+      FROM dbo.wezi wezi
+     WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = keyivod AND wezi.wezi_key_ivok = keyivok
+       AND wpag.wpag_mandant = mandant AND wpag.wpag_key_wpag = wezi.wezi_key_wpag;
+    RETURN 0;
+END $$;
+
+-- rk: INV_WeiseWareneingaengeZu: assigns to each open invoice position (ivop_menge less its wezi) the free quantity
+-- (wpag_menge less its wezi) of goods receipts of the same article and size from the invoice's supplier, oldest
+-- receipt first; new wezi keys from dbo.schl; then the statuses of positions and head as INV_LoeseRechnungszuordnungenAuf
+CREATE OR REPLACE FUNCTION dbo.INV_WeiseWareneingaengeZu(mandant integer, userid integer, keyivod integer, keyivok integer)
+    RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    pos record;
+    we record;
+    offen integer;
+    menge integer;
+    neuerschluessel integer;
+BEGIN
+    FOR pos IN
+        SELECT ivop.*, ivok.ivok_key_lief, ivok.ivok_rechnungsdatum, ivok.ivok_rechnungsnr,
+               ivop.ivop_menge - COALESCE((SELECT SUM(wezi.wezi_menge) FROM dbo.wezi wezi
+                                            WHERE wezi.wezi_key_ivod = ivop.ivop_key_ivod AND wezi.wezi_key_ivok = ivop.ivop_key_ivok
+                                              AND wezi.wezi_key_ivop = ivop.ivop_key_ivop), 0) AS offen
+          FROM dbo.ivop ivop
+          JOIN dbo.ivok ivok ON ivok.ivok_key_ivod = ivop.ivop_key_ivod AND ivok.ivok_key_ivok = ivop.ivop_key_ivok
+         WHERE ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok AND COALESCE(ivop.ivop_key_agru, 0) <> 0
+         ORDER BY ivop.ivop_key_ivop
+    LOOP
+        offen := pos.offen;
+        FOR we IN
+            SELECT wpag.wpag_key_wpag, wpag.wpag_key_wkop, wpag.wpag_key_wpar,
+                   wpag.wpag_menge - COALESCE((SELECT SUM(wezi.wezi_menge) FROM dbo.wezi wezi
+                                                WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_wpag = wpag.wpag_key_wpag), 0) AS frei
+              FROM dbo.wpag wpag
+              JOIN dbo.wpar wpar ON wpar.wpar_key_wpar = wpag.wpag_key_wpar AND wpar.wpar_key_wkop = wpag.wpag_key_wkop
+              JOIN dbo.wkop wkop ON wkop.wkop_key_wkop = wpag.wpag_key_wkop
+             WHERE wpag.wpag_mandant = mandant AND wpar.wpar_key_agru = pos.ivop_key_agru AND wpag.wpag_pos_ref = pos.ivop_pos_ref
+               AND wkop.wkop_key_lief = pos.ivok_key_lief
+             ORDER BY wkop.wkop_eingangsdatum, wpag.wpag_key_wpag
+        LOOP
+            EXIT WHEN offen <= 0;
+            CONTINUE WHEN we.frei <= 0;
+            menge := LEAST(offen, we.frei::integer);
+            INSERT INTO dbo.schl (schl_mandant, schl_tabelle, schl_letzter) VALUES (mandant, 'wezi', 1)
+                ON CONFLICT (schl_mandant, schl_tabelle) DO UPDATE SET schl_letzter = schl.schl_letzter + 1
+                RETURNING schl_letzter INTO neuerschluessel;
+            INSERT INTO dbo.wezi (wezi_mandant, wezi_key_wezi, wezi_key_ivod, wezi_key_ivok, wezi_key_ivop, wezi_key_wkop, wezi_key_wpar,
+                                  wezi_key_wpag, wezi_menge, wezi_rechnungsdatum, wezi_rechnungsnr_lief, wezi_editor)
+                 VALUES (mandant, neuerschluessel, keyivod, keyivok, pos.ivop_key_ivop, we.wpag_key_wkop, we.wpag_key_wpar,
+                         we.wpag_key_wpag, menge, pos.ivok_rechnungsdatum, pos.ivok_rechnungsnr, userid);
+            offen := offen - menge;
+        END LOOP;
+    END LOOP;
+    UPDATE dbo.ivop ivop
+       SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
+                            FROM dbo.wezi wezi
+                           WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
+                             AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)
+     WHERE ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok;
+    UPDATE dbo.ivok ivok
+       SET ivok_status = (SELECT CASE WHEN COUNT(*) > 0 AND MIN(ivop.ivop_status) = 2 THEN 2 WHEN MAX(ivop.ivop_status) > 0 THEN 1 ELSE 0 END
+                            FROM dbo.ivop ivop
+                           WHERE ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok)
+     WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
+    RETURN 0;
+END $$;

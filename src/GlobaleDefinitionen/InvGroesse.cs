@@ -16,6 +16,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyAkez { get; set; }
         [DataMember] public decimal EkBruttoWe { get; set; }
         [DataMember] public decimal EkNettoWe { get; set; }
+        [DataMember] public decimal WeKosten { get; set; }
         [DataMember] public decimal EkNettoWeMitAnreizpraemie { get; set; }
     }
 }

@@ -18,6 +18,10 @@ namespace GlobaleDefinitionen
         [DataMember] public string RechnungsNr { get; set; }
         [DataMember] public DateTime Rechnungsdatum { get; set; }
         [DataMember] public int KeyAgru { get; set; }
+        [DataMember] public int KeyLief { get; set; }
+        [DataMember] public int KeyFili { get; set; }
+        [DataMember] public int KeyWkop { get; set; }
+        [DataMember] public short KeyWpar { get; set; }
         [DataMember] public List<InvGroesse> Groessen { get; set; }
         [DataMember] public string Sortiment { get; set; }
         [DataMember] public string RibbonSortiment { get; set; }

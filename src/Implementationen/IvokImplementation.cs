@@ -14,5 +14,20 @@ namespace Implementationen
         {
             return Mapper.AktualisiereStatus(serverParameter);
         }
+
+        public FehlerObjekt AktualisiereStatusFuer(ServerParameter serverParameter, int keyIvod, short keyIvok, byte status)
+        {
+            return Mapper.AktualisiereStatusFuer(serverParameter, keyIvod, keyIvok, status);
+        }
+
+        public FehlerObjekt AktualisiereLieferantendatenAusLieferantenstamm(ServerParameter serverParameter)
+        {
+            return Mapper.AktualisiereLieferantendatenAusLieferantenstamm(serverParameter);
+        }
+
+        public FehlerObjekt AktualisiereLieferantendatenAusArtikelstamm(ServerParameter serverParameter)
+        {
+            return Mapper.AktualisiereLieferantendatenAusArtikelstamm(serverParameter);
+        }
     }
 }

@@ -14,5 +14,10 @@ namespace Implementationen
         {
             return Mapper.AktualisiereStatus(serverParameter);
         }
+
+        public FehlerObjekt AktualisiereArtikeldaten(ServerParameter serverParameter)
+        {
+            return Mapper.AktualisiereArtikeldaten(serverParameter);
+        }
     }
 }

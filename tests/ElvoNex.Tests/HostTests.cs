@@ -13,6 +13,15 @@ namespace ElvoNex.Tests
     public class HostTests
     {
         [Fact]
+        public void RechnungskontrolleUeberWcf()
+        {
+            RkTests.LegeWareneingangAn();
+            var rechnungskopf = Dienste.Kanal<IInvRechnungskopfService>("InvRechnungskopfImplementation");
+            Assert.False(rechnungskopf.SetzeAufErledigt(Datenbank.Parameter, rechnungskopf.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, new InvFilterParameter { Belegnummer = "R1" })).HatFehler());
+            Assert.Equal(true, Datenbank.Skalar("SELECT ivok_erledigt FROM dbo.ivok"));
+        }
+
+        [Fact]
         public void DerHostBietetJedenDienstUeberWcfAn()
         {
             var port = Dienste.Port;

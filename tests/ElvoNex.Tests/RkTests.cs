@@ -178,5 +178,106 @@ namespace ElvoNex.Tests
             Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.wezi"));
             Assert.Equal("0,0/0", Datenbank.Skalar("SELECT string_agg(ivop_status::text, ',' ORDER BY ivop_key_ivop) || '/' || (SELECT ivok_status FROM dbo.ivok) FROM dbo.ivop"));
         }
+
+        static void LegeRechnungenAn()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.ivok; DELETE FROM dbo.ivop; DELETE FROM dbo.wezi; DELETE FROM dbo.wkop; DELETE FROM dbo.wpar; DELETE FROM dbo.wpag;
+                DELETE FROM dbo.agru WHERE agru_key_agru = 500; DELETE FROM dbo.aaus WHERE aaus_key_agru = 500; DELETE FROM dbo.aean WHERE aean_key_agru = 500;
+                DELETE FROM dbo.lief WHERE lief_key_lief IN (5, 6); DELETE FROM dbo.rabk; DELETE FROM dbo.opti WHERE opti_option = 1317;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_libez, agru_key_saison, agru_key_lief) VALUES (1, 500, 'Runner', 3, 6);
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_ordernr) VALUES (1, 500, 1, 'AB-12'), (1, 500, 2, 'XY-1');
+                INSERT INTO dbo.aean (aean_mandant, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_ean13) VALUES (1, 500, 1, 2, '4000000000017'), (1, 500, 2, 1, '4000000000024');
+                INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_ilnummer) VALUES (1, 5, '4300000000005');
+                INSERT INTO dbo.ivok (ivok_key_ivod, ivok_key_ivok, ivok_rechnungsnr, ivok_rechnungsdatum, ivok_iln_lief, ivok_betrag, ivok_rabatt) VALUES
+                    (7, 1, 'R1', '2026-02-01', '4300000000005', 180, 10), (7, 2, 'R2', '2026-03-01', NULL, 50, 0);
+                UPDATE dbo.ivok SET ivok_erledigt = true WHERE ivok_key_ivok = 2;
+                INSERT INTO dbo.ivop (ivop_key_ivod, ivop_key_ivok, ivop_key_ivop, ivop_ean, ivop_menge, ivop_ek_brutto) VALUES (7, 1, 1, '4000000000017', 3, 60), (7, 2, 1, '4000000000024', 1, 50);
+                INSERT INTO dbo.wkop VALUES (10, '2026-01-05', 5), (11, '2026-01-20', 5);
+                INSERT INTO dbo.wpar VALUES (20, 10, 500), (21, 11, 500);
+                INSERT INTO dbo.wpag (wpag_mandant, wpag_key_wpag, wpag_key_wkop, wpag_key_wpar, wpag_pos_ref, wpag_menge) VALUES (1, 30, 10, 20, 2, 2), (1, 31, 11, 21, 2, 5)");
+        }
+
+        static InvRechnungskopf Kopf(short keyIvok)
+        {
+            return new InvRechnungskopf { IvokKeyIvod = 7, IvokKeyIvok = keyIvok, IvokKeyLief = 5, Rechnungsdatum = new DateTime(2026, 2, 1), RechnungsBetrag = 180, Rabatt = 10, Rechnungsnummer = "R1" };
+        }
+
+        [Fact]
+        public void PruefenTraegtArtikelUndLieferantEinUndOrdnetWareneingaengeZu()
+        {
+            LegeRechnungenAn();
+            var service = new InvRechnungskopfImplementation();
+
+            Assert.False(service.Pruefe(Datenbank.Parameter, new[] { Kopf(1) }).HatFehler());
+
+            Assert.Equal("500/1/2", Datenbank.Skalar("SELECT ivop_key_agru || '/' || ivop_key_aaus || '/' || ivop_pos_ref FROM dbo.ivop WHERE ivop_key_ivok = 1"));
+            Assert.Equal("5,6", Datenbank.Skalar("SELECT string_agg(ivok_key_lief::text, ',' ORDER BY ivok_key_ivok) FROM dbo.ivok"));
+            // aelterer Wareneingang zuerst: 2 aus wpag 30, 1 aus wpag 31; die Rechnung ist ganz zugeordnet
+            Assert.Equal("30:2,31:1", Datenbank.Skalar("SELECT string_agg(wezi_key_wpag || ':' || wezi_menge, ',' ORDER BY wezi_key_wpag) FROM dbo.wezi"));
+            Assert.Equal((short)2, Datenbank.Skalar("SELECT ivok_status FROM dbo.ivok WHERE ivok_key_ivok = 1"));
+            Assert.Throws<ArgumentNullException>(() => service.Pruefe(Datenbank.Parameter, null));
+        }
+
+        [Fact]
+        public void RechnungenWerdenNachDerAuswahlGesucht()
+        {
+            LegeRechnungenAn();
+            var service = new InvRechnungskopfImplementation();
+            service.Pruefe(Datenbank.Parameter, new[] { Kopf(1) });
+            Func<InvFilterParameter, string> suche = f => string.Join(",", service.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, f).Select(x => x.Rechnungsnummer));
+
+            var r1 = service.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, new InvFilterParameter { KeyLief = 5 }).Single();
+            Assert.Equal(new object[] { 7, (short)1, 5, 180m, 10m, false, (Rechnungsstatus)2 },
+                new object[] { r1.IvokKeyIvod, r1.IvokKeyIvok, r1.IvokKeyLief, r1.RechnungsBetrag, r1.Rabatt, r1.Erledigt, r1.Rechnungsstatus });
+            Assert.Equal("R1", suche(new InvFilterParameter()));
+            Assert.Equal("R1,R2", suche(new InvFilterParameter { InclErledigte = true, Modell = "Run", KeySaison = 3, KeyAgru = 500 }));
+            Assert.Equal("R1", suche(new InvFilterParameter { InclErledigte = true, Bestellnummer = "AB12" }));
+            // Von/Bis gilt fuer Rechnungs- oder Wareneingangsdatum
+            Assert.Equal("R1", suche(new InvFilterParameter { InclErledigte = true, Von = new DateTime(2026, 1, 10), Bis = new DateTime(2026, 1, 20) }));
+            Assert.Equal("R2", suche(new InvFilterParameter { Filter = new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "ivok_rechnungsnr", "R2") } }));
+            Assert.Throws<ArgumentNullException>(() => service.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, null));
+        }
+
+        [Fact]
+        public void RechnungenWerdenErledigtUndZurueckgesetzt()
+        {
+            LegeRechnungenAn();
+            var service = new InvRechnungskopfImplementation();
+
+            Assert.False(service.SetzeAufErledigt(Datenbank.Parameter, new[] { Kopf(1) }).HatFehler());
+            Assert.Equal(true, Datenbank.Skalar("SELECT ivok_erledigt FROM dbo.ivok WHERE ivok_key_ivok = 1"));
+            Assert.False(service.SetzeZurueck(Datenbank.Parameter, new[] { Kopf(2) }).HatFehler());
+            Assert.Equal("t,f", Datenbank.Skalar("SELECT string_agg(CASE WHEN ivok_erledigt THEN 't' ELSE 'f' END, ',' ORDER BY ivok_key_ivok) FROM dbo.ivok"));
+        }
+
+        [Fact]
+        public void AbgleichVerteiltDenRabattUebernimmtPreiseUndLieferantenrabatt()
+        {
+            LegeRechnungenAn();
+            var service = new InvRechnungskopfImplementation();
+            service.Pruefe(Datenbank.Parameter, new[] { Kopf(1) });
+            var buchung = new InvRechnungsBuchungsParameter { RabattInArtikelPreisUebernehmen = true, RabattInLieferantenstammUebernehmen = true };
+
+            Assert.False(service.RechnungenAbgleichen(Datenbank.Parameter, new[] { Kopf(1) }, buchung).HatFehler());
+            Assert.Equal("60.00/54.00", Datenbank.Skalar("SELECT string_agg(DISTINCT wpag_ek_brutto || '/' || wpag_ek_netto, ',') FROM dbo.wpag"));
+            Assert.Equal("L/5/RN R1/10.00", Datenbank.Skalar("SELECT rabf_typ || '/' || rabf_key_rabk || '/' || rabf_bez || '/' || rabf_rabatt FROM dbo.rabf"));
+
+            // erweitertes Rabattmodell: kein Lieferantenrabatt; ohne Rabatt im Artikelpreis gilt der Bruttopreis, die Kondition
+            // der Zuordnung (10 %) gaebe 54: die Differenz wird eine Deltakondition (raba 14) in einer neuen Zuordnung des Wareneingangs
+            Datenbank.Fuehre(@"DELETE FROM dbo.rabk; DELETE FROM dbo.akek; DELETE FROM dbo.akez; DELETE FROM dbo.schl WHERE schl_tabelle IN ('akek', 'akez');
+                INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 1317, '2');
+                INSERT INTO dbo.akek (akek_mandant, akek_key_akek, akek_key_lief, akek_key_raba, akek_lfdnr, akek_rabatt) VALUES (1, 60, 5, 3, 1, 10);
+                INSERT INTO dbo.akez VALUES (1, 50, 60); UPDATE dbo.wpag SET wpag_key_akez = 50");
+            Assert.False(service.RechnungenAbgleichen(Datenbank.Parameter, new[] { Kopf(1) }, new InvRechnungsBuchungsParameter { RabattInLieferantenstammUebernehmen = true }).HatFehler());
+            Assert.Equal("60.00/60.00", Datenbank.Skalar("SELECT string_agg(DISTINCT wpag_ek_brutto || '/' || wpag_ek_netto, ',') FROM dbo.wpag"));
+            Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.rabf"));
+            Assert.Equal("1/14/2/-10.00", Datenbank.Skalar("SELECT akek_key_akek || '/' || akek_key_raba || '/' || akek_lfdnr || '/' || akek_rabatt FROM dbo.akek WHERE akek_key_akek <> 60"));
+            Assert.Equal("1,60", Datenbank.Skalar(@"SELECT string_agg(akez_key_akek::text, ',' ORDER BY akez_key_akek) FROM dbo.akez
+                WHERE akez_key_akez = (SELECT wpag_key_akez FROM dbo.wpag WHERE wpag_key_wpag = 30)"));
+
+            var erledigt = Kopf(2);
+            erledigt.Erledigt = true;
+            Assert.True(service.RechnungenAbgleichen(Datenbank.Parameter, new[] { erledigt }, buchung).HatFehler());
+        }
     }
 }
