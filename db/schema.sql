@@ -2336,3 +2336,10 @@ BEGIN
      WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
     RETURN 0;
 END $$;
+
+-- system rights of a user: a row grants bere_recht (e.g. EkPreiseAnzeigen) to benu_userid bere_userid
+CREATE TABLE dbo.bere (
+    bere_userid smallint    NOT NULL,
+    bere_recht  varchar(60) NOT NULL,
+    PRIMARY KEY (bere_userid, bere_recht)
+);

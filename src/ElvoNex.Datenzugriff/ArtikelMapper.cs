@@ -46,10 +46,22 @@ SELECT COUNT(*)
    AND pmak_von <= @PruefDatum
    AND pmak_bis >= CAST(@PruefDatum AS date)";
 
+        private const string _SqlZuletztBearbeitet = @"
+SELECT MIN(agru_anr)
+  FROM dbo.agru WITH (NOLOCK)
+ WHERE agru_mandant = @Mandant
+   AND agru_editor  = @Editor
+   AND agru_deldat IS NULL
+   AND agru_editdat = (SELECT MAX(z.agru_editdat) FROM dbo.agru z
+                        WHERE z.agru_mandant = @Mandant AND z.agru_editor = @Editor AND z.agru_deldat IS NULL)";
+
         private readonly DatenMapper<Agru> _AgruMapper = new DatenMapper<Agru>();
         private readonly AausMapper _AausMapper = new AausMapper();
         private readonly DatenMapper<Arek> _ArekLeser = new DatenMapper<Arek>();
         private readonly DatenMapper<Arvk> _ArvkLeser = new DatenMapper<Arvk>();
+
+        /// <summary>Ob der Aufrufer EK-Preise sehen darf; sonst bleibt der EK der Preisabfrage leer.</summary>
+        public bool BenutzerDarfEkPreisAnzeigen { get; set; } = true;
 
         protected override void _DefiniereGenerierteSqlStatements()
         {
@@ -70,7 +82,7 @@ SELECT agru.*, aaus.*
             var ausfuehrung = _AausMapper.ErzeugeDatenObjektAus(datensatz);
             grunddaten.Status = ElementStatus.Unveraendert;
             ausfuehrung.Status = ElementStatus.Unveraendert;
-            return new Artikel { Grunddaten = grunddaten, Ausfuehrung = ausfuehrung };
+            return new Artikeldaten { Grunddaten = grunddaten, Ausfuehrung = ausfuehrung };
         }
 
         /// <summary>Grunddaten und Ausfuehrung je nach ihrem eigenen Status, auf der Verbindung dieses Mappers.</summary>
@@ -108,11 +120,19 @@ SELECT agru.*, aaus.*
             {
                 if (reader.Read())
                 {
-                    preis.Ek = _ArekLeser.ErzeugeDatenObjektAus(reader);
+                    preis.Ek = BenutzerDarfEkPreisAnzeigen ? _ArekLeser.ErzeugeDatenObjektAus(reader) : new Arek();
                     preis.Vk = _ArvkLeser.ErzeugeDatenObjektAus(reader);
                 }
             });
             return preis;
+        }
+
+        /// <summary>Die Artikelnummer des Artikels, den der Benutzer des Aufrufs zuletzt bearbeitet hat (agru_editor, agru_editdat); sonst leer.</summary>
+        public string HoleZuletztBearbeitetenArtikel(ServerParameter parameter)
+        {
+            _PruefeServerParameter(parameter);
+            var anr = DbZugriff.HoleSkalar(_SqlZuletztBearbeitet, new Dictionary<string, object> { { "@Mandant", parameter.Mandant }, { "@Editor", parameter.Editor } });
+            return anr == null || anr is DBNull ? string.Empty : (string)anr;
         }
 
         /// <summary>Ob die Ausfuehrung am Pruefdatum in einer laufenden Preisaktion (pmak/pmap) steht.</summary>

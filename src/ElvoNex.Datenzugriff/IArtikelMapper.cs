@@ -7,6 +7,12 @@ namespace ElvoNex.Datenzugriff
     {
         PreisPosition HoleArtikelpreiseFuer(ServerParameter parameter, ArtikelSuche artikel, GroesseSuche groesse, int keyFili, DateTime abDatum);
 
+        FehlerObjekt AktuelleFehlermeldungen { get; set; }
+
+        bool BenutzerDarfEkPreisAnzeigen { get; set; }
+
+        string HoleZuletztBearbeitetenArtikel(ServerParameter parameter);
+
         bool IstArtikelInPreisAktion(ServerParameter serverParameter, int keyAgru, int keyAaus, DateTime pruefDatum);
     }
 }

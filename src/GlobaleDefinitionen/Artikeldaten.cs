@@ -7,7 +7,8 @@ namespace GlobaleDefinitionen
     public class Artikeldaten : Artikel
     {
         [DataMember] public ArtikeldatenKennzahlen Kennzahlen { get; set; }
-        [DataMember] public System.Collections.Generic.IList<Aean> AeanGroessenListe { get; set; }
+        [DataMember] public string MinIndexGroesse { get; set; }
+        [DataMember] public string MaxIndexGroesse { get; set; }
         [DataMember] public bool ArtikelWurdeBebucht { get; set; }
         [DataMember] public bool ArtikelHatBarcodes { get; set; }
         [DataMember] public ArtikeldatenErgaenzungen Weitere { get; set; }

@@ -17,6 +17,8 @@ namespace GlobaleDefinitionen
         [DataMember] public ObservableCollection<PreisPosition> Preise { get; set; }
         [DataMember] public IList<RabattKalkulationPosition> RabattListe { get; set; }
         [DataMember] public bool GroessengangHatSichGeaendert { get; set; }
+        [DataMember] public bool PreiseNichtSpeichern { get; set; }
+        [DataMember] public bool PreisAusAktionNehmen { get; set; }
 
         /// <summary>
         /// Der Preis der Filiale und Groesse: zuerst genau (arvk_key_fili, arvk_pos_ref), dann fuer alle Groessen (pos_ref 0),

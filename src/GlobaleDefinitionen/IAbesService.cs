@@ -17,5 +17,7 @@ namespace GlobaleDefinitionen
         /// <summary>Die Summen der Mengen eines Artikels ueber alle Filialen, Ausfuehrungen und Groessen.</summary>
         [OperationContract]
         Abes ErmittleBestandssummenFuer(ServerParameter parameter, int keyAgru);
+
+        ElvoNex.GlobaleDefinitionen.Artikelverwaltung.MinMaxIndex ErmittleMinMaxIndex(ServerParameter parameter, int keyAgru, byte keyAaus);
     }
 }

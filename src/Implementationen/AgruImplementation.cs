@@ -110,6 +110,7 @@ namespace Implementationen
         /// </summary>
         public string ErmittleNaechsteFreieArtikelnummer(ServerParameter parameter, string artikelnummer, int startIndex, int laenge)
         {
+            startIndex -= 1; // wie ArtikelnummerVerwalter.ErmittleStartPositionVon: ab 1 gezaehlt
             var vorne = artikelnummer.Substring(0, startIndex);
             var hinten = artikelnummer.Length > startIndex + laenge ? artikelnummer.Substring(startIndex + laenge) : string.Empty;
             var belegt = Mapper.HoleAlleFuerFilter(parameter, new[]

@@ -240,5 +240,62 @@ namespace ElvoNex.Tests
             Assert.Null(artikel.Ausfuehrung.aaus_onlineartikel);
             Datenbank.Fuehre("DELETE FROM dbo.opti");
         }
+
+        private static PreisPosition _NeuerPreis(decimal vk)
+        {
+            var ab = System.DateTime.Today.AddDays(10);
+            return new PreisPosition
+            {
+                Ek = new Arek { arek_mandant = 1, arek_key_agru = 30, arek_key_aaus = 1, arek_pos_ref = 0, arek_ab = ab, arek_netto = 20, Status = ElementStatus.Neu },
+                Vk = new Arvk { arvk_mandant = 1, arvk_key_agru = 30, arvk_key_aaus = 1, arvk_pos_ref = 0, arvk_ab = ab, arvk_vk_akt = vk, Status = ElementStatus.Neu }
+            };
+        }
+
+        [Fact]
+        public void ArtikelSpeichernInEinerTransaktionKopierenUndLoeschen()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.arvk; DELETE FROM dbo.arek; DELETE FROM dbo.ampl; DELETE FROM dbo.abes; DELETE FROM dbo.blgp;
+                DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200);
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_key_lief, agru_gg, agru_editor, agru_editdat) VALUES (1, 30, '-01', 5, 'D', 7, now());
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 30, 1, 'rot')");
+            var dienst = new ArtikeldatenImplementation();
+            var filter = new List<Filterkriterium> { new Filterkriterium { Filtertyp = Filtertyp.Default, Operator = Operator.Gleich, Tabellenfeld = "agru_key_agru", Wert = 30 } };
+            var artikel = (Artikeldaten)dienst.HoleAlleFuerFilter(P, filter).Single();
+            Assert.Equal("-01", dienst.HoleZuletztBearbeitetenArtikel(P));
+            Datenbank.Fuehre("DELETE FROM dbo.bere; INSERT INTO dbo.bere VALUES (7, 'EkPreiseAnzeigen')");
+            Assert.True(new AuthorizationService().HatSystemberechtigung(P, "EkPreiseAnzeigen"));
+            Assert.False(new AuthorizationService().HatSystemberechtigung(new ServerParameter { Mandant = 1, Editor = 8 }, "EkPreiseAnzeigen"));
+
+            artikel.Status = ElementStatus.Geaendert;
+            artikel.Grunddaten.agru_libez = "Neu";
+            artikel.Grunddaten.Status = ElementStatus.Geaendert;
+            artikel.Artikelpreise = new Artikelpreise { Status = ElementStatus.Geaendert };
+            artikel.Artikelpreise.Preise.Add(_NeuerPreis(99));
+            artikel.Marktplaetze = new ElvoNex.GlobaleDefinitionen.Marktplaetze { new Marktplatz(new Mapl { mapl_key_mapl = 3, mapl_aktiv = true }) { Status = ElementStatus.Geaendert } };
+            var fehler = dienst.Speichere(P, artikel);
+            Assert.False(fehler.HatFehler(), fehler.Anzeigetext());
+            Assert.Equal("Neu 99.00 1", Datenbank.Skalar("SELECT agru_libez || ' ' || arvk_vk_akt || ' ' || (SELECT COUNT(*) FROM dbo.ampl WHERE ampl_key_agru = 30 AND ampl_key_mapl = 3) FROM dbo.agru JOIN dbo.arvk ON arvk_key_agru = agru_key_agru WHERE agru_key_agru = 30"));
+
+            // Neuer Preis und Name, aber eine EAN, die die Datenbank ablehnt: die ganze Speicherung wird zurueckgenommen.
+            var zweiter = (Artikeldaten)dienst.HoleAlleFuerFilter(P, filter).Single();
+            zweiter.Status = ElementStatus.Geaendert;
+            zweiter.Grunddaten.agru_libez = "Verworfen";
+            zweiter.Grunddaten.Status = ElementStatus.Geaendert;
+            zweiter.Artikelpreise = new Artikelpreise { Status = ElementStatus.Geaendert };
+            zweiter.Artikelpreise.Preise.Add(_NeuerPreis(50));
+            zweiter.AeanGroessenListe = new List<Aean> { new Aean { aean_pos_ref = 1, aean_ean13 = new string('4', 30), Status = ElementStatus.Neu } };
+            Assert.True(dienst.Speichere(P, zweiter).HatFehler());
+            Assert.Equal("Neu 99.00", Datenbank.Skalar("SELECT agru_libez || ' ' || arvk_vk_akt FROM dbo.agru JOIN dbo.arvk ON arvk_key_agru = agru_key_agru WHERE agru_key_agru = 30"));
+
+            Datenbank.Fuehre(@"INSERT INTO dbo.arvk (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab, arvk_vk_akt) VALUES (1, 30, 1, 0, 0, current_date - 1, 80);
+                INSERT INTO dbo.arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_netto) VALUES (1, 30, 1, 0, current_date - 1, 20)");
+            var original = (Artikeldaten)dienst.HoleAlleFuerFilter(P, filter).Single();
+            original.Artikelpreise = new Artikelpreise { Preise = new PreisPositionImplementation().HoleArtikelpreiseFuer(P, 30, 1) };
+            var kopie = dienst.KopiereArtikel(P, original);
+            Assert.NotEqual(0, kopie);
+            Assert.Equal("80.00", Datenbank.Skalar("SELECT string_agg(arvk_vk_akt::text, ',') FROM dbo.arvk WHERE arvk_key_agru = " + kopie));
+            Assert.False(dienst.LoescheArtikel(P, kopie).HatFehler());
+            Assert.Equal(1L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.agru WHERE agru_deldat IS NULL"));
+        }
     }
 }

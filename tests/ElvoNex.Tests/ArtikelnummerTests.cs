@@ -102,11 +102,11 @@ namespace ElvoNex.Tests
 
             var geaendert = _Artikel("SH-ROT0001", "ROT");
             geaendert.ArtikelnummerHatSichGeaendert = true;
-            Assert.Equal("SH-ROT0003", setzer.SetzeArtikelnummerIn(Datenbank.Parameter, geaendert, 6, 4).Grunddaten.agru_anr);
+            Assert.Equal("SH-ROT0003", setzer.SetzeArtikelnummerIn(Datenbank.Parameter, geaendert, 7, 4).Grunddaten.agru_anr);
 
             var frei = _Artikel("SH-BLA0001", "BLA");
             frei.ArtikelnummerHatSichGeaendert = true;
-            Assert.Equal("SH-BLA0001", setzer.SetzeArtikelnummerIn(Datenbank.Parameter, frei, 6, 4).Grunddaten.agru_anr);
+            Assert.Equal("SH-BLA0001", setzer.SetzeArtikelnummerIn(Datenbank.Parameter, frei, 7, 4).Grunddaten.agru_anr);
         }
 
         [Fact]

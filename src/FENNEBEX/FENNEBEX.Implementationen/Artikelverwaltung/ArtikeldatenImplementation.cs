@@ -13,19 +13,12 @@ using ElvoNex.Implementationen.Artikelverwaltung;
 using ElvoNex.Implementationen.Buchungen;
 using GlobaleDefinitionen;
 using System.ServiceModel;
-using ElvoNex.Implementationen.Exceptions;
-using ElvoNex.Implementationen.Mapper;
 using ElvoNex.Tools;
 using ElvoNex.GlobaleDefinitionen.Edi;
 using ElvoNex.GlobaleDefinitionen.Kasse;
 using System.Globalization;
 using GlobaleDefinitionen.Artikelverwaltung;
-using GlobaleDefinitionen.WebService;
 using ElvoNex.Implementationen.Edifact;
-using ElvoNex.Kasse;
-using ElvoNex.GlobaleDefinitionen.WebKatalog;
-using FENNEBEX.Implementationen;
-using ElvoNex.Datenzugriff.Mapper;
 using Implementationen.Artikelverwaltung;
 using ElementStatus = GlobaleDefinitionen.ElementStatus;
 
@@ -1520,7 +1513,7 @@ namespace Implementationen
                 return;
             }
 
-            _ArtikeldatenStandardwerteImplementation.SetzeStandardwerte(parameter, artikeldaten, blockIgnorieren: true);
+            _ArtikeldatenStandardwerteImplementation.SetzeStandardwerte(parameter, artikeldaten, artikelWirdGespeichert: true);
         }
 
         /// <summary>
@@ -1708,7 +1701,7 @@ namespace Implementationen
         /// <param name="keyAaus">Der Sortierschlüssel</param>
         /// <param name="keyMapl">Der Marktplatzschlüssel</param>
         /// <returns>Ob der Artikelmarktplatz bereits gespeichert ist</returns>
-        private bool _IstAmplVorhanden(IEnumerable<Ampl> amplsBisherGespeichert, byte mandant, int keyAgru, byte keyAaus, int keyMapl)
+        private bool _IstAmplVorhanden(IEnumerable<Ampl> amplsBisherGespeichert, short mandant, int keyAgru, byte keyAaus, int keyMapl)
         {
             return amplsBisherGespeichert != null && amplsBisherGespeichert.Any(x => x.ampl_mandant == mandant && x.ampl_key_agru == keyAgru && x.ampl_key_aaus == keyAaus && x.ampl_key_mapl == keyMapl);
         }
@@ -1723,7 +1716,7 @@ namespace Implementationen
         /// <param name="keyMapl">Der Marktplatzschlüssel</param>
         /// <param name="status">Der Status, welcher der Ampl zugewiesen werden soll</param>
         /// <returns>Den gefundenen Artikelmarktplatz</returns>
-        private Ampl _ErmittleAmpl(IEnumerable<Ampl> amplsBisherGespeichert, byte mandant, int keyAgru, byte keyAaus, int keyMapl, ElementStatus status)
+        private Ampl _ErmittleAmpl(IEnumerable<Ampl> amplsBisherGespeichert, short mandant, int keyAgru, byte keyAaus, int keyMapl, ElementStatus status)
         {
             if (amplsBisherGespeichert == null)
             {

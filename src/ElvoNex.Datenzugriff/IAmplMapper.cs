@@ -1,0 +1,8 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    public interface IAmplMapper : IDatenMapper<Ampl>
+    {
+    }
+}
