@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -11,5 +12,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyAgru { get; set; }
         [DataMember] public int KeyWkop { get; set; }
         [DataMember] public int KeyWpar { get; set; }
+        [DataMember] public int KeyDadk { get; set; }
+        [DataMember] public List<int> KeyDadpListe { get; set; }
     }
 }

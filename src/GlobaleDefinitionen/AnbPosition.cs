@@ -25,6 +25,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string Waehrung { get; set; }
         [DataMember] public List<AnbPositionGroesse> Groessen { get; set; }
         [DataMember] public int KeyWkop { get; set; }
+        [DataMember] public short KeyWpar { get; set; }
+        [DataMember] public int Menge { get; set; }
         [DataMember] public int Offen { get; set; }
         [DataMember] public int DesAdvMenge { get; set; }
         [DataMember] public int DesAdvStatus { get; set; }
