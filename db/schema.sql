@@ -1688,6 +1688,12 @@ CREATE TABLE dbo.blgp (
     blgp_key_blgp integer  NOT NULL,
     blgp_key_agru integer  NOT NULL,
     blgp_erledigt boolean  NOT NULL DEFAULT false,
+    blgp_key_blgk integer,
+    blgp_key_aaus smallint,
+    blgp_pos_ref  smallint,
+    blgp_menge    integer,
+    blgp_vk_akt   numeric(12,2),
+    blgp_vk_soll  numeric(12,2),
     PRIMARY KEY (blgp_mandant, blgp_key_blgp)
 );
 
@@ -2342,4 +2348,21 @@ CREATE TABLE dbo.bere (
     bere_userid smallint    NOT NULL,
     bere_recht  varchar(60) NOT NULL,
     PRIMARY KEY (bere_userid, bere_recht)
+);
+
+-- bit = 1 as SQL Server compares it (the code filters boolean columns with 0/1, e.g. awal_Offen = 1)
+CREATE OR REPLACE FUNCTION dbo.bit_gleich(a boolean, b integer) RETURNS boolean
+    LANGUAGE sql IMMUTABLE AS 'SELECT a = (b <> 0)';
+CREATE OPERATOR dbo.= (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = dbo.bit_gleich);
+
+-- Rechnungen aus Auswahlen (kasse, BE-12): Belegkopf (Positionen: blgp)
+CREATE TABLE dbo.blgk (
+    blgk_mandant     smallint      NOT NULL,
+    blgk_key_blgk    integer       NOT NULL,
+    blgk_belegnummer varchar(40)   NOT NULL,
+    blgk_key_fili    integer       NOT NULL,
+    blgk_key_kund    integer       NOT NULL DEFAULT 0,
+    blgk_datum       timestamp     NOT NULL,
+    blgk_betrag      numeric(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (blgk_mandant, blgk_key_blgk)
 );

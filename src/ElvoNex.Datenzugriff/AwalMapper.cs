@@ -1,4 +1,6 @@
+using System.Data;
 using GlobaleDefinitionen;
+using Npgsql;
 
 namespace ElvoNex.Datenzugriff
 {
@@ -8,6 +10,17 @@ namespace ElvoNex.Datenzugriff
         protected override void _DefiniereGenerierteSqlStatements()
         {
             _SqlSelectAlle = "SELECT * FROM dbo.awal WHERE awal_mandant = @Mandant " + PlatzhalterWhere + " ORDER BY awal_bonnr, awal_bonpos";
+        }
+
+        /// <summary>Der Schluessel einer Auswahlzeile: Mandant, Filiale, Kasse, Kassenstart, Bon und Bonposition.</summary>
+        protected override IDataParameter[] _ErstelleParameterListeFuerLoeschung(Awal element)
+        {
+            return new IDataParameter[]
+            {
+                new NpgsqlParameter("@awal_mandant", element.awal_mandant), new NpgsqlParameter("@awal_key_fili", element.awal_key_fili),
+                new NpgsqlParameter("@awal_kasse", (short)element.awal_kasse), new NpgsqlParameter("@awal_key_kast", element.awal_key_kast),
+                new NpgsqlParameter("@awal_bonnr", element.awal_bonnr), new NpgsqlParameter("@awal_bonpos", element.awal_bonpos)
+            };
         }
     }
 }

@@ -171,6 +171,9 @@ namespace ElvoNex.Tests
             var order = Dienste.Kanal<IOrderService>("OrderImplemantation");
             Assert.False(order.Speichere(Datenbank.Parameter, new Order { Status = ElementStatus.Neu, order_mandant = 1, order_key_order = 9 }).HatFehler());
             Assert.Equal(9, order.HoleAlleFuerParameter(Datenbank.Parameter, new OrderFilterParameter()).Single().order_key_order);
+
+            AuswahlTests.Auswahlen();
+            Assert.Equal(2, Dienste.Kanal<IAuswahlService>("AuswahlImplementation").HoleAlleZurBearbeitungFuerFilter(Datenbank.Parameter, new List<Filterkriterium>()).Single().Positionen.Count);
         }
 
         [Fact]

@@ -111,6 +111,7 @@ namespace Implementationen
         awal.awal_belegnummer = auswahl.BelegNummer;
         awal.awal_offen = false;
         awal.awal_menge_offen = 0;
+        awal.Status = ElementStatus.Geaendert;
         var fehler = _AwalService.Speichere(parameter, awal);
         
         if (fehler.HatFehler())

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    public interface IErmittlerHauswaehrung
+    {
+        string ErmittleHauswaehrungFuer(ServerParameter parameter);
+    }
+}
