@@ -25,6 +25,13 @@ namespace GlobaleDefinitionen
         [OperationContract]
         int HoleIntWert(ServerParameter serverParameter, int optionsNr);
 
+        [OperationContract(Name = "HoleIntWertFuerOption")]
+        int HoleIntWert(ServerParameter serverParameter, Optionen option);
+
+        /// <summary>Schreibt den Wert der Option fuer den Benutzer des Aufrufs (neu oder ueber den vorhandenen).</summary>
+        [OperationContract]
+        FehlerObjekt SpeichereNeueOption(ServerParameter parameter, Opti option);
+
         [OperationContract]
         int HoleIntWertMitDefault(ServerParameter serverParameter, int optionsNr, int defaultWert);
 

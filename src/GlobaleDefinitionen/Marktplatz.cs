@@ -6,6 +6,9 @@ namespace GlobaleDefinitionen
     [DataContract]
     public class Marktplatz : Mapl
     {
+        /// <summary>Aktiv (GleichNummer) oder nicht (UngleichNummer), wie die Merkmalsbearbeitung es zeigt.</summary>
+        [DataMember] public FilterOptionenBool Aktiv { get; set; }
+
         public Marktplatz()
         {
         }

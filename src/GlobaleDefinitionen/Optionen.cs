@@ -10,6 +10,8 @@ namespace GlobaleDefinitionen
         SchaufensterDefinitionWeite = 521 + Artikeleigenschaft.Weite,
         SchaufensterDefinitionAbsatz = 521 + Artikeleigenschaft.Absatz,
         SchaufensterDefinitionFutter = 521 + Artikeleigenschaft.Futter,
-        SchaufensterDefinitionSohle = 521 + Artikeleigenschaft.Sohle
+        SchaufensterDefinitionSohle = 521 + Artikeleigenschaft.Sohle,
+        BildInMerkmalsbearbeitung = 3320,
+        MaxArtikelInDerÜbersicht = 3321
     }
 }

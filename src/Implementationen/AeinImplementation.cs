@@ -12,6 +12,7 @@ namespace Implementationen
     public class AeinImplementation : ImplementationenBasis<Aein, IAeinMapper>, IAeinService, IImplementation<Aein>
     {
         public const string KontextKennzahlen = "Kennzahlen";
+        public const string KontextMerkmalsbearbeitung = "Merkmalsbearbeitung";
 
         public AeinImplementation() : base(new AeinMapper())
         {
@@ -46,6 +47,15 @@ namespace Implementationen
                 LogSchreiber.SchreibeException(ex, serverParameter == null ? string.Empty : serverParameter.UserId, "IPOS");
                 return new List<string>();
             }
+        }
+
+        public IList<Aein> HoleMerkmaleFuer(ServerParameter serverParameter, string spaltenDefinition)
+        {
+            return Mapper.HoleAlleFuerFilter(serverParameter, new List<Filterkriterium>
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "aein_kontext", KontextMerkmalsbearbeitung),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "aein_istSichtbar", true)
+            }).OrderBy(x => x.aein_reihenfolge).ToList();
         }
     }
 }

@@ -52,6 +52,31 @@ namespace Implementationen
             return HoleIntWertMitDefault(serverParameter, optionsNr, 0);
         }
 
+        public int HoleIntWert(ServerParameter serverParameter, Optionen option)
+        {
+            return HoleIntWert(serverParameter, (int)option);
+        }
+
+        public FehlerObjekt SpeichereNeueOption(ServerParameter parameter, Opti option)
+        {
+            var userId = parameter.UserId ?? string.Empty;
+            var vorhanden = HoleAlleFuerFilter(parameter, new[]
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_mandant", parameter.Mandant),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_option", option.opti_option),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_userid", userId)
+            }).FirstOrDefault();
+            if (vorhanden != null)
+            {
+                vorhanden.opti_wert = option.opti_wert;
+                return Speichere(parameter, vorhanden);
+            }
+            option.opti_mandant = (short)parameter.Mandant;
+            option.opti_userid = userId;
+            option.Status = ElementStatus.Neu;
+            return Speichere(parameter, option);
+        }
+
         public int HoleIntWertMitDefault(ServerParameter serverParameter, int optionsNr, int defaultWert)
         {
             int wert;

@@ -236,5 +236,27 @@ namespace ElvoNex.Tests
             Assert.Equal(2m, offen.MengeOffen);
             Assert.Equal(2, details.LadeBestellungDetailsFuerFilter(Datenbank.Parameter, new List<int> { 10 }, true, "%", "%", "%").Count);
         }
+
+        [Fact]
+        public void DieMasArtikeluebersichtKommtAlsJsonUeberWcf()
+        {
+            // ART-07: gewaehlte Merkmale (aein), Artikel der Saison, aktive Marktplaetze; die Bild-Option wird fuer den Benutzer gespeichert.
+            Datenbank.Fuehre(@"DELETE FROM dbo.attr; DELETE FROM dbo.aaus; DELETE FROM dbo.agru; DELETE FROM dbo.aein; DELETE FROM dbo.mapl; DELETE FROM dbo.ampl; DELETE FROM dbo.opti;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_warengrp, agru_key_saison) VALUES (1, 30, 'A30', 'WG1', 3), (1, 31, 'A31', 'WG2', 4);
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe, aaus_bild_name) VALUES (1, 30, 1, 'rot', 'a.jpg'), (1, 30, 2, 'gelb', ''), (1, 31, 1, 'blau', 'b.jpg');
+                INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_spalten, aein_reihenfolge, aein_istsichtbar) VALUES
+                    ('Merkmalsbearbeitung', 'agru_warengrp', 'agru_warengrp', 1, true), ('Merkmalsbearbeitung', 'mapl_1', 'S1', 2, true),
+                    ('Merkmalsbearbeitung', 'aaus_farbe', 'aaus_farbe', 3, false);
+                INSERT INTO dbo.mapl VALUES (1, 'Schuhe.de');
+                INSERT INTO dbo.ampl VALUES (1, 30, 1, 1)");
+            var json = Dienste.Kanal<IMasArtikelUebersichtService>("MasArtikelUebersichtImplementation")
+                .HoleAlleAlsJsonFuerFilter(Datenbank.Parameter, new MasMerkmalsbearbeitungFilterParameter { KeySaison = 3, SpaltenDefinition = "S1", NurArtikelMitBild = true });
+            var artikel = Newtonsoft.Json.Linq.JArray.Parse(json).Single();
+            Assert.Equal(30, (int)artikel["agru_key_agru"]);
+            Assert.Equal("WG1", (string)artikel["agru_warengrp"]);
+            Assert.Null((string)artikel["aaus_farbe"]);
+            Assert.Equal((int)FilterOptionen.GleichNummer, (int)artikel["Marktplaetze"].Single()["Aktiv"]["Option"]);
+            Assert.Equal("1", Datenbank.Skalar("SELECT opti_wert FROM dbo.opti WHERE opti_option = 3320").ToString());
+        }
     }
 }

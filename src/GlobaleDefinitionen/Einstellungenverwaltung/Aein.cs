@@ -13,6 +13,12 @@ namespace GlobaleDefinitionen.Einstellungenverwaltung
         [DataMember] public int aein_reihenfolge { get; set; }
         [DataMember] public bool aein_istSichtbar { get; set; }
 
+        /// <summary>Die Nummer des Marktplatzes einer Marktplatz-Spalte (aein_key_aein "mapl_{nummer}").</summary>
+        public int ErmittleMarkplatzNummer()
+        {
+            return int.Parse(aein_key_aein.Substring(aein_key_aein.IndexOf("mapl_", System.StringComparison.Ordinal) + 5).Trim());
+        }
+
         public override string Key
         {
             get { return aein_key_aein; }

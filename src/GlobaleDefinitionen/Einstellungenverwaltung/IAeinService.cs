@@ -9,5 +9,9 @@ namespace GlobaleDefinitionen.Einstellungenverwaltung
         /// <summary>Die Felder aus kennzahlenFelder, die im Kontext "Kennzahlen" sichtbar eingestellt sind, nach aein_reihenfolge.</summary>
         [OperationContract]
         IList<string> ErmittleSichtbareKennzahlenFelder(ServerParameter serverParameter, IList<string> kennzahlenFelder);
+
+        /// <summary>Die sichtbaren Spalteneinstellungen der Merkmalsbearbeitung, nach aein_reihenfolge.</summary>
+        [OperationContract]
+        IList<Aein> HoleMerkmaleFuer(ServerParameter serverParameter, string spaltenDefinition);
     }
 }
