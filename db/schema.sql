@@ -412,6 +412,7 @@ CREATE TABLE dbo.lief (
     lief_ansart_retoure smallint NOT NULL DEFAULT 1,
     lief_ist_vereinigung boolean NOT NULL DEFAULT false,
     lief_vereinigung boolean NOT NULL DEFAULT false,
+    lief_edem_empf integer,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -2248,6 +2249,7 @@ CREATE TABLE dbo.kund (
     kund_key_kund integer  NOT NULL,
     kund_kund     numeric(10, 0),
     kund_kurz     varchar(30),
+    kund_key_adre integer,
     PRIMARY KEY (kund_mandant, kund_key_kund)
 );
 
@@ -2365,4 +2367,14 @@ CREATE TABLE dbo.blgk (
     blgk_datum       timestamp     NOT NULL,
     blgk_betrag      numeric(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (blgk_mandant, blgk_key_blgk)
+);
+
+-- Textbausteine (lbest: RE-08 Kundenanschreiben, Kategorie "retoure")
+CREATE TABLE dbo.tbst (
+    tbst_mandant     smallint NOT NULL,
+    tbst_key_tbst    integer  NOT NULL,
+    tbst_kategorie   varchar(30),
+    tbst_platzhalter varchar(30),
+    tbst_text        text,
+    PRIMARY KEY (tbst_mandant, tbst_key_tbst)
 );

@@ -14,6 +14,9 @@ public static class Fabriken
     /// <summary>Gerufen als Fabriken.ReportsFabrik.Invoke().</summary>
     public static readonly System.Func<IFabrik> ReportsFabrik = GlobaleDefinitionen.Fabriken.ReportsFabrik.Invoke;
 
+    /// <summary>Gerufen als Fabriken.StammdatenFabrik.Invoke().</summary>
+    public static readonly System.Func<IFabrik> StammdatenFabrik = GlobaleDefinitionen.Fabriken.StammdatenFabrik.Invoke;
+
     public static IFabrik KundenbestellungFabrik()
     {
         return GlobaleDefinitionen.Fabriken.KundenbestellungFabrik.Invoke();

@@ -12,5 +12,7 @@ namespace ElvoNex.Datenzugriff
             string belegnummer, string modell, int keySaison);
 
         ObservableCollection<LieferantenBestellung> LadeBestellungenFuer(ServerParameter serverParameter, List<int> bestellnummern);
+
+        FehlerObjekt AktuelleFehlermeldungen { get; set; }
     }
 }

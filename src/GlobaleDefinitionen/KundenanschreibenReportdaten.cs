@@ -11,5 +11,14 @@ namespace GlobaleDefinitionen
         [DataMember] public string LogoDateiname { get; set; }
         [DataMember] public byte[] Logo { get; set; }
         [DataMember] public string Gutscheintextbaustein { get; set; }
+        [DataMember] public string KundeAnrede { get; set; }
+        [DataMember] public string KundeName { get; set; }
+        [DataMember] public string KundeStrasse { get; set; }
+        [DataMember] public string KundePlz { get; set; }
+        [DataMember] public string KundeOrt { get; set; }
+        [DataMember] public string Kundenadresse { get; set; }
+        [DataMember] public string Datum { get; set; }
+        [DataMember] public string Briefanrede { get; set; }
+        [DataMember] public string Brieftext { get; set; }
     }
 }

@@ -38,6 +38,8 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal Ek_brutto { get; set; }
         [DataMember] public decimal EK_Netto { get; set; }
         [DataMember] public decimal VK_Wert { get; set; }
+        [DataMember] public string aaus_bild_name { get; set; }
+        [DataMember] public byte[] Bild { get; set; }
         [DataMember] public decimal MengeOffen { get; set; }
         [DataMember] public decimal Rabatt { get; set; }
         [DataMember] public ArtikelSortiment DispoSortiment { get; set; }

@@ -258,5 +258,24 @@ namespace ElvoNex.Tests
             Assert.Equal((int)FilterOptionen.GleichNummer, (int)artikel["Marktplaetze"].Single()["Aktiv"]["Option"]);
             Assert.Equal("1", Datenbank.Skalar("SELECT opti_wert FROM dbo.opti WHERE opti_option = 3320").ToString());
         }
+
+        [Fact]
+        public void DasRetourenKundenanschreibenKommtUeberWcf()
+        {
+            LbestTests.Daten();
+            var daten = Dienste.Kanal<IRetourenKundenanschreibenService>("RetourenKundenanschreibenImplemantation")
+                .HoleDatenFuer(Datenbank.Parameter, new ElvoNex.GlobaleDefinitionen.RetourenKundenanschreibenBelegparameter { KeyRvwp = 3 });
+            Assert.Equal(25m, daten.Gutschriftswert);
+            Assert.Equal("zu Ihrer Retoure 3:", daten.Brieftext);
+        }
+
+        [Fact]
+        public void DieLieferantenbestellungenKommenUeberWcf()
+        {
+            LbestTests.Bestellungen();
+            var dienst = Dienste.Kanal<ILieferantenBestellungService>("LieferantenBestellungImplementation");
+            Assert.Equal(new[] { 700, 701, 702 }, dienst.LadeLieferantenBestellungenFuer(Datenbank.Parameter, new List<int> { 700, 701, 702 }).Inhalt.Select(x => x.bkop_bestnr));
+            Assert.False(dienst.FuehreBestellungDurch(Datenbank.Parameter, new List<int> { 700 }).HatFehler());
+        }
     }
 }

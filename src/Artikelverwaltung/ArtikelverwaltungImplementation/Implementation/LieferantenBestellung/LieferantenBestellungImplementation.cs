@@ -140,7 +140,7 @@ namespace Implementationen
         {
             try
             {
-                return _BkopService.SetzeStatusAufBestellt(parameter, bestellNummern);
+                return _BkopService.SetzeStatusAufBestelltUndDruckDatum(parameter, bestellNummern);
             }
             catch (Exception e)
             {

@@ -1,0 +1,7 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>Die Textbausteine (tbst).</summary>
+    public interface ITbstService : IImplementation<Tbst>
+    {
+    }
+}
