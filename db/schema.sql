@@ -706,6 +706,7 @@ CREATE TABLE dbo.rvwp (
     rvwp_kaufdatum        timestamp,
     rvwp_anlageeditor     smallint NOT NULL DEFAULT 0,
     rvwp_ruecksendenummer varchar(30),
+    rvwp_key_rvwp_ursprung integer NOT NULL DEFAULT 0,
     PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
 );
 
@@ -2377,4 +2378,13 @@ CREATE TABLE dbo.tbst (
     tbst_platzhalter varchar(30),
     tbst_text        text,
     PRIMARY KEY (tbst_mandant, tbst_key_tbst)
+);
+
+-- rvwueb: document texts (batb) per document type (batb_key_blga; 160/170 = returns head texts)
+CREATE TABLE dbo.batb (
+    batb_mandant  smallint    NOT NULL,
+    batb_key_batb integer     NOT NULL,
+    batb_key_blga varchar(10),
+    batb_text     text,
+    PRIMARY KEY (batb_mandant, batb_key_batb)
 );

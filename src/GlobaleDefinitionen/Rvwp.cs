@@ -47,6 +47,7 @@ namespace GlobaleDefinitionen
         [DataMember] public bool rvwp_vertrauenslimit { get; set; }
         [DataMember] public bool rvwp_bestand_reduzieren { get; set; }
         [DataMember] public bool rvwp_bestand_gebucht { get; set; }
+        [DataMember] public int rvwp_key_rvwp_ursprung { get; set; }
         [DataMember] public int? rvwp_key_kund { get; set; }
         [DataMember] public string rvwp_bonnr { get; set; }
         [DataMember] public byte rvwp_status_kunde { get; set; }

@@ -22,6 +22,22 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void DieRetourenuebersichtKommtAlsJsonUeberWcf()
+        {
+            new RvwUebersichtTests();
+            Datenbank.Fuehre("DELETE FROM dbo.batb; INSERT INTO dbo.batb VALUES (1, 1, '160', 'Kopf'), (1, 2, '999', 'Anderer')");
+            var dienst = Dienste.Kanal<IRetourenUebersichtService>("RetourenUebersichtImplementation");
+
+            var json = Newtonsoft.Json.Linq.JArray.Parse(dienst.HoleAlleAlsJsonFuerFilter(Datenbank.Parameter, new RvwUebersichtFilterParameter()));
+
+            Assert.Equal(new[] { 3, 1 }, json.Select(x => (int)x["rvwp_key_rvwp"]));
+            Assert.Equal("12346", (string)json[0]["rvwp_retourennummer"]);
+            Assert.Equal("Kopf", dienst.HoleRetourenBelegtexte(Datenbank.Parameter).Single().batb_text);
+            Assert.Equal((short)4, dienst.SetzeKundenStatus(Datenbank.Parameter, new RvwpKundenStatus { RvwpKeys = new List<int> { 1, 3 }, Status = 4 }).Status);
+            Assert.Equal(8L, System.Convert.ToInt64(Datenbank.Skalar("SELECT SUM(rvwp_status_kunde) FROM dbo.rvwp WHERE rvwp_mandant = 1 AND rvwp_key_rvwp IN (1, 3)")));
+        }
+
+        [Fact]
         public void DerHostBietetJedenDienstUeberWcfAn()
         {
             var port = Dienste.Port;

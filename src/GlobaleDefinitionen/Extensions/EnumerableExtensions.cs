@@ -26,6 +26,12 @@ namespace GlobaleDefinitionen.Extensions
             }
         }
 
+        /// <summary>true, wenn beide Listen dieselben Elemente haben (Reihenfolge egal).</summary>
+        public static bool IstGleich<T>(this IEnumerable<T> liste, IEnumerable<T> andere)
+        {
+            return new HashSet<T>(liste).SetEquals(andere);
+        }
+
         /// <summary>true, wenn ein Element die Bedingung erfuellt.</summary>
         public static bool Contains<T>(this IEnumerable<T> liste, Func<T, bool> bedingung)
         {

@@ -15,6 +15,8 @@ using GlobaleDefinitionen.Extensions;
 using GlobaleDefinitionen.Fabriken;
 using GlobaleDefinitionen.Interfaces.Buchungen;
 using ElvoNex.Resourcen;
+using ElvoNex.GlobaleDefinitionen.Basis.SL;
+using ElvoNex.GlobaleDefinitionen.Basis.SL.GlobaleDefinitionen;
 
 namespace Implementationen
 {

@@ -7,5 +7,6 @@ namespace ElvoNex.GlobaleDefinitionen.Basis.SL
     public interface IJsonErzeuger<T>
     {
         string ErzeugeAus(ServerParameter parameter, IList<T> elemente);
+        string ErzeugeAus(ServerParameter parameter, IList<T> elemente, IList<Ferg> fergListe, IDictionary<int, ListenDefinition> listenDefinitionen);
     }
 }
