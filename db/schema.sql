@@ -151,6 +151,7 @@ CREATE TABLE dbo.sais (
     sais_bez        varchar(40),
     sais_jzkz       smallint,
     sais_von        date,
+    sais_aktiv      boolean NOT NULL DEFAULT false,
     PRIMARY KEY (sais_mandant, sais_key_saison)
 );
 

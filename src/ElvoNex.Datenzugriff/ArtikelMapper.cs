@@ -85,10 +85,18 @@ SELECT agru.*, aaus.*
             return new Artikeldaten { Grunddaten = grunddaten, Ausfuehrung = ausfuehrung };
         }
 
-        /// <summary>Grunddaten und Ausfuehrung je nach ihrem eigenen Status, auf der Verbindung dieses Mappers.</summary>
+        /// <summary>Grunddaten und Ausfuehrung je nach ihrem eigenen Status, auf der Verbindung dieses Mappers; ist der Artikel als Ganzes
+        /// geaendert (wie bei der Saisonaenderung), werden auch seine unveraenderten Teile geschrieben.</summary>
         public override FehlerObjekt Speichere(ServerParameter serverParameter, Artikel element)
         {
             _PruefeServerParameter(serverParameter);
+            foreach (var teil in new IAbbildung[] { element.Grunddaten, element.Ausfuehrung })
+            {
+                if (teil != null && element.Status == ElementStatus.Geaendert && teil.Status == ElementStatus.Unveraendert)
+                {
+                    teil.Status = ElementStatus.Geaendert;
+                }
+            }
             _AgruMapper.InitialisiereMapper(DbZugriff);
             _AausMapper.InitialisiereMapper(DbZugriff);
             var fehler = new FehlerObjekt();

@@ -42,6 +42,12 @@ UPDATE dbo.bkop
  WHERE bkop_mandant = @Mandant
    AND bkop_bestnr = ANY(@BestNr)";
 
+        private const string _SqlAktualisiereSaison = @"
+UPDATE dbo.bkop
+   SET bkop_key_saison = @Saison
+ WHERE bkop_mandant = @Mandant
+   AND bkop_bestnr = ANY(@BestNr)";
+
         public BkopMapper()
         {
         }
@@ -68,6 +74,16 @@ UPDATE dbo.bkop
             var parameter = _ErstelleParameterliste();
             parameter["@BestNr"] = bestellNummern.ToArray();
             return DbZugriff.FuehreBefehlAus(_SqlSetzeAufBestellt, parameter);
+        }
+
+        public int AktualisiereAuftragsSaison(ServerParameter serverParameter, int saison, IList<int> bestellNummern)
+        {
+            _PruefeServerParameter(serverParameter);
+            _ServerParameter = serverParameter;
+            var parameter = _ErstelleParameterliste();
+            parameter["@Saison"] = (short)saison;
+            parameter["@BestNr"] = bestellNummern.ToArray();
+            return DbZugriff.FuehreBefehlAus(_SqlAktualisiereSaison, parameter);
         }
 
         public int HoleNaechsteBestellnummer(ServerParameter serverParameter)

@@ -8,5 +8,6 @@ namespace ElvoNex.Datenzugriff
         int HoleNaechsteBestellnummer(ServerParameter serverParameter);
         System.Collections.Generic.IList<string> HoleAuftragsnummernDieBeginnenMit(ServerParameter serverParameter, string anfang);
         int SetzeStatusAufBestelltUndDruckDatum(ServerParameter serverParameter, System.Collections.Generic.List<int> bestellNummern);
+        int AktualisiereAuftragsSaison(ServerParameter serverParameter, int saison, System.Collections.Generic.IList<int> bestellNummern);
     }
 }

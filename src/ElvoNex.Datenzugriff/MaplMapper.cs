@@ -21,6 +21,13 @@ SELECT DISTINCT mapl.*, ampl_key_agru, TRUE AS mapl_aktiv
     ON ampl_key_mapl = mapl_key_mapl
  WHERE ampl_mandant = @Mandant " + PlatzhalterWhere;
 
+        private const string _SqlAlleMarktplaetzeDerAusfuehrung = @"
+SELECT mapl_key_mapl, mapl_bezeichnung, mapl_default_aktiv, @KeyAgru AS ampl_key_agru,
+       EXISTS (SELECT 1 FROM dbo.ampl WITH (NOLOCK)
+                WHERE ampl_mandant = @Mandant AND ampl_key_agru = @KeyAgru AND ampl_key_aaus = @KeyAaus AND ampl_key_mapl = mapl_key_mapl) AS mapl_aktiv
+  FROM dbo.mapl WITH (NOLOCK)
+ ORDER BY mapl_key_mapl";
+
         private string _Kontext;
         private string _SpaltenDefinition;
 
@@ -36,6 +43,31 @@ SELECT DISTINCT mapl.*, ampl_key_agru, TRUE AS mapl_aktiv
             {
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.SelectIn, "ampl_key_agru", keyAgruListe.Distinct().ToList())
             }, _SqlAktiveMarktplaetze).ToList();
+        }
+
+        public IList<Mapl> HoleAlleMaplAktivUndNichtAktiv(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            _PruefeServerParameter(parameter);
+            _ServerParameter = parameter;
+            var werte = _ErstelleParameterliste();
+            werte["@KeyAgru"] = keyAgru;
+            werte["@KeyAaus"] = (short)keyAaus;
+            var liste = new List<Mapl>();
+            DbZugriff.LiesDaten(_SqlAlleMarktplaetzeDerAusfuehrung, werte, reader =>
+            {
+                while (reader.Read())
+                {
+                    liste.Add(new Mapl
+                    {
+                        mapl_key_mapl = reader.GetInt32(reader.GetOrdinal("mapl_key_mapl")),
+                        mapl_bezeichnung = reader.IsDBNull(reader.GetOrdinal("mapl_bezeichnung")) ? null : reader.GetString(reader.GetOrdinal("mapl_bezeichnung")),
+                        mapl_default_aktiv = reader.GetBoolean(reader.GetOrdinal("mapl_default_aktiv")),
+                        mapl_aktiv = reader.GetBoolean(reader.GetOrdinal("mapl_aktiv")),
+                        ampl_key_agru = keyAgru
+                    });
+                }
+            });
+            return liste;
         }
 
         protected override Dictionary<string, object> _ErstelleParameterliste()

@@ -117,6 +117,21 @@ namespace ElvoNex.Implementationen.Buchungen
             return new FehlerObjekt();
         }
 
+        public FehlerObjekt AktualisiereAuftragsSaison(ServerParameter parameter, int saison, IList<int> bestellNummern)
+        {
+            try
+            {
+                _ErstelleBenoetigtenMapper(parameter);
+                Mapper.AktualisiereAuftragsSaison(parameter, saison, bestellNummern ?? new List<int>());
+                return new FehlerObjekt();
+            }
+            catch (Exception ex)
+            {
+                LogSchreiber.SchreibeException(ex, parameter == null ? string.Empty : parameter.UserId, "IPOS");
+                return new FehlerObjekt(ex.Message);
+            }
+        }
+
         public IList<string> HoleAuftragsnummern(ServerParameter parameter, string auftragsnummer)
         {
             _ErstelleBenoetigtenMapper(parameter);

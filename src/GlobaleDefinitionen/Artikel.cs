@@ -41,10 +41,11 @@ namespace GlobaleDefinitionen
         public bool EsWurdenArtikelsortimenteGeandert() { return _IstEinesGeaendert(ArtikelSortimente); }
         public bool EsWurdenArtikelKonditionsgruppenGeaendert() { return _IstEinesGeaendert(Konditionensgruppen); }
 
-        /// <summary>Die Preise gelten als geaendert, wenn Artikelpreise selbst, eine PreisPosition oder ihr EK/VK geaendert ist.</summary>
+        /// <summary>Die Preise gelten als geaendert, wenn es Preise gibt und Artikelpreise selbst, eine PreisPosition oder ihr EK/VK geaendert ist
+        /// (leere Artikelpreise, wie die Standardwerte sie anlegen, haben nichts zu speichern).</summary>
         public bool EsWurdenArtikelpreiseGeaendert()
         {
-            return Artikelpreise != null && (_IstGeaendert(Artikelpreise) || System.Linq.Enumerable.Any(Preise ?? new System.Collections.ObjectModel.ObservableCollection<PreisPosition>(),
+            return Artikelpreise != null && System.Linq.Enumerable.Any(Preise ?? new System.Collections.ObjectModel.ObservableCollection<PreisPosition>()) && (_IstGeaendert(Artikelpreise) || System.Linq.Enumerable.Any(Preise ?? new System.Collections.ObjectModel.ObservableCollection<PreisPosition>(),
                 x => x != null && (_IstGeaendert(x) || _IstGeaendert(x.Ek) || _IstGeaendert(x.Vk))));
         }
 

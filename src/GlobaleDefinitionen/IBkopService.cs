@@ -27,5 +27,8 @@ namespace GlobaleDefinitionen
         System.Collections.Generic.IList<string> HoleAuftragsnummern(ServerParameter parameter, string auftragsnummer);
         /// <summary>Setzt die Auftraege auf bestellt (bkop_statusbest = 1) und ihr Druckdatum auf heute.</summary>
         FehlerObjekt SetzeStatusAufBestelltUndDruckDatum(ServerParameter parameter, System.Collections.Generic.List<int> bestellNummern);
+
+        /// <summary>Setzt die Saison (bkop_key_saison) der Auftraege.</summary>
+        FehlerObjekt AktualisiereAuftragsSaison(ServerParameter parameter, int saison, System.Collections.Generic.IList<int> bestellNummern);
     }
 }

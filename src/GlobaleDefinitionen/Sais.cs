@@ -14,6 +14,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string sais_bez { get; set; }
         [DataMember] public byte sais_jzkz { get; set; }
         [DataMember] public DateTime sais_von { get; set; }
+        [DataMember] public bool sais_aktiv { get; set; }
 
         public override string Key
         {

@@ -19,5 +19,11 @@ namespace Implementationen
             _ErstelleBenoetigtenMapper(parameter);
             return Mapper.HoleAktiveMarktplaetzeFuerDieArtikel(parameter, kontext, spaltenDefinition, keyAgruListe);
         }
+
+        public IList<Mapl> HoleAlleMaplAktivUndNichtAktiv(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            _ErstelleBenoetigtenMapper(parameter);
+            return Mapper.HoleAlleMaplAktivUndNichtAktiv(parameter, keyAgru, keyAaus);
+        }
     }
 }

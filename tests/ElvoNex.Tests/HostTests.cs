@@ -293,5 +293,22 @@ namespace ElvoNex.Tests
             Assert.Equal(new[] { 700, 701, 702 }, dienst.LadeLieferantenBestellungenFuer(Datenbank.Parameter, new List<int> { 700, 701, 702 }).Inhalt.Select(x => x.bkop_bestnr));
             Assert.False(dienst.FuehreBestellungDurch(Datenbank.Parameter, new List<int> { 700 }).HatFehler());
         }
+
+        [Fact]
+        public void ArtikelverwaltungUndMerkmalAenderungUeberWcf()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.abes; DELETE FROM dbo.ampl;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_gg, agru_key_lief) VALUES (1, 40, 'A40', 'D', 5);
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 40, 1, 'rot');
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand) VALUES (1, 1, 40, 1, 1, 6)");
+            var filter = new List<Filterkriterium> { new Filterkriterium { Filtertyp = Filtertyp.Default, Operator = Operator.Gleich, Tabellenfeld = "agru_key_agru", Wert = 40 } };
+            var avw = Dienste.Kanal<IAvwArtikelService>("AvwArtikelImplementation").HoleAlleFuerFilterUndVorgang(Datenbank.Parameter, filter, BuchungsVorgaenge.Dispo, SichtbareSpaltenArt.Alle).Single();
+            Assert.Equal("A40 6", avw.Artikel.Grunddaten.agru_anr + " " + avw.Bestaende.Bestaende.Single().abes_m_bestand.ToString("0"));
+
+            var daten = new MasDaten { MasArtikelUebersichtListe = new List<MasArtikelUebersicht> { new MasArtikelUebersicht { agru_key_agru = 41, aaus_key_aaus = 1, Status = ElementStatus.Changed } },
+                Feldnamen = new List<string> { "agru_warengrp" }, Info = new ElvoNex.GlobaleDefinitionen.Artikelverwaltung.AenderungsInfo() };
+            var ergebnis = Dienste.Kanal<ElvoNex.Implementationen.Artikelverwaltung.IMasMerkmalAenderungsSpeicherer>("MasMerkmalAenderungsSpeicherer").SpeichereAenderungen(Datenbank.Parameter, daten, false);
+            Assert.Contains(41, ergebnis.Where(e => e.Fehler.HatFehler()).Select(e => e.KeyAgru));
+        }
     }
 }
