@@ -877,6 +877,7 @@ CREATE TABLE dbo.bpag (
     bpag_waer           varchar(3),
     bpag_key_prak       integer,
     bpag_key_vert       integer,
+    bpag_geprueft       boolean NOT NULL DEFAULT false,
     PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
 );
 
@@ -1880,7 +1881,32 @@ CREATE TABLE dbo.wpag (
     wpag_ek_netto  numeric(12,2) NOT NULL DEFAULT 0,
     wpag_key_fili integer,
     wpag_vk_akt   numeric(12,2) NOT NULL DEFAULT 0,
+    wpag_bestnr   integer,
+    wpag_lfd_nr   smallint,
+    wpag_verteilt boolean NOT NULL DEFAULT false,
+    wpag_geprueft boolean NOT NULL DEFAULT false,
     PRIMARY KEY (wpag_mandant, wpag_key_wpag)
+);
+
+-- anb: delivery notices (DESADV) of a supplier: head dadk, positions dadp (status 7: booked)
+CREATE TABLE dbo.dadk (
+    dadk_mandant        smallint NOT NULL,
+    dadk_key_dadk       integer  NOT NULL,
+    dadk_key_lief       integer  NOT NULL,
+    dadk_lieferscheinnr varchar(30),
+    PRIMARY KEY (dadk_mandant, dadk_key_dadk)
+);
+CREATE TABLE dbo.dadp (
+    dadp_mandant  smallint NOT NULL,
+    dadp_key_dadk integer  NOT NULL,
+    dadp_key_dadp integer  NOT NULL,
+    dadp_key_agru integer  NOT NULL,
+    dadp_key_aaus smallint NOT NULL,
+    dadp_key_fili integer  NOT NULL,
+    dadp_pos_ref  smallint NOT NULL,
+    dadp_menge    integer  NOT NULL DEFAULT 0,
+    dadp_status   smallint NOT NULL DEFAULT 0,
+    PRIMARY KEY (dadp_mandant, dadp_key_dadk, dadp_key_dadp)
 );
 
 CREATE TABLE dbo.vlog (

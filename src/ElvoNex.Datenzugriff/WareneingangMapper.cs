@@ -24,8 +24,8 @@ INSERT INTO dbo.wpar (wpar_key_wpar, wpar_key_wkop, wpar_key_agru, wpar_key_aaus
 
         private const string _SqlGroesse = @"
 INSERT INTO dbo.wpag (wpag_mandant, wpag_key_wpag, wpag_key_wkop, wpag_key_wpar, wpag_key_fili, wpag_pos_ref, wpag_menge,
-                      wpag_key_vert, wpag_key_akez, wpag_ek_brutto, wpag_ek_netto, wpag_vk_akt)
-VALUES (@Mandant, @KeyWpag, @KeyWkop, 1, @KeyFili, @PosRef, @Menge, @KeyVert, @KeyAkez, @EkBrutto, @EkNetto, @VkAkt)";
+                      wpag_key_vert, wpag_key_akez, wpag_ek_brutto, wpag_ek_netto, wpag_vk_akt, wpag_bestnr, wpag_lfd_nr)
+VALUES (@Mandant, @KeyWpag, @KeyWkop, 1, @KeyFili, @PosRef, @Menge, @KeyVert, @KeyAkez, @EkBrutto, @EkNetto, @VkAkt, @BestNr, @LfdNr)";
 
         private const string _SqlBestand = @"
 INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand, abes_editdat)
@@ -72,7 +72,8 @@ UPDATE dbo.wpag SET wpag_menge = wpag_menge - @Menge
                 { "@KeyFili", position.KeyFili }, { "@PosRef", (short)position.PosRef }, { "@Menge", position.Menge },
                 { "@KeyVert", (object)position.KeyVert ?? DBNull.Value }, { "@KeyAkez", position.KeyAkez == 0 ? DBNull.Value : (object)position.KeyAkez },
                 { "@EkBrutto", position.EkBrutto }, { "@EkNetto", position.EkNetto }, { "@VkAkt", position.VkAkt },
-                { "@KeyAgru", buchung.KeyAgru }, { "@KeyAaus", (short)buchung.KeyAaus }, { "@Jetzt", DatumsBereitsteller.Jetzt() }
+                { "@KeyAgru", buchung.KeyAgru }, { "@KeyAaus", (short)buchung.KeyAaus }, { "@Jetzt", DatumsBereitsteller.Jetzt() },
+                { "@BestNr", position.BestNr == 0 ? DBNull.Value : (object)position.BestNr }, { "@LfdNr", position.BestNr == 0 ? DBNull.Value : (object)(short)position.LfdNr }
             };
             DbZugriff.FuehreBefehlAus(_SqlGroesse, parameter);
             DbZugriff.FuehreBefehlAus(_SqlBestand, parameter);

@@ -7,7 +7,7 @@ using GlobaleDefinitionen.Buchungen;
 namespace ElvoNex.Implementationen.Buchungen
 {
     /// <summary>
-    ///     Fuehrt Kassen- und MDE-Buchungen aus, im Datenzugriff, mit dem er initialisiert ist (der Transaktion des Aufrufers):
+    ///     Fuehrt Kassen-, MDE- und Verteilungsbuchungen aus, im Datenzugriff, mit dem er initialisiert ist (der Transaktion des Aufrufers):
     ///     eine Kassenbonposition schreibt kabp und bucht einen Artikel aus dem Bestand (abes) der Filiale ab, ein Verkauf bucht
     ///     ab, eine Ruecknahme zu, Furnituren auf Ausfuehrung und Groesse 255.
     /// </summary>
@@ -22,6 +22,10 @@ UPDATE dbo.abes SET abes_m_bestand = abes_m_bestand - @Menge, abes_m_verkauft = 
         private const string _SqlAbgangNeu = @"
 INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand, abes_m_verkauft, abes_editdat)
 VALUES (@Mandant, @KeyFili, @KeyAgru, @KeyAaus, @PosRef, -@Menge, @Menge, now())";
+
+        private const string _SqlVerteilung = @"
+UPDATE dbo.wpag SET wpag_key_vert = @KeyVert, wpag_verteilt = true
+ WHERE wpag_mandant = @Mandant AND wpag_key_wkop = @KeyWkop AND wpag_key_wpar = @KeyWpar AND wpag_key_wpag = @KeyWpag AND NOT wpag_verteilt";
 
         private IDbZugriff _DbZugriff;
 
@@ -51,12 +55,32 @@ VALUES (@Mandant, @KeyFili, @KeyAgru, @KeyAaus, @PosRef, -@Menge, @Menge, now())
                     case BuchungVerkaufFurnituren furnituren when furnituren.KeyAgru.HasValue:
                         _BucheAbgang(dbZugriff, furnituren.Parameter, furnituren.KeyFili, furnituren.KeyAgru.Value, _OhneAusfuehrung, _OhneAusfuehrung, furnituren.Menge ?? 0);
                         break;
+                    case BuchungVerteilung verteilung:
+                        _BucheVerteilung(dbZugriff, verteilung, fehler);
+                        break;
                     case null:
                         fehler.Add("Die Position ist unvollstaendig und kann nicht gebucht werden.");
                         break;
                     default:
                         fehler.Add("Die Buchung " + buchung.GetType().Name + " kann nicht ausgefuehrt werden.");
                         break;
+                }
+            }
+        }
+
+        /// <summary>Die Wareneingangspositionen bekommen ihren Verteilschluessel und sind verteilt; eine schon verteilte wird nicht noch einmal verteilt.</summary>
+        private static void _BucheVerteilung(IDbZugriff dbZugriff, BuchungVerteilung verteilung, FehlerObjekt fehler)
+        {
+            foreach (var position in verteilung.Positionen)
+            {
+                var parameter = new Dictionary<string, object>
+                {
+                    { "@Mandant", verteilung.Parameter.Mandant }, { "@KeyWkop", position.KeyWkop }, { "@KeyWpar", position.KeyWpar },
+                    { "@KeyWpag", position.KeyWpag }, { "@KeyVert", position.KeyVert }
+                };
+                if (dbZugriff.FuehreBefehlAus(_SqlVerteilung, parameter) == 0)
+                {
+                    fehler.Add("Die Wareneingangsposition " + position.KeyWpag + " ist schon verteilt oder nicht vorhanden.");
                 }
             }
         }

@@ -30,7 +30,7 @@ namespace ElvoNex
             SchreibeLogEintrag(level, text, userId, programm, exception ?? new Exception(Environment.StackTrace));
         }
 
-        public static void SchreibeException(Exception exception, string userId = null, string programm = null)
+        public static void SchreibeException(this Exception exception, string userId = null, string programm = null)
         {
             SchreibeException(LogLevel.Error, exception, userId, programm);
         }

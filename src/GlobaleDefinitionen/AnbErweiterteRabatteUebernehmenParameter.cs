@@ -9,5 +9,6 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public IList<AnbPosition> AnbPositionen { get; set; }
         [DataMember] public bool RabatteInArtikelpreise { get; set; }
+        [DataMember] public AnbPositionSuchParameter AnbPositionSuchParameter { get; set; }
     }
 }

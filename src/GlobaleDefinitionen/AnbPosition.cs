@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -9,7 +12,7 @@ namespace GlobaleDefinitionen
     /// mit be-d kommenden anb-b-Dateien brauchen; anb-a/anb-b ergaenzen den Rest.
     /// </summary>
     [DataContract]
-    public class AnbPosition : AbbildungBasis
+    public class AnbPosition : AbbildungBasis, INotifyPropertyChanged
     {
         public AnbPosition()
         {
@@ -42,5 +45,48 @@ namespace GlobaleDefinitionen
         }
         [DataMember] public string Beig { get; set; }
         [DataMember] public bool Ausgewaehlt { get; set; }
+        [DataMember] public int KeyWpag { get; set; }
+        [DataMember] public int WeMenge { get; set; }
+        [DataMember] public bool Verteilt { get; set; }
+        [DataMember] public int? KeyVert { get; set; }
+        [DataMember] public string Artikelnummer { get; set; }
+        [DataMember] public string EigeneAuftragsnummer { get; set; }
+        [DataMember] public DateTime? Wareneingangsdatum { get; set; }
+        [DataMember] public string Versandnummer { get; set; }
+        [DataMember] public string Referenznummer { get; set; }
+        [DataMember] public string Paketnummer { get; set; }
+        [DataMember] public int KeyDlst { get; set; }
+        [DataMember] public string SortimentGd { get; set; }
+        [DataMember] public string SortimentDesAdv { get; set; }
+        [DataMember] public string KundenAnzeigeText { get; set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged<T>(Expression<Func<T>> eigenschaft)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(((MemberExpression)eigenschaft.Body).Member.Name));
+        }
+
+        /// <summary>Menge, Wareneingangs-, Lieferavis- und offene Menge der Position sind die Summen ihrer Groessen.</summary>
+        public void BerechneSummen()
+        {
+            Menge = Groessen.Sum(g => g.Menge);
+            WeMenge = Groessen.Sum(g => g.WeMenge);
+            DesAdvMenge = Groessen.Sum(g => g.DesAdvMenge);
+            Offen = Groessen.Sum(g => g.Offen);
+        }
+
+        /// <summary>Uebernimmt die neu geladenen Mengen, Groessen und Wareneingangsdaten einer Position.</summary>
+        public void AktualisiereAus(AnbPosition position)
+        {
+            Groessen = position.Groessen;
+            KeyWkop = position.KeyWkop;
+            KeyWpar = position.KeyWpar;
+            KeyWpag = position.KeyWpag;
+            Verteilt = position.Verteilt;
+            DesAdvStatus = position.DesAdvStatus;
+            Wareneingangsdatum = position.Wareneingangsdatum;
+            BerechneSummen();
+        }
     }
 }

@@ -26,5 +26,6 @@ namespace GlobaleDefinitionen
         [DataMember] public int KeyWpag { get; set; }
         [DataMember] public int KeyAkez { get; set; }
         [DataMember] public int? KeyPrak { get; set; }
+        [DataMember] public int KeyDlst { get; set; }
     }
 }

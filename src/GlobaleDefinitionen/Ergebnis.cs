@@ -85,6 +85,12 @@ namespace GlobaleDefinitionen
             return new Ergebnis<T> { Inhalt = inhalt };
         }
 
+        /// <summary>Erfolg mit Hinweisen, die der Vorgang gesammelt hat.</summary>
+        public static Ergebnis<T> Erfolg(T inhalt, FehlerObjekt hinweise)
+        {
+            return new Ergebnis<T> { Inhalt = inhalt, Fehler = hinweise ?? new FehlerObjekt() };
+        }
+
         public static new Ergebnis<T> Fehlschlag(FehlerObjekt fehler)
         {
             return Fehlschlag(fehler, default(T));

@@ -6,9 +6,9 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung
     using ElvoNex.Resourcen;
     using ElvoNex.WinWa.Artikelverwaltung;
 
-    using GlobaleDefinitionen;
+    using global::GlobaleDefinitionen;
 
-    using Implementationen;
+    using global::Implementationen;
 
     public class AnbPositionsLader : IAnbPositionsLader
     {
