@@ -11,6 +11,8 @@ namespace GlobaleDefinitionen
 
         FehlerObjekt Speichere(ServerParameter parameter, Artikelpreise artikelpreise);
 
+        Artikelpreise LadeArtikelpreise(ServerParameter parameter, int keyAgru, byte keyAaus);
+
         IList<DateTime> HoleAlleDatumswerteVonZukuenftigenPreisen(ServerParameter parameter, int keyAgru, byte keyAaus);
     }
 }

@@ -11,22 +11,31 @@ namespace Implementationen
     {
         private readonly IArekService _ArekService;
         private readonly IArvkService _ArvkService;
+        private readonly IPreisPositionService _PreisPositionService;
 
         public ArtikelpreiseImplementation()
-            : this(new ArekImplementation(), new ArvkImplementation())
+            : this(new ArekImplementation(), new ArvkImplementation(), new PreisPositionImplementation())
         {
         }
 
-        public ArtikelpreiseImplementation(IArekService arekService, IArvkService arvkService)
+        public ArtikelpreiseImplementation(IArekService arekService, IArvkService arvkService, IPreisPositionService preisPositionService)
         {
             _ArekService = arekService;
             _ArvkService = arvkService;
+            _PreisPositionService = preisPositionService;
         }
 
         public void InitialisiereImplementation(IDbZugriff dbZugriff)
         {
             _ArekService.InitialisiereImplementation(dbZugriff);
             _ArvkService.InitialisiereImplementation(dbZugriff);
+            _PreisPositionService.InitialisiereImplementation(dbZugriff);
+        }
+
+        /// <summary>Die heute gueltigen Preise (EK und VK je Filiale und Groesse) der Ausfuehrung.</summary>
+        public Artikelpreise LadeArtikelpreise(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            return new Artikelpreise { Preise = _PreisPositionService.HoleArtikelpreiseFuer(parameter, keyAgru, keyAaus) };
         }
 
         public FehlerObjekt Speichere(ServerParameter parameter, Artikelpreise artikelpreise)

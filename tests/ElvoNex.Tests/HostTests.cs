@@ -227,6 +227,10 @@ namespace ElvoNex.Tests
             Assert.Equal(2, Dienste.Kanal<IInbPositionService>("InbPositionImplementation").HoleAnzahl(Datenbank.Parameter));
             Assert.Equal(new[] { 2 }, imda.HoleAlleFuerNachbearbeitung(Datenbank.Parameter,
                 new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Equal, Operator.Gleich, "imda_importtyp", 2) }).Select(x => x.imda_satznr));
+            // weerf: Artikeldaten der Wareneingangserfassung ueber WCF
+            WeErfassungTests.Grunddaten();
+            Assert.Equal("40:1:3", Dienste.Kanal<global::GlobaleDefinitionen.Interfaces.Wareneingang.IWeErfassungService>("WeErfassungImplementation")
+                .HoleArtikeldaten(Datenbank.Parameter, 10, 310, 1).Bestaende.Select(x => x.Groesse + ":" + x.Menge + ":" + x.Dispo).First());
         }
 
         [Fact]
