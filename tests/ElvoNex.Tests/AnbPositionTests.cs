@@ -39,7 +39,7 @@ namespace ElvoNex.Tests
             Assert.Equal(5m, Datenbank.Skalar("SELECT bpag_eing_menge FROM dbo.bpag WHERE bpag_pos_ref = 3"));
 
             // Nach dem Eingang ist der Auftrag nicht mehr offen; sein Wareneingang kommt mit den Schluesseln von wkop und wpag
-            var listen = new AnbPositionImplementation().HoleAnbPositionsListenFuer(Datenbank.Parameter, new List<AnbAusgewaehltePosition> { new AnbAusgewaehltePosition { BestellNr = 610, LaufendeNr = 1 } }, null, null, null);
+            var listen = Dienste.Kanal<IAnbPositionService>("AnbPositionImplementation").HoleAnbPositionsListenFuer(Datenbank.Parameter, new List<AnbAusgewaehltePosition> { new AnbAusgewaehltePosition { BestellNr = 610, LaufendeNr = 1 } }, null, null, null);
             var eingang = listen.PositionenMitAuftrag.Single();
             Assert.True(eingang.KeyWkop > 0 && eingang.KeyWpag > 0 && eingang.Verteilt);
             Assert.Equal("LS9:3", eingang.Lieferscheinnummer + ":" + eingang.WeMenge);
