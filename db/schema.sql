@@ -2001,26 +2001,37 @@ CREATE TABLE dbo.wezi (
     wezi_editor               smallint NOT NULL DEFAULT 0
 );
 
+-- rk: the status of invoice positions from their assignments (0 none, 1 part, 2 all of ivop_menge) and of invoice heads
+-- from their positions (2 all done, 1 some, 0 none; a head from 9 on stays); keyivod NULL: all invoices
+CREATE OR REPLACE FUNCTION dbo.INV_AktualisierePositionsstatus(mandant integer, keyivod integer, keyivok integer)
+    RETURNS void LANGUAGE sql AS $$
+    UPDATE dbo.ivop ivop
+       SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
+                            FROM dbo.wezi wezi
+                           WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
+                             AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)
+     WHERE keyivod IS NULL OR (ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok);
+$$;
+CREATE OR REPLACE FUNCTION dbo.INV_AktualisiereKopfstatus(keyivod integer, keyivok integer)
+    RETURNS void LANGUAGE sql AS $$
+    UPDATE dbo.ivok ivok
+       SET ivok_status = (SELECT CASE WHEN COUNT(*) > 0 AND MIN(ivop.ivop_status) = 2 THEN 2 WHEN MAX(ivop.ivop_status) > 0 THEN 1 ELSE 0 END
+                            FROM dbo.ivop ivop
+                           WHERE ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok)
+     WHERE ivok.ivok_status < 9 AND (keyivod IS NULL OR (ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok));
+$$;
+
 -- INV_LoeseRechnungszuordnungenAuf: deletes the assignments (wezi) of invoice keyivod/keyivok, only those in the
 -- comma list keywezi when it is not empty (their goods-receipt quantity is free again), and sets the status of the
--- invoice's positions and head from what stays assigned (as IvopMapper/IvokMapper.AktualisiereStatus); returns 0 (done)
+-- invoice's positions and head from what stays assigned (INV_AktualisierePositionsstatus, INV_AktualisiereKopfstatus); returns 0 (done)
 CREATE OR REPLACE FUNCTION dbo.INV_LoeseRechnungszuordnungenAuf(mandant integer, userid integer, keyivod integer, keyivok integer, keywezi text)
     RETURNS integer LANGUAGE plpgsql AS $$
 BEGIN
     DELETE FROM dbo.wezi
      WHERE wezi_mandant = mandant AND wezi_key_ivod = keyivod AND wezi_key_ivok = keyivok
        AND (COALESCE(trim(keywezi), '') = '' OR wezi_key_wezi = ANY(string_to_array(replace(keywezi, ' ', ''), ',')::integer[]));
-    UPDATE dbo.ivop ivop
-       SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
-                            FROM dbo.wezi wezi
-                           WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
-                             AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)
-     WHERE ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok;
-    UPDATE dbo.ivok ivok
-       SET ivok_status = (SELECT CASE WHEN COUNT(*) > 0 AND MIN(ivop.ivop_status) = 2 THEN 2 WHEN MAX(ivop.ivop_status) > 0 THEN 1 ELSE 0 END
-                            FROM dbo.ivop ivop
-                           WHERE ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok)
-     WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
+    PERFORM dbo.INV_AktualisierePositionsstatus(mandant, keyivod, keyivok);
+    PERFORM dbo.INV_AktualisiereKopfstatus(keyivod, keyivok);
     RETURN 0;
 END $$;
 
@@ -2359,17 +2370,8 @@ BEGIN
             offen := offen - menge;
         END LOOP;
     END LOOP;
-    UPDATE dbo.ivop ivop
-       SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
-                            FROM dbo.wezi wezi
-                           WHERE wezi.wezi_mandant = mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
-                             AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)
-     WHERE ivop.ivop_key_ivod = keyivod AND ivop.ivop_key_ivok = keyivok;
-    UPDATE dbo.ivok ivok
-       SET ivok_status = (SELECT CASE WHEN COUNT(*) > 0 AND MIN(ivop.ivop_status) = 2 THEN 2 WHEN MAX(ivop.ivop_status) > 0 THEN 1 ELSE 0 END
-                            FROM dbo.ivop ivop
-                           WHERE ivop.ivop_key_ivod = ivok.ivok_key_ivod AND ivop.ivop_key_ivok = ivok.ivok_key_ivok)
-     WHERE ivok.ivok_key_ivod = keyivod AND ivok.ivok_key_ivok = keyivok AND ivok.ivok_status < 9;
+    PERFORM dbo.INV_AktualisierePositionsstatus(mandant, keyivod, keyivok);
+    PERFORM dbo.INV_AktualisiereKopfstatus(keyivod, keyivok);
     RETURN 0;
 END $$;
 

@@ -4,12 +4,7 @@ namespace ElvoNex.Datenzugriff
 {
     public class IvopMapper : DatenMapper<Ivop>, IIvopMapper
     {
-        private const string _SqlAktualisiereStatus = @"
-UPDATE dbo.ivop ivop
-   SET ivop_status = (SELECT CASE WHEN COALESCE(SUM(wezi.wezi_menge), 0) = 0 THEN 0 WHEN SUM(wezi.wezi_menge) < ivop.ivop_menge THEN 1 ELSE 2 END
-                        FROM dbo.wezi wezi
-                       WHERE wezi.wezi_mandant = @Mandant AND wezi.wezi_key_ivod = ivop.ivop_key_ivod
-                         AND wezi.wezi_key_ivok = ivop.ivop_key_ivok AND wezi.wezi_key_ivop = ivop.ivop_key_ivop)";
+        private const string _SqlAktualisiereStatus = "SELECT dbo.INV_AktualisierePositionsstatus(@Mandant, NULL, NULL)";
 
         // Artikel, Ausfuehrung und Groesse einer Position ohne Artikel aus ihrer EAN (aean).
         private const string _SqlAktualisiereArtikeldaten = @"
