@@ -56,6 +56,13 @@ CREATE TABLE dbo.opti (
     PRIMARY KEY (opti_mandant, opti_option, opti_userid)
 );
 
+-- the scheduled tasks (--task NAME): key the value of Tasks, the start of the last successful run (Program.FuehreTaskAus)
+CREATE TABLE dbo.task (
+    task_key_task          integer PRIMARY KEY,
+    task_name              varchar(50),
+    task_letzteausfuehrung timestamp
+);
+
 -- article number layout (ArtikelnummerVerwalter): element arau_element at position arau_position
 CREATE TABLE dbo.arau (
     arau_key_gebe smallint NOT NULL,

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Threading;
+using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using GlobaleDefinitionen;
 using Task = GlobaleDefinitionen.Task;
@@ -17,6 +19,18 @@ namespace ElvoNex.Server
     /// </summary>
     public static class Program
     {
+        static Program()
+        {
+            SetzeKultur();
+        }
+
+        /// <summary>Der Code ist fuer die deutsche Kultur geschrieben (Datumstexte, Kalenderwochen): sie gilt fuer alle Threads des Hosts und der Tasks.</summary>
+        public static void SetzeKultur()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
+        }
+
         public static int Main(string[] args)
         {
             if (args.Length > 1 && args[0] == "--task")
@@ -44,7 +58,8 @@ namespace ElvoNex.Server
 
         /// <summary>
         /// Fuehrt den geplanten Task (ein Wert von Tasks) mit dem ITaskAusfuehrer aus, den die erste Modulfabrik dazu erzeugt;
-        /// 0 wenn er lief, 1 wenn es den Task oder seinen Ausfuehrer nicht gibt.
+        /// 0 wenn er lief, 1 wenn es den Task oder seinen Ausfuehrer nicht gibt. Der Task ist eine Zeile der Tabelle task (Schluessel
+        /// der Wert von Tasks); nach einem erfolgreichen Lauf steht dort sein Beginn als letzte Ausfuehrung.
         /// </summary>
         public static int FuehreTaskAus(string name)
         {
@@ -63,7 +78,16 @@ namespace ElvoNex.Server
                 return 1;
             }
             var parameter = new ServerParameter { UserId = "Task", Mandant = short.Parse(ConfigurationManager.AppSettings["Mandant"] ?? "1") };
-            ausfuehrer.FuehreAus(new Task { task_name = name }, parameter);
+            var mapper = new DatenMapper<Task>();
+            var schluessel = new List<Filterkriterium> { Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "task_key_task", (int)task) };
+            var gespeichert = mapper.HoleAlleFuerFilter(parameter, schluessel).SingleOrDefault() ?? new Task { task_key_task = (int)task, task_name = name };
+            var beginn = DateTime.Now;
+            ausfuehrer.FuehreAus(gespeichert, parameter);
+            if (ausfuehrer.ExportErfolgreich)
+            {
+                gespeichert.task_letzteausfuehrung = beginn;
+                mapper.SpeichereOderAktualisiere(parameter, gespeichert, schluessel);
+            }
             Console.WriteLine("Task " + name + " beendet.");
             return 0;
         }
@@ -87,6 +111,8 @@ namespace ElvoNex.Server
             foreach (var klasse in Dienstklassen())
             {
                 var host = new ServiceHost(klasse, new Uri("http://127.0.0.1:" + port + "/" + klasse.Name));
+                // Jeder Aufruf bekommt sein eigenes Dienstobjekt: die Implementationen halten den Zustand eines Aufrufs in Feldern.
+                host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.PerCall;
                 foreach (var vertrag in Vertraege(klasse))
                 {
                     host.AddServiceEndpoint(vertrag, binding, string.Empty);

@@ -72,6 +72,23 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void JederWcfAufrufBuchtMitEinemNeuenDienstobjekt()
+        {
+            _Grunddaten();
+            var dispo = Dienste.Kanal<IDispoService>("DispoImplementation");
+            Func<int, List<BuchungDispoPlus>> plus = bestellnummer => new List<BuchungDispoPlus> { new BuchungDispoPlus
+            {
+                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 1, Bestellnummer = bestellnummer, Liefertermin = DateTime.Today,
+                Positionen = new List<BuchungDispoPlusPosition> { new BuchungDispoPlusPosition { KeyFili = 10, PosRef = 4, Menge = 1, EkBrutto = 50, EkNetto = 40 } }
+            } };
+
+            Assert.Contains("999", dispo.BucheDispoPlusUndDispoMinus(plus(999), new List<BuchungDispoMinus>()).Fehler.ToString());
+            var ergebnis = dispo.BucheDispoPlusUndDispoMinus(plus(500), new List<BuchungDispoMinus>());
+
+            Assert.False(ergebnis.Fehler.HatFehler(), ergebnis.Fehler.ToString());
+        }
+
+        [Fact]
         public void DispoMinusFestsortimentStorniertGanzeSortimente()
         {
             _Grunddaten();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
@@ -45,9 +46,10 @@ namespace ElvoNex.Tests
         [Fact]
         public void DerExportSchicktDieManuellAngelegtenArtikelAnDenWebservice()
         {
-            Datenbank.Fuehre("DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.lief");
+            Datenbank.Fuehre("DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.lief; DELETE FROM dbo.task");
+            Datenbank.Fuehre("INSERT INTO dbo.task (task_key_task, task_name, task_letzteausfuehrung) VALUES (1, 'ARTMAN_EXPORT_MANUELLER_ARTIKEL', now() - interval '3 days')");
             Datenbank.Fuehre("INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 5, 'Lloyd')");
-            Datenbank.Fuehre("INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_warengrp, agru_key_lief, agru_anlagedatum) VALUES (1, 300, '120', 5, now()), (1, 301, '130', 5, '2020-01-01')");
+            Datenbank.Fuehre("INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_warengrp, agru_key_lief, agru_anlagedatum) VALUES (1, 300, '120', 5, now() - interval '1 day'), (1, 301, '130', 5, '2020-01-01')");
             Datenbank.Fuehre("INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 300, 1, 'rot'), (1, 301, 1, 'blau')");
             using (var webservice = _StarteWebservice())
             {
@@ -60,25 +62,29 @@ namespace ElvoNex.Tests
                 Assert.Contains("rot", anfrage);
                 Assert.DoesNotContain("blau", anfrage);
             }
+            Assert.Equal(true, Datenbank.Skalar("SELECT task_letzteausfuehrung > now() - interval '1 minute' FROM dbo.task"));
         }
 
         [Fact]
         public void DerSchaufensterImportUebernimmtDieEansUndOrdnetDieArtikelZu()
         {
             Datenbank.Fuehre("DELETE FROM dbo.sarz; DELETE FROM dbo.agru; DELETE FROM dbo.aean; DELETE FROM dbo.opti WHERE opti_option = 5300");
-            Datenbank.Fuehre("INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 5300, '01.01.2025 10:00:00')");
+            Datenbank.Fuehre("INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 5300, '25.01.2025 10:00:00')");
             Datenbank.Fuehre("INSERT INTO dbo.agru (agru_mandant, agru_key_agru) VALUES (1, 400), (1, 401)");
             Datenbank.Fuehre("INSERT INTO dbo.aean (aean_mandant, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_ean13) VALUES (1, 400, 1, 1, '4000000000011'), (1, 401, 1, 1, '4000000000028')");
             using (var webservice = _StarteWebservice())
             {
                 while (_Anfragen.TryDequeue(out _)) { }
                 Assert.Equal(0, Program.FuehreTaskAus("ARTMAN_SCHAUFENSTER_IMPORT"));
-                Assert.StartsWith("GET /shop/SchaufensterArtikel?mandant=1&seit=2025-01-01T10%3A00%3A00", _Anfragen.Single());
+                Assert.StartsWith("GET /shop/SchaufensterArtikel?mandant=1&seit=2025-01-25T10%3A00%3A00", _Anfragen.Single());
+                var gespeichert = DateTime.ParseExact((string)Datenbank.Skalar("SELECT opti_wert FROM dbo.opti WHERE opti_option = 5300"), "dd.MM.yyyy HH:mm:ss", null);
+                Assert.Equal(0, Program.FuehreTaskAus("ARTMAN_SCHAUFENSTER_IMPORT"));
+                Assert.Contains("seit=" + Uri.EscapeDataString(gespeichert.ToString("s")), _Anfragen.Last());
             }
             Assert.Equal("77 4000000000011", Datenbank.Skalar("SELECT sarz_key_wart || ' ' || sarz_ean FROM dbo.sarz"));
             Assert.Equal(true, Datenbank.Skalar("SELECT agru_schaufensterartikel FROM dbo.agru WHERE agru_key_agru = 400"));
             Assert.Equal(false, Datenbank.Skalar("SELECT agru_schaufensterartikel FROM dbo.agru WHERE agru_key_agru = 401"));
-            Assert.NotEqual("01.01.2025 10:00:00", Datenbank.Skalar("SELECT opti_wert FROM dbo.opti WHERE opti_option = 5300"));
+            Assert.NotEqual("25.01.2025 10:00:00", Datenbank.Skalar("SELECT opti_wert FROM dbo.opti WHERE opti_option = 5300"));
         }
 
         [Fact]
