@@ -34,7 +34,7 @@ namespace ElvoNex.Tests
             Assert.False(fehler.HatFehler(), fehler.ToString());
             Assert.Equal(2m, Convert.ToDecimal(Datenbank.Skalar("SELECT bpag_menge FROM dbo.bpag WHERE bpag_key_fili = 10")));
             Assert.Equal(4m, Convert.ToDecimal(Datenbank.Skalar("SELECT bpag_menge FROM dbo.bpag WHERE bpag_key_fili = 11")));
-            Assert.True(new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(Datenbank.Parameter, new List<LieferantenBestellungDetails>()).HatFehler());
+            Assert.Equal("Es sind keine Positionen vorhanden.", new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(Datenbank.Parameter, new List<LieferantenBestellungDetails>()).Anzeigetext());
             Assert.True(new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(null, details).HatFehler());
         }
 

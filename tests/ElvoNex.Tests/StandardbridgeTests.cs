@@ -86,7 +86,7 @@ INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES 
             Assert.Equal(29.95m, zeilen[0].brie_vk_soll);
 
             Assert.Equal((byte)ImportStatus.ErmittelnFehlgeschlagen, zeilen[1].brie_importstatus);
-            Assert.Equal("EswurdekeinEKBruttoangegeben", zeilen[1].brie_fehlermeldung);
+            Assert.Equal("Es wurde kein EK brutto angegeben.", zeilen[1].brie_fehlermeldung);
             Assert.Equal(-1, zeilen[1].brie_key_lief);
             Assert.Equal(new[] { "000", "00", "00" }, new[] { zeilen[1].brie_farb_farbe, zeilen[1].brie_matr_matr, zeilen[1].brie_warengrp });
             Assert.Equal(40, zeilen[1].brie_key_saison);
@@ -106,7 +106,7 @@ INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES 
 
             var fehler = new BriStammdatenDateiImportierer().Importiere(Datenbank.Parameter, _SchreibeCsv(_Zeile("123450001", "10,00", "FS/2026")), 78);
 
-            Assert.Equal("DieStandardwertekonntennichtausderDBermitteltwerden", fehler.Anzeigetext());
+            Assert.Equal("Die Standardwerte konnten nicht aus der Datenbank ermittelt werden.", fehler.Anzeigetext());
             Assert.Equal((byte)ImportStatus.NichtInBearbeitung, new BrieImplementation().ErmittleDatenAnhandKeyBrik(Datenbank.Parameter, 78).Single().brie_importstatus);
         }
 
@@ -127,7 +127,7 @@ INSERT INTO dbo.arau VALUES (1, 1, 15, 1), (1, 2, 16, 1), (1, 3, 16, 1), (1, 4, 
             Assert.Equal("312100", bekannt.brie_warengrp);
             Assert.Equal("900", bekannt.brie_farb_farbe);
             Assert.Equal((byte)ImportStatus.ErmittelnFehlgeschlagen, unbekannt.brie_importstatus);
-            Assert.Equal("DieWarengruppeXIstNichtVorhanden", unbekannt.brie_fehlermeldung);
+            Assert.Equal("Die Warengruppe 399990 ist nicht vorhanden.", unbekannt.brie_fehlermeldung);
         }
 
         [Fact]
@@ -145,12 +145,12 @@ INSERT INTO dbo.arau VALUES (1, 1, 15, 1), (1, 2, 16, 1), (1, 3, 16, 1), (1, 4, 
             Assert.Equal(new int?[] { 7, 40 }, new int?[] { ermittler.Saison, ermittler.SaisonKey });
             Assert.Equal(43, ermittle("HW/2026").brie_key_saison);
             Assert.Equal(8, ermittle("ALTWARE").brie_sais_sais);
-            Assert.Equal("UngueltigesJahrImSaisonnamen", ermittle("FS/2040").brie_fehlermeldung);
-            Assert.Equal("SaisonKonnteNichtErmitteltWerden", ermittle("HW/2025").brie_fehlermeldung);
-            Assert.Equal("UngueltigeSaisonbezeichnung", ermittle("Sommer").brie_fehlermeldung);
+            Assert.Equal("Das Jahr im Saisonnamen ist ungueltig.", ermittle("FS/2040").brie_fehlermeldung);
+            Assert.Equal("Die Saison konnte nicht ermittelt werden.", ermittle("HW/2025").brie_fehlermeldung);
+            Assert.Equal("Die Saisonbezeichnung ist ungueltig.", ermittle("Sommer").brie_fehlermeldung);
 
             Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 135");
-            Assert.Equal("DieStandardSaisonkonnteausderDBnichtermitteltwerden", ermittler.HoleStandardSaison(Datenbank.Parameter));
+            Assert.Equal("Die Standardsaison konnte nicht aus der Datenbank ermittelt werden.", ermittler.HoleStandardSaison(Datenbank.Parameter));
         }
 
         [Fact]
@@ -186,21 +186,21 @@ INSERT INTO dbo.arau VALUES (1, 1, 15, 1), (1, 2, 16, 1), (1, 3, 16, 1), (1, 4, 
             };
 
             Assert.Equal(string.Empty, pruefe(new ArtikelNrPruefer(), new Brie { brie_anr = "123450001" }));
-            Assert.Equal("DieAnzahlStellenderArtikelNrstimmtnichtmitderVorgabeüberein", pruefe(new ArtikelNrPruefer(), new Brie { brie_anr = "12345" }));
-            Assert.Equal("DieArtikelNrenthältnichtnurZiffern", pruefe(new ArtikelNrPruefer(), new Brie { brie_anr = "12ROT0001" }));
+            Assert.Equal("Die Artikelnummer hat 5 Stellen, vorgegeben sind 9.", pruefe(new ArtikelNrPruefer(), new Brie { brie_anr = "12345" }));
+            Assert.Equal("Die Artikelnummer enthaelt nicht nur Ziffern.", pruefe(new ArtikelNrPruefer(), new Brie { brie_anr = "12ROT0001" }));
             var ohneFarbe = new Brie();
-            Assert.Equal("IstBestandteilderArtikelNrunddieNrunddieBezeichnungsindnichtangegeben", pruefe(new FarbenPruefer(), ohneFarbe));
-            Assert.Equal("SaisonHatNichtDasKorrekteFormat", pruefe(new SaisonPruefer(), new Brie { brie_saisonname = "FS-2026" }));
+            Assert.Equal("Farbe ist Bestandteil der Artikelnummer, aber weder Nummer noch Bezeichnung sind angegeben.", pruefe(new FarbenPruefer(), ohneFarbe));
+            Assert.Equal("Die Saison hat nicht das korrekte Format.", pruefe(new SaisonPruefer(), new Brie { brie_saisonname = "FS-2026" }));
             var warengruppe = new WarengruppenPruefer { ResourcenManager = new WinWaResourcenManager() };
             warengruppe.Initialisierung(verwalter, false);
-            Assert.Equal("DieAnzahlStellenderWarengruppestimmtnichtmitderVorgabeueberein", warengruppe.Pruefe(new Brie { brie_warengrp = "123" }));
-            Assert.Equal("DerVkSolldarfnichtkleineralsderEkNettosein", pruefe(new VkSollPruefer(), new Brie { brie_ek_netto = 20m, brie_vk_soll = 15m }));
+            Assert.Equal("Die Warengruppe hat 3 Stellen, vorgegeben sind 2.", warengruppe.Pruefe(new Brie { brie_warengrp = "123" }));
+            Assert.Equal("Der VK soll darf nicht kleiner als der EK netto sein.", pruefe(new VkSollPruefer(), new Brie { brie_ek_netto = 20m, brie_vk_soll = 15m }));
             var reduziert = new Brie { brie_ek_brutto = 10m, brie_vk_soll = 30m, brie_vk_redu = 30m };
             Assert.Equal(string.Empty, pruefe(new VkSollPruefer(), reduziert));
             Assert.Equal(0m, reduziert.brie_vk_redu);
-            Assert.Equal("GtinIstfehlerhaft", pruefe(new HerstellerPruefer(), new Brie { brie_hersteller_gtin = "40A" }));
-            Assert.Equal("EsWurdeEinBestandAberKeineFilialeAngegeben", pruefe(new FilialPruefer(), new Brie { brie_bestand = 3 }));
-            Assert.Equal("DerShoptextenthaeltSonderzeichen", pruefe(new ShoptextPruefer(), new Brie { brie_shoptext = "Schuh \u2665" }));
+            Assert.Equal("Die GTIN ist fehlerhaft.", pruefe(new HerstellerPruefer(), new Brie { brie_hersteller_gtin = "40A" }));
+            Assert.Equal("Es wurde ein Bestand, aber keine Filiale angegeben.", pruefe(new FilialPruefer(), new Brie { brie_bestand = 3 }));
+            Assert.Equal("Der Shoptext enthaelt Sonderzeichen.", pruefe(new ShoptextPruefer(), new Brie { brie_shoptext = "Schuh \u2665" }));
         }
 
         [Fact]
