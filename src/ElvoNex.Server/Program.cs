@@ -19,11 +19,6 @@ namespace ElvoNex.Server
     /// </summary>
     public static class Program
     {
-        static Program()
-        {
-            SetzeKultur();
-        }
-
         /// <summary>Der Code ist fuer die deutsche Kultur geschrieben (Datumstexte, Kalenderwochen): sie gilt fuer alle Threads des Hosts und der Tasks.</summary>
         public static void SetzeKultur()
         {
@@ -33,6 +28,7 @@ namespace ElvoNex.Server
 
         public static int Main(string[] args)
         {
+            SetzeKultur();
             if (args.Length > 1 && args[0] == "--task")
             {
                 return FuehreTaskAus(args[1]);
