@@ -416,6 +416,8 @@ CREATE TABLE dbo.lief (
     lief_edem_empf integer,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
+-- be-b: the supplier's EDI fetch mode and the marketing objects of fetch and dispatch (an order of such a supplier is not mailed)
+ALTER TABLE dbo.lief ADD COLUMN lief_edi_abrufart boolean NOT NULL DEFAULT false, ADD COLUMN lief_key_mkto_abruf integer, ADD COLUMN lief_key_mkto_versand integer;
 
 CREATE TABLE dbo.arvk (
     arvk_mandant  smallint NOT NULL,

@@ -9,10 +9,14 @@ namespace ElvoNex.Datenzugriff
     /// <summary>
     /// IDbZugriff auf PostgreSQL. Ausserhalb einer Transaktion oeffnet jeder Befehl seine eigene Verbindung;
     /// zwischen TransaktionStartet und TransaktionBeendet/-Abbrechen laufen alle auf einer.
+    /// T-SQL wird angepasst: WITH (NOLOCK) faellt weg, DATEADD(Teil, n, x) wird x + n * INTERVAL '1 Teil'; ein damit verglichener
+    /// Parameter wird wie unter SQL Server in ein Datum gewandelt (Text nach dem DateStyle der Verbindung).
     /// </summary>
     public class DbZugriff : IDbZugriff
     {
         private static readonly Regex _TabellenHinweis = new Regex(@"\s+WITH\s*\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        private static readonly Regex _DatumsAddition = new Regex(@"DATEADD\(\s*(\w+)\s*,\s*([^,()]+?)\s*,\s*([^()]+?)\s*\)(?:(\s*(?:[<>]=?|<>|!=|=)\s*)(@\w+)?)?",
+            RegexOptions.IgnoreCase | RegexOptions.Compiled);
         private readonly string _Verbindungstext;
         private NpgsqlConnection _Verbindung;
         private NpgsqlTransaction _Transaktion;
@@ -87,7 +91,7 @@ namespace ElvoNex.Datenzugriff
             var verbindung = _Verbindung ?? _OeffneVerbindung();
             try
             {
-                using (var befehl = new NpgsqlCommand(_TabellenHinweis.Replace(sql, string.Empty), verbindung, _Transaktion))
+                using (var befehl = new NpgsqlCommand(_DatumsAddition.Replace(_TabellenHinweis.Replace(sql, string.Empty), _WandleDatumsAddition), verbindung, _Transaktion))
                 {
                     if (parameter != null)
                     {
@@ -106,6 +110,12 @@ namespace ElvoNex.Datenzugriff
                     verbindung.Dispose();
                 }
             }
+        }
+
+        private static string _WandleDatumsAddition(Match dateAdd)
+        {
+            var vergleich = dateAdd.Groups[5].Success ? "CAST(" + dateAdd.Groups[5].Value + " AS timestamp)" : string.Empty;
+            return "(" + dateAdd.Groups[3].Value + " + (" + dateAdd.Groups[2].Value + ") * INTERVAL '1 " + dateAdd.Groups[1].Value + "')" + dateAdd.Groups[4].Value + vergleich;
         }
 
         private NpgsqlConnection _OeffneVerbindung()

@@ -5,15 +5,15 @@ using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
-    /// <summary>Die Bestellungen (bkop) mit dem Kurznamen des Lieferanten. Die Artikelfilter (LIKE-Muster, "%" allein filtert nicht)
+    /// <summary>Die Bestellungen (bkop) mit dem Kurznamen und den EDI-Angaben des Lieferanten. Die Artikelfilter (LIKE-Muster, "%" allein filtert nicht)
     /// und "nur offene Positionen" gelten ueber die Positionen (bpag) der Bestellung.</summary>
     public class LieferantenBestellungMapper : DatenMapper<LieferantenBestellung>, ILieferantenBestellungMapper
     {
         protected override void _DefiniereGenerierteSqlStatements()
         {
             _SqlSelectAlle = @"
-SELECT bkop_bestnr, bkop_auftragsnr, bkop_key_lief, bkop_key_saison, bkop_beig, bkop_statusbest, bkop_bestellt,
-       lief_kurz AS Lieferant
+SELECT bkop_bestnr, bkop_auftragsnr, bkop_key_lief, bkop_key_saison, bkop_beig, bkop_statusbest, bkop_bestellt, bkop_art_edi,
+       lief_kurz AS Lieferant, lief_edem_empf, lief_edi_abrufart, lief_key_mkto_abruf, lief_key_mkto_versand
   FROM dbo.bkop WITH (NOLOCK)
   LEFT JOIN dbo.lief WITH (NOLOCK) ON lief_mandant = bkop_mandant AND lief_key_lief = bkop_key_lief
  WHERE bkop_mandant = @Mandant " + PlatzhalterWhere + @"

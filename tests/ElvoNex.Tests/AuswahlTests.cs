@@ -88,6 +88,8 @@ namespace ElvoNex.Tests
                     (1, 'BelegControl', 0, 'blgk_key_fili', '10'), (1, 'BelegControl', 7, 'blgk_key_fili', '20'), (1, 'AndereControl', 9, 'blgk_key_fili', '10')");
 
             Assert.Equal("Sued", new AuswahlImplementation().HoleStandardfilialeFuerBelege(Datenbank.Parameter).fili_kurz);
+            // Benutzer 9 ohne eigenen Wert bekommt den fuer alle, nicht den von Benutzer 7
+            Assert.Equal("Nord", new AuswahlImplementation().HoleStandardfilialeFuerBelege(new ServerParameter { Mandant = 1, Editor = 9 }).fili_kurz);
 
             Datenbank.Fuehre("DELETE FROM dbo.stand");
             Assert.Null(new AuswahlImplementation().HoleStandardfilialeFuerBelege(Datenbank.Parameter));

@@ -87,5 +87,20 @@ namespace ElvoNex.Tests
             Assert.False(dienst.SetzeAufBestellt(Datenbank.Parameter, new List<int> { 700 }).HatFehler());
             Assert.Equal("700:1|701:0|702:0", Datenbank.Skalar("SELECT string_agg(bkop_bestnr || ':' || bkop_statusbest, '|' ORDER BY bkop_bestnr) FROM dbo.bkop"));
         }
+
+        [Fact]
+        public void EdiBestellungenAusDerListeGehenNichtPerMail()
+        {
+            Bestellungen();
+            Datenbank.Fuehre(@"UPDATE dbo.lief SET lief_edi_abrufart = true, lief_key_mkto_abruf = 2, lief_key_mkto_versand = 3 WHERE lief_key_lief = 6;
+                DELETE FROM dbo.adre; INSERT INTO dbo.adre (adre_key_adre, adre_ansart, adre_email) VALUES (5, 1, 'auftrag@lloyd.test'), (6, 1, 'auftrag@stoff.test')");
+            var dienst = new LieferantenBestellungImplementation();
+
+            var liste = dienst.LadeLieferantenBestellungListe(Datenbank.Parameter, true, true, null, null, null, null, null, null, 0);
+            Assert.Equal("700:1:99:False::|701:1:99:False::|702:0::True:2:3", string.Join("|", liste.Select(x => string.Join(":",
+                x.bkop_bestnr, x.bkop_art_edi, x.lief_edem_empf, x.lief_edi_abrufart, x.lief_key_mkto_abruf, x.lief_key_mkto_versand))));
+            var ergebnis = dienst.VersendeLieferantenBestellungenEmail(Datenbank.Parameter, liste, new Mkto { mkto_key_mkto = 3 }, false, false, false);
+            Assert.Equal("EDI-Auftraege wurden nicht per E-Mail versendet.", string.Join(";", ergebnis.Fehler.Fehlermeldungen.Select(x => x.Fehlermeldung).Distinct()));
+        }
     }
 }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Implementationen;
+using Npgsql;
 using Xunit;
 
 namespace ElvoNex.Tests
@@ -44,16 +46,31 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
-        public void HoleWareneingaengeLaeuftBisZurDatenbankUndPrueftSeineParameter()
+        public void FreieWareneingaengeHoechstensSiebenMonateVorDemRechnungsdatum()
         {
             LegeWareneingangAn();
+            Datenbank.Fuehre(@"INSERT INTO dbo.wkop VALUES (11, '2026-01-07'); INSERT INTO dbo.wpar VALUES (22, 11, 500);
+                INSERT INTO dbo.wpag (wpag_mandant, wpag_key_wpag, wpag_key_wkop, wpag_key_wpar, wpag_pos_ref, wpag_menge) VALUES (1, 33, 11, 22, 1, 1)");
             var service = new InvWareneingangImplementation();
 
             Assert.Throws<ArgumentNullException>(() => service.HoleWareneingaenge(Datenbank.Parameter, 0, 7, 1, 1, "1, 2", DateTime.Today));
             Assert.Throws<ArgumentNullException>(() => service.HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, " ", DateTime.Today));
-            // Der Filter DATEADD(month, +7, wkop_Eingangsdatum) ist T-SQL: PostgreSQL fuehrt ihn nicht aus.
-            var fehler = Assert.Throws<InvalidOperationException>(() => service.HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, "1, 2", new DateTime(2026, 2, 1)));
-            Assert.Contains("month", fehler.InnerException.Message);
+            // DATEADD(month, +7, wkop_Eingangsdatum) >= Rechnungsdatum als Text des Hosts (de-DE "06.08.2026 00:00:00", DateStyle DMY):
+            // Wareneingang 10 (5.1. + 7 Monate = 5.8.) faellt weg, 11 (7.1.) bleibt
+            var kultur = CultureInfo.CurrentCulture;
+            Datenbank.Fuehre("ALTER ROLE CURRENT_USER SET DateStyle = 'ISO, DMY'");
+            NpgsqlConnection.ClearAllPools();
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(11, new InvZuordnungImplementation().HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, "1, 2", new DateTime(2026, 8, 6)).Single().KeyWkop);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = kultur;
+                Datenbank.Fuehre("ALTER ROLE CURRENT_USER RESET DateStyle");
+                NpgsqlConnection.ClearAllPools();
+            }
         }
 
         [Fact]
@@ -226,8 +243,9 @@ namespace ElvoNex.Tests
             service.Pruefe(Datenbank.Parameter, new[] { Kopf(1) });
             Func<InvFilterParameter, string> suche = f => string.Join(",", service.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, f).Select(x => x.Rechnungsnummer));
 
-            var r1 = service.HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, new InvFilterParameter { KeyLief = 5 }).Single();
-            Assert.Equal(new object[] { 7, (short)1, 5, 180m, 10m, false, (Rechnungsstatus)2 },
+            // ueber WCF: die ganz zugeordnete Rechnung kommt mit ihrem Status 2
+            var r1 = Dienste.Kanal<IInvRechnungskopfService>("InvRechnungskopfImplementation").HoleAlleFuerFilterSuchParameter(Datenbank.Parameter, new InvFilterParameter { KeyLief = 5 }).Single();
+            Assert.Equal(new object[] { 7, (short)1, 5, 180m, 10m, false, Rechnungsstatus.Gebucht },
                 new object[] { r1.IvokKeyIvod, r1.IvokKeyIvok, r1.IvokKeyLief, r1.RechnungsBetrag, r1.Rabatt, r1.Erledigt, r1.Rechnungsstatus });
             Assert.Equal("R1", suche(new InvFilterParameter()));
             Assert.Equal("R1,R2", suche(new InvFilterParameter { InclErledigte = true, Modell = "Run", KeySaison = 3, KeyAgru = 500 }));

@@ -6,7 +6,8 @@ using GlobaleDefinitionen;
 
 namespace Implementationen
 {
-    /// <summary>Laedt die Standardwerte (stand) des Mandanten fuer einen Filter; mit einem Objekt fuehrt es danach die SubTasks aus,
+    /// <summary>Laedt die Standardwerte (stand) des Mandanten fuer einen Filter, nur die des Benutzers (stand_editor =
+    /// ServerParameter.Editor) und die fuer alle (Konstanten.DefaultEditor); mit einem Objekt fuehrt es danach die SubTasks aus,
     /// die Werte der Benutzer (hoeherer stand_editor) nach denen fuer alle.</summary>
     public class StandardwerteLaden<T> : IStandardwerteLaden<T>
     {
@@ -26,7 +27,13 @@ namespace Implementationen
 
         public ObservableCollection<Standardwert> LadeStandardwerte(ServerParameter parameter, IList<Filterkriterium> filterkriterien)
         {
-            return _Mapper.HoleAlleFuerFilter(parameter, filterkriterien);
+            var filter = new List<Filterkriterium>
+            {
+                new Filterkriterium { Filtertyp = Filtertyp.Und, FilterListe = (filterkriterien ?? new List<Filterkriterium>()).ToList() },
+                Filterkriterium.FilterkriteriumFuer<Standardwert>(Filtertyp.Und, Operator.SelectIn, s => s.stand_editor,
+                    string.Format("{0},{1}", Konstanten.DefaultEditor, parameter.Editor))
+            };
+            return _Mapper.HoleAlleFuerFilter(parameter, filter);
         }
 
         public void LadeStandardwerte(ServerParameter parameter, IList<Filterkriterium> filterkriterien, T objekt, string controlKonstante)
