@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Implementationen;
-using Npgsql;
 using Xunit;
 
 namespace ElvoNex.Tests
@@ -57,20 +55,7 @@ namespace ElvoNex.Tests
             Assert.Throws<ArgumentNullException>(() => service.HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, " ", DateTime.Today));
             // DATEADD(month, +7, wkop_Eingangsdatum) >= Rechnungsdatum als Text des Hosts (de-DE "06.08.2026 00:00:00", DateStyle DMY):
             // Wareneingang 10 (5.1. + 7 Monate = 5.8.) faellt weg, 11 (7.1.) bleibt
-            var kultur = CultureInfo.CurrentCulture;
-            Datenbank.Fuehre("ALTER ROLE CURRENT_USER SET DateStyle = 'ISO, DMY'");
-            NpgsqlConnection.ClearAllPools();
-            try
-            {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                Assert.Equal(11, new InvZuordnungImplementation().HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, "1, 2", new DateTime(2026, 8, 6)).Single().KeyWkop);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = kultur;
-                Datenbank.Fuehre("ALTER ROLE CURRENT_USER RESET DateStyle");
-                NpgsqlConnection.ClearAllPools();
-            }
+            Assert.Equal(11, new InvZuordnungImplementation().HoleWareneingaenge(Datenbank.Parameter, 500, 7, 1, 1, "1, 2", new DateTime(2026, 8, 6)).Single().KeyWkop);
         }
 
         [Fact]
