@@ -21,7 +21,7 @@ namespace ElvoNex.Datenzugriff
 
         protected IDbZugriff _DbZugriff;
         protected ServerParameter _ServerParameter;
-        protected string _SqlSelectAlle;
+        private string _SqlSelectAlleDefiniert;
         protected readonly string _Tabelle;
         private readonly List<PropertyInfo> _Spalten;
         private readonly PropertyInfo _Schluessel;
@@ -44,6 +44,13 @@ namespace ElvoNex.Datenzugriff
         }
 
         public FehlerObjekt AktuelleFehlermeldungen { get; set; }
+
+        /// <summary>Das Select des Mappers; vor seiner ersten Verwendung definiert _DefiniereGenerierteSqlStatements die Statements.</summary>
+        protected string _SqlSelectAlle
+        {
+            get { if (_SqlSelectAlleDefiniert == null) { _DefiniereGenerierteSqlStatements(); } return _SqlSelectAlleDefiniert; }
+            set { _SqlSelectAlleDefiniert = value; }
+        }
 
         protected IDbZugriff DbZugriff
         {

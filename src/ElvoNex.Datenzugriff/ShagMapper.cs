@@ -2,7 +2,10 @@ using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
-    public class ShagMapper : DatenMapper<Shag>, IShagMapper
+    public class ShagMapper : FachschluesselDatenMapper<Shag>, IShagMapper
     {
+        public ShagMapper() : base(false, "shag_mandant", "shag_key_agru")
+        {
+        }
     }
 }

@@ -162,5 +162,25 @@ namespace ElvoNex.Tests
             Assert.Null(dienst.HoleShopDatenFuer(Datenbank.Parameter, 7).Artikel);
             Assert.Equal("Es ist kein Artikel vorhanden.", dienst.Speichere(Datenbank.Parameter, new ShopDaten()).ToString());
         }
+
+        [Fact]
+        public void UeberWcfWerdenShopTextUndBildGeaendertUndEineKopieErsetztDenText()
+        {
+            Datenbank.Fuehre(@"INSERT INTO dbo.agru (agru_mandant, agru_key_agru) VALUES (1, 5), (1, 6); INSERT INTO dbo.shag VALUES (1, 5, 'Weiches Leder'), (1, 6, 'Alter Text');
+                INSERT INTO dbo.shbi (shbi_mandant, shbi_key_agru, shbi_key_aaus, shbi_bildnr, shbi_bildname) VALUES (1, 5, 1, 1, 'a.jpg'), (1, 5, 1, 2, 'b.jpg')");
+            var dienst = Dienste.Kanal<IShopDatenService>("ShopDatenImplementation");
+
+            var text = dienst.HoleShopDatenFuer(Datenbank.Parameter, 5).Artikel;
+            text.shag_memo = "Glattleder";
+            text.Status = ElementStatus.Geaendert;
+            Assert.False(dienst.Speichere(Datenbank.Parameter, new ShopDaten { Artikel = text }).HatFehler());
+            Assert.Equal("Glattleder", dienst.HoleShopDatenFuer(Datenbank.Parameter, 5).Artikel.shag_memo);
+            Assert.False(dienst.KopierenFuer(Datenbank.Parameter, 5, 6).HatFehler());
+            Assert.Equal("Glattleder", dienst.HoleShopDatenFuer(Datenbank.Parameter, 6).Artikel.shag_memo);
+
+            var bild = new Shbi { shbi_mandant = 1, shbi_key_agru = 5, shbi_key_aaus = 1, shbi_bildnr = 2, shbi_bildname = "c.jpg", Status = ElementStatus.Geaendert };
+            Assert.False(Dienste.Kanal<IShbiService>("ShbiImplementation").Speichere(Datenbank.Parameter, bild).HatFehler());
+            Assert.Equal("a.jpg c.jpg", Datenbank.Skalar("SELECT string_agg(shbi_bildname, ' ' ORDER BY shbi_bildnr) FROM dbo.shbi"));
+        }
     }
 }

@@ -82,6 +82,26 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void DerSchaufensterExportLaeuftFuerBeideShopartenBisZumSelect()
+        {
+            var transfer = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "elvonex-sfx-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option IN (5002, 9400, 5301); DELETE FROM dbo.mans; DELETE FROM dbo.shop; DELETE FROM dbo.shar");
+            Datenbank.Fuehre($"INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 5002, '{transfer}'), (1, 9400, '1'), (1, 5301, '1')");
+            Datenbank.Fuehre("INSERT INTO dbo.mans (mans_mandant, mans_ilnummer) VALUES (1, '4012345000009'); INSERT INTO dbo.shar VALUES (1, 'Schuhe.de'), (2, 'ElvoNexSF'); INSERT INTO dbo.shop VALUES (1, 11, 1), (1, 12, 2)");
+            var konsole = System.Console.Error;
+            foreach (var task in new[] { "ARTMAN_SCHAUFENSTER_EXPORT", "ARTMAN_ELVONEX_SCHAUFENSTER_EXPORT" })
+            {
+                var log = new StringWriter();
+                System.Console.SetError(log);
+                try { Assert.Equal(0, Program.FuehreTaskAus(task)); } finally { System.Console.SetError(konsole); }
+                // Der SELECT des Exports ist T-SQL (#tmp-Tabellen): PostgreSQL stoppt dort mit einem Syntaxfehler (42601).
+                Assert.Contains("42601", log.ToString());
+                Assert.DoesNotContain("NullReferenceException", log.ToString());
+            }
+            Directory.Delete(transfer, true);
+        }
+
+        [Fact]
         public void DieFabrikErzeugtDenEpTaskUndJeNachOption5010DenMapper()
         {
             Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option IN (5010, 5064)");

@@ -2,10 +2,12 @@ using System;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Artikelverwaltung.ElektronischePreise;
 using ElvoNex.Implementationen.Artikelverwaltung.ExportManuelleArtikel;
+using ElvoNex.Implementationen.Artikelverwaltung.Schaufenster;
 using ElvoNex.Implementationen.Buchungen;
 using ElvoNex.Resourcen;
 using GlobaleDefinitionen;
 using Implementationen;
+using Implementationen.Artikelverwaltung;
 using Implementationen.Schaufenster;
 
 namespace ElvoNex.Implementationen.Artikelverwaltung
@@ -48,6 +50,12 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                     break;
                 case Tasks.ARTMAN_SCHAUFENSTER_IMPORT:
                     ergebnis = new SchaufensterArtikelImportTaskAusfuehrer() as T;
+                    break;
+                case Tasks.ARTMAN_SCHAUFENSTER_EXPORT:
+                    ergebnis = new SchaufensterArtikelExportTaskAusfuehrer(new SchaufensterArtikelExportierer()) as T;
+                    break;
+                case Tasks.ARTMAN_ELVONEX_SCHAUFENSTER_EXPORT:
+                    ergebnis = new SchaufensterArtikelExportTaskAusfuehrer(new ElvoNexSchaufensterArtikelExportierer()) as T;
                     break;
             }
 
