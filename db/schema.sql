@@ -30,14 +30,14 @@ CREATE TABLE dbo.impr (
     impr_xml        text
 );
 
--- import/export protocol (ImexprImplementation.HoleAnzahl, HoleAeltesteDatum)
-CREATE TABLE dbo.imexpr (
-    imexpr_key_imexpr serial PRIMARY KEY,
-    imexpr_type       smallint,
-    imexpr_status     varchar(20),
-    imexpr_datum      timestamp,
-    imexpr_bearbeitet smallint NOT NULL DEFAULT 0
-);
+-- import/export protocol (ImexprImplementation.HoleAnzahl, HoleAeltesteDatum): the view over the message log impr
+CREATE VIEW dbo.imexpr AS
+SELECT impr_key_impr   AS imexpr_key_imexpr,
+       impr_type       AS imexpr_type,
+       impr_status     AS imexpr_status,
+       impr_datum      AS imexpr_datum,
+       impr_bearbeitet AS imexpr_bearbeitet
+  FROM dbo.impr;
 
 -- picture folder per dealer (BrilImplementation.SpeicherePfadFuer)
 CREATE TABLE dbo.bril (
@@ -621,7 +621,8 @@ CREATE TABLE dbo.aetg (
 );
 
 -- kz: stock bookings of an article variant (Bestandsart B stock, D dispo; Buchart 1 goods receipt, 2 order, 9 sale, 16 return).
--- Sales are booked with a negative quantity. KennzahlenWerteBkorMapper, KennzahlenWerteZeitraumMapper, ArtikelBebuchtErmittler
+-- Sales are booked with a negative quantity. KennzahlenWerteBkorMapper, KennzahlenWerteZeitraumMapper, ArtikelBebuchtErmittler;
+-- supplier and size run of the booking, which a change of the article rewrites (AenderungsAusfuehrer)
 CREATE TABLE dbo.bkor (
     bkor_key_bkor      serial PRIMARY KEY,
     bkor_mandant       smallint NOT NULL,
@@ -634,7 +635,9 @@ CREATE TABLE dbo.bkor (
     bkor_ek_brutto     numeric(12, 2) NOT NULL DEFAULT 0,
     bkor_vk_ist_netto  numeric(12, 2) NOT NULL DEFAULT 0,
     bkor_vk_ist_brutto numeric(12, 2) NOT NULL DEFAULT 0,
-    bkor_datum         timestamp NOT NULL
+    bkor_datum         timestamp NOT NULL,
+    bkor_key_lief      integer,
+    bkor_gg            varchar(10)
 );
 
 -- kz: order positions per article variant with their delivery date (BparMapper)

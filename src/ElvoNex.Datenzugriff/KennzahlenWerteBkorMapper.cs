@@ -6,7 +6,7 @@ namespace ElvoNex.Datenzugriff
     /// <summary>
     /// Summen der Bestandsbuchungen (bkor) eines Artikels fuer eine Auswertung: die Filter (KennzahlenAuswertungBkorFilterFabrik)
     /// waehlen die Buchungen, das Ergebnis ist eine Summenzeile, fuer Retourenquote und VerkaufUndRetourenMenge eine je Buchungsart.
-    /// Verkaeufe (Buchart 9) stehen mit negativer Menge in bkor, Retouren (16) mit positiver.
+    /// Verkaeufe (Buchart 9) stehen mit negativer Menge in bkor, Retouren (16) mit positiver; der Umsatz (UmsWaehr) ist die verkaufte Menge.
     /// </summary>
     public class KennzahlenWerteBkorMapper : DatenMapper<KennzahlenWerteBkor>, IKennzahlenWerteBkorMapper
     {
@@ -31,6 +31,7 @@ namespace ElvoNex.Datenzugriff
             foreach (var wert in werte)
             {
                 wert.Bestandsart = bkorWert;
+                wert.Menge = bkorWert == BkorWerte.UmsWaehr ? -wert.Menge : wert.Menge;
             }
             return werte;
         }

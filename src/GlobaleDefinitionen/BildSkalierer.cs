@@ -11,6 +11,16 @@ namespace GlobaleDefinitionen
     {
         public Image VerkleinereBild(string dateinameMitPfad, int maximaleBreite, int maximaleHoehe, long maximaleDateiGroesse)
         {
+            return Image.FromStream(new MemoryStream(_Verkleinere(dateinameMitPfad, maximaleBreite, maximaleHoehe, maximaleDateiGroesse)));
+        }
+
+        public void VerkleinereUndSpeichereBild(string dateinameMitPfad, int maximaleBreite, int maximaleHoehe, long maximaleDateiGroesse)
+        {
+            File.WriteAllBytes(DateiBasisOperationen.Pfad(dateinameMitPfad), _Verkleinere(dateinameMitPfad, maximaleBreite, maximaleHoehe, maximaleDateiGroesse));
+        }
+
+        private static byte[] _Verkleinere(string dateinameMitPfad, int maximaleBreite, int maximaleHoehe, long maximaleDateiGroesse)
+        {
             using (var original = Image.FromFile(DateiBasisOperationen.Pfad(dateinameMitPfad)))
             {
                 var faktor = Math.Min(1.0, Math.Min((double)maximaleBreite / original.Width, (double)maximaleHoehe / original.Height));
@@ -18,21 +28,9 @@ namespace GlobaleDefinitionen
                 var hoehe = Math.Max(1, (int)(original.Height * faktor));
                 using (var bild = new Bitmap(original, breite, hoehe))
                 {
-                    return Image.FromStream(new MemoryStream(_AlsJpeg(bild, maximaleDateiGroesse)));
+                    return _AlsJpeg(bild, maximaleDateiGroesse);
                 }
             }
-        }
-
-        public void VerkleinereUndSpeichereBild(string dateinameMitPfad, int maximaleBreite, int maximaleHoehe, long maximaleDateiGroesse)
-        {
-            byte[] inhalt;
-            using (var bild = VerkleinereBild(dateinameMitPfad, maximaleBreite, maximaleHoehe, maximaleDateiGroesse))
-            using (var strom = new MemoryStream())
-            {
-                bild.Save(strom, ImageFormat.Jpeg);
-                inhalt = strom.ToArray();
-            }
-            File.WriteAllBytes(DateiBasisOperationen.Pfad(dateinameMitPfad), inhalt);
         }
 
         private static byte[] _AlsJpeg(Image bild, long maximaleDateiGroesse)

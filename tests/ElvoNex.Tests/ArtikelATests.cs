@@ -65,7 +65,7 @@ namespace ElvoNex.Tests
         public void BestandsbuchungenUndMinMaxGroessen()
         {
             Datenbank.Fuehre(@"DELETE FROM dbo.bkor; DELETE FROM dbo.grps;
-                INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 10, 1, 'L', 1, now());
+                INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 10, 1, 'B', 1, now()), (1, 10, 2, 'D', 2, now());
                 INSERT INTO dbo.grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse) VALUES (1, 'D', 1, '36'), (1, 'D', 2, '37'), (1, 'D', 3, '38'), (2, 'D', 3, 'X')");
             var mengen = new MengenPruefer();
             mengen.Initialisiere(DatenzugriffFabrik.ErzeugeDbZugriff());
@@ -135,7 +135,7 @@ namespace ElvoNex.Tests
             Assert.Equal("D", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 2"));
 
             // Mit Bestandsbuchungen darf der Groessengang nicht geaendert werden, eine reine Bezeichnung schon.
-            Datenbank.Fuehre(@"INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 20, 1, 'L', 1, now());
+            Datenbank.Fuehre(@"INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 20, 1, 'B', 1, now());
                 UPDATE dbo.brie SET brie_gg = 'D'");
             artikel = _BearbeiteterArtikel(ermittler);
             bucher.LadeOriginalartikel(P, artikel);
@@ -145,6 +145,62 @@ namespace ElvoNex.Tests
             artikel.Grunddaten.agru_anr = "A20N";
             Assert.False(bucher.Buche(P, artikel).HatFehler());
             Assert.Equal("A20N", Datenbank.Skalar("SELECT brie_anr FROM dbo.brie WHERE brie_key_brie = 1"));
+        }
+
+        [Fact]
+        public void LieferantenwechselSchreibtDieDispositionenUmUndDruckWieVerlangt()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.ambm; DELETE FROM dbo.bkor; DELETE FROM dbo.brie; DELETE FROM dbo.abes; DELETE FROM dbo.drjo;
+                DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200);
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_gg, agru_key_lief) VALUES (1, 20, 'A20', 'D', 5);
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus) VALUES (1, 20, 1);
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand) VALUES (1, 2, 20, 1, 3, 4);
+                INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum, bkor_key_lief) VALUES
+                    (1, 20, 1, 'D', 2, now() - interval '1 year', 5), (1, 20, 1, 'D', 2, now(), 5), (1, 20, 2, 'B', 1, now(), 5)");
+            var dienst = Dienste.Kanal<IArtikelService>("ArtikeldatenImplementation");
+            var filter = new List<Filterkriterium> { new Filterkriterium { Filtertyp = Filtertyp.Default, Operator = Operator.Gleich, Tabellenfeld = "agru_key_agru", Wert = 20 } };
+            var artikel = dienst.HoleAlleFuerFilter(P, filter).Single();
+            artikel.Status = artikel.Grunddaten.Status = ElementStatus.Geaendert;
+            artikel.Grunddaten.agru_key_lief = 6;
+            dienst.SpeichereArtikel(P, artikel);
+            Assert.Equal("1:6,1:6,2:5", Datenbank.Skalar("SELECT string_agg(bkor_key_aaus || ':' || bkor_key_lief, ',' ORDER BY bkor_key_aaus, bkor_key_lief) FROM dbo.bkor"));
+
+            artikel.Grunddaten.agru_libez = "Neu";
+            artikel.AenderungsInfo = new AenderungsInfo { Etiketten = true, Karteikarten = true };
+            dienst.SpeichereArtikel(P, artikel);
+            Assert.Equal("E2/3:4.000,K0/0:1.000", Datenbank.Skalar("SELECT string_agg(drjo_art || drjo_key_fili || '/' || drjo_pos_ref || ':' || drjo_menge, ',' ORDER BY drjo_art) FROM dbo.drjo WHERE drjo_key_agru = 20"));
+        }
+
+        [Fact]
+        public void NeuerArtikelSpeichertSeinBildHoechstens50KbGross()
+        {
+            var ordner = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "art-bild-" + System.Guid.NewGuid().ToString("N")) + System.IO.Path.DirectorySeparatorChar;
+            System.IO.Directory.CreateDirectory(ordner);
+            Datenbank.Fuehre($@"DELETE FROM dbo.opti; DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200);
+                INSERT INTO dbo.opti VALUES (1, 5001, '', '{ordner}', NULL)");
+            var artikel = Dienste.Kanal<IArtikeldatenStandardwerteService>("ArtikeldatenStandardwerteImplementation").ErzeugeArtikelMitStandardwerten(P, false);
+            var zufall = new System.Random(1);
+            using (var raster = new System.Drawing.Bitmap(160, 120))
+            {
+                for (var x = 0; x < 160; x++)
+                    for (var y = 0; y < 120; y++)
+                        raster.SetPixel(x, y, System.Drawing.Color.FromArgb(zufall.Next(256), zufall.Next(256), zufall.Next(256)));
+                using (var bild = new System.Drawing.Bitmap(raster, 1600, 1200))
+                using (var strom = new System.IO.MemoryStream())
+                {
+                    bild.Save(strom, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    artikel.Ausfuehrung.ArtikelImage = strom.ToArray();
+                }
+            }
+            Dienste.Kanal<IArtikelService>("ArtikeldatenImplementation").SpeichereArtikel(P, artikel);
+            var datei = System.IO.Directory.GetFiles(ordner).Single();
+            using (var gespeichert = System.Drawing.Image.FromFile(datei))
+            {
+                Assert.Equal(640, gespeichert.Width);
+            }
+            Assert.InRange(new System.IO.FileInfo(datei).Length, 1, 50 * 1024);
+            System.IO.Directory.Delete(ordner, true);
+            Datenbank.Fuehre("DELETE FROM dbo.opti");
         }
 
         [Fact]

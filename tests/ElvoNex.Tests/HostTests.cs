@@ -45,8 +45,8 @@ namespace ElvoNex.Tests
             var test = new ChannelFactory<ITestImplementation>(binding, "http://127.0.0.1:" + port + "/TestImplementation").CreateChannel();
             Assert.Equal(5, test.Addiere(2, 3));
 
-            Datenbank.Fuehre("DELETE FROM dbo.imexpr");
-            Datenbank.Fuehre("INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum) VALUES (3, 'F', '2026-01-02')");
+            Datenbank.Fuehre("DELETE FROM dbo.impr");
+            Datenbank.Fuehre("INSERT INTO dbo.impr (impr_key_impr, impr_type, impr_status, impr_datum, impr_bearbeitet) VALUES (1, 3, 'F', '2026-01-02', 0)");
             var imexpr = new ChannelFactory<IImexprService>(binding, "http://127.0.0.1:" + port + "/ImexprImplementation").CreateChannel();
             Assert.Equal(new System.DateTime(2026, 1, 2), imexpr.HoleAeltesteDatum(Datenbank.Parameter));
             Assert.Equal(1, imexpr.HoleAnzahl(Datenbank.Parameter).Single().imexpr_anzahl);

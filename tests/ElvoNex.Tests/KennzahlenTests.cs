@@ -23,13 +23,13 @@ namespace ElvoNex.Tests
 DELETE FROM dbo.bkor; DELETE FROM dbo.bpar; DELETE FROM dbo.rvwp; DELETE FROM dbo.aein; DELETE FROM dbo.pmap; DELETE FROM dbo.pmak;
 DELETE FROM dbo.aaus; DELETE FROM dbo.opti;
 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_war_eing_dat) VALUES (1, 100, 1, '2024-04-01');
-INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_menge, bkor_ek_netto, bkor_ek_brutto, bkor_datum) VALUES
- (1, 100, 1, 'B', 9, -4,  80,   0, '2024-05-14 10:00'),
- (1, 100, 1, 'B', 9, -1,  20,   0, '2024-05-10 10:00'),
- (1, 100, 1, 'B', 16, 1, -20,   0, '2024-05-12 10:00'),
- (1, 100, 1, 'B', 1, 10, 200, 250, '2024-04-01 08:00'),
- (1, 100, 1, 'D', 2,  5,   0,   0, '2024-05-01 08:00'),
- (2, 100, 1, 'B', 9, -7,   0,   0, '2024-05-14 10:00');
+INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_menge, bkor_ek_netto, bkor_ek_brutto, bkor_vk_ist_netto, bkor_vk_ist_brutto, bkor_datum) VALUES
+ (1, 100, 1, 'B', 9, -4,  80,   0, 160, 190, '2024-05-14 10:00'),
+ (1, 100, 1, 'B', 9, -1,  20,   0,  40,  48, '2024-05-10 10:00'),
+ (1, 100, 1, 'B', 16, 1, -20,   0, -40, -48, '2024-05-12 10:00'),
+ (1, 100, 1, 'B', 1, 10, 200, 250,   0,   0, '2024-04-01 08:00'),
+ (1, 100, 1, 'D', 2,  5,   0,   0,   0,   0, '2024-05-01 08:00'),
+ (2, 100, 1, 'B', 9, -7,   0,   0,   0,   0, '2024-05-14 10:00');
 INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_liefzeit, bpar_fs_anzahl) VALUES
  (1, 1, 1, 100, 1, '2024-06-01', 0), (1, 1, 2, 100, 1, '2024-06-10', 3), (1, 2, 1, 100, 1, '2024-04-01', 3);
 INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES
@@ -41,7 +41,8 @@ INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES
  ('Kennzahlen', 'ONLINERETOURENQUOTE', true), ('Kennzahlen', 'TURNOVERRATE', true), ('Kennzahlen', 'DECKUNGSBEITRAG', true),
  ('Kennzahlen', 'NAECHSTERLIEFERTERMIN', true), ('Kennzahlen', 'LETZTERWARENEINGANG', true), ('Kennzahlen', 'RETOURENMENGE', true),
  ('Kennzahlen', 'LETZTESPROMOTIONDATUM', true), ('Kennzahlen', '7TAGE', true), ('Kennzahlen', '12MONATE', true),
- ('Kennzahlen', '8WOCHEN', true), ('Kennzahlen', 'PROFIT', true), ('Kennzahlen', 'ABVERKAUFSQUOTE', false);");
+ ('Kennzahlen', '8WOCHEN', true), ('Kennzahlen', 'PROFIT', true), ('Kennzahlen', 'ABVERKAUFSQUOTE', true), ('Kennzahlen', 'PROFITVALUE', true),
+ ('Kennzahlen', 'PROFITABILITY', true), ('Kennzahlen', 'LETZTESVERKAUFSDATUM', true), ('Kennzahlen', 'LETZTESBESTELLDATUM', true);");
         }
 
         public void Dispose()
@@ -53,12 +54,17 @@ INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES
         [Fact]
         public void ErmittleFuerTraegtDieSichtbarenKennzahlenEin()
         {
-            var k = new ArtikelKennzahlenErmittler().ErmittleFuer(Datenbank.Parameter, 100, 1);
+            var k = Dienste.Kanal<IArtikelKennzahlenErmittler>("ArtikelKennzahlenErmittler").ErmittleFuer(Datenbank.Parameter, 100, 1);
 
             Assert.Equal(20.00m, k.Kennzahlen_Retourenquote);
             Assert.Equal(0.16m, k.Kennzahlen_Tor);
-            Assert.Equal(0m, k.Kennzahlen_Deckungsbeitrag);
-            Assert.Equal(0m, k.Kennzahlen_Abverkaufsquote);
+            Assert.Equal(35.71m, k.Kennzahlen_Deckungsbeitrag); // (VK 200 - EK 100 der Verkaeufe) / EK 280 des Bestands
+            Assert.Equal(40.00m, k.Kennzahlen_Abverkaufsquote); // 4 verkauft (5 - 1 Retoure) / (4 + 6 Bestand)
+            Assert.Equal(42.11m, k.Kennzahlen_Profit); // (VK netto 160 - EK 80) / VK brutto 190 nach Retoure
+            Assert.Equal(80.00m, k.Kennzahlen_ProfitValue);
+            Assert.Equal(20.00m, k.Kennzahlen_Profitability);
+            Assert.Equal(new DateTime(2024, 5, 14, 10, 0, 0), k.Kennzahlen_LetzterVerkauf);
+            Assert.Equal(new DateTime(2024, 5, 1, 8, 0, 0), k.Kennzahlen_LetzteBestellung);
             Assert.Equal(new DateTime(2024, 6, 1), k.Kennzahlen_NaechsterLiefertermin);
             Assert.Equal(new DateTime(2024, 6, 10), k.Kennzahlen_NaechsteVerteilung);
             Assert.Equal(new DateTime(2024, 4, 1), k.Kennzahlen_LetzterWareneingang);

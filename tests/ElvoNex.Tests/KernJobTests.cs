@@ -126,12 +126,16 @@ namespace ElvoNex.Tests
         [Fact]
         public void ImexprZaehltDieUnbearbeitetenMeldungen()
         {
-            Datenbank.Fuehre("DELETE FROM dbo.imexpr");
-            var dienst = new ImexprImplementation();
+            Datenbank.Fuehre("DELETE FROM dbo.impr");
+            var dienst = Dienste.Kanal<IImexprService>("ImexprImplementation");
             Assert.Null(dienst.HoleAeltesteDatum(Datenbank.Parameter));
 
-            Datenbank.Fuehre(@"INSERT INTO dbo.imexpr (imexpr_type, imexpr_status, imexpr_datum, imexpr_bearbeitet) VALUES
-                (1, 'F', '2026-02-01', 0), (1, 'F', '2026-02-03', 0), (2, 'OK', '2026-02-02', 0), (1, 'F', '2025-01-01', 1)");
+            // Die Meldungen, die ImprImplementation in impr schreibt, zaehlt die Sicht imexpr.
+            var meldungen = Dienste.Kanal<IImprService>("ImprImplementation");
+            foreach (var (type, status, datum, bearbeitet) in new[] { (1, "F", new DateTime(2026, 2, 1), 0), (1, "F", new DateTime(2026, 2, 3), 0), (2, "OK", new DateTime(2026, 2, 2), 0), (1, "F", new DateTime(2025, 1, 1), 1) })
+            {
+                Assert.False(meldungen.SpeicherMeldung(Datenbank.Parameter, 5, 2, (byte)type, status, "17", "kabo", "", 1, datum, (byte)bearbeitet, "").HatFehler());
+            }
 
             var anzahl = dienst.HoleAnzahl(Datenbank.Parameter);
             Assert.Equal(new[] { "1F2", "2OK1" }, anzahl.Select(x => x.imexpr_type + x.imexpr_status + x.imexpr_anzahl));

@@ -18,13 +18,22 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 case BkorWerte.Lager:
                 case BkorWerte.Bestellt:
                 case BkorWerte.Retourenquote:
+                case BkorWerte.VkBestand:
+                case BkorWerte.LagerwertZugangAG:
+                case BkorWerte.LagerwertZugangBemerkung:
                     return _ErstelleBestandFilter();
                 case BkorWerte.VerkaufUndRetourenMenge:
                 case BkorWerte.Dispo:
+                case BkorWerte.UmsWaehr:
+                case BkorWerte.LagerwertBilanzierung:
                     return _ErstelleUmsatzFilter();
                 case BkorWerte.VerkaufEkWert:
+                case BkorWerte.EkVerkauf:
+                case BkorWerte.LagerwertVerkauf:
+                case BkorWerte.LetzterVerkauf:
                     return _ErstelleVerkaufsFilter();
                 case BkorWerte.Verfuegbar:
+                case BkorWerte.LetzterDispo:
                     return _ErstelleBestellFilter();
                 default:
                     throw new ArgumentOutOfRangeException("bkorwert");
