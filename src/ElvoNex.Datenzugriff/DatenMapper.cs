@@ -48,7 +48,14 @@ namespace ElvoNex.Datenzugriff
         /// <summary>Das Select des Mappers; vor seiner ersten Verwendung definiert _DefiniereGenerierteSqlStatements die Statements.</summary>
         protected string _SqlSelectAlle
         {
-            get { if (_SqlSelectAlleDefiniert == null) { _DefiniereGenerierteSqlStatements(); } return _SqlSelectAlleDefiniert; }
+            get
+            {
+                if (_SqlSelectAlleDefiniert == null)
+                {
+                    _DefiniereGenerierteSqlStatements();
+                }
+                return _SqlSelectAlleDefiniert;
+            }
             set { _SqlSelectAlleDefiniert = value; }
         }
 
