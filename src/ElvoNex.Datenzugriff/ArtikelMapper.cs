@@ -82,7 +82,7 @@ SELECT agru.*, aaus.*
             var ausfuehrung = _AausMapper.ErzeugeDatenObjektAus(datensatz);
             grunddaten.Status = ElementStatus.Unveraendert;
             ausfuehrung.Status = ElementStatus.Unveraendert;
-            return new Artikeldaten { Grunddaten = grunddaten, Ausfuehrung = ausfuehrung };
+            return new Artikeldaten { Grunddaten = grunddaten, Ausfuehrung = ausfuehrung, Kennzahlen = new ArtikeldatenKennzahlen() };
         }
 
         /// <summary>Grunddaten und Ausfuehrung je nach ihrem eigenen Status, auf der Verbindung dieses Mappers; ist der Artikel als Ganzes

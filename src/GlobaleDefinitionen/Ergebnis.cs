@@ -101,14 +101,15 @@ namespace GlobaleDefinitionen
             return new Ergebnis<T> { Fehler = fehler ?? new FehlerObjekt(), Inhalt = inhalt, Status = ErgebnisStatusEnum.Fehlschlag };
         }
 
-        public static new Ergebnis<T> Fehlschlag(string fehlermeldung, string details = null)
+        /// <summary>Eine Meldung und der Inhalt, den der Vorgang trotzdem liefert (Ergebnis&lt;string&gt;.Fehlschlag(meldung, platzhalter)).</summary>
+        public static Ergebnis<T> Fehlschlag(string fehlermeldung, T inhalt = default(T))
         {
-            return Fehlschlag(new FehlerObjekt(fehlermeldung, details));
+            return Fehlschlag(new FehlerObjekt(fehlermeldung), inhalt);
         }
 
         public static new Ergebnis<T> Fehlschlag(Exception exception)
         {
-            return Fehlschlag(exception.Message, exception.ToString());
+            return Fehlschlag(new FehlerObjekt(exception.Message, exception.ToString()));
         }
 
         public static new Ergebnis<T> UnerwarteterFehler(string fehlermeldung)

@@ -31,5 +31,29 @@ namespace GlobaleDefinitionen
 
         [OperationContract]
         IList<Mapl> HoleAktiveMarktplaetzeFuerDieArtikel(ServerParameter parameter, string kontext, string spaltenDefinition, IList<int> keyAgruListe);
+
+        [OperationContract]
+        FehlerObjekt SpeichereArtikelUndAktualisierePreiseDerBestellpositionen(ServerParameter parameter, Artikel element, IList<OffeneArtikelAuftragsPosition> offeneAuftragsPositionen);
+
+        [OperationContract(Name = "SpeichereMitOffenenAuftragsPositionen")]
+        FehlerObjekt Speichere(ServerParameter parameter, Artikel element, IList<OffeneArtikelAuftragsPosition> offeneAuftragsPositionen);
+
+        [OperationContract]
+        FehlerObjekt SpeichereArtikelUndAendereungen(ServerParameter parameter, Artikel element);
+
+        [OperationContract]
+        string HoleZuletztBearbeitetenArtikel(ServerParameter parameter);
+
+        [OperationContract]
+        int KopiereArtikel(ServerParameter parameter, Artikeldaten artikeldaten);
+
+        [OperationContract]
+        int KopiereArtikelMitDispos(ServerParameter parameter, Artikeldaten artikeldaten, DispoInfo dispoInfo);
+
+        [OperationContract]
+        FehlerObjekt LoescheArtikel(ServerParameter parameter, int agruKeyAgru);
+
+        [OperationContract]
+        IList<DateTime> HoleAlleDatumswerteVonZukuenftigenPreisen(ServerParameter serverparameter, int keyAgru, byte keyAaus);
     }
 }

@@ -71,6 +71,24 @@ namespace Implementationen
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
+        public virtual FehlerObjekt Speichere(ServerParameter parameter, Artikel element, IList<OffeneArtikelAuftragsPosition> offeneAuftragsPositionen)
+        {
+            throw new NotImplementedException();
+        }
+
+        [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
+        public virtual FehlerObjekt SpeichereArtikelUndAendereungen(ServerParameter parameter, Artikel element)
+        {
+            throw new NotImplementedException();
+        }
+
+        [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
+        public virtual IList<DateTime> HoleAlleDatumswerteVonZukuenftigenPreisen(ServerParameter serverparameter, int keyAgru, byte keyAaus)
+        {
+            throw new NotImplementedException();
+        }
+
+        [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
         public virtual string HoleZuletztBearbeitetenArtikel(ServerParameter parameter)
         {
             throw new NotImplementedException();

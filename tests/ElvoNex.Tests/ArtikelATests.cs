@@ -204,6 +204,7 @@ namespace ElvoNex.Tests
         public void NeuerArtikelMitStandardwerten()
         {
             Datenbank.Fuehre(@"DELETE FROM dbo.farb; DELETE FROM dbo.sais; DELETE FROM dbo.jzkz; DELETE FROM dbo.risi; DELETE FROM dbo.opti; DELETE FROM dbo.mapl;
+                DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.ambm;
                 DELETE FROM dbo.arau; INSERT INTO dbo.arau VALUES (1, 1, 201), (1, 2, 200), (1, 3, 200);
                 INSERT INTO dbo.farb (farb_mandant, farb_farbe, farb_bez, farb_standard) VALUES (1, 'SW', 'schwarz', true), (1, 'RT', 'rot', false);
                 INSERT INTO dbo.sais (sais_mandant, sais_key_saison, sais_saison, sais_bez, sais_jzkz, sais_von) VALUES (1, 4, 26, 'Sommer 26', 2, CURRENT_DATE - 10), (1, 5, 27, 'Winter 26', 3, CURRENT_DATE + 10);
@@ -225,6 +226,14 @@ namespace ElvoNex.Tests
             Assert.Equal(1, neu.Ausfuehrung.aaus_key_aaus);
             Assert.False(string.IsNullOrEmpty(neu.Grunddaten.agru_anr));
             Assert.Equal(new[] { true, false }, neu.Marktplaetze.OrderBy(x => x.mapl_key_mapl).Select(x => x.mapl_aktiv));
+
+            // Gespeichert ueber den Vertrag, gehoert der neue Artikel mit Ausfuehrung und Attributen dem Mandanten des Aufrufs.
+            var vertrag = Dienste.Kanal<IArtikelService>("ArtikeldatenImplementation");
+            neu.Grunddaten.agru_gg = "D";
+            vertrag.SpeichereArtikel(P, neu);
+            var gelesen = vertrag.HoleAlleFuerFilter(P, new List<Filterkriterium>()).Single();
+            Assert.Equal(neu.Grunddaten.agru_anr, gelesen.Grunddaten.agru_anr);
+            Assert.Equal(1, gelesen.Attribute.attr_mandant);
 
             // Vorhandene Werte bleiben; ohne Standardfarbe bleibt die Farbe leer; gespeicherte Attribute bleiben
             Datenbank.Fuehre("UPDATE dbo.farb SET farb_standard = false");
@@ -291,10 +300,11 @@ namespace ElvoNex.Tests
                 INSERT INTO dbo.arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_netto) VALUES (1, 30, 1, 0, current_date - 1, 20)");
             var original = (Artikeldaten)dienst.HoleAlleFuerFilter(P, filter).Single();
             original.Artikelpreise = new Artikelpreise { Preise = new PreisPositionImplementation().HoleArtikelpreiseFuer(P, 30, 1) };
-            var kopie = dienst.KopiereArtikel(P, original);
+            var vertrag = Dienste.Kanal<IArtikelService>("ArtikeldatenImplementation");
+            var kopie = vertrag.KopiereArtikel(P, original);
             Assert.NotEqual(0, kopie);
             Assert.Equal("80.00", Datenbank.Skalar("SELECT string_agg(arvk_vk_akt::text, ',') FROM dbo.arvk WHERE arvk_key_agru = " + kopie));
-            Assert.False(dienst.LoescheArtikel(P, kopie).HatFehler());
+            Assert.False(vertrag.LoescheArtikel(P, kopie).HatFehler());
             Assert.Equal(1L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.agru WHERE agru_deldat IS NULL"));
         }
     }

@@ -46,6 +46,15 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void EinFehlenderBestandteilBehaeltSeineLeerzeichenUeberWcf()
+        {
+            // Aufbau mit 16 Stellen: 1-4 Warengruppe, 5 '-', 6-13 Farbe (fehlt im Artikel), 14-16 laufende Nummer
+            Datenbank.Fuehre("DELETE FROM dbo.arau; INSERT INTO dbo.arau SELECT 1, i, CASE WHEN i <= 4 THEN 102 WHEN i = 5 THEN 201 WHEN i <= 13 THEN 1 ELSE 200 END FROM generate_series(1, 16) i");
+            var nummer = Dienste.Kanal<IArtikelnummerVerwalterService>("ArtikelnummerVerwalterImplementation").ErmittleArtikelnummerAus(Datenbank.Parameter, _Artikel(null, null, ElementStatus.Neu), true);
+            Assert.Equal("SH  -        001", nummer);
+        }
+
+        [Fact]
         public void ErmittleArtikelnummerInformationenAusLiestDieTeileZurueck()
         {
             var information = new ArtikelnummerVerwalterImplementation().ErmittleArtikelnummerInformationenAus(Datenbank.Parameter, _Artikel("SH-ROT0005", "ROT"));

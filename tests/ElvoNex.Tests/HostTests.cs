@@ -304,10 +304,14 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.abes; DELETE FROM dbo.ampl;
                 INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_gg, agru_key_lief) VALUES (1, 40, 'A40', 'D', 5);
                 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 40, 1, 'rot');
-                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand) VALUES (1, 1, 40, 1, 1, 6)");
+                INSERT INTO dbo.abes (abes_mandant, abes_key_fili, abes_key_agru, abes_key_aaus, abes_pos_ref, abes_m_bestand) VALUES (1, 1, 40, 1, 1, 6);
+                DELETE FROM dbo.aein; INSERT INTO dbo.aein (aein_kontext, aein_key_aein, aein_istsichtbar) VALUES ('Kennzahlen', '7TAGE', true), ('Kennzahlen', '8WOCHEN', true), ('Kennzahlen', '12MONATE', true);
+                DELETE FROM dbo.bkor; INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_menge, bkor_datum) VALUES (1, 40, 1, 'B', 9, -3, now() - interval '1 day')");
             var filter = new List<Filterkriterium> { new Filterkriterium { Filtertyp = Filtertyp.Default, Operator = Operator.Gleich, Tabellenfeld = "agru_key_agru", Wert = 40 } };
             var avw = Dienste.Kanal<IAvwArtikelService>("AvwArtikelImplementation").HoleAlleFuerFilterUndVorgang(Datenbank.Parameter, filter, BuchungsVorgaenge.Dispo, SichtbareSpaltenArt.Alle).Single();
             Assert.Equal("A40 6", avw.Artikel.Grunddaten.agru_anr + " " + avw.Bestaende.Bestaende.Single().abes_m_bestand.ToString("0"));
+            var kennzahlen = ((Artikeldaten)avw.Artikel).Kennzahlen;
+            Assert.Equal("7 8 12 3", kennzahlen.Kennzahlen7Tage.Count + " " + kennzahlen.Kennzahlen8Wochen.Count + " " + kennzahlen.Kennzahlen12Monate.Count + " " + kennzahlen.Kennzahlen7Tage.Sum(x => x.Vk).ToString("0"));
 
             var daten = new MasDaten { MasArtikelUebersichtListe = new List<MasArtikelUebersicht> { new MasArtikelUebersicht { agru_key_agru = 41, aaus_key_aaus = 1, Status = ElementStatus.Changed } },
                 Feldnamen = new List<string> { "agru_warengrp" }, Info = new ElvoNex.GlobaleDefinitionen.Artikelverwaltung.AenderungsInfo() };

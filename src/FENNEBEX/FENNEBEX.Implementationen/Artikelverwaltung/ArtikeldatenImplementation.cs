@@ -498,7 +498,7 @@ namespace Implementationen
         /// <param name="offeneAuftragsPositionen">Die offenen Auftragspositione, die geupdated werden müssen</param>
         /// <returns>Den FehlerObjekt</returns>
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
-        public FehlerObjekt Speichere(ServerParameter parameter, Artikel element, IList<OffeneArtikelAuftragsPosition> offeneAuftragsPositionen)
+        public override FehlerObjekt Speichere(ServerParameter parameter, Artikel element, IList<OffeneArtikelAuftragsPosition> offeneAuftragsPositionen)
         {
             _OffeneAuftragsPositionen = offeneAuftragsPositionen;
 
@@ -512,7 +512,7 @@ namespace Implementationen
         /// <param name="element">Der Artikel</param>
         /// <returns>der Fehler</returns>
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
-        public FehlerObjekt SpeichereArtikelUndAendereungen(ServerParameter parameter, Artikel element)
+        public override FehlerObjekt SpeichereArtikelUndAendereungen(ServerParameter parameter, Artikel element)
         {
             _PruefeParameterFuerSpeichern(parameter, element);
 
@@ -1321,11 +1321,13 @@ namespace Implementationen
         /// <param name="pos">Die PreisPosition</param>
         private void _SetzeSchluesselFuerPreisPosition(ServerParameter parameter, Artikel element, PreisPosition pos)
         {
+            pos.Ek.arek_mandant = element.Grunddaten.agru_mandant;
             pos.Ek.arek_key_agru = element.Grunddaten.agru_key_agru;
             pos.Ek.arek_key_aaus = element.Ausfuehrung.aaus_key_aaus;
             pos.Ek.arek_editor = parameter.Editor;
             pos.Ek.arek_editdat = DateTime.Now;
 
+            pos.Vk.arvk_mandant = element.Grunddaten.agru_mandant;
             pos.Vk.arvk_key_agru = element.Grunddaten.agru_key_agru;
             pos.Vk.arvk_key_aaus = element.Ausfuehrung.aaus_key_aaus;
             pos.Vk.arvk_editor = parameter.Editor;
@@ -1365,6 +1367,7 @@ namespace Implementationen
                 element.Attribute.Status = ElementStatus.NeuAngelegt;
             }
 
+            element.Attribute.attr_mandant = element.Grunddaten.agru_mandant;
             element.Attribute.attr_key_agru = element.Grunddaten.agru_key_agru;
             element.Attribute.attr_key_aaus = element.Ausfuehrung.aaus_key_aaus;
             element.Attribute.attr_editor = parameter.Editor;
@@ -1438,6 +1441,7 @@ namespace Implementationen
         /// <param name="pos">Die AeanPosition</param>
         private void _SetzeSchluesselFuerAeanPosition(Artikel element, Aean pos)
         {
+            pos.aean_mandant = element.Grunddaten.agru_mandant;
             pos.aean_key_agru = element.Grunddaten.agru_key_agru;
             pos.aean_key_aaus = element.Ausfuehrung.aaus_key_aaus;
             pos.aean_editdat = element.Grunddaten.agru_editdat;
@@ -1478,12 +1482,15 @@ namespace Implementationen
         /// <param name="element">der Artikel</param>
         private void _SetzeSchluesselFuerArtikel(ServerParameter parameter, Artikel element)
         {
+            element.Grunddaten.agru_mandant = parameter.Mandant;
             element.Grunddaten.agru_key_agru = _SchluesselGenerator.ErstelleSchluessel(parameter, GlobaleDefinitionen.Konstanten.TableAgru);
             element.Grunddaten.agru_matchcode = _SchluesselGenerator.ErstelleSchluessel(parameter, GlobaleDefinitionen.Konstanten.TableAgmc);
 
+            element.Ausfuehrung.aaus_mandant = parameter.Mandant;
             element.Ausfuehrung.aaus_key_agru = element.Grunddaten.agru_key_agru;
             element.Ausfuehrung.aaus_key_aaus = _DefaultKeyAaus;
 
+            element.ArtikelMindestBestellMenge.ambm_mandant = parameter.Mandant;
             element.ArtikelMindestBestellMenge.ambm_key_agru = element.Grunddaten.agru_key_agru;
             element.ArtikelMindestBestellMenge.ambm_key_aaus = element.Ausfuehrung.aaus_key_aaus;
         }
@@ -1587,7 +1594,7 @@ namespace Implementationen
         /// <param name="keyAaus">Der Aaus-Key des Artikels</param>
         /// <returns>Eine Liste der DateTime</returns>
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
-        public IList<DateTime> HoleAlleDatumswerteVonZukuenftigenPreisen(ServerParameter serverparameter, int keyAgru, byte keyAaus)
+        public override IList<DateTime> HoleAlleDatumswerteVonZukuenftigenPreisen(ServerParameter serverparameter, int keyAgru, byte keyAaus)
         {
             try
             {
