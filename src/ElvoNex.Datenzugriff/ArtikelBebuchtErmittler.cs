@@ -20,6 +20,12 @@ namespace ElvoNex.Datenzugriff
 
         public bool GibtEsBuchungenFuer(ServerParameter serverParameter, int keyAgru, short keyAaus)
         {
+            return _GibtEsBuchungenFuer(serverParameter, keyAgru, keyAaus, string.Empty);
+        }
+
+        /// <summary>Ob es Buchungen der Ausfuehrung gibt, die auch die Bedingung (" AND …") erfuellen.</summary>
+        protected bool _GibtEsBuchungenFuer(ServerParameter serverParameter, int keyAgru, short keyAaus, string bedingung)
+        {
             if (serverParameter == null)
             {
                 throw new ArgumentNullException("serverParameter");
@@ -27,7 +33,7 @@ namespace ElvoNex.Datenzugriff
             var dbZugriff = _DbZugriff ?? (_DbZugriff = DatenzugriffFabrik.ErzeugeDbZugriff());
             var ergebnis = dbZugriff.HoleSkalar(@"
 SELECT EXISTS (SELECT 1 FROM dbo.bkor WITH (NOLOCK)
-                WHERE bkor_mandant = @Mandant AND bkor_key_agru = @KeyAgru AND bkor_key_aaus = @KeyAaus)",
+                WHERE bkor_mandant = @Mandant AND bkor_key_agru = @KeyAgru AND bkor_key_aaus = @KeyAaus" + bedingung + ")",
                 new Dictionary<string, object> { { "@Mandant", serverParameter.Mandant }, { "@KeyAgru", keyAgru }, { "@KeyAaus", keyAaus } });
             return ergebnis is bool vorhanden && vorhanden;
         }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
@@ -16,12 +15,7 @@ namespace ElvoNex.Datenzugriff
 
         public bool GibtEsBestandbuchungenFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus)
         {
-            var dbZugriff = _DbZugriff ?? (_DbZugriff = DatenzugriffFabrik.ErzeugeDbZugriff());
-            var ergebnis = dbZugriff.HoleSkalar(@"
-SELECT EXISTS (SELECT 1 FROM dbo.bkor WITH (NOLOCK)
-                WHERE bkor_mandant = @Mandant AND bkor_key_agru = @KeyAgru AND bkor_key_aaus = @KeyAaus AND bkor_bestandsart = 'B')",
-                new Dictionary<string, object> { { "@Mandant", serverParameter.Mandant }, { "@KeyAgru", keyAgru }, { "@KeyAaus", (short)keyAaus } });
-            return ergebnis is bool vorhanden && vorhanden;
+            return _GibtEsBuchungenFuer(serverParameter, keyAgru, keyAaus, " AND bkor_bestandsart = 'B'");
         }
     }
 }

@@ -31,7 +31,10 @@ namespace ElvoNex.Datenzugriff
             foreach (var wert in werte)
             {
                 wert.Bestandsart = bkorWert;
-                wert.Menge = bkorWert == BkorWerte.UmsWaehr ? -wert.Menge : wert.Menge;
+                if (bkorWert == BkorWerte.UmsWaehr)
+                {
+                    wert.Menge = -wert.Menge;
+                }
             }
             return werte;
         }
