@@ -2,6 +2,9 @@
 CREATE SCHEMA IF NOT EXISTS dbo;
 SET search_path TO dbo;
 
+-- like the product's German SQL Server, the database reads a date given as text day first (DateTime.ToString() in de-DE)
+DO $$ BEGIN EXECUTE format('ALTER DATABASE %I SET DateStyle = ''ISO, DMY''', current_database()); END $$;
+
 -- SQL Server's ISNULL(a, b), which the product's SQL calls
 CREATE OR REPLACE FUNCTION dbo.isnull(a anyelement, b anyelement) RETURNS anyelement
     LANGUAGE sql IMMUTABLE AS 'SELECT COALESCE(a, b)';

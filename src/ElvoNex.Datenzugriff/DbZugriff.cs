@@ -122,11 +122,6 @@ namespace ElvoNex.Datenzugriff
         {
             var verbindung = new NpgsqlConnection(_Verbindungstext);
             verbindung.Open();
-            // Wie der deutsche SQL Server des Produkts liest PostgreSQL ein Datum als Text mit dem Tag zuerst (DateTime.ToString() in de-DE).
-            using (var befehl = new NpgsqlCommand("SET DateStyle TO 'ISO, DMY'", verbindung))
-            {
-                befehl.ExecuteNonQuery();
-            }
             return verbindung;
         }
 
