@@ -27,8 +27,10 @@ namespace ElvoNex.Resourcen
             }
         }
 
+        /// <summary>Setzt nur die Sprache der Texte; die Kultur des Threads bleibt (Mono fuellt sie dabei sonst aus dem Gebietsschema des Prozesses).</summary>
         public void SetzeKulturAusSprache(string sprache)
         {
+            var kultur = Thread.CurrentThread.CurrentCulture;
             try
             {
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo(string.IsNullOrEmpty(sprache) ? "de-DE" : sprache);
@@ -37,6 +39,7 @@ namespace ElvoNex.Resourcen
             {
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("de-DE");
             }
+            Thread.CurrentThread.CurrentCulture = kultur;
         }
 
         private static Dictionary<string, string> _LadeTexte()

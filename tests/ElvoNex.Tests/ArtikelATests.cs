@@ -317,6 +317,26 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void DerPreisPrueferNenntDasDatumDeutschObwohlErDieSpracheDerTexteSetzt()
+        {
+            Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.arvk; DELETE FROM dbo.arek;
+                INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_key_lief, agru_gg, agru_editor, agru_editdat) VALUES (1, 30, '-01', 5, 'D', 7, now());
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 30, 1, 'rot');
+                INSERT INTO dbo.arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_netto) VALUES (1, 30, 1, 0, current_date + 10, 20)");
+            var filter = new List<Filterkriterium> { new Filterkriterium { Filtertyp = Filtertyp.Default, Operator = Operator.Gleich, Tabellenfeld = "agru_key_agru", Wert = 30 } };
+            var artikel = (Artikeldaten)new ArtikeldatenImplementation().HoleAlleFuerFilter(P, filter).Single();
+            artikel.Status = ElementStatus.Geaendert;
+            artikel.Artikelpreise = new Artikelpreise { Status = ElementStatus.Geaendert };
+            var preis = _NeuerPreis(99);
+            preis.Status = ElementStatus.Neu;
+            artikel.Artikelpreise.Preise.Add(preis);
+
+            // Ueber WCF auf einem Thread des Hosts: der Pruefer setzt erst die Sprache der Texte, dann schreibt er das Datum.
+            var fehler = Dienste.Kanal<IArtikelService>("ArtikeldatenImplementation").Speichere(P, artikel, new List<OffeneArtikelAuftragsPosition>());
+            Assert.Equal("Fuer den " + System.DateTime.Today.AddDays(10).ToString("dd.MM.yyyy") + " ist schon ein Preis vorhanden.", fehler.Fehlermeldungen.Single().Fehlermeldung);
+        }
+
+        [Fact]
         public void ArtikelSpeichernInEinerTransaktionKopierenUndLoeschen()
         {
             Datenbank.Fuehre(@"DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.attr; DELETE FROM dbo.arvk; DELETE FROM dbo.arek; DELETE FROM dbo.ampl; DELETE FROM dbo.abes; DELETE FROM dbo.blgp;
