@@ -40,6 +40,8 @@ namespace Implementationen
 			beleg.Druckdatum = rvwb == null ? DatumsBereitsteller.Jetzt() : rvwb.rvwb_druckdatum;
 			beleg.Retourennummer = rvwb == null ? null : rvwb.rvwb_retourennummer;
 			beleg.Adre = fili.Adre;
+			beleg.Filiale = fili;
+			_SetzeParameterFuerDenReport(beleg);
 
 			return beleg;
 		}
