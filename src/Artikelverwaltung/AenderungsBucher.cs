@@ -70,7 +70,7 @@ namespace Implementationen.Artikelverwaltung
       _PruefeMengenFuer(parameter, artikel);
       IList<Aenderung> aenderungen = _AenderungsErmittler.Ermittle(parameter, artikel);
       if (_MengenPruefer.HatBestandsbuchungen && aenderungen != null) {
-        if (aenderungen.Any(x => x.Bkor != null)) {
+        if (aenderungen.Any(x => x.Bkor != null) && !_DarfGebuchtWerden(aenderungen)) {
           if (_DarfGebuchtWerden(aenderungen)) {
             return new FehlerObjekt {
               Fehlermeldungen = new List<Fehler> {
