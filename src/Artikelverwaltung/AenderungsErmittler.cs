@@ -72,7 +72,7 @@ namespace Implementationen.Artikelverwaltung
     {
       _LadeArtikel(paramter, artikel.Grunddaten.agru_key_agru, artikel.Ausfuehrung.aaus_key_aaus);
 
-      if (artikel.Artikelpreise != null && artikel.Grunddaten.agru_gg != _Grunddaten.agru_gg) {
+      if (artikel.Artikelpreise != null && _Grunddaten != null && artikel.Grunddaten.agru_gg != _Grunddaten.agru_gg) {
         artikel.Artikelpreise.GroessengangHatSichGeaendert = true;
       }
 
