@@ -249,7 +249,7 @@ namespace Implementationen
             return String.Format("{0} {1} {2} {3} {4} {5} {6}",
                 this._ResourcenManager["Aktion"], kopf.pmak_nummer, kopf.pmak_bez,
                 this._ResourcenManager["vom"], kopf.pmak_von.ToString("dd.MM.yyyy HH:mm:ss"),
-                this._ResourcenManager["bis"], kopf.pmak_bis.Value.ToString("dd.MM.yyyy HH:mm:ss"));
+                this._ResourcenManager["bis"], kopf.pmak_bis?.ToString("dd.MM.yyyy HH:mm:ss") ?? String.Empty);
         }
 
         /// <summary>
