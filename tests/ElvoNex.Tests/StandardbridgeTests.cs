@@ -100,14 +100,14 @@ INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES 
         }
 
         [Fact]
-        public void OhneStandardwerteMeldetDerImportDenFehlerUndSpeichertUngeprueft()
+        public void OhneStandardwerteMeldetDerImportDenFehlerUndSpeichertNichts()
         {
             Datenbank.Fuehre("DELETE FROM dbo.lein");
 
             var fehler = new BriStammdatenDateiImportierer().Importiere(Datenbank.Parameter, _SchreibeCsv(_Zeile("123450001", "10,00", "FS/2026")), 78);
 
             Assert.Equal("Die Standardwerte konnten nicht aus der Datenbank ermittelt werden.", fehler.Anzeigetext());
-            Assert.Equal((byte)ImportStatus.NichtInBearbeitung, new BrieImplementation().ErmittleDatenAnhandKeyBrik(Datenbank.Parameter, 78).Single().brie_importstatus);
+            Assert.Empty(new BrieImplementation().ErmittleDatenAnhandKeyBrik(Datenbank.Parameter, 78));
         }
 
         [Fact]

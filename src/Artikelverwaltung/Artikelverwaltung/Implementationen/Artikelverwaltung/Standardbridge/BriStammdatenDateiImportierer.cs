@@ -59,12 +59,18 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
                 var stammdatenCsvZeilen = _LeseDatei();
                 var stammdatenListe = _Wandle(stammdatenCsvZeilen);
                 _PruefenUndErgaenzen(stammdatenListe);
+                if (_Fehler.HatFehler()) return;
                 _SpeichereImportdaten(stammdatenListe);
             }
             catch (System.Exception exception)
             {
                _CsvDateiZerleger.TrageFehlerEin -= _OnTrageFehlerEin;
                LogSchreiber.SchreibeException(exception, _ServerParameter.UserId, "BriStammdatenDateiImportierer");
+               if (_Fehler == null)
+               {
+                   _Fehler = new FehlerObjekt();
+               }
+               _Fehler.AddRange(new FehlerObjekt(exception.Message));
             }
         }
 
