@@ -178,7 +178,7 @@ namespace Implementationen.Buchungen
 
         private int _BerechneWieOftStorniertWerdenKann()
         {
-            var result = _Groessen.Min(pr => pr.bafs_menge == null ? new decimal(0) : (pr.bpag_menge - pr.bpag_eing_menge) / pr.bafs_menge);
+            var result = _Groessen.Min(pr => (pr.bafs_menge ?? 0) == 0 ? new decimal(0) : (pr.bpag_menge - pr.bpag_eing_menge) / pr.bafs_menge);
             return (int)(result ?? 0);
         }
 

@@ -60,14 +60,14 @@ namespace Implementationen.Buchungen
         {
             var dispos = _FindeDiePassendeGroesseZurPosition(position);
 
-            int anzahl = (null == dispos.bafs_menge) ? 0 : (int)((decimal)position.Menge / (decimal)dispos.bafs_menge);
+            int anzahl = (null == dispos.bafs_menge || 0 == dispos.bafs_menge) ? 0 : (int)((decimal)position.Menge / (decimal)dispos.bafs_menge);
             return fsAnzahl == anzahl && _IstDieMengeEinVielfachesDesSortiments(position);
         }
 
         private int _BerechneSortimentsanzahlFuerDieErsteGroesse()
         {
             var falpos = _FindeDiePassendeGroesseZurPosition(_Buchungspositionen[0]);
-            if (null == falpos.bafs_menge)
+            if (null == falpos.bafs_menge || 0 == falpos.bafs_menge)
             {
                 return 0;
             }
@@ -79,7 +79,7 @@ namespace Implementationen.Buchungen
         private bool _IstDieMengeEinVielfachesDesSortiments(BuchungDispoMinusPosition position)
         {
             OffeneDispos dispo = _FindeDiePassendeGroesseZurPosition(position);
-            if (dispo == null || dispo.bafs_menge == null)
+            if (dispo == null || dispo.bafs_menge == null || dispo.bafs_menge == 0)
             {
                 return false;
             }
