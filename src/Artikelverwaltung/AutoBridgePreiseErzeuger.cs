@@ -431,7 +431,7 @@ namespace Implementationen
             Verkaufpreise = new List<Arvk>();
             foreach (var posref in einkaufsPreise.Select(x => x.arek_pos_ref))
             {
-                Verkaufpreise.AddRange(verkaufsPreise.Where(x => x.arvk_pos_ref == posref && x.arvk_key_fili == 0));
+                Verkaufpreise.AddRange(verkaufsPreise.Where(x => x.arvk_pos_ref == posref));
             }
         }
 
