@@ -81,6 +81,8 @@ namespace Implementationen
             this._BenuService = benuService;
             this._BestellBriefErsteller = bestellBriefErsteller;
             this._ImageHelper = imageHelper;
+            this._LfknService = new LfknImplementation();
+            this._BpagService = new BpagImplementation();
         }
 
         protected ServerParameter _ServerParameter;
