@@ -98,7 +98,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Bestelluebersicht
         private List<BuchungDispoMinusPosition> _HoleBuchungDispoMinusPositions(IEnumerable<LieferantenBestellungDetails> gruppe)
         {
             var bpagPositionsListe = new List<BuchungDispoMinusPosition>();
-            foreach (var bestellung in gruppe.ToList())
+            foreach (var bestellung in gruppe.Take(1))
             {
                 List<Filterkriterium> filters = _ErstelleFilterkriteriums(bestellung);
 
