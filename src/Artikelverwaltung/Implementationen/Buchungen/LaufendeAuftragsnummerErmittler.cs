@@ -73,7 +73,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Buchungen
                 return _AuftragsnummerErgaenztUmErsteNummer(letzteAuftragsnummer);
             }
 
-            if (letzteAuftragsnummer == auftragsnummer)
+            if (letzteAuftragsnummer == auftragsnummer.ToUpper())
             {
                 return _AuftragsnummerErgaenztUmErsteNummer(letzteAuftragsnummer);
             }
