@@ -78,7 +78,14 @@ namespace Implementationen
                     default:
                         break;
                 }
-                sortStr += ",";
+                if (!sortStr.EndsWith(",") && !sortStr.EndsWith(" ORDER BY"))
+                {
+                    sortStr += ",";
+                }
+            }
+            if (sortStr == " ORDER BY")
+            {
+                return string.Empty;
             }
             return _EntferneDasLetzteKomma(sortStr);
         }
