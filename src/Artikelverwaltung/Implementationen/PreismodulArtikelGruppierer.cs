@@ -63,8 +63,8 @@ namespace Implementationen
         private PreismodulArtikel _ErstelleFuerFilialenUndPreisspruengeZusammenfassen(IGrouping<object, PreismodulArtikel> artikel)
         {
             var artZeile = _ErstelleAusBasisMitSummen(artikel);
-            var fili = artikel.Min(x => x.pmap_key_fili);
             var posref = artikel.Max(x => x.arvk_pos_ref);
+            var fili = artikel.Where(x => x.pmap_pos_ref == posref).Min(x => x.pmap_key_fili);
             var artbase = artikel.First(x => x.pmap_pos_ref == posref && x.pmap_key_fili == fili);
             _SetzeStammdaten(artZeile, artbase);
             _SetzeFiliAuf0(artZeile);
