@@ -32,7 +32,7 @@ namespace Implementationen.Buchungen
         private readonly IKonditionenSpeicherer _KonditionenSpeicherer;
         private readonly IOptiService _OptiService;
         private BuchungenFestsortiment _BuchungenFestsortiment;
-        private readonly FehlerObjekt _Fehler;
+        private FehlerObjekt _Fehler;
         private readonly IDispoPlusRabattschlusselAktualisierer _RabattschlusselAktualisierer;
         private IList<RabattKalkulationPosition> _RabattListe;
         private ErweiterteRabattParameter _ErweiterteRabattParameter;
@@ -95,6 +95,7 @@ namespace Implementationen.Buchungen
             foreach (var dispodatensatz in dispodaten)
             {
                 _BuchungenFestsortiment = new BuchungenFestsortiment();
+                _Fehler = new FehlerObjekt();
                 _UebernehmeRabatte(dispodatensatz.RabattListe);
                 _UebernehmeErweiterteRabatte(dispodatensatz.ErweitertesRabattmodellParameter);
                 if (dispodatensatz.DispoMinusListe.Any())
@@ -179,6 +180,7 @@ namespace Implementationen.Buchungen
 
         private void _BucheDispoPlus(IEnumerable<BuchungDispoPlus> dispoPlusListe)
         {
+            if (dispoPlusListe == null) return;
             IList<IBuchung> buchungen = dispoPlusListe.Cast<IBuchung>().ToList();
             _Fehler.AddRange(Buche(buchungen));
         }
