@@ -167,7 +167,7 @@ namespace Implementationen
                 _InbPosition.kabp_status             = (byte) (_Detail["isItemVoid"] == "T" ? 4 : 9);
                 _InbPosition.kabp_vk_akt             = Convert.ToDecimal(_Detail["SellingPriceTI"]);
                 _InbPosition.kabp_vkakt_hauswaer     = _InbPosition.kabp_vk_akt;
-                _InbPosition.kabp_vk_soll            = _Detail["OriginalPrice"] != null ? Convert.ToDecimal(_Detail["OriginalPrice"]) : (decimal?)null;
+                _InbPosition.kabp_vk_soll            = !string.IsNullOrEmpty(_Detail["OriginalPrice"]) ? Convert.ToDecimal(_Detail["OriginalPrice"]) : (decimal?)null;
                 _InbPosition.kabp_vksoll_hauswaer    = _InbPosition.kabp_vk_soll ?? 0;
                 _InbPosition.kabp_rabatt_betrag      = _ErmittleRabattbetrag();
                 _InbPosition.kabp_warengrp           = _Detail["MdseNumber"];
