@@ -31,6 +31,7 @@ namespace Implementationen.Artikelverwaltung
 
         public SchaufensterArtikelExportMapper(IDbZugriff dbZugriff, ISchaufensterArtikelExportSchreiber schaufensterArtikelExportSchreiber,  ISchaufensterArtikelMarktplatzErmittler schaufensterArtikelMarktplatzErmittler) : base(dbZugriff)
         {
+            _OptiService = new OptiImplementation();
             _SchaufensterArtikelExportSchreiber = schaufensterArtikelExportSchreiber;
             _SchaufensterArtikelMarktplatzErmittler = schaufensterArtikelMarktplatzErmittler;
         }
