@@ -46,6 +46,7 @@ namespace Implementationen
             : base(mapper, sessionFactory)
         {
             _TransfereingangBucher = transfereingangBucher;
+            _TaskRunner = new TaskRunnerAsync();
             _WinWaResourcenManager = winWaResourcenManager;
         }
 
