@@ -281,7 +281,7 @@ namespace Implementationen {
         public FehlerObjekt SperreGutschein(ServerParameter parameter, int keyRvwp, int keyGuts) {
             var fehler = new FehlerObjekt();
             try {
-                DbSession.FuehreInTransaktionAus(dbZugriff => _SperreGutscheinInTransaktion(dbZugriff, parameter, keyRvwp, keyGuts));
+                DbSession.FuehreInTransaktionAus(dbZugriff => fehler = _SperreGutscheinInTransaktion(dbZugriff, parameter, keyRvwp, keyGuts));
                 return fehler;
             }
             catch (Exception ex) {
