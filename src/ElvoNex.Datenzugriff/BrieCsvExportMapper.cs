@@ -35,7 +35,7 @@ namespace ElvoNex.Datenzugriff {
 
             return new List<Filterkriterium> {
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Normal, Operator.Gleich, nameof(Brie.brie_key_brik), keyBrik),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Normal, Operator.SelectNotIn, nameof(Brie.brie_importstatus), fehlerhafteImportStati.Select(x=> (byte)x).ToArray())
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Normal, Operator.SelectIn, nameof(Brie.brie_importstatus), fehlerhafteImportStati.Select(x=> (byte)x).ToArray())
             };
         }
 

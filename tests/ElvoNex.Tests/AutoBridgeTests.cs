@@ -78,12 +78,13 @@ INSERT INTO dbo.grga VALUES (1, 'H1', 'FH1', 'REF', 2, 0, NULL);");
                 .OrderBy(x => x.brie_key_brie).ToList();
             Assert.Equal(new[] { "3 -1 H1 1", "3 -1 H1 2", "2 0  0" }, zeilen.Select(x => $"{x.brie_importstatus} {x.brie_key_agru} {x.brie_gg} {x.brie_pos_ref}"));
 
+            Datenbank.Fuehre("UPDATE dbo.brie SET brie_importstatus = 11 WHERE brie_importstatus = 2");
             var export = dienst.FehlerhafteDatensaetzeExportieren(Datenbank.Parameter, "bridge.csv");
             Assert.True(export.Erfolgreich(), export.Fehler?.ToString());
             var exportZeilen = File.ReadAllLines(DateiBasisOperationen.Pfad(export.Inhalt), Encoding.Default);
-            Assert.Equal(4, exportZeilen.Length);
+            Assert.Equal(2, exportZeilen.Length);
             Assert.Equal(62, exportZeilen[0].Split(';').Length);
-            Assert.StartsWith("4711;;;123450001;H-2;", exportZeilen[3]);
+            Assert.StartsWith("4711;;;123450001;H-2;", exportZeilen[1]);
 
             Assert.True(dienst.Loeschen(Datenbank.Parameter, "bridge.csv").Erfolgreich());
             Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.brie") );
