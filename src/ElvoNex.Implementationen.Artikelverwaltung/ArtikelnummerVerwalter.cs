@@ -92,7 +92,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 			string artikelnummer = artikel.Grunddaten.agru_anr;
 			if (string.IsNullOrEmpty(artikelnummer))
 			{
-				artikelnummer = new string(' ', _ArtikelnummerAufbau.Count); ;
+				artikelnummer = new string(' ', _ArtikelnummerAufbau == null ? 0 : _ArtikelnummerAufbau.Count); ;
 			}
 
 			ArtikelnummerInformation artikelnummerInformation = new ArtikelnummerInformation
