@@ -71,7 +71,7 @@ namespace Implementationen.Buchungen
 
 		private int _BerechneMaxStornierbarFuerEinePosRef(OffeneDispos op)
 		{
-			return (op.bafs_menge == 0 && op.bafs_menge != null) ? 0 : (int)((op.bpag_menge - op.bpag_eing_menge) / op.bafs_menge);
+			return (op.bafs_menge == 0 || op.bafs_menge == null) ? 0 : (int)((op.bpag_menge - op.bpag_eing_menge) / op.bafs_menge);
 		}
 
 		private void _AktualisierePositionen()
