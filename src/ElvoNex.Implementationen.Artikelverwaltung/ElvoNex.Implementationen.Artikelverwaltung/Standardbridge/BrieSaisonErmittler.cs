@@ -145,6 +145,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
       }
       catch (Exception exception)
       {
+        _Fehler = _ResourcenManager["SaisonKonnteNichtErmitteltWerden"];
         LogSchreiber.SchreibeException(LogLevel.Error, exception, "User", "SaisonErmittler");
       }
     }
@@ -172,7 +173,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
     {
       if (opti == 135)
       {
-        if (!_SaisonStandardware.HasValue)
+        if (!_SaisonStandardware.HasValue || _SaisonStandardware.Value == -1)
         {
           _SaisonStandardware = _HoleOptionswertAusDb(opti);
         }
@@ -182,7 +183,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 
       if (opti == 134)
       {
-        if (!_SaisonAltware.HasValue)
+        if (!_SaisonAltware.HasValue || _SaisonAltware.Value == -1)
         {
           _SaisonAltware = _HoleOptionswertAusDb(opti);
         }
@@ -238,6 +239,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
       }
       catch (Exception exception)
       {
+        _Fehler = _ResourcenManager["SaisonOptionenkonntennichtermitteltwerden"];
         LogSchreiber.SchreibeException(LogLevel.Error, exception, "User", "SaisonErmittler");
       }
 
@@ -294,6 +296,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
       }
       catch (Exception exception)
       {
+        _Fehler = _ResourcenManager["SaisonKonnteNichtErmitteltWerden"];
         LogSchreiber.SchreibeException(LogLevel.Error, exception, "User", "SaisonErmittler");
       }
     }
