@@ -63,11 +63,12 @@ namespace ElvoNex.WinWa.Artikelverwaltung.Helper
                 return;
             }
 
-            buchungsmengen.AddRange(position.HatDesAdv()
+            var neueBuchungen = (position.HatDesAdv()
                 ? _ErstelleWeFuerDesAdv(position, weBuchungsmengen)
-                : weBuchungsmengen);
+                : weBuchungsmengen).ToList();
+            buchungsmengen.AddRange(neueBuchungen);
 
-            _TrageEkKonditionenInWareneingangsbuchungenEin(weBuchungsmengen, position);
+            _TrageEkKonditionenInWareneingangsbuchungenEin(neueBuchungen, position);
         }
 
         /// <summary>
