@@ -53,7 +53,7 @@ namespace Implementationen
 			}
 			if(!string.IsNullOrWhiteSpace(_MpaFilterWandler.AmplStatement))
 			{
-				result.AmplStatement = " AND " + _MpaFilterWandler.AmplStatement;
+				result.AmplStatement = _MpaFilterWandler.AmplStatement.Contains(" OR ") ? " AND (" + _MpaFilterWandler.AmplStatement + ")" : " AND " + _MpaFilterWandler.AmplStatement;
 			}
 			return result;
 		}

@@ -68,6 +68,7 @@ namespace Implementationen
 		{
 			base._SetzeStatusZurueck();
 			AbesStatement = string.Empty;
+			AmplStatement = string.Empty;
 		}
 
 		protected override void _EntferneAbschliessendesAndOderOr()
@@ -116,7 +117,7 @@ namespace Implementationen
 		    // hack for SelectIn und SelectNotIn - siehe Wiki
 		    if ((wert.Operator == Operator.SelectIn || wert.Operator == Operator.SelectNotIn) && !(wert.Wert is Array))
 		    {
-		        AmplStatement = wert.Operator == Operator.IstNull
+		        AmplStatement += wert.Operator == Operator.IstNull
 										 || wert.Operator == Operator.IstNichtNull
 											 ? wert.Tabellenfeld + " " + wert.Operator + verknuepfung
 											 : wert.Tabellenfeld + " "
@@ -128,7 +129,7 @@ namespace Implementationen
 		    }
 		    else
 		    {
-		        AmplStatement = wert.Operator == Operator.IstNull || wert.Operator == Operator.IstNichtNull ?
+		        AmplStatement += wert.Operator == Operator.IstNull || wert.Operator == Operator.IstNichtNull ?
 		                              wert.Tabellenfeld + " " + wert.Operator + verknuepfung :
 		                              wert.Tabellenfeld + " " +
 		                              wert.Operator + " " + _ErzeugeParameter(wert) + _ErzeugeEscapeZeichen(wert) + verknuepfung;
