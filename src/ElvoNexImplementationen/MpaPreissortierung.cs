@@ -101,7 +101,7 @@ namespace ElvoNex.Implementationen
                 }
             }
 
-            if (sortierung.Contains("19") == false && sortierung.Contains("20") == false)
+            if (sortierStringListe.Contains(_SortierFelder[19]) == false && sortierStringListe.Contains(_SortierFelder[20]) == false)
             {
                 sortierStringListe.Add(_SortierFelder[19]);
             }
