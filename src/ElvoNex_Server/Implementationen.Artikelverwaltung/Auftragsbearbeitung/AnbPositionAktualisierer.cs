@@ -37,6 +37,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung
 		private void _Initialisiere()
 		{
 			_GebuchtePositionen = new List<AnbPosition>();
+			_UebernehmeDaten(null, null, null, null);
 			Fehler = new FehlerObjekt();
 		}
 
@@ -368,6 +369,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung
 			return _GeladenenPositionenFuerDesAdv.FirstOrDefault(p => p.BestellNr == 0 && p.LfdNr == 0 && p.KeyWkop == 0 &&
 			                                                          p.KeyWpar == 0 && p.Offen == 0 && p.Menge == 0 &&
 			                                                          p.DesAdvMenge != 0 &&
+			                                                          p.KeyAgru == position.KeyAgru && p.KeyAaus == position.KeyAaus &&
 			                                                          p.Groessen.All(g => g.KeyDadk == position.Groessen[0].KeyDadk));
 		}
 
