@@ -313,7 +313,7 @@ namespace ElvoNex.Implementationen.Buchungen
                 x.KeyAgru.Equals(buchung.KeyAgru) &&
                 x.KeyAaus.Equals(buchung.KeyAaus) &&
                 x.PosRef.Equals(buchung.Positionen.First().PosRef) &&
-                x.BuchungsDatum.Equals(buchung.EingangsDatum) &&
+                x.BuchungsDatum.Date.Equals(buchung.EingangsDatum) &&
                 x.VkAkt.Equals(buchung.Positionen.First().VkAkt) &&
                 ((decimal)x.Menge).Equals(buchung.Positionen.First().Menge))
                 .ToList();
