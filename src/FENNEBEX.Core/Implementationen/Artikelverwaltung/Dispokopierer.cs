@@ -64,6 +64,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
             _Artikel = artikel;
             _DispoInfo = dispoInfo;
             this._Fehler = new FehlerObjekt();
+            _Buchungen = null;
         }
 
         private void _ErmittleBestellnummer()
