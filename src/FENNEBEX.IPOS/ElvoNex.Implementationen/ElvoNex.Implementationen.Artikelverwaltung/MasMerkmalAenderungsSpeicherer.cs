@@ -104,7 +104,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
             {
                 if (!_Fehler.HatFehler())
                 {
-                    _MasDaten.MasArtikelUebersichtListe.ToList().ForEach(a => { _ErstelleFehlerFuer(a.agru_key_agru); });
+                    _MasDaten.MasArtikelUebersichtListe.Where(y => y.Status == ElementStatus.Changed).ToList().ForEach(a => { _ErstelleFehlerFuer(a.agru_key_agru); });
                 }
 
                 return _ErstelleErgebnis();
@@ -277,7 +277,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 
         private void _UebertrageAenderungenUndSpeicherDenArtikel(IList<Artikel> orgartliste, IList<Mapl> orgMarktplaetze)
         {
-            foreach (var geaendeterArtikel in _MasDaten.MasArtikelUebersichtListe)
+            foreach (var geaendeterArtikel in _MasDaten.MasArtikelUebersichtListe.Where(y => y.Status == ElementStatus.Changed))
             {
                 Artikel artikel = _HoleOriginalArtikel(orgartliste, geaendeterArtikel);
                 IList<Mapl> alleMarktplaetzeDesOrgArtikels = _HoleOriginalMarktplaetzeDesArtikels(geaendeterArtikel, orgMarktplaetze);
