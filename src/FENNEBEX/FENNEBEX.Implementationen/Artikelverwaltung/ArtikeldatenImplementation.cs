@@ -596,7 +596,9 @@ namespace Implementationen
                 fehlerObjekt.AddRange(_SpeichereArtikelMarktplaetze(parameter, element));
             }
 
-            return _BucheArtikelAenderungen(parameter, element);
+            fehlerObjekt.AddRange(_BucheArtikelAenderungen(parameter, element));
+
+            return fehlerObjekt;
         }
 
         /// <summary>
@@ -1568,6 +1570,11 @@ namespace Implementationen
             var quellschluessel = artikeldaten.Grunddaten.agru_key_agru;
 
             int zielschluessel = KopiereArtikel(parameter, artikeldaten);
+
+            if (zielschluessel == 0)
+            {
+                return zielschluessel;
+            }
 
             _DispoKopierer.KopiereFuer(parameter, quellschluessel, artikeldaten, dispoInfo);
 
