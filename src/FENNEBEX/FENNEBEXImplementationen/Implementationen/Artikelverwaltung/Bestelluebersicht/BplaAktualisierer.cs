@@ -9,7 +9,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Bestelluebersicht
     public class BplaAktualisierer : IBplaAktualisierer
     {
         private readonly IBplaService _BplaService;
-        private readonly FehlerObjekt _Fehler;
+        private FehlerObjekt _Fehler;
 
         private ServerParameter _ServerParameter;
         private IList<IBuchung> _BuchungsListe;
@@ -39,6 +39,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Bestelluebersicht
             {
                 return new FehlerObjekt();
             }
+            _Fehler = new FehlerObjekt();
             _ErzeugeBestellpositionenAusDenBuchungen();
             return _Fehler;
         }
