@@ -62,6 +62,10 @@ namespace Implementationen
         public SammeldruckImplementation(ISammeldruckMapper mapper, IDbSessionFactory sessionFactory)
             : base(mapper, sessionFactory)
         {
+            _SammeldruckArtikelMapper = new SammeldruckArtikelMapper();
+            _SammeldruckAuftragMapper = new SammeldruckAuftragMapper();
+            _VerwendeterFilterErmittler = new VerwendeterFilterErmittler();
+            _DruckjobErzeuger = new DruckjobErzeuger();
         }
 
         /// <summary>
