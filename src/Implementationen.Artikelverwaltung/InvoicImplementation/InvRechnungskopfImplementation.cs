@@ -66,6 +66,7 @@ namespace Implementationen
             catch (Exception ex)
             {
                 ElvoNex.LogSchreiber.SchreibeException(ex, _ServerParameter.UserId, "Invoic_Pruefung");
+                _Fehler.Add("Probleme bei der Prüfung der Rechnungen", ex.Message);
             }
 
             return _Fehler;
@@ -92,9 +93,8 @@ namespace Implementationen
             catch (Exception ex)
             {
                 ElvoNex.LogSchreiber.SchreibeException(ex, serverParameter.UserId, "Invoic_AbgleichenRechnungen");
+                return new FehlerObjekt("Probleme beim Abgleich der Rechnungen", ex.Message);
             }
-
-            return new FehlerObjekt();
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
@@ -119,9 +119,8 @@ namespace Implementationen
             catch (Exception ex)
             {
                 ElvoNex.LogSchreiber.SchreibeException(ex, serverParameter.UserId, "Invoic_Rechnungen_auf_Erledigt_Setzen");
+                return new FehlerObjekt("Probleme beim Setzen der Rechnung auf erledigt", ex.Message);
             }
-
-            return new FehlerObjekt();
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
@@ -136,6 +135,7 @@ namespace Implementationen
             catch (Exception ex)
             {
                 ElvoNex.LogSchreiber.SchreibeException(ex, serverParameter.UserId, "Invoic_Rechnungen_auf_Erledigt_Setzen");
+                fehler.Add("Probleme beim Zurücksetzen der Rechnungen", ex.Message);
             }
 
             return fehler;
