@@ -73,7 +73,13 @@ namespace Implementationen.Buchungen
                     continue;
                 }
 
-                var abes = _ErmittleAbesFuer(buchung, position) ?? _ErzeugeNeuenAbesSatz(buchung, position);
+                var abes = _ErmittleAbesFuer(buchung, position);
+
+                if (abes == null)
+                {
+                    _ErzeugeNeuenAbesSatz(buchung, position);
+                    continue;
+                }
 
                 if (_EsSindBereitsDispoMengenHinterlegt(abes))
                 {
