@@ -161,7 +161,7 @@ namespace Implementationen.Buchungen
                     foreach (var nosmArtikelFiliale in gruppierteNosmArtikelNachFilialen)
                     {
                         bool neueBkopErzeugen = false;
-                        if (!_BenutzeErsteAuftragsnummer && _NosmDispoParameter.NeueAuftragsnummerErzeugen)
+                        if (!_BenutzeErsteAuftragsnummer)
                         {
                             neueBkopErzeugen = true;
                         }
