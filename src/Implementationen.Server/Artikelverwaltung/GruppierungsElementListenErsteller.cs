@@ -48,6 +48,9 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         private void _InitialisiereVariablen()
         {
             _GruppierungsListe = new List<GruppierungsElement>();
+            _LaengenZähler = 0;
+            _StartIndex = 0;
+            _IndexZaehler = 0;
             _ArauListeSortiert = _ArtikelnummerAufbauKopie.OrderBy(x => x.arau_position);
             _ArauElementVorher = _ArauListeSortiert.First();
         }
