@@ -64,6 +64,8 @@ namespace Implementationen
 		public ArtikelSortimentImplementation(IArtikelSortimentMapper mapper, IDbSessionFactory sessionFactory)
 			: base(mapper, sessionFactory)
 		{
+			_AfskImplementation = new AfskImplementation();
+			_AfsgImplementation = new AfsgImplementation();
 		}
 
 		#endregion
