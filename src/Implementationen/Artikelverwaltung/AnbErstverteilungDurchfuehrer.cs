@@ -227,7 +227,7 @@ namespace Implementationen
                 var groesse = anbPosition.Groessen.FirstOrDefault(g => g.KeyWpag    == wePosition.KeyWpag 
                                                                        && g.PosRef == wePosition.PosRef);
                 if (groesse == null)
-                    return;
+                    continue;
                 _FuegePositionInVerteilungParameterEin(anbPosition.KeyWkop, anbPosition.KeyWpar, groesse.KeyWpag, wePosition.Menge, wePosition.KeyVert);
 
             }
