@@ -67,6 +67,11 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung
         private void _ErstelleBuchungMitPositionenFuerEinSortiment(Buchungsmenge buchung)
         {
             var festSortimentsListe = this._ErmittleFestsortiment(buchung);
+            if (festSortimentsListe == null)
+            {
+                return;
+            }
+
             var buchungDispoMinus = this._ErstelleBuchungsKopf(buchung, festSortimentsListe);
             this._ErstellePositionen(buchungDispoMinus, buchung, festSortimentsListe);
             this._BuchungsListe.Add(buchungDispoMinus);
