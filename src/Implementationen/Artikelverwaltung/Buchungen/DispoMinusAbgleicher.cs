@@ -397,7 +397,8 @@ namespace Implementationen.Buchungen
             if (positionenBeiEan.Count == 0)
             {
                 positionenBeiEan = _OffeneDispos.Where(
-                    op => op.bpag_key_fili == keyFili && op.bafs_fs_name.ToUpper() == fsName.ToUpper()).ToList();
+                    op => op.bpag_key_fili == keyFili && op.bafs_fs_name != null && fsName != null
+                          && op.bafs_fs_name.ToUpper() == fsName.ToUpper()).ToList();
             }
             return positionenBeiEan;
         }
