@@ -39,7 +39,8 @@ namespace ElvoNex.Implementationen
         public EpArtikelAnfrageImplementation(IEpArtikelAnfrageMapper mapper, IDbSessionFactory sessionFactory)
             : base(mapper, sessionFactory)
         {
-
+            _ArtikelBildService = new ArtikelbildImplementation();
+            _OptiService = new OptiImplementation();
         }
 
         #region IPOS ruft die folgenden Methoden auf (Elektronische Preise)
