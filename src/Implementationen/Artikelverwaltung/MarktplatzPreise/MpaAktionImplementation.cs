@@ -104,6 +104,9 @@ namespace Implementationen
 			_MpaPreismodulArtikelService = mpaPreismodulArtikelService;
 			_PreissortierungStringWandler = preissortierungStringWandler;
 			_MpaArtikelParameterErsteller = mpaArtikelParameterErsteller;
+			_OptiService = optiService;
+			_CsvExportierer = new ElvoNex.Tools.CsvExport.CsvExportierer();
+			_ResourcenManager = new ElvoNex.Resourcen.WinWaResourcenManager();
 		}
 
 
@@ -444,28 +447,25 @@ namespace Implementationen
 
 		private FehlerObjekt _AktualisiereBerechneteFelder(ServerParameter serverParameter, Mpak aktion, int? keyAgru = null)
 		{
-			if (_MpaPreismodulArtikelHolenParameter == null)
-			{
-				_MpaPreismodulArtikelHolenParameter = _ErstelleParameter(serverParameter, aktion);
-			}
+			var holenParameter = _ErstelleParameter(serverParameter, aktion);
 
-			_MpaPreismodulArtikelHolenParameter.KeyAgru = keyAgru;
+			holenParameter.KeyAgru = keyAgru;
 
-			var fehlerobjekt = _MpapService.AktualisiereBerechneteFelder(serverParameter, _MpaPreismodulArtikelHolenParameter);
+			var fehlerobjekt = _MpapService.AktualisiereBerechneteFelder(serverParameter, holenParameter);
 
 			if (fehlerobjekt.HatFehler())
 			{
 				return fehlerobjekt;
 			}
 
-			fehlerobjekt = _MpapService.AktualisiereAbverkaufsquote(serverParameter, _MpaPreismodulArtikelHolenParameter);
+			fehlerobjekt = _MpapService.AktualisiereAbverkaufsquote(serverParameter, holenParameter);
 
 			if (fehlerobjekt.HatFehler())
 			{
 				return fehlerobjekt;
 			}
 
-			fehlerobjekt = _MpapService.AktualisiereProfitability(serverParameter, _MpaPreismodulArtikelHolenParameter);
+			fehlerobjekt = _MpapService.AktualisiereProfitability(serverParameter, holenParameter);
 
 			if (fehlerobjekt.HatFehler())
 			{
@@ -650,6 +650,14 @@ namespace Implementationen
 			if (update)
 			{
 				var fehler = _SpeicherePreismodulArtikelUndAktualisierePreise(serverParameter, aktion, onlyUpdate: true);
+				if (fehler.HatFehler())
+				{
+					return new MpaPreismodulArtikelErgebnis
+					{
+						Fehler = fehler,
+						AktuelleSeitenzahl = seitenzahl,
+					};
+				}
 			}
 
 			var listenDefinition = new GlobaleDefinitionen.Auswertung.Listen.MppaListenDefinitionen();
@@ -681,7 +689,7 @@ namespace Implementationen
 
 				if (!fehler.HatFehler())
 				{
-					_AktualisierePreiseUndBerechneteFelder(serverParameter, aktion, keyAgru);
+					fehler = _AktualisierePreiseUndBerechneteFelder(serverParameter, aktion, keyAgru);
 				}
 
 				return fehler;
