@@ -73,6 +73,7 @@ namespace Implementationen.Artikelverwaltung
             catch (Exception ex)
             {
                 _SchreibeLogeintragFuerException(ex);
+                ergebnisText = ex.Message;
             }
 
             return ergebnisText;
