@@ -54,6 +54,12 @@ namespace Implementationen
 
         public MasArtikelUebersichtImplementation(ElvoNex.Datenzugriff.IMasArtikelUebersichtMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+            _FilterProvider = new MasUebersichtFilterProvider();
+            _AeinService = new AeinImplementation();
+            _JsonErzeuger = new JsonErzeuger<MasArtikelUebersicht>();
+            _OptiService = new OptiImplementation();
+            _MaplService = new MaplImplementation();
+            _ArtikellistenDefinitionenErmittler = new ArtikellistenDefinitionenErmittler();
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
