@@ -35,6 +35,8 @@ namespace ElvoNex.Implementationen
 
         public TfLieferscheinImplementation(ITfLieferscheinMapper mapper, IDbSessionFactory sessionFactory) : base(mapper, sessionFactory)
         {
+            _OptiService = new OptiImplementation();
+            _ArtikelMapper = new EpArtikelAnfrageMapper();
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
