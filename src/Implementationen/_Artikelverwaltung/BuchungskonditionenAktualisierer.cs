@@ -86,6 +86,8 @@ namespace Implementationen
 					.Select(b => new { b.BestNr, b.KeyAgru }).Distinct().ToList();
 			foreach (var rabaGruppe in rabaGruppen)
 			{
+				konditionenKopie = _ErstelleKopieDerKonditionen(konditionen);
+				auftragsrabatt = konditionenKopie.FirstOrDefault(k => k.Status == ElementStatus.Normal && k.akek_key_raba == 2);
 				if (auftragsrabatt != null)
 				{
 					auftragsrabatt.akek_key_agru = rabaGruppe.KeyAgru;
