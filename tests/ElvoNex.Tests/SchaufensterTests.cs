@@ -137,7 +137,7 @@ namespace ElvoNex.Tests
             Assert.Equal(new object[] { "SH-ROT0001", 5, (byte)1, 3m, true, true, false },
                 new object[] { artikel.Artikelnummer, artikel.KeyAgru, artikel.KeyAaus, artikel.Bestand, artikel.SchuheDe, artikel.Amazon, artikel.OneBut });
             Assert.Equal("{\"Marktplaetze\":{\"Kaufland\":{\"KeinVerk\":0},\"Temu\":{\"KeinVerk\":1}}}", artikel.Marktplaetze);
-            Assert.Equal("{\"Marktplatzpreise\":{\"Amazon\":{\"VK-Akt\":},\"Kaufland\":{\"VK-Akt\":49.95},\"Temu\":{\"VK-Akt\":}}}", artikel.Marktplatzpreise);
+            Assert.Equal("{\"Marktplatzpreise\":{\"Amazon\":{\"VK-Akt\":null},\"Kaufland\":{\"VK-Akt\":49.95},\"Temu\":{\"VK-Akt\":null}}}", artikel.Marktplatzpreise);
 
             var schreiber = new SchaufensterArtikelExportSchreiber();
             schreiber.BereiteCsvExportVor(datei);

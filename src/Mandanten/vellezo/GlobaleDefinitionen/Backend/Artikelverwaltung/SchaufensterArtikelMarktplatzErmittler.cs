@@ -167,7 +167,7 @@ namespace Implementationen.Artikelverwaltung
                 return preis.mppr_vk_preis.ToString("F", new CultureInfo("en-US"));
             }
 
-            return string.Empty;
+            return "null";
         }
     }
 }
