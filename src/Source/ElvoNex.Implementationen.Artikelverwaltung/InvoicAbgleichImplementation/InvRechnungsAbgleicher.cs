@@ -54,6 +54,7 @@ namespace Implementationen
             catch (Exception ex)
             {
                 ElvoNex.LogSchreiber.SchreibeException(ex, serverParameter.UserId, "Invoic_AbgleichenRechnungen");
+                _Fehler.AddRange(new FehlerObjekt(ex.Message, null, FehlerNummer.Programmfehler));
             }
 
             return _Fehler;
