@@ -44,6 +44,10 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
                 {
                     _FehlerObjekt = _PruefeStatusLieferantErzeugeRetourenReortKundenanschreibenUndVersendeEmail(retourenUebersicht, mkto, kundenEmailadresse);
                 }
+                else
+                {
+                    return Ergebnis<string>.Fehlschlag(new FehlerObjekt(StaticsResourcen.Resourcen["KeineDatenZumDruckenGefunden"]));
+                }
 
                 return _FehlerObjekt.HatFehler() ? Ergebnis<string>.Fehlschlag(_FehlerObjekt) : Ergebnis<string>.Erfolg(string.Format(StaticsResourcen.Resourcen["DerBelegWurdeAnKundeVersendet"], retourenUebersicht.rvwp_retourennummer));
             }
