@@ -17,7 +17,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 		{
             _Init();
 
-            if (!brie.brie_hersteller_gtin.All(char.IsDigit))
+            if (brie.brie_hersteller_gtin != null && !brie.brie_hersteller_gtin.All(char.IsDigit))
             {
                 return ResourcenManager["GtinIstfehlerhaft"];
             }
