@@ -87,7 +87,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
         public string ErstelleArtikelNrAus(ArtikelNummerErstellerParameter parameter) {
             var artikelNr = string.Empty;
             _FehlerListe = new List<string>();
-            if (ArtikelNrEnthaelt == null) {
+            if (ArtikelNrEnthaelt == null || ArtikelNrEnthaelt.ArtikelNrBestandteile == null) {
                 return artikelNr;
             }
             var elemente = ArtikelNrEnthaelt.ArtikelNrBestandteile.OrderBy(x => x.StartPos);
