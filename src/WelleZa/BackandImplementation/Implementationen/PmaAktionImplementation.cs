@@ -217,7 +217,7 @@ namespace Implementationen
                 LogSchreiber.SchreibeException(ex, serverParameter.UserId, "Reduzierungsmatrix");
             }
 
-            return new FehlerObjekt(FehlerNummer.Kein);
+            return new FehlerObjekt(FehlerNummer.SchwererFehler);
         }
 
 
