@@ -25,6 +25,8 @@ namespace Implementationen
         {
             _WinWaResourcenManager = winWaResourcenManager;
             _EtikettengroessenSpeicherVorbereiter = etikettengroessenSpeicherVorbereiter;
+            _EtgrMapper = new EtgrMapper();
+            _AetgMapper = new AetgMapper();
         }
 
         public EtikettengroessenImplementation() : base((IEtikettengroessenMapper)null)
