@@ -27,7 +27,8 @@ namespace ElvoNex.Tests
         public void OffeneMengenDerAusgewaehltenAuftraegeWerdenStorniert()
         {
             _Auftrag();
-            var details = new List<LieferantenBestellungDetails> { new LieferantenBestellungDetails { bpag_bestnr = 500, bpag_lfd_nr = 1, bpag_key_fili = 10, bpag_key_agru = 100, bpag_key_aaus = 1 } };
+            var detail = new LieferantenBestellungDetails { bpag_bestnr = 500, bpag_lfd_nr = 1, bpag_key_fili = 10, bpag_key_agru = 100, bpag_key_aaus = 1 };
+            var details = new List<LieferantenBestellungDetails> { detail, detail };
 
             var fehler = new DispoBuchenLieferantenBestellungDetails().BucheDispoMinusFuerAusgewaehlteAuftraege(Datenbank.Parameter, details);
 

@@ -4,6 +4,7 @@ using System.Linq;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using ElvoNex.Implementationen.Artikelverwaltung.Buchungen;
 using GlobaleDefinitionen;
+using GlobaleDefinitionen.Buchungen;
 using GlobaleDefinitionen.Interfaces.Buchungen;
 using Implementationen;
 using Implementationen.Buchungen;
@@ -89,22 +90,51 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void DispoListeMeldetFehlerJeDatensatzUndMinusOhnePlusliste()
+        {
+            _Grunddaten();
+            Func<int, DispoBuchungsdaten> satz = bestellnummer => new DispoBuchungsdaten { DispoPlusListe = new List<BuchungDispoPlus> { new BuchungDispoPlus
+            {
+                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 1, Bestellnummer = bestellnummer, Liefertermin = DateTime.Today,
+                Positionen = new List<BuchungDispoPlusPosition> { new BuchungDispoPlusPosition { KeyFili = 10, PosRef = 4, Menge = 1, EkBrutto = 50, EkNetto = 40 } }
+            } } };
+            var ergebnisse = new DispoImplementation().BucheDispoPlusUndDispoMinusListe(new List<DispoBuchungsdaten> { satz(999), satz(500) });
+
+            Assert.True(ergebnisse[0].Fehler.HatFehler());
+            Assert.False(ergebnisse[1].Fehler.HatFehler(), ergebnisse[1].Fehler.ToString());
+
+            var minus = new BuchungDispoMinus
+            {
+                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 1, KeyFili = 10,
+                Positionen = new List<BuchungDispoMinusPosition> { new BuchungDispoMinusPosition { PosRef = 3, Menge = 2 } }
+            };
+            var ergebnis = new DispoImplementation().BucheDispoPlusUndDispoMinus(null, new List<BuchungDispoMinus> { minus }, null, null, null);
+
+            Assert.False(ergebnis.Fehler.HatFehler(), ergebnis.Fehler.ToString());
+            Assert.Equal(3m, Convert.ToDecimal(Datenbank.Skalar("SELECT bpag_menge FROM dbo.bpag WHERE bpag_bestnr = 500 AND bpag_pos_ref = 3")));
+        }
+
+        [Fact]
         public void DispoMinusFestsortimentStorniertGanzeSortimente()
         {
             _Grunddaten();
-            Datenbank.Fuehre(@"INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_fs_anzahl) VALUES (1, 500, 2, 100, 2, 2);
+            Datenbank.Fuehre(@"INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_fs_anzahl) VALUES (1, 500, 2, 100, 2, 2), (1, 500, 3, 100, 2, NULL);
                 INSERT INTO dbo.bafs (bafs_mandant, bafs_bestnr, bafs_lfd_nr, bafs_pos_ref, bafs_fs_nr, bafs_fs_name, bafs_menge) VALUES (1, 500, 2, 3, 1, 'S1', 1), (1, 500, 2, 4, 1, 'S1', 1);
                 INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge)
-                    VALUES (1, 500, 2, 10, 3, 100, 2, 2), (1, 500, 2, 10, 4, 100, 2, 2);");
-            var minus = new BuchungDispoMinus
+                    VALUES (1, 500, 2, 10, 3, 100, 2, 2), (1, 500, 2, 10, 4, 100, 2, 2), (1, 500, 3, 10, 3, 100, 2, 1);");
+            Func<BuchungDispoMinus> minus = () => new BuchungDispoMinus
             {
-                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 2, KeyFili = 10, FsName = "S1", FsNummer = 1,
+                Parameter = Datenbank.Parameter, KeyAgru = 100, KeyAaus = 2, KeyFili = 10, FsName = "S1", FsNummer = 1, FsEan = "999",
                 Positionen = new List<BuchungDispoMinusPosition> { new BuchungDispoMinusPosition { PosRef = 3, Menge = 1 }, new BuchungDispoMinusPosition { PosRef = 4, Menge = 1 } }
             };
-            var ergebnis = new DispoImplementation().BucheDispoPlusUndDispoMinus(new List<BuchungDispoPlus>(), new List<BuchungDispoMinus> { minus }, null, null, null);
+            var ergebnis = new DispoImplementation().BucheDispoPlusUndDispoMinus(new List<BuchungDispoPlus>(), new List<BuchungDispoMinus> { minus() }, null, null, null);
 
             Assert.False(ergebnis.Fehler.HatFehler(), ergebnis.Fehler.ToString());
             Assert.Equal(2m, Convert.ToDecimal(Datenbank.Skalar("SELECT SUM(bpag_menge) FROM dbo.bpag WHERE bpag_bestnr = 500 AND bpag_lfd_nr = 2")));
+
+            Datenbank.Fuehre("UPDATE dbo.bafs SET bafs_menge = NULL");
+            ergebnis = new DispoImplementation().BucheDispoPlusUndDispoMinus(new List<BuchungDispoPlus>(), new List<BuchungDispoMinus> { minus() }, null, null, null);
+            Assert.False(ergebnis.Fehler.HatFehler(), ergebnis.Fehler.ToString());
         }
 
         [Fact]
@@ -154,10 +184,11 @@ namespace ElvoNex.Tests
         public void AuftragsnummerLaufendeNummerUndOffenerAuftrag()
         {
             _Grunddaten();
-            Datenbank.Fuehre("INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr) VALUES (1, 601, 7, 'ABC'), (1, 602, 7, 'ABC_0001'), (1, 603, 7, 'ABC_0002')");
+            Datenbank.Fuehre("INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr) VALUES (1, 600, 7, 'xyz'), (1, 601, 7, 'ABC'), (1, 602, 7, 'ABC_0001'), (1, 603, 7, 'ABC_0002')");
             var ermittler = new LaufendeAuftragsnummerErmittler();
             Assert.Equal("ABC_0003", ermittler.ErzeugeEindeutigeAuftragsnummer(Datenbank.Parameter, "ABC"));
             Assert.Equal("NEU", ermittler.ErzeugeEindeutigeAuftragsnummer(Datenbank.Parameter, "NEU"));
+            Assert.Equal("XYZ_0001", ermittler.ErzeugeEindeutigeAuftragsnummer(Datenbank.Parameter, "xyz"));
 
             var auftrag = new OffenenAuftragsErmittler();
             Assert.Equal(500, auftrag.ErmittleBestellnummerFuer(Datenbank.Parameter, 5, 400));

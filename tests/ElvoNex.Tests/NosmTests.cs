@@ -66,5 +66,17 @@ namespace ElvoNex.Tests
             Assert.Equal("5|10|100|6;6|10|102|4;6|11|102|8", Datenbank.Skalar(@"SELECT string_agg(bkop_key_lief || '|' || bpag_key_fili || '|' || bpag_key_agru || '|' || bpag_menge::int, ';' ORDER BY bkop_key_lief, bpag_key_fili)
                 FROM dbo.bpag JOIN dbo.bkop ON bkop_bestnr = bpag_bestnr"));
         }
+
+        [Fact]
+        public void BucheNosmArtikelListeLegtJeFilialeEinenAuftragAn()
+        {
+            Grunddaten();
+            Datenbank.Fuehre("UPDATE dbo.nosm SET nosm_pro_filiale_ein_auftrag = true WHERE nosm_key_lief = 6");
+
+            var ergebnis = new NosmBuchungImplementation().BucheNosmArtikelListe(Datenbank.Parameter, _Lade(new NosmFilterParameter { KeyLief = 6 }), new NosmDispoParameter { Auftragsnummer = "NOS" });
+
+            Assert.True(ergebnis.Erfolgreich(), ergebnis.Fehler == null ? null : ergebnis.Fehler.Anzeigetext());
+            Assert.Equal(2L, Convert.ToInt64(Datenbank.Skalar("SELECT COUNT(DISTINCT bpag_bestnr) FROM dbo.bpag WHERE bpag_key_fili IN (10, 11)")));
+        }
     }
 }
