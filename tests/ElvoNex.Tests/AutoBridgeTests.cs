@@ -110,5 +110,18 @@ INSERT INTO dbo.grga VALUES (1, 'H1', 'FH1', 'REF', 2, 0, NULL);");
             Assert.Equal("Es wurde kein Groessengang mit diesen Groessen gefunden.", unbekannt[0].brie_fehlermeldung);
             Assert.Equal("Die Groessen 41 sind in einer Filiale mehrfach vorhanden.", doppelt[0].brie_fehlermeldung);
         }
+
+        [Fact]
+        public void FilialpreiseBleibenNebenDenPreisenDerFiliale0Erhalten()
+        {
+            Datenbank.Fuehre("DELETE FROM dbo.mans; INSERT INTO dbo.mans (mans_mandant, mans_hauswaer) VALUES (1, 'EUR')");
+            var erzeuger = new AutoBridgePreiseErzeuger();
+            erzeuger.Initialisiere(Datenbank.Parameter, new[] { new Fili { fili_fili = 0 }, new Fili { fili_fili = 2, fili_key_fili = 2 } });
+            var brie = new[] { 0, 2 }.SelectMany(fili => new[] { 10m, 12m }.Select((ek, i) =>
+                new Brie { brie_filiale = fili, brie_gg = "H1", brie_pos_ref = (byte)(i + 1), brie_ek_brutto = ek, brie_vk_soll = fili == 0 ? 30m : 35m }));
+
+            Assert.True(erzeuger.ErzeugePreise(Datenbank.Parameter, 100, brie.ToList()));
+            Assert.Equal(new[] { "0 1 30", "0 2 30", "2 1 35", "2 2 35" }, erzeuger.Verkaufpreise.Select(x => $"{x.arvk_key_fili} {x.arvk_pos_ref} {x.arvk_vk_soll:0}").OrderBy(x => x));
+        }
     }
 }

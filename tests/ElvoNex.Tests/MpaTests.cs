@@ -239,10 +239,14 @@ INSERT INTO dbo.mppr (mppr_mandant, mppr_key_mapl, mppr_key_agru, mppr_key_aaus,
                          new[] { parameter.Where, parameter.AbesFili, parameter.AmplStatement });
             Assert.Null(parameter.ProfVon);
             Assert.Equal(5m, ersteller.ErstelleParameterAus(kopf, true).ProfVon);
+            Assert.Null(ersteller.ErstelleParameterAus(new Mpak { mpak_filter = _Filter }, false).AmplStatement);
+            Assert.Equal(" AND (ampl_key_mapl = 1 OR ampl_key_mapl = 2)", ersteller.ErstelleParameterAus(new Mpak { mpak_filter =
+                "{\"Filter\":[{\"FilterListe\":[{\"Filtertyp\":\"Oder\",\"Tabellenfeld\":\"mapl_key_mapl\",\"Wert\":1},{\"Tabellenfeld\":\"mapl_key_mapl\",\"Wert\":2}]}]}" }, false).AmplStatement);
 
             var sortierung = new MpaPreissortierungStringWandler();
             Assert.Equal("ORDER BY agru_anr", sortierung.WandleSortierString(new List<string>(), "130"));
             Assert.Equal("ORDER BY mapl_bezeichnung DESC, agru_anr", sortierung.WandleSortierString(new[] { "mapl_bezeichnung" }, "130,45"));
+            Assert.Equal("ORDER BY agru_anr", sortierung.WandleSortierString(new[] { "mapl_bezeichnung" }, "119"));
         }
     }
 }

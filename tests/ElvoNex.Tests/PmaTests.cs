@@ -188,6 +188,10 @@ INSERT INTO dbo.mand VALUES (1, 'Schuhhaus'); INSERT INTO dbo.benu VALUES (7, 'j
             Assert.Equal("     42\r\n      2", report.PositionenGruppiert.Single(x => x.FilialNr == 17).Sortiment);
             Assert.Equal(7, Assert.Single(report.PositionenNachArtikelGruppiert).GruppierungsMenge);
             Assert.Equal("Schuhhaus", new PmaReportImplementation().HoleFirmenNamen(Datenbank.Parameter));
+
+            Datenbank.Fuehre("UPDATE dbo.pmak SET pmak_bis = NULL");
+            Assert.Equal($"Aktion 1 Winter vom {_Von:dd.MM.yyyy} 00:00:00 bis ", new PmaReportImplementation().HoleReportFuer(Datenbank.Parameter,
+                new AktionArtikellisteParameter { KeyPmak = 1 }).AktionUeberschrift);
         }
 
         [Fact]

@@ -108,6 +108,7 @@ INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_fili, fili_kurz) VALUES 
 
             Assert.Equal("Die Standardwerte konnten nicht aus der Datenbank ermittelt werden.", fehler.Anzeigetext());
             Assert.Empty(new BrieImplementation().ErmittleDatenAnhandKeyBrik(Datenbank.Parameter, 78));
+            Assert.True(new BriStammdatenDateiImportierer().Importiere(Datenbank.Parameter, Path.Combine(_Ordner, "fehlt.csv"), 79).HatFehler());
         }
 
         [Fact]
@@ -151,6 +152,11 @@ INSERT INTO dbo.arau VALUES (1, 1, 15, 1), (1, 2, 16, 1), (1, 3, 16, 1), (1, 4, 
 
             Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 135");
             Assert.Equal("Die Standardsaison konnte nicht aus der Datenbank ermittelt werden.", ermittler.HoleStandardSaison(Datenbank.Parameter));
+
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 134");
+            ermittler = new BrieSaisonErmittler();
+            ermittle("ALTWARE");
+            Assert.Equal("Die Saisonoptionen konnten nicht ermittelt werden.", ermittle("ALTWARE").brie_fehlermeldung);
         }
 
         [Fact]
@@ -199,6 +205,7 @@ INSERT INTO dbo.arau VALUES (1, 1, 15, 1), (1, 2, 16, 1), (1, 3, 16, 1), (1, 4, 
             Assert.Equal(string.Empty, pruefe(new VkSollPruefer(), reduziert));
             Assert.Equal(0m, reduziert.brie_vk_redu);
             Assert.Equal("Die GTIN ist fehlerhaft.", pruefe(new HerstellerPruefer(), new Brie { brie_hersteller_gtin = "40A" }));
+            Assert.Equal(string.Empty, pruefe(new HerstellerPruefer(), new Brie { brie_hersteller_nr = 4711 }));
             Assert.Equal("Es wurde ein Bestand, aber keine Filiale angegeben.", pruefe(new FilialPruefer(), new Brie { brie_bestand = 3 }));
             Assert.Equal("Der Shoptext enthaelt Sonderzeichen.", pruefe(new ShoptextPruefer(), new Brie { brie_shoptext = "Schuh \u2665" }));
         }
