@@ -65,6 +65,24 @@ namespace ElvoNex.Tests
         }
 
         [Fact]
+        public void MengenkorrekturMitLieferavisBuchtDieEkZuordnungDerGroesse()
+        {
+            _Grunddaten();
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 1317; INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 1317, '2')");
+            var position = new AnbPositionImplementation().HoleAlleAnbPositionenFuer(Datenbank.Parameter, new List<AnbAusgewaehltePosition> { new AnbAusgewaehltePosition { BestellNr = 610, LaufendeNr = 1 } }).Single();
+            position.DesAdvMenge = 1;
+            var groesse = position.Groessen.Single(x => x.PosRef == 3);
+            groesse.KeyDadk = 40;
+            groesse.KeyAkez = 5;
+            var ergebnis = new ElvoNex.Implementationen.Artikelverwaltung.Auftragsbearbeitung.AnbMengenKorrekturBucher().Buche(Datenbank.Parameter,
+                new WareneingangBuchungsParameter { Liefertermin = new DateTime(2026, 3, 2), LieferscheinNr = "LS11" },
+                new List<Buchungsmenge> { new Buchungsmenge { FiliKey = 10, PosRef = 3, Menge = 1 } }, position, new List<PreisPosition> { new PreisPosition { Ek = new Arek { arek_netto = 20 }, Vk = new Arvk { arvk_vk_akt = 60 } } }, new DruckVorgabe(), null);
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 1317");
+            Assert.False(ergebnis.Fehler != null && ergebnis.Fehler.HatFehler(), ergebnis.Fehler?.ToString());
+            Assert.Equal("3:1.00:5", Datenbank.Skalar("SELECT wpag_pos_ref || ':' || wpag_menge || ':' || wpag_key_akez FROM dbo.wpag"));
+        }
+
+        [Fact]
         public void LieferavisUndWareneingangBekommenIhrenStatus()
         {
             _Grunddaten();

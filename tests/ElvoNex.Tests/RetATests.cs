@@ -178,6 +178,8 @@ UPDATE dbo.rvwp SET rvwp_ek_netto = 20, rvwp_status_lieferant = 9 WHERE rvwp_key
             Assert.Null(Datenbank.Skalar("SELECT rvwp_key_guts FROM dbo.rvwp WHERE rvwp_mandant = 1 AND rvwp_key_rvwp = 1"));
             Datenbank.Fuehre("INSERT INTO dbo.opti VALUES (1, 358, '', '1', NULL)");
             Assert.Matches("^RG[0-9]{14}$", verwalter.Erstelle(Datenbank.Parameter, 2, 5m).GutscheinNr);
+            // den Gutschein gibt es nicht: der Dienst meldet den Fehler des Sperrens
+            Assert.True(new RetourePositionImplementation().SperreGutschein(Datenbank.Parameter, 1, 999999).HatFehler());
         }
             [Fact]
         public void DieListenaenderungTrifftNurOffeneRetourenUndVerteiltDieVersandkosten()

@@ -78,6 +78,7 @@ namespace ElvoNex.Tests
             var belege = service.HoleAlleFuerParameter(Datenbank.Parameter, _Parameter(RetourenReportsart.Entwurf, RetourenDruckart.Einzeln, 1, 2, 3));
             Assert.Equal(new[] { 10, 10, 11 }, belege.Select(b => b.KeyAbsender));
             Assert.Equal("Filiale Nord", belege[0].Adre.adre_name1);
+            Assert.Equal(" / 1 Nord", belege[0].FilialKurz);
             Assert.All(belege, b => Assert.True(b.FilialweiseDrucken));
             Assert.Equal("RetourenSubReportEinzeldruck.trdx", Path.GetFileName(belege[0].SubReport));
 

@@ -91,7 +91,7 @@ namespace ElvoNex.Tests
         public void DerSchaufensterExportLaeuftFuerBeideShopartenBisZumSelect()
         {
             var transfer = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "elvonex-sfx-" + System.Guid.NewGuid().ToString("N"))).FullName;
-            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option IN (5002, 9400, 5301); DELETE FROM dbo.mans; DELETE FROM dbo.shop; DELETE FROM dbo.shar");
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option IN (5002, 9400, 5301); DELETE FROM dbo.mans; DELETE FROM dbo.shop; DELETE FROM dbo.shar; DELETE FROM dbo.task");
             Datenbank.Fuehre($"INSERT INTO dbo.opti (opti_mandant, opti_option, opti_wert) VALUES (1, 5002, '{transfer}'), (1, 9400, '1'), (1, 5301, '1')");
             Datenbank.Fuehre("INSERT INTO dbo.mans (mans_mandant, mans_ilnummer) VALUES (1, '4012345000009'); INSERT INTO dbo.shar VALUES (1, 'Schuhe.de'), (2, 'ElvoNexSF'); INSERT INTO dbo.shop VALUES (1, 11, 1), (1, 12, 2)");
             var konsole = System.Console.Error;
@@ -105,6 +105,11 @@ namespace ElvoNex.Tests
                 Assert.DoesNotContain("NullReferenceException", log.ToString());
             }
             Directory.Delete(transfer, true);
+
+            // ohne Transferpfad scheitert der Export: seine Ausfuehrung wird nicht gespeichert
+            Datenbank.Fuehre("DELETE FROM dbo.opti WHERE opti_option = 5002");
+            Assert.Equal(0, Program.FuehreTaskAus("ARTMAN_SCHAUFENSTER_EXPORT"));
+            Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.task WHERE task_key_task = 4 AND task_letzteausfuehrung IS NOT NULL"));
         }
 
         [Fact]

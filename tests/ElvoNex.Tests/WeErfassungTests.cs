@@ -35,7 +35,7 @@ namespace ElvoNex.Tests
         private static WeErfassung _Zeile(byte posRef, int menge, int? bestellNr)
         {
             return new WeErfassung { KeyFili = 10, KeyAgru = 310, KeyAaus = 1, PosRef = posRef, Menge = menge, VkAkt = 60, BestellNr = bestellNr,
-                BuchungsDatum = new DateTime(2026, 3, 2), Lieferscheinnummer = "LS7", Rechnungsnummer = "R7" };
+                BuchungsDatum = new DateTime(2026, 3, 2, 10, 0, 0), Lieferscheinnummer = "LS7", Rechnungsnummer = "R7" };
         }
 
         [Fact]
