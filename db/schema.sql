@@ -165,7 +165,7 @@ CREATE TABLE dbo.sais (
     PRIMARY KEY (sais_mandant, sais_key_saison)
 );
 
--- art-a: seasons' codes (jzkz) and risk classes (risi) for new articles
+-- seasons' codes (jzkz) and risk classes (risi) for new articles
 CREATE TABLE dbo.jzkz (
     jzkz_mandant smallint NOT NULL,
     jzkz_jzkz    smallint NOT NULL,
@@ -426,7 +426,7 @@ CREATE TABLE dbo.lief (
     lief_edem_empf integer,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
--- be-b: the supplier's EDI fetch mode and the marketing objects of fetch and dispatch (an order of such a supplier is not mailed)
+-- the supplier's EDI fetch mode and the marketing objects of fetch and dispatch (an order of such a supplier is not mailed)
 ALTER TABLE dbo.lief ADD COLUMN lief_edi_abrufart boolean NOT NULL DEFAULT false, ADD COLUMN lief_key_mkto_abruf integer, ADD COLUMN lief_key_mkto_versand integer;
 
 CREATE TABLE dbo.arvk (
@@ -452,7 +452,7 @@ CREATE TABLE dbo.arvk (
     PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_pos_ref, arvk_key_fili, arvk_ab)
 );
 
--- art-b: article sub-tables (attributes, minimum order quantity, price bands, fixed assortments, FEDAS gender)
+-- article sub-tables (attributes, minimum order quantity, price bands, fixed assortments, FEDAS gender)
 CREATE TABLE dbo.attr (
     attr_mandant  smallint NOT NULL,
     attr_key_agru integer  NOT NULL,
@@ -632,7 +632,7 @@ CREATE TABLE dbo.aetg (
     PRIMARY KEY (aetg_mandant, aetg_key_agru, aetg_key_aaus, aetg_pos_ref)
 );
 
--- kz: stock bookings of an article variant (Bestandsart B stock, D dispo; Buchart 1 goods receipt, 2 order, 9 sale, 16 return).
+-- stock bookings of an article variant (Bestandsart B stock, D dispo; Buchart 1 goods receipt, 2 order, 9 sale, 16 return).
 -- Sales are booked with a negative quantity. KennzahlenWerteBkorMapper, KennzahlenWerteZeitraumMapper, ArtikelBebuchtErmittler;
 -- supplier and size run of the booking, which a change of the article rewrites (AenderungsAusfuehrer)
 CREATE TABLE dbo.bkor (
@@ -652,7 +652,7 @@ CREATE TABLE dbo.bkor (
     bkor_gg            varchar(10)
 );
 
--- kz: order positions per article variant with their delivery date (BparMapper)
+-- order positions per article variant with their delivery date (BparMapper)
 CREATE TABLE dbo.bpar (
     bpar_mandant   smallint NOT NULL,
     bpar_bestnr    integer  NOT NULL,
@@ -665,7 +665,7 @@ CREATE TABLE dbo.bpar (
     PRIMARY KEY (bpar_mandant, bpar_bestnr, bpar_lfd_nr)
 );
 
--- kz (RvwpImplementation, brought forward from ret-a): return positions; ret-a adds its columns
+-- return positions (RvwpImplementation, the KPIs and the returns)
 CREATE TABLE dbo.rvwp (
     rvwp_mandant          smallint NOT NULL,
     rvwp_key_rvwp         integer  NOT NULL,
@@ -726,7 +726,7 @@ CREATE TABLE dbo.rvwp (
     PRIMARY KEY (rvwp_mandant, rvwp_key_rvwp)
 );
 
--- ret-a: saved defaults per mask (stand_control), user (stand_editor; 0 = all users) and property (stand_bez)
+-- saved defaults per mask (stand_control), user (stand_editor; 0 = all users) and property (stand_bez)
 CREATE TABLE dbo.stand (
     stand_mandant smallint     NOT NULL,
     stand_control varchar(100) NOT NULL,
@@ -736,7 +736,7 @@ CREATE TABLE dbo.stand (
     PRIMARY KEY (stand_mandant, stand_control, stand_editor, stand_bez)
 );
 
--- ret-a: staff (RE-04 defaults of a return)
+-- staff (defaults of a return)
 CREATE TABLE dbo.pers (
     pers_mandant  smallint NOT NULL,
     pers_key_pers integer  NOT NULL,
@@ -745,7 +745,7 @@ CREATE TABLE dbo.pers (
     PRIMARY KEY (pers_mandant, pers_key_pers)
 );
 
--- ret-a: shipping methods with their shipping costs and VAT code (RE-04)
+-- shipping methods with their shipping costs and VAT code
 CREATE TABLE dbo.reva (
     reva_mandant  smallint    NOT NULL,
     reva_reva     varchar(10) NOT NULL,
@@ -754,7 +754,7 @@ CREATE TABLE dbo.reva (
     PRIMARY KEY (reva_mandant, reva_reva)
 );
 
--- kz: column settings per context; context 'Kennzahlen' says which KPI fields are shown (AeinImplementation)
+-- column settings per context; context 'Kennzahlen' says which KPI fields are shown (AeinImplementation)
 CREATE TABLE dbo.aein (
     aein_kontext     varchar(50)  NOT NULL,
     aein_key_aein    varchar(50)  NOT NULL,
@@ -765,7 +765,7 @@ CREATE TABLE dbo.aein (
     PRIMARY KEY (aein_kontext, aein_key_aein)
 );
 
--- be-d: purchase conditions (akek), their assignments (akez) and condition groups (kond)
+-- purchase conditions (akek), their assignments (akez) and condition groups (kond)
 CREATE TABLE dbo.akek (
     akek_mandant        smallint      NOT NULL,
     akek_key_akek       integer       NOT NULL,
@@ -811,7 +811,7 @@ CREATE TABLE dbo.kond (
     PRIMARY KEY (kond_mandant, kond_key_kond)
 );
 
--- be-d: discounts of suppliers (typ 'L', key = lief) and articles (typ 'A', key = agru, aaus): head, free, quantity
+-- discounts of suppliers (typ 'L', key = lief) and articles (typ 'A', key = agru, aaus): head, free, quantity
 CREATE TABLE dbo.rabk (
     rabk_mandant  smallint   NOT NULL,
     rabk_typ      varchar(1) NOT NULL,
@@ -849,7 +849,7 @@ CREATE TABLE dbo.rabm (
         REFERENCES dbo.rabk (rabk_mandant, rabk_typ, rabk_key_rabk, rabk_key_aaus) ON DELETE CASCADE
 );
 
--- be-d: suppliers, order heads and their dispo positions (ErmittlerLieferantFuerDispoKonditionen, AuftragsKonditionenAktualisierer)
+-- suppliers, order heads and their dispo positions (ErmittlerLieferantFuerDispoKonditionen, AuftragsKonditionenAktualisierer)
 
 CREATE TABLE dbo.bkop (
     bkop_mandant    smallint NOT NULL,
@@ -896,7 +896,7 @@ CREATE TABLE dbo.bpag (
     PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
 );
 
--- pm-a: price actions (PMA). Head pmak, positions pmap (pmap_key_pmap counts per action), the table pmvk,
+-- price actions (PMA). Head pmak, positions pmap (pmap_key_pmap counts per action), the table pmvk,
 -- stock per branch and size (abes), purchase prices from a date (arek), article figures (akpo), trademarks (trmk),
 -- Mandanten (mand), users (benu), stored settings (makro: the reduction matrix) and label print jobs (etdj).
 -- arvk_key_pmak marks the sales prices that closing an action wrote (SWR_AktionsPreise_IPOS).
@@ -1405,7 +1405,7 @@ CREATE TABLE dbo.funt (
     PRIMARY KEY (funt_fkat, funt_ferl, funt_fhpt, funt_funt)
 );
 
--- bu: transfers between branches. lsbk is an article delivery note (its number, the package it travels in, booking kind 5 =
+-- transfers between branches. lsbk is an article delivery note (its number, the package it travels in, booking kind 5 =
 -- direct branch transfer), lsbp its sizes: shipped quantity, still in transit (lsbp_menge_offen), StatusTransfer, last posting.
 CREATE TABLE dbo.lsbk (
     lsbk_mandant  smallint    NOT NULL,
@@ -1440,9 +1440,9 @@ CREATE TABLE dbo.lsbd (
     PRIMARY KEY (lsbd_mandant, lsbd_key_lsbd)
 );
 
--- bu: stock per branch and size (be-a adds the dispo columns it uses); abes_m_dispo are open dispos, abes_m_bestand the stock
+-- stock per branch and size; abes_m_dispo are open dispos, abes_m_bestand the stock
 
--- bu: goods movements of a posting, collected per computer (the WabeFueller classes)
+-- goods movements of a posting, collected per computer (the WabeFueller classes)
 CREATE TABLE dbo.wabe (
     wabe_referenz     varchar(40)   PRIMARY KEY,
     wabe_pcname       varchar(64)   NOT NULL,
@@ -1459,7 +1459,7 @@ CREATE TABLE dbo.wabe (
     wabe_buchung_ok   boolean       NOT NULL DEFAULT false
 );
 
--- bu: print-job lines the print client reads (DruckjobErzeuger): E labels, K record card, L delivery note; one job per drjo_jobnr
+-- print-job lines the print client reads (DruckjobErzeuger): E labels, K record card, L delivery note; one job per drjo_jobnr
 CREATE TABLE dbo.drjo (
     drjo_mandant      smallint      NOT NULL,
     drjo_key_drjo     integer       NOT NULL,
@@ -1476,9 +1476,9 @@ CREATE TABLE dbo.drjo (
     PRIMARY KEY (drjo_mandant, drjo_key_drjo)
 );
 
--- bu: orders (head bkop, positions bpag per branch and size) as the bulk print reads them; be-a owns them with more columns
+-- orders (head bkop, positions bpag per branch and size)
 
--- bu: the Mandant's short name and the users' logins (transfer report), the request log (errors of background postings)
+-- the Mandant's short name and the users' logins (transfer report), the request log (errors of background postings)
 
 CREATE TABLE dbo.reql (
     reql_mandant   smallint NOT NULL,
@@ -1487,7 +1487,7 @@ CREATE TABLE dbo.reql (
     PRIMARY KEY (reql_mandant, reql_key_reql)
 );
 
--- be-a: fixed assortment of an order article per size (bafs_fs_name empty or 'FREI': free allocation)
+-- fixed assortment of an order article per size (bafs_fs_name empty or 'FREI': free allocation)
 CREATE TABLE dbo.bafs (
     bafs_mandant smallint NOT NULL,
     bafs_bestnr  integer  NOT NULL,
@@ -1499,7 +1499,7 @@ CREATE TABLE dbo.bafs (
     PRIMARY KEY (bafs_mandant, bafs_bestnr, bafs_lfd_nr, bafs_pos_ref)
 );
 
--- be-a: discount calculation of an article booked with a dispo (AvwRabattSpeicherer; key from schl 'prak')
+-- discount calculation of an article booked with a dispo (AvwRabattSpeicherer; key from schl 'prak')
 CREATE TABLE dbo.prak (
     prak_mandant  smallint     NOT NULL,
     prak_key_prak integer      NOT NULL,
@@ -1573,7 +1573,7 @@ CREATE TABLE dbo.ferg (
     PRIMARY KEY (ferg_mandant, ferg_key_ferg, ferg_listenreferenz)
 );
 
--- sb-c: master data that the Standardbridge import creates or completes (besides absa, erle, farb, form, futt, matr,
+-- master data that the Standardbridge import creates or completes (besides absa, erle, farb, form, futt, matr,
 -- sohl, weit, trmk, wgru, kond and lief above): services, assortment codes, the supplier's address, VAT codes, and the
 -- size runs made from FEDAS size runs
 CREATE TABLE dbo.serv (
@@ -1716,7 +1716,7 @@ CREATE TABLE dbo.blgp (
     PRIMARY KEY (blgp_mandant, blgp_key_blgp)
 );
 
--- be-c: NOS settings (nose per supplier, nosl per article, noei properties)
+-- NOS settings (nose per supplier, nosl per article, noei properties)
 CREATE TABLE dbo.nose (
     nose_mandant     smallint NOT NULL,
     nose_key_lief    integer  NOT NULL,
@@ -1753,7 +1753,7 @@ CREATE TABLE dbo.nosm (
     PRIMARY KEY (nosm_mandant, nosm_key_lief)
 );
 
--- be-b: supplier order numbers of order positions per branch and size (BplaAktualisierer, BplaImplementation.LoescheFuer)
+-- supplier order numbers of order positions per branch and size (BplaAktualisierer, BplaImplementation.LoescheFuer)
 CREATE TABLE dbo.bpla (
     bpla_mandant              smallint NOT NULL,
     bpla_bestnr               integer  NOT NULL,
@@ -1765,7 +1765,7 @@ CREATE TABLE dbo.bpla (
     bpla_auftragsnr_lieferant varchar(40)
 );
 
--- be-b: selections of a till (articles handed out on approval until returned; AwalImplementation, kasse's AuswahlVerarbeiter)
+-- selections of a till (articles handed out on approval until returned; AwalImplementation, the till's AuswahlVerarbeiter)
 CREATE TABLE dbo.awal (
     awal_mandant         smallint      NOT NULL,
     awal_key_fili        integer       NOT NULL,
@@ -1787,7 +1787,7 @@ CREATE TABLE dbo.awal (
     PRIMARY KEY (awal_mandant, awal_key_fili, awal_kasse, awal_key_kast, awal_bonnr, awal_bonpos)
 );
 
--- be-b: dkar and dlie (DkarImplementation, DlieImplementation); the code names only mandant and key
+-- dkar and dlie (DkarImplementation, DlieImplementation); the code names only mandant and key
 CREATE TABLE dbo.dkar (
     dkar_mandant  smallint NOT NULL,
     dkar_key_dkar integer  NOT NULL,
@@ -1799,7 +1799,7 @@ CREATE TABLE dbo.dlie (
     PRIMARY KEY (dlie_mandant, dlie_key_dlie)
 );
 
--- Return slips (ret-b): a printed slip to a supplier; its key is the return number (key generator "rvwb").
+-- Return slips: a printed slip to a supplier; its key is the return number (key generator "rvwb").
 CREATE TABLE dbo.rvwb (
     rvwb_mandant        smallint NOT NULL,
     rvwb_key_rvwb       integer  NOT NULL,
@@ -1816,7 +1816,7 @@ CREATE TABLE dbo.rvwb (
     PRIMARY KEY (rvwb_mandant, rvwb_key_rvwb)
 );
 
--- art-d: columns the MAS feature takeover copies (agru/aaus/attr) and the active flag of a marketplace
+-- columns the MAS feature takeover copies (agru/aaus/attr) and the active flag of a marketplace
 ALTER TABLE dbo.agru
     ADD COLUMN agru_valuta smallint,
     ADD COLUMN agru_ursprungsland varchar(60),
@@ -1881,7 +1881,7 @@ CREATE TABLE dbo.lfkn (
     PRIMARY KEY (lfkn_mandant, lfkn_key_lief, lfkn_key_fili)
 );
 
--- anb-b: goods-in positions per size (wpag: distribution key, assignment to a condition akez) and the log of
+-- goods-in positions per size (wpag: distribution key, assignment to a condition akez) and the log of
 -- distribution changes (vlog) for dispo positions (bpag by bestnr, lfd_nr; bpag_key_vert) and goods-in positions.
 CREATE TABLE dbo.wpag (
     wpag_mandant  smallint      NOT NULL,
@@ -1903,7 +1903,7 @@ CREATE TABLE dbo.wpag (
     PRIMARY KEY (wpag_mandant, wpag_key_wpag)
 );
 
--- anb: delivery notices (DESADV) of a supplier: head dadk, positions dadp (status 7: booked)
+-- delivery notices (DESADV) of a supplier: head dadk, positions dadp (status 7: booked)
 CREATE TABLE dbo.dadk (
     dadk_mandant        smallint NOT NULL,
     dadk_key_dadk       integer  NOT NULL,
@@ -1937,7 +1937,7 @@ CREATE TABLE dbo.vlog (
     PRIMARY KEY (vlog_mandant, vlog_key_vlog)
 );
 
--- anb-b: discount distribution of an order confirmation (prap; key from schl 'prak', as it goes into bpag_key_prak)
+-- discount distribution of an order confirmation (prap; key from schl 'prak', as it goes into bpag_key_prak)
 CREATE TABLE dbo.prap (
     prap_mandant  smallint     NOT NULL,
     prap_key_prap integer      NOT NULL,
@@ -1948,7 +1948,7 @@ CREATE TABLE dbo.prap (
     PRIMARY KEY (prap_mandant, prap_key_prap, prap_posnr)
 );
 
--- rk: goods receipts for invoice control: wkop (receipt), wpar (package of an article), wpag (size position),
+-- goods receipts for invoice control: wkop (receipt), wpar (package of an article), wpag (size position),
 -- ivok/ivop (invoice head/position), wezi (invoice <-> goods-receipt assignment)
 CREATE TABLE dbo.wkop (
     wkop_key_wkop      integer   NOT NULL PRIMARY KEY,
@@ -2016,7 +2016,7 @@ CREATE TABLE dbo.wezi (
     wezi_editor               smallint NOT NULL DEFAULT 0
 );
 
--- rk: the status of invoice positions from their assignments (0 none, 1 part, 2 all of ivop_menge) and of invoice heads
+-- the status of invoice positions from their assignments (0 none, 1 part, 2 all of ivop_menge) and of invoice heads
 -- from their positions (2 all done, 1 some, 0 none; a head from 9 on stays); keyivod NULL: all invoices
 CREATE OR REPLACE FUNCTION dbo.INV_AktualisierePositionsstatus(mandant integer, keyivod integer, keyivok integer)
     RETURNS void LANGUAGE sql AS $$
@@ -2050,7 +2050,7 @@ BEGIN
     RETURN 0;
 END $$;
 
--- kasse: kabt (cash receipts), kabp (receipt lines, KabpSchreiber / imported POS lines), kare (line reductions, KareSchreiber)
+-- kabt (cash receipts), kabp (receipt lines, KabpSchreiber / imported POS lines), kare (line reductions, KareSchreiber)
 CREATE TABLE dbo.kabt (
     kabt_mandant  smallint NOT NULL,
     kabt_key_fili integer  NOT NULL,
@@ -2137,7 +2137,7 @@ CREATE TABLE dbo.kare (
     kare_aktion_betrag numeric(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (kare_key_fili, kare_kasse, kare_key_kast, kare_bonnr, kare_bonpos)
 );
--- kasse: imda (imported POS records as text, ImdaImplementation)
+-- imda (imported POS records as text, ImdaImplementation)
 CREATE TABLE dbo.imda (
     imda_mandant   smallint NOT NULL,
     imda_importtyp smallint NOT NULL,
@@ -2148,7 +2148,7 @@ CREATE TABLE dbo.imda (
     PRIMARY KEY (imda_mandant, imda_importtyp, imda_importnr, imda_satznr)
 );
 
--- ret-a: vouchers (guts); a customer return's credit becomes one (RetourenGutscheinVerwalter)
+-- vouchers (guts); a customer return's credit becomes one (RetourenGutscheinVerwalter)
 CREATE TABLE dbo.guts (
     guts_mandant           smallint NOT NULL,
     guts_key_guts          integer  NOT NULL,
@@ -2174,7 +2174,7 @@ CREATE TABLE dbo.guts (
     PRIMARY KEY (guts_mandant, guts_key_guts)
 );
 
--- ret-a: the product's procedure LagerRetourenFilialverschiebung books a stock return: one rvwp row per size with a
+-- the product's procedure LagerRetourenFilialverschiebung books a stock return: one rvwp row per size with a
 -- quantity (keys from the key counter schl, table rvwp); with bestandreduzieren the stock (abes) of the branch that holds
 -- the goods (vonkeyfili, else ankeyfili) goes down by it. Returns the new keys.
 CREATE OR REPLACE FUNCTION dbo.LagerRetourenFilialverschiebung(
@@ -2223,7 +2223,7 @@ CREATE TABLE dbo.mkto (
     PRIMARY KEY (mkto_mandant, mkto_key_mkto)
 );
 
--- sf-b: web-shop window articles imported back (SchaufensterArtikelAktualisierer; key from schl 'sarz')
+-- web-shop window articles imported back (SchaufensterArtikelAktualisierer; key from schl 'sarz')
 CREATE TABLE dbo.sarz (
     sarz_mandant  smallint    NOT NULL,
     sarz_key_sarz integer     NOT NULL,
@@ -2247,7 +2247,7 @@ BEGIN
     RETURN 0;
 END $$;
 
--- be-b BE-10: customer assignments of open dispos (diku); customer orders are bons of kind 51 (BonArten.Kundenbestellung)
+-- customer assignments of open dispos (diku); customer orders are bons of kind 51 (BonArten.Kundenbestellung)
 -- without a till (kabt_kasse 0, kabt_key_kast 0) for a customer, open while kabt_status is 0
 CREATE TABLE dbo.diku (
     diku_mandant     smallint NOT NULL,
@@ -2268,7 +2268,7 @@ CREATE TABLE dbo.diku (
     PRIMARY KEY (diku_mandant, diku_key_diku)
 );
 
--- be-b BE-13: order and orderdetail (only mandant and key are named by code)
+-- order and orderdetail (only mandant and key are named by code)
 CREATE TABLE dbo."order" (
     order_mandant   smallint NOT NULL,
     order_key_order integer  NOT NULL,
@@ -2307,7 +2307,7 @@ CREATE TABLE dbo.kund (
     PRIMARY KEY (kund_mandant, kund_key_kund)
 );
 
--- rk: INV_VerteileRechnungsrabatte: the invoice discount ivok_rabatt gives the net price of each of its positions
+-- INV_VerteileRechnungsrabatte: the invoice discount ivok_rabatt gives the net price of each of its positions
 CREATE OR REPLACE FUNCTION dbo.INV_VerteileRechnungsrabatte(mandant integer, userid integer, keyivod integer, keyivok integer)
     RETURNS integer LANGUAGE plpgsql AS $$
 BEGIN
@@ -2319,7 +2319,7 @@ BEGIN
     RETURN 0;
 END $$;
 
--- rk: INV_UebernehmeRechnungspreise: the invoice prices of the positions go into their assigned goods receipts
+-- INV_UebernehmeRechnungspreise: the invoice prices of the positions go into their assigned goods receipts
 -- (wezi, wpag); net price with the invoice discount only when rabatteinartikel, else the gross price
 CREATE OR REPLACE FUNCTION dbo.INV_UebernehmeRechnungspreise(mandant integer, userid integer, keyivod integer, keyivok integer, rabatteinartikel boolean)
     RETURNS integer LANGUAGE plpgsql AS $$
@@ -2338,7 +2338,7 @@ BEGIN
     RETURN 0;
 END $$;
 
--- rk: INV_WeiseWareneingaengeZu: assigns to each open invoice position (ivop_menge less its wezi) the free quantity
+-- INV_WeiseWareneingaengeZu: assigns to each open invoice position (ivop_menge less its wezi) the free quantity
 -- (wpag_menge less its wezi) of goods receipts of the same article and size from the invoice's supplier, oldest
 -- receipt first; new wezi keys from dbo.schl; then the statuses of positions and head as INV_LoeseRechnungszuordnungenAuf
 CREATE OR REPLACE FUNCTION dbo.INV_WeiseWareneingaengeZu(mandant integer, userid integer, keyivod integer, keyivok integer)
@@ -2402,7 +2402,7 @@ CREATE OR REPLACE FUNCTION dbo.bit_gleich(a boolean, b integer) RETURNS boolean
     LANGUAGE sql IMMUTABLE AS 'SELECT a = (b <> 0)';
 CREATE OPERATOR dbo.= (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = dbo.bit_gleich);
 
--- Rechnungen aus Auswahlen (kasse, BE-12): Belegkopf (Positionen: blgp)
+-- Rechnungen aus Auswahlen: Belegkopf (Positionen: blgp)
 CREATE TABLE dbo.blgk (
     blgk_mandant     smallint      NOT NULL,
     blgk_key_blgk    integer       NOT NULL,

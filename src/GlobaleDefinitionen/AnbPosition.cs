@@ -8,8 +8,7 @@ using System.Runtime.Serialization;
 namespace GlobaleDefinitionen
 {
     /// <summary>
-    /// Eine Position einer Auftragsbestaetigung (ANB) mit ihren Groessen. Hier nur die Mitglieder, die be-d und die
-    /// mit be-d kommenden anb-b-Dateien brauchen; anb-a/anb-b ergaenzen den Rest.
+    /// Eine Position einer Auftragsbestaetigung (ANB) mit ihren Groessen.
     /// </summary>
     [DataContract]
     public class AnbPosition : AbbildungBasis, INotifyPropertyChanged

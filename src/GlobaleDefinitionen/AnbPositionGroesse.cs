@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Eine Groesse einer ANB-Position (nur die Mitglieder, die be-d braucht; anb-a/anb-b ergaenzen).</summary>
+    /// <summary>Eine Groesse einer ANB-Position.</summary>
     [DataContract]
     public class AnbPositionGroesse
     {

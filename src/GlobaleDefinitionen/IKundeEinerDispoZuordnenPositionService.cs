@@ -4,7 +4,7 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Offene Dispos eines Artikels Kunden zuordnen (BE-10).</summary>
+    /// <summary>Offene Dispos eines Artikels Kunden zuordnen.</summary>
     [ServiceContract]
     public interface IKundeEinerDispoZuordnenPositionService
     {

@@ -5,7 +5,7 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Die Bestelluebersicht (BE-01/02/03). LieferantenBestellungImplementation traegt [OperationBehavior], darum erbt
+    /// <summary>Die Bestelluebersicht. LieferantenBestellungImplementation traegt [OperationBehavior], darum erbt
     /// diese Schnittstelle nicht IImplementation&lt;LieferantenBestellung&gt; (Mono).</summary>
     [ServiceContract]
     public interface ILieferantenBestellungService

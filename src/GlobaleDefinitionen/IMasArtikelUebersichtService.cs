@@ -2,7 +2,7 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>ART-07: die Artikeluebersicht der MAS-Merkmalsbearbeitung als JSON.</summary>
+    /// <summary>Die Artikeluebersicht der MAS-Merkmalsbearbeitung als JSON.</summary>
     [ServiceContract]
     public interface IMasArtikelUebersichtService
     {

@@ -3,7 +3,7 @@ using System.ServiceModel;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Offene Dispos (BE-04): offene Auftragspositionen eines Artikels bzw. eines Lieferanten.</summary>
+    /// <summary>Offene Dispos: offene Auftragspositionen eines Artikels bzw. eines Lieferanten.</summary>
     [ServiceContract]
     public interface IOffeneDisposService
     {

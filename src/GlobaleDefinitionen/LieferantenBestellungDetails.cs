@@ -5,7 +5,7 @@ namespace GlobaleDefinitionen
 {
     /// <summary>
     /// Ein Auftrag (Sortiment bzw. freie Groessen) eines Lieferanten, aus dem noch storniert werden kann: die Auswahl,
-    /// die der Benutzer bekommt, wenn ein Dispo minus nicht eindeutig einem Auftrag zuzuordnen ist (BE-03 bucht sie).
+    /// die der Benutzer bekommt, wenn ein Dispo minus nicht eindeutig einem Auftrag zuzuordnen ist.
     /// </summary>
     [DataContract]
     public class LieferantenBestellungDetails : AbbildungBasis

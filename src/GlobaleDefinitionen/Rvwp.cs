@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
 {
-    /// <summary>Eine Retourenposition (Tabelle rvwp). Hier nur die Spalten, die RvwpImplementation und die Kennzahlen brauchen; ret-a ergaenzt.</summary>
+    /// <summary>Eine Retourenposition (Tabelle rvwp). Hier nur die Spalten, die RvwpImplementation und die Kennzahlen brauchen.</summary>
     [DataContract]
     public class Rvwp : AbbildungBasis
     {

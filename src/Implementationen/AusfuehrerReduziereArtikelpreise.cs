@@ -8,7 +8,6 @@ namespace Implementationen
 {
     /// <summary>
     /// Ruft die Prozedur dbo.reduziereartikelpreise (Mandant, Preisaktion, Rabatt in %, agru-Schluessel mit Komma) auf.
-    /// Die Prozedur gehoert zu anb-b (AB-05/SB-10 ANB-Seite); be-d erreicht sie nicht.
     /// </summary>
     public class AusfuehrerReduziereArtikelpreise : IAusfuehrerReduziereArtikelpreise
     {

@@ -206,7 +206,7 @@ namespace ElvoNex.Tests
         [Fact]
         public void ArtikelpreiseBestandUndBildEinerGroesse()
         {
-            var ordner = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "art-a-bilder-" + System.Guid.NewGuid().ToString("N"));
+            var ordner = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "artikelbilder-" + System.Guid.NewGuid().ToString("N"));
             System.IO.Directory.CreateDirectory(ordner);
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(ordner, "a20.jpg"), new byte[] { 1, 2, 3 });
             Datenbank.Fuehre($@"DELETE FROM dbo.arvk; DELETE FROM dbo.arek; DELETE FROM dbo.abes; DELETE FROM dbo.opti;

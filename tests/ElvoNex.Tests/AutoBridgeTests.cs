@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    /// <summary>AutoBridge (sb-b): hochladen, einlesen, artikelweise pruefen, fehlerhafte Zeilen exportieren, loeschen.</summary>
+    /// <summary>AutoBridge: hochladen, einlesen, artikelweise pruefen, fehlerhafte Zeilen exportieren, loeschen.</summary>
     [Collection("Datenbank")]
     public class AutoBridgeTests : IDisposable
     {

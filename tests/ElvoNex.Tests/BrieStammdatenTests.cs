@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    /// <summary>sb-c: die Stammdaten, die die geprueften Standardbridge-Zeilen nennen, anlegen oder ergaenzen (BrieStammdatenPruefer).</summary>
+    /// <summary>Die Stammdaten, die die geprueften Standardbridge-Zeilen nennen, anlegen oder ergaenzen (BrieStammdatenPruefer).</summary>
     [Collection("Datenbank")]
     public class BrieStammdatenTests
     {

@@ -83,7 +83,7 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre("DELETE FROM dbo.brik; INSERT INTO dbo.brik (brik_key_brik, brik_mandant, brik_dateiname, brik_importstatus) VALUES (9, 1, 'bridge.csv', 2)");
             Assert.Equal("bridge.csv", Dienste.Kanal<IAutoBridgeService>("AutoBridgeImplementation").HoleLetzteAuswertungsdaten(Datenbank.Parameter).Inhalt.Dateiname);
 
-            // be-a: offene Dispos eines Lieferanten ueber WCF
+            // offene Dispos eines Lieferanten ueber WCF
             Datenbank.Fuehre(@"DELETE FROM dbo.bkop; DELETE FROM dbo.bpar; DELETE FROM dbo.bpag; DELETE FROM dbo.fili;
                 INSERT INTO dbo.fili (fili_mandant, fili_key_fili, fili_kurz) VALUES (1, 10, 'F10');
                 INSERT INTO dbo.bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr) VALUES (1, 500, 5, 'A500');
@@ -95,11 +95,11 @@ namespace ElvoNex.Tests
             Assert.Equal(4, Dienste.Kanal<IMarktplatzPreiseAktionService>("MpaAktionImplementation").HoleKopfFuer(Datenbank.Parameter, 4).mpak_nummer);
             Assert.Equal(100m, Dienste.Kanal<IMpaReduzierungsMatrixImplementation>("MpaReduzierungsMatrixImplementation").LadeListe(Datenbank.Parameter, ReduzierungsMatrixTyp.MarktplatzEk).Single().Bis);
 
-            // ret-a: Kassenbonposition einer Kundenretoure ueber WCF
+            // Kassenbonposition einer Kundenretoure ueber WCF
             Datenbank.Fuehre("DELETE FROM dbo.kabp; INSERT INTO dbo.kabp (kabp_key_fili, kabp_kasse, kabp_key_kast, kabp_bonnr, kabp_bonpos, kabp_menge) VALUES (10, 2, 3, 44, 1, 4)");
             Assert.Equal(4m, Dienste.Kanal<ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.Basis.IRvwKassenbonPositionService>("RvwKassenbonPositionImplementation")
                 .HoleFuer(Datenbank.Parameter, new ElvoNex.GlobaleDefinitionen.Kundenbestellung.Backend.RvwAusgewaehlteKassenbonPosition { KeyFili = 10, Kasse = 2, Kassenstart = 3, Bon = 44, Bonposition = 1 }).kabp_menge);
-            // ret-a: eine Retoure ueber WCF holen
+            // eine Retoure ueber WCF holen
             Datenbank.Fuehre("DELETE FROM dbo.rvwp; INSERT INTO dbo.rvwp (rvwp_mandant, rvwp_key_rvwp, rvwp_key_agru, rvwp_key_aaus, rvwp_menge) VALUES (1, 7, 100, 1, 2)");
             Assert.Equal(2m, Dienste.Kanal<IRetourePositionService>("RetourePositionImplementation").HoleRetoureFuer(Datenbank.Parameter, 7).rvwp_menge);
             Assert.Equal(1, Dienste.Kanal<IRetoureServiceMitStandardwerten>("RetoureImplementationMitStandardwerten").HoleLagerRetoureMitStandardwerten(Datenbank.Parameter).rvwp_retourenart);
@@ -142,7 +142,7 @@ namespace ElvoNex.Tests
             Datenbank.Fuehre("DELETE FROM dbo.fwgr; INSERT INTO dbo.fwgr VALUES (1, '123456', 'WG1')");
             Assert.Equal("WG1", Dienste.Kanal<IFwgrService>("FwgrImplementation").ErmittleWarengruppeFuer(Datenbank.Parameter, "123456"));
 
-            // be-c: NOS-Stand eines Artikels ueber WCF
+            // NOS-Stand eines Artikels ueber WCF
             Datenbank.Fuehre(@"DELETE FROM dbo.nose; DELETE FROM dbo.nosl; DELETE FROM dbo.lief; DELETE FROM dbo.aaus;
                 INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 5, 'LiefA');
                 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_nos_aktiv) VALUES (1, 100, 1, true);
@@ -152,20 +152,20 @@ namespace ElvoNex.Tests
             Assert.True(nosInfo.NosAktiv && nosInfo.IstDerLieferantNosAktiv);
             Assert.Equal("LiefA", nosInfo.Lieferant);
 
-            // be-c: NOSM-Bestellvorschlaege ueber WCF
+            // NOSM-Bestellvorschlaege ueber WCF
             NosmTests.Grunddaten();
             var nosm = Dienste.Kanal<INosmArtikelService>("NosmArtikelImplementation").LadeBestellvorgaenge(Datenbank.Parameter,
                 new ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.NOSM.NosmFilterParameter { KeyLief = 5 });
             Assert.Contains("\"VorschlagMenge\":6", nosm.Inhalt.JsonListenElemente);
 
-            // be-b: Lieferanten-Auftragsnummern einer Bestellung ueber WCF loeschen
+            // Lieferanten-Auftragsnummern einer Bestellung ueber WCF loeschen
             Datenbank.Fuehre(@"DELETE FROM dbo.bpla; INSERT INTO dbo.bpla (bpla_mandant, bpla_bestnr, bpla_lfd_nr, bpla_key_agru, bpla_key_aaus, bpla_key_fili, bpla_pos_ref, bpla_auftragsnr_lieferant)
                 VALUES (1, 500, 1, 100, 1, 10, 3, 'L1'), (1, 501, 1, 100, 1, 10, 3, 'L2')");
             var bpla = Dienste.Kanal<IBplaService>("BplaImplementation");
             Assert.False(bpla.LoescheFuer(Datenbank.Parameter, 500).HatFehler());
             Assert.Equal("L2", bpla.HoleAlle(Datenbank.Parameter).Single().bpla_auftragsnr_lieferant);
 
-            // ret-b: Retourenbelege ueber WCF erstellen und festlegen, Lieferantenkopf nach Anschriftart
+            // Retourenbelege ueber WCF erstellen und festlegen, Lieferantenkopf nach Anschriftart
             RetourenBelegTests.Daten(false);
             var belegService = Dienste.Kanal<IRetourenBelegService>("RetourenBelegImplementation");
             var belegParameter = new ElvoNex.GlobaleDefinitionen.RetourenBelegparameter { Retouren = new[] { 1, 2 }, Reportsart = RetourenReportsart.Festlegen, Druckart = RetourenDruckart.Sammeldruck };
@@ -174,13 +174,13 @@ namespace ElvoNex.Tests
             belegService.AktualisiereReports(Datenbank.Parameter, belegParameter, belege);
             Assert.Equal("1", Datenbank.Skalar("SELECT rvwb_retourennummer FROM dbo.rvwb"));
             Assert.Equal("Lieferant Retourenlager", Dienste.Kanal<IRetourenBelegkopfService>("RetourenBelegkopfImplementation").HoleLieferantenNachAnschriftart(Datenbank.Parameter, 5, 2).Adre.adre_name1);
-            // be-b: Bestellbrief-Daten ueber WCF
+            // Bestellbrief-Daten ueber WCF
             BeBTests.Bestellbrief();
             var brief = Dienste.Kanal<IBestellBriefService>("BestellBriefImplementation").HoleAlleFuerParameter(Datenbank.Parameter,
                 new BestellParameter { BestellNr = new System.Collections.Generic.List<int> { 600 }, Gruppierung = BestellBriefGruppierung.FilialweiseGetrennt });
             Assert.Equal(new[] { "K-10", "" }, brief.Select(x => x.FilialKundenNr));
             Assert.Equal(2, brief[0].Artikel.Single().Sortimente.Count);
-            // be-b: offene Dispos ohne Kundenzuordnung und Orders ueber WCF
+            // offene Dispos ohne Kundenzuordnung und Orders ueber WCF
             BeBKundenzuordnungTests.OffeneDispo();
             Assert.Equal(4, Dienste.Kanal<IKundeEinerDispoZuordnenPositionService>("KundeEinerDispoZuordnenImplementation").LadeOffeneDisposOhneKundenzuordnung(Datenbank.Parameter, 100, 1).Single().Menge);
             Datenbank.Fuehre("DELETE FROM dbo.order");
@@ -260,7 +260,7 @@ namespace ElvoNex.Tests
         [Fact]
         public void DieMasArtikeluebersichtKommtAlsJsonUeberWcf()
         {
-            // ART-07: gewaehlte Merkmale (aein), Artikel der Saison, aktive Marktplaetze; die Bild-Option wird fuer den Benutzer gespeichert.
+            // gewaehlte Merkmale (aein), Artikel der Saison, aktive Marktplaetze; die Bild-Option wird fuer den Benutzer gespeichert.
             Datenbank.Fuehre(@"DELETE FROM dbo.attr; DELETE FROM dbo.aaus; DELETE FROM dbo.agru; DELETE FROM dbo.aein; DELETE FROM dbo.mapl; DELETE FROM dbo.ampl; DELETE FROM dbo.opti;
                 INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_warengrp, agru_key_saison) VALUES (1, 30, 'A30', 'WG1', 3), (1, 31, 'A31', 'WG2', 4);
                 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe, aaus_bild_name) VALUES (1, 30, 1, 'rot', 'a.jpg'), (1, 30, 2, 'gelb', ''), (1, 31, 1, 'blau', 'b.jpg');

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    /// <summary>sb-d: Artikel aus geprueften Standardbridge-Zeilen anlegen, mit Preisen, EANs, Bild und Anfangsbestand (AutoBridgeArtikelAnlageImplementation).</summary>
+    /// <summary>Artikel aus geprueften Standardbridge-Zeilen anlegen, mit Preisen, EANs, Bild und Anfangsbestand (AutoBridgeArtikelAnlageImplementation).</summary>
     [Collection("Datenbank")]
     public class SbDTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    /// <summary>sf-b: die Tasks der Modulfabrik (Export manueller Artikel, Schaufenster-Import, EP) gegen einen Webservice auf 127.0.0.1.</summary>
+    /// <summary>Die Tasks der Modulfabrik (Export manueller Artikel, Schaufenster-Import, EP) gegen einen Webservice auf 127.0.0.1.</summary>
     [Collection("Datenbank")]
     public class SfBTests
     {

@@ -5,7 +5,7 @@ using GlobaleDefinitionen.Buchungen;
 
 namespace GlobaleDefinitionen.Interfaces.Buchungen
 {
-    /// <summary>Dispo plus und Dispo minus buchen (BE-04). Die Rabatt- und Buchungsparameter sind optional (be-b ruft mit zweien).</summary>
+    /// <summary>Dispo plus und Dispo minus buchen. Die Rabatt- und Buchungsparameter sind optional.</summary>
     [ServiceContract]
     public interface IDispoService
     {
