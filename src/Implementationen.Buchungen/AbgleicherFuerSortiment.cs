@@ -51,7 +51,7 @@ namespace Implementationen.Buchungen
 			return _OffeneDispos.Where(op => op.bafs_fs_name == _BestellpositionenAktualisierer.SortimentsnameDerBeiMehrerenLieferantenVorkommt && op.bafs_fs_nr == _BestellpositionenAktualisierer.SortimentsnummerDieBeiMehrerenLieferantenVorkommt)
 				.OrderBy(op => op.bpag_bestnr)
 				.ThenByDescending(_BerechneMaxStornierbarFuerEinePosRef)
-				.GroupBy(op => new kp<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
+				.GroupBy(op => new KeyValuePair<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
 				.Select(x => x.First()).ToList();
 		}
 
@@ -65,7 +65,7 @@ namespace Implementationen.Buchungen
 			return _OffeneDispos
 				.OrderBy(op => op.bpag_bestnr)
 				.ThenByDescending(_BerechneMaxStornierbarFuerEinePosRef)
-				.GroupBy(op => new kp<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
+				.GroupBy(op => new KeyValuePair<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
 				.Select(x => x.First()).ToList();
 		}
 
@@ -119,7 +119,7 @@ namespace Implementationen.Buchungen
 		{
 			_OffeneBestellungen = _OffeneDispos.OrderBy(op => op.bpag_bestnr)
 				.ThenByDescending(_BerechneMaxStornierbarFuerEinePosRef)
-				.GroupBy(op => new kp<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
+				.GroupBy(op => new KeyValuePair<int, short>(op.bpag_bestnr, op.bpag_lfd_nr))
 				.Select(x => x.First()).ToList();
 		}
 	}
