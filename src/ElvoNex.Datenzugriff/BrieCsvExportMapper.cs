@@ -20,10 +20,10 @@ namespace ElvoNex.Datenzugriff {
             _WinWaResourcenManager = new WinWaResourcenManager();
         }
 
-        public FehlerObjekt ErmittleFehlerhaftImportierteDaten(ServerParameter serverParameter, int keyBrik, string scvDateinameMitPfad) {
+        public FehlerObjekt ErmittleFehlerhaftImportierteDaten(ServerParameter serverParameter, int keyBrik, string csvDateinameMitPfad) {
             var filter = _Filterkriteriums(keyBrik);
             _WinWaResourcenManager.SetzeKulturAusSprache(serverParameter.Sprache);
-            return _ErmittelUndSchreibeDaten(serverParameter, filter, scvDateinameMitPfad);
+            return _ErmittelUndSchreibeDaten(serverParameter, filter, csvDateinameMitPfad);
         }
 
         private List<Filterkriterium> _Filterkriteriums(int keyBrik) {

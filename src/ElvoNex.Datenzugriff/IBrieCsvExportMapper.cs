@@ -4,6 +4,6 @@ namespace ElvoNex.Datenzugriff
 {
     public interface IBrieCsvExportMapper
     {
-        FehlerObjekt ErmittleFehlerhaftImportierteDaten(ServerParameter serverParameter, int keyBrik, string scvDateinameMitPfad);
+        FehlerObjekt ErmittleFehlerhaftImportierteDaten(ServerParameter serverParameter, int keyBrik, string csvDateinameMitPfad);
     }
 }

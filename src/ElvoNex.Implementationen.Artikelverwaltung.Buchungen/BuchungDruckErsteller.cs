@@ -16,7 +16,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Buchungen
         public IList<BuchungDruck> Erstelle(ServerParameter parameter, int keyAgru, byte keyAaus,
             IList<BuchungDruckPosition> positionen)
         {
-            _ErstelleLerreBuchungsliste();
+            _ErstelleLeereBuchungsliste();
             _ErstelleBuchungen(parameter, keyAgru, keyAaus, positionen);
 
             return _Buchungen;
@@ -24,7 +24,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Buchungen
 
         #region "Implementierung"
 
-        private void _ErstelleLerreBuchungsliste()
+        private void _ErstelleLeereBuchungsliste()
         {
             _Buchungen = new List<BuchungDruck>();
         }

@@ -73,7 +73,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
                         continue;
                     }
 
-                    var ergebnis = _ErzeugeBestellbriefReortUndVersendeEmail(item.ToList(), mkto, filialweiseDrucken,
+                    var ergebnis = _ErzeugeBestellbriefReportUndVersendeEmail(item.ToList(), mkto, filialweiseDrucken,
                         sortierungFilialeArtikel, mitfilialAdresse, liefEmails.Inhalt);
 
                     if (ergebnis != null &&
@@ -166,7 +166,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
             return new FehlerObjekt();
         }
 
-        private Ergebnis<string> _ErzeugeBestellbriefReortUndVersendeEmail(
+        private Ergebnis<string> _ErzeugeBestellbriefReportUndVersendeEmail(
             IEnumerable<LieferantenBestellung> lieferantenBestellungListe, Mkto mkto, bool filialweiseDrucken,
             bool sortierungFilialeArtikel, bool mitfilialAdresse, string lieferantenEmailAdresse)
         {
@@ -176,13 +176,13 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
 
             var displayInfo = new List<string>();
 
-            var istMisteArt = false;
+            var istEdiAuftrag = false;
 
             foreach (var bestellung in lieferantenBestellungListe)
             {
-                istMisteArt = _PruefeEdiAuftrag(bestellung);
+                istEdiAuftrag = _PruefeEdiAuftrag(bestellung);
 
-                if (istMisteArt)
+                if (istEdiAuftrag)
                 {
                     continue;
                 }
@@ -207,7 +207,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
                 }
             }
 
-            if (istMisteArt)
+            if (istEdiAuftrag)
             {
                 fehlerObjekt.AddRange(
                     new FehlerObjekt(StaticsResourcen.Resourcen["EDiAuftraegeWurdenNichtVersendet"], null, 0));

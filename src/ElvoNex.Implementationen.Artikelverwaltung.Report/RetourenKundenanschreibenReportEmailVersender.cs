@@ -42,7 +42,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
                 }
                 if (retourenUebersicht.rvwp_retourenart == 0)
                 {
-                    _FehlerObjekt = _PruefeStatusLieferantErzeugeRetourenReortKundenanschreibenUndVersendeEmail(retourenUebersicht, mkto, kundenEmailadresse);
+                    _FehlerObjekt = _PruefeStatusLieferantErzeugeRetourenReportKundenanschreibenUndVersendeEmail(retourenUebersicht, mkto, kundenEmailadresse);
                 }
                 else
                 {
@@ -57,7 +57,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
             }
         }
 
-        private FehlerObjekt _PruefeStatusLieferantErzeugeRetourenReortKundenanschreibenUndVersendeEmail(RetourenUebersicht retoure, Mkto mkto, string empfaengerEmailadresse)
+        private FehlerObjekt _PruefeStatusLieferantErzeugeRetourenReportKundenanschreibenUndVersendeEmail(RetourenUebersicht retoure, Mkto mkto, string empfaengerEmailadresse)
         {
             if (retoure.rvwp_status_lieferant < 3)
             {
@@ -68,10 +68,10 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
                 return new FehlerObjekt(string.Format(StaticsResourcen.Resourcen["DerBelegKannNichtVersendetWerdenErledigt"], retoure.rvwp_retourennummer));
             }
 
-            return _ErzeugeRetourenReortKundenanschreibenUndVersendeEmail(retoure, mkto, empfaengerEmailadresse);
+            return _ErzeugeRetourenReportKundenanschreibenUndVersendeEmail(retoure, mkto, empfaengerEmailadresse);
         }
 
-        private FehlerObjekt _ErzeugeRetourenReortKundenanschreibenUndVersendeEmail(RetourenUebersicht retoure, Mkto mkto, string empfaengerEmailadresse)
+        private FehlerObjekt _ErzeugeRetourenReportKundenanschreibenUndVersendeEmail(RetourenUebersicht retoure, Mkto mkto, string empfaengerEmailadresse)
         {
             var reportParameterPdfErzeugung = _PdfRetourenKundenanschreibenReportPresenter.ErstellePdfReportFuerRetourenKundenanschreibenInByteArray(_ServerParameter, retoure, mkto);
             if (reportParameterPdfErzeugung == null || !reportParameterPdfErzeugung.Erfolgreich())

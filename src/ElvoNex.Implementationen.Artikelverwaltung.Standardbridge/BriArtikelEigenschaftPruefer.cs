@@ -44,8 +44,8 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 
         private void _PruefePreiseProFiliale(ICollection<string> listeFehler, IEnumerable<Brie> importZeilen, string fehlermeldung)
         {
-            var zeilenGruppiertNachFilialeUndPreis = importZeilen.GroupBy(x => new KeyValuePair<decimal?, string>(x.brie_filiale, x.Artikelgroesse)).ToList();
-            foreach (var element in zeilenGruppiertNachFilialeUndPreis)
+            var zeilenGruppiertNachFilialeUndGroesse = importZeilen.GroupBy(x => new KeyValuePair<decimal?, string>(x.brie_filiale, x.Artikelgroesse)).ToList();
+            foreach (var element in zeilenGruppiertNachFilialeUndGroesse)
             {
                 if ((element.Select(x => x.brie_ek_netto).Distinct().Count() > 1) || (element.Select(x => x.brie_ek_brutto).Distinct().Count() > 1))
                 {

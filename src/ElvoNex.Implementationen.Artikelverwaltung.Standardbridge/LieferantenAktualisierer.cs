@@ -10,7 +10,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
     {
         private readonly IMansService _MansService;
         private readonly IAdreService _AdreService;
-        private decimal _LiefreantenNummer;
+        private decimal _LieferantenNummer;
         private Mans _Mans;
         protected IList<Adre> _AdreListe;
         protected override int? _AbbKey
@@ -325,23 +325,23 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 
             for (var i = 1; i < hoechsteLiefNr; i++)
             {
-                _LiefreantenNummer = _LiefreantenNummer + 1;
+                _LieferantenNummer = _LieferantenNummer + 1;
 
                 if (_VorhandeneStammdaten.All(x => x.lief_lief
-                                                   != _LiefreantenNummer))
+                                                   != _LieferantenNummer))
                 {
                     break;
                 }
             }
 
-            return _LiefreantenNummer;
+            return _LieferantenNummer;
         }
 
         protected override void _HoleStammdaten()
         {
             base._HoleStammdaten();
             _Mans = _MansService.HoleStandardwerteMitBezeichnung(_ServerParameter);
-            _LiefreantenNummer =
+            _LieferantenNummer =
                 _Service.ErmittleMaxLieferantennummer(_ServerParameter);
         }
 

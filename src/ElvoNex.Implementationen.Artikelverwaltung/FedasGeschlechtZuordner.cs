@@ -28,12 +28,12 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 		public void OrdneZu( ServerParameter serverParameter, Artikeldaten artikel )
 		{
 			_PruefeParameter(serverParameter, artikel);
-			if (_IstDerArtikelKeinFeadsArtikel(artikel))
+			if (_IstDerArtikelKeinFedasArtikel(artikel))
 			{
 				return;
 			}
 			_PruefeErstelleAttribute();
-			if (_IstDasGeschelchtSchonZugewiesen())
+			if (_IstDasGeschlechtSchonZugewiesen())
 			{
 				return;
 			}
@@ -46,7 +46,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 			_Artikeldaten.Attribute.attr_geschlecht = fedasMitGeschlecht.ages_geschlecht;
 		}
 
-		private bool _IstDasGeschelchtSchonZugewiesen()
+		private bool _IstDasGeschlechtSchonZugewiesen()
 		{
 			return _Artikeldaten.Attribute.attr_geschlecht.HasValue && _Artikeldaten.Attribute.attr_geschlecht != 0;
 		}
@@ -68,7 +68,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
 			}
 		}
 
-		private static bool _IstDerArtikelKeinFeadsArtikel(Artikeldaten artikel)
+		private static bool _IstDerArtikelKeinFedasArtikel(Artikeldaten artikel)
 		{
 			return string.IsNullOrWhiteSpace(artikel.Grunddaten.agru_fedas) || artikel.Grunddaten.agru_fedas.Length != 6;
 		}

@@ -112,11 +112,11 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                         continue;
                     }
 
-                    _ErzeugeReortFuerKundeOderLagerretoureUndVersendeMail(  mkto,
+                    _ErzeugeReportFuerKundeOderLagerretoureUndVersendeMail(  mkto,
                                                                             retourenGruppiert.ToList(),
                                                                             empfaengeremailErgebnis.Inhalt,
                                                                             RetourenArten.Lieferantenretoure);
-                    _ErzeugeReortFuerKundeOderLagerretoureUndVersendeMail(  mkto,
+                    _ErzeugeReportFuerKundeOderLagerretoureUndVersendeMail(  mkto,
                                                                             retourenGruppiert.ToList(),
                                                                             empfaengeremailErgebnis.Inhalt,
                                                                             RetourenArten.Lagerretoure);
@@ -144,7 +144,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         /// <param name="lieferantenretouren"></param>
         /// <param name="empfaengerEmailadresse"></param>
         /// <param name="retourenart"></param>
-        private void _ErzeugeReortFuerKundeOderLagerretoureUndVersendeMail(
+        private void _ErzeugeReportFuerKundeOderLagerretoureUndVersendeMail(
                                                                             Mkto mkto,
                                                                             IEnumerable<RetourenUebersicht>
                                                                             lieferantenretouren,
@@ -160,7 +160,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 return;
             }
 
-            var ergebnis = _ErzeugeRetourenReortUndVersendeEmail(
+            var ergebnis = _ErzeugeRetourenReportUndVersendeEmail(
                                                                   retourenNachRetourenart,
                                                                   mkto,
                                                                   empfaengerEmailadresse);
@@ -279,7 +279,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         /// <param name="mkto"></param>
         /// <param name="empfaengerEmailadresse"></param>
         /// <returns></returns>
-        private Ergebnis<string> _ErzeugeRetourenReortUndVersendeEmail(
+        private Ergebnis<string> _ErzeugeRetourenReportUndVersendeEmail(
                                                                IEnumerable<RetourenUebersicht> retourenListe,
                                                                Mkto mkto, string empfaengerEmailadresse)
         {

@@ -55,10 +55,10 @@ namespace Implementationen.Buchungen
 
 		private void _ErstelleBestellDetailsListe()
 		{
-			BestellungDetails = _LieferantenDetailsErsteller.ErstelleListeFuer(_NichtStornierbarGroessen, _ErmittleOffeneDisposFuerNichtStronierbareGroessen());
+			BestellungDetails = _LieferantenDetailsErsteller.ErstelleListeFuer(_NichtStornierbarGroessen, _ErmittleOffeneDisposFuerNichtStornierbareGroessen());
 		}
 
-		private IList<OffeneDispos> _ErmittleOffeneDisposFuerNichtStronierbareGroessen()
+		private IList<OffeneDispos> _ErmittleOffeneDisposFuerNichtStornierbareGroessen()
 		{
 			return _OffeneDispos.Where(_IstDieDispoInBuchungsPositionenVorhanden).ToList();
 		}
@@ -130,8 +130,8 @@ namespace Implementationen.Buchungen
 
 		private void _ErstelleMeldungBeiDerTeilweisenStornierung(byte posRef, int altMenge, int neuMenge)
 		{
-			var occ = _OffeneDispos.FirstOrDefault(o => o.bpag_pos_ref == posRef);
-			Meldungen.Add($"Für Filiale {_OffeneDispos[0].fili_kurz} konnten in Grösse {(occ != null ? occ.grps_groesse : "")} nur {altMenge - neuMenge} statt {altMenge} Dispositionen storniert werden.");
+			var offeneDispo = _OffeneDispos.FirstOrDefault(o => o.bpag_pos_ref == posRef);
+			Meldungen.Add($"Für Filiale {_OffeneDispos[0].fili_kurz} konnten in Grösse {(offeneDispo != null ? offeneDispo.grps_groesse : "")} nur {altMenge - neuMenge} statt {altMenge} Dispositionen storniert werden.");
 		}
 
 		private bool _WurdeEinePassendeDispoZurPositionGefundenUndStorniert(BuchungDispoMinusPosition pos)

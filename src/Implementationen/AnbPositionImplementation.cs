@@ -240,12 +240,12 @@ namespace Implementationen
                 return null;
             }
 
-            positionen.Each(_AktualisiereBuchnungsmenge);
+            positionen.Each(_AktualisiereBuchungsmenge);
 
             return _AnbPositionSortimentErmittler.TrageSortimenteEin(positionen);
         }
 
-        private void _AktualisiereBuchnungsmenge(AnbPosition position)
+        private void _AktualisiereBuchungsmenge(AnbPosition position)
         {
             if (!position.HatDesAdv())
             {

@@ -117,7 +117,7 @@ namespace Implementationen
         public VerkaufsErfassung HoleArtikelpreiseFuer(ServerParameter parameter, ArtikelSuche artikel, GroesseSuche groesse, int keyFili, DateTime abDatum)
         {
             var mapperErgebnis = Mapper.HoleArtikelpreiseFuer(parameter, artikel, groesse, keyFili, abDatum);
-            var abes = _AbesService.HoleAlleFuerFilter(parameter, _EratelleAbesFilter(parameter, artikel.agru_key_agru, (byte)artikel.aaus_key_aaus, keyFili, groesse.grps_pos_ref));
+            var abes = _AbesService.HoleAlleFuerFilter(parameter, _ErstelleAbesFilter(parameter, artikel.agru_key_agru, (byte)artikel.aaus_key_aaus, keyFili, groesse.grps_pos_ref));
 
             var bestand = abes.Any() ? abes[0].abes_m_bestand : 0;
             var verkauf = abes.Any() ? abes[0].abes_m_verkauft : 0;
@@ -131,7 +131,7 @@ namespace Implementationen
             return Mapper.IstArtikelInPreisAktion(serverParameter, keyAgru, keyAaus, pruefDatum);
         }
 
-        private IList<Filterkriterium> _EratelleAbesFilter(ServerParameter parameter, int keyAgru, byte keyAaus, int keyFili, byte posRef)
+        private IList<Filterkriterium> _ErstelleAbesFilter(ServerParameter parameter, int keyAgru, byte keyAaus, int keyFili, byte posRef)
         {
             return new List<Filterkriterium>()
             {

@@ -140,7 +140,7 @@ namespace Implementationen
 
         internal FehlerObjekt _UebernehmeZuordnungenInEinerTransaktion(ServerParameter serverParameter, KundeEinerDispoZuordnenUebergabeParameter uebergabeParameter, IDbZugriff dbzugriff)
         {
-            _InitialisiereDbZugrii(dbzugriff);
+            _InitialisiereDbZugriff(dbzugriff);
             var dikuSpeichernVorgang = UebernehmeSpeicherePositionenKunde(serverParameter,
                 uebergabeParameter.Positionen, uebergabeParameter.Kunde, uebergabeParameter.Menge,
                 uebergabeParameter.Bemerkung, false);
@@ -153,7 +153,7 @@ namespace Implementationen
                 _ErstelleAuftragsbestaetigung(serverParameter, uebergabeParameter);
         }
 
-        private void _InitialisiereDbZugrii(IDbZugriff dbZugriff)
+        private void _InitialisiereDbZugriff(IDbZugriff dbZugriff)
         {
             _Mapper.InitialisiereMapper(dbZugriff);
             _SchluesselGenerator.InitialisiereSchluesselGenerator(dbZugriff);

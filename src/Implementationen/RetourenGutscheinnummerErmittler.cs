@@ -66,7 +66,7 @@ namespace Implementationen
         /// <returns>Ergebnis der Ermittlung</returns>
         public FehlerObjekt Ermittle(ServerParameter parameter)
         {
-            _Intialisiere(parameter);
+            _Initialisiere(parameter);
 
             try
             {
@@ -82,7 +82,7 @@ namespace Implementationen
 
         #endregion
 
-        private void _Intialisiere(ServerParameter parameter)
+        private void _Initialisiere(ServerParameter parameter)
         {
             _ServerParameter = parameter;
             _Fehler = new FehlerObjekt();

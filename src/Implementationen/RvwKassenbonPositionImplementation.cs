@@ -87,9 +87,9 @@ public class RvwKassenbonPositionImplementation : ImplementationenBasis<RvwKasse
     {
       _ErstelleBenoetigtenMapper(_ServerParameter);
 
-      var koepe = Mapper.HoleAlleFuerFilter(_ServerParameter, _ErstelleFilter());
+      var positionen = Mapper.HoleAlleFuerFilter(_ServerParameter, _ErstelleFilter());
 
-      return koepe.FirstOrDefault();
+      return positionen.FirstOrDefault();
     }
 
     private IList<Filterkriterium> _ErstelleFilter()
