@@ -63,7 +63,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Report
             {
                 return new FehlerObjekt(string.Format(StaticsResourcen.Resourcen["DerBelegKannNichtVersendetWerdenNichtVeroeffentlicht"], retoure.agru_anr));
             }
-            if (retoure.rvwp_status_lieferant == 9)
+            if (retoure.rvwp_status_lieferant == (byte)StatusLieferantEnum.Erledigt)
             {
                 return new FehlerObjekt(string.Format(StaticsResourcen.Resourcen["DerBelegKannNichtVersendetWerdenErledigt"], retoure.rvwp_retourennummer));
             }

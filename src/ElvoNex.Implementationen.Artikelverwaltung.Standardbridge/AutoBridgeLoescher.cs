@@ -52,7 +52,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
 
     private void _LoescheDatenbankEintraege(ServerParameter serverParameter, Brik brik)
     {
-      if (brik.brik_importstatus == 7)
+      if (brik.brik_importstatus == (byte)ImportStatus.IstImportiert)
       {
         return;
       }

@@ -68,7 +68,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
             importZeilen.ToList().ForEach(x =>
             {
                 x.ErgaenzeFehlermeldung(fehlermeldung);
-                x.brie_importstatus = 4;
+                x.brie_importstatus = (byte)ImportStatus.Fehler;
                 x.Status = ElementStatus.Geaendert;
             });
         }

@@ -56,7 +56,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
         }
 
         public void Bearbeite(ServerParameter serverParameter, Brie brie) {
-            if (brie.brie_importstatus != 0)
+            if (brie.brie_importstatus != (byte)ImportStatus.NochNichtImportiert)
                 return;
 
             _ServerParameter = serverParameter;
@@ -113,7 +113,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
         }
 
         private byte _SetzeAbschlussStatus() {
-            return _Brie.brie_importstatus == 0
+            return _Brie.brie_importstatus == (byte)ImportStatus.NochNichtImportiert
                 ? (byte)1 : _Brie.brie_importstatus;
         }
 
@@ -414,7 +414,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge {
             if (string.IsNullOrWhiteSpace(fehler)) return;
 
             _Brie.ErgaenzeFehlermeldung(fehler);
-            _Brie.brie_importstatus = 2;
+            _Brie.brie_importstatus = (byte)ImportStatus.ErmittelnFehlgeschlagen;
         }
     }
 }

@@ -77,7 +77,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
             if (!string.IsNullOrEmpty(_BrieBez) && string.IsNullOrEmpty(_BrieNr) ||
                 !string.IsNullOrEmpty(_BrieNr) && !int.TryParse(_BrieNr, out parsed))
             {
-                _Brie.brie_importstatus = 2;
+                _Brie.brie_importstatus = (byte)ImportStatus.ErmittelnFehlgeschlagen;
                 _Brie.Status = ElementStatus.Geaendert;
                 return true;
             }

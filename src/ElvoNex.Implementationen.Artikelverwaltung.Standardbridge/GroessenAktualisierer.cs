@@ -127,7 +127,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.Standardbridge
             if (fehlerObjekt == null ||
                 fehlerObjekt.HatFehler())
             {
-                _Brie.brie_importstatus = 2;
+                _Brie.brie_importstatus = (byte)ImportStatus.ErmittelnFehlgeschlagen;
                 _Brie.Status =
                     ElementStatus.Geaendert;
                 return;

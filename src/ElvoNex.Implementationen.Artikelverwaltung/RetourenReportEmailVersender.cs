@@ -394,7 +394,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 return true;
             }
 
-            if (retouren.rvwp_status_lieferant == 9)
+            if (retouren.rvwp_status_lieferant == (byte)StatusLieferantEnum.Erledigt)
             {
                 _FehlerObjekt.AddRange(new FehlerObjekt(string.Format(    StaticsResourcen.Resourcen["DerBelegKannNichtVersendetWerdenErledigt"],
                                                                              retouren.rvwp_retourennummer

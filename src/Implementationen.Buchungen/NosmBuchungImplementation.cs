@@ -625,8 +625,8 @@ namespace Implementationen.Buchungen
                                 {
                                     bkop_bestart = 1,
                                     bkop_bestellt = DatumsBereitsteller.Jetzt(),
-                                    bkop_statusbest = 0,
-                                    bkop_statuswe = 0,
+                                    bkop_statusbest = (byte)BkopStatusbest.Neu,
+                                    bkop_statuswe = (byte)BkopStatuswe.Offen,
                                     bkop_key_lief = keyLief,
                                     bkop_beig = _NosmDispoParameter.BkopBestelleigenschaft,
                                     bkop_key_saison = _NosmDispoParameter.BkopDisposaison,

@@ -62,7 +62,7 @@ namespace Implementationen.Buchungen
 
         private bool _AuftragIstOffen(Bkop auftrag)
         {
-            return auftrag != null && auftrag.bkop_statuswe == 0;
+            return auftrag != null && auftrag.bkop_statuswe == (byte)BkopStatuswe.Offen;
         }
 
         private bool _AuftragIstVomGleichenBestellLieferanten(int keyLief, Bkop auftrag)

@@ -161,7 +161,7 @@ namespace Implementationen
         {
             brieDatenSatze.Each(x =>
                                 {
-                                    x.brie_importstatus = 11;
+                                    x.brie_importstatus = (byte)ImportStatus.FehlerBeimSichern;
                                     x.ErgaenzeFehlermeldung(fehlermeldung);
                                     x.Status = ElementStatus.Geaendert;
                                 });
@@ -208,7 +208,7 @@ namespace Implementationen
                 brie.brie_key_agru = artikel.agru_key_agru;
                 brie.brie_key_aaus = (byte)artikel.aaus_key_aaus;
                 brie.brie_matchcode = artikel.agru_matchcode;
-                brie.brie_importstatus = 9;
+                brie.brie_importstatus = (byte)ImportStatus.KeyFehler;
                 brie.ErgaenzeFehlermeldung(_ResourcenManager["DerArtikelIstBereitsVorhanden"]);
                 brie.Status = ElementStatus.Geaendert;
             }

@@ -64,7 +64,7 @@ namespace Implementationen
 		{
 			foreach (Brie brie in brieGruppe)
 			{
-				brie.brie_importstatus = 9;
+				brie.brie_importstatus = (byte)ImportStatus.KeyFehler;
 				brie.ErgaenzeFehlermeldung(fehlermeldung);
 				brie.Status = ElementStatus.Veraendert;
 			}

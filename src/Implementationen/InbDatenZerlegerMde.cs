@@ -34,12 +34,12 @@ namespace Implementationen
                 _ErmittelPersonal();
                 _ErmittelFiliale();
                 _ErstelleEingabe();
-                _Imda.WandelStatus = 9;
+                _Imda.WandelStatus = (byte)ImdaWandelstatus.ImWandelstatusFertigGewandelt;
             }
             catch (Exception ex)
             {
                 _Fehler.Add(ex.ToString());
-                _Imda.WandelStatus = 1;
+                _Imda.WandelStatus = (byte)ImdaWandelstatus.ImWandelstatusFehlerDatenNichtNutzbar;
             }
         }
 

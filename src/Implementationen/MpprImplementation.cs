@@ -41,7 +41,7 @@ namespace Implementationen
             ServerParameter serverParameter, Mpak aktion)
         {
             aktion.mpak_uebernahmedatum = DatumsBereitsteller.Jetzt();
-            aktion.mpak_status = 7;
+            aktion.mpak_status = (byte)KalkulationsStatus.MarktplatzpreiseGespeichert;
 
             var fehlerListe =
                 Mapper.AktualisiereMarktplatzPreise(serverParameter, aktion);

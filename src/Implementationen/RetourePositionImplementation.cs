@@ -105,7 +105,7 @@ namespace Implementationen {
                 }
                 else if (position.GroessenListe.HatElemente()) {
                     if (position.rvwp_vertrauenslimit)
-                        position.rvwp_status_lieferant = 9;
+                        position.rvwp_status_lieferant = (byte)StatusLieferantEnum.Erledigt;
                     ILagerRetourenFilialverschiebungBucher bucher = _ErstelleLagerRetourenFilialverschiebungBucher();
                     var gebuchteRetouren = bucher.Buche(serverParameter, position);
                     if (gebuchteRetouren.HatElemente())
@@ -149,7 +149,7 @@ namespace Implementationen {
 
         private static void _SetzeStatusLieferant(RetourePosition position) {
             if (position.rvwp_vertrauenslimit) {
-                position.rvwp_status_lieferant = 9;
+                position.rvwp_status_lieferant = (byte)StatusLieferantEnum.Erledigt;
                 return;
             }
             position.rvwp_status_lieferant =

@@ -43,7 +43,7 @@ namespace Implementationen
             {
                 return new List<Rvwp>();
             }
-            return retouren.Where(r => r.rvwp_status_lieferant < 9).ToList();
+            return retouren.Where(r => r.rvwp_status_lieferant < (byte)StatusLieferantEnum.Erledigt).ToList();
         }
 
         private void _VerteileVersandkosten(IList<Rvwp> retouren, decimal? versandkosten)
