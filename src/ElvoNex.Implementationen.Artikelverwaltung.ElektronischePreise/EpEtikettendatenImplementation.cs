@@ -21,8 +21,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.ElektronischePreise
         {
             try
             {
-                var ergebnis = Mapper.HoleEtikettendatenFuer(serverParameter, keyFili);
-                return ergebnis;
+                return Mapper.HoleEtikettendatenFuer(serverParameter, keyFili);
             }
             catch (Exception e)
             {
@@ -36,8 +35,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.ElektronischePreise
         {
             try
             {
-                var ergebnis = Mapper.HoleEtikettendatenFuerArtikel(serverParameter, keyAgru);
-                return ergebnis;
+                return Mapper.HoleEtikettendatenFuerArtikel(serverParameter, keyAgru);
             }
             catch (Exception e)
             {
@@ -51,8 +49,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung.ElektronischePreise
         {
             try
             {
-                var ergebnis = Mapper.HoleEtikettendatenFuerEanUndFiliale(serverParameter, ean, keyFili);
-                return ergebnis;
+                return Mapper.HoleEtikettendatenFuerEanUndFiliale(serverParameter, ean, keyFili);
             }
             catch (Exception e)
             {

@@ -121,8 +121,7 @@ namespace Implementationen
 
 		private FehlerObjekt _SpeichereKopf(ArtikelSortiment artikelSortiment, ServerParameter serverParameter, IDbZugriff dbZugriff)
 		{
-			FehlerObjekt fehlerobjekt = _AfskImplementation.Speichere(serverParameter, artikelSortiment.Kopf);
-			return fehlerobjekt;
+			return _AfskImplementation.Speichere(serverParameter, artikelSortiment.Kopf);
 		}
 
 		private void _SpeicherePositionen(ServerParameter parameter, IDbZugriff dbZugriff, ObservableCollection<Afsg> positionen, FehlerObjekt fehler)

@@ -620,8 +620,7 @@ namespace Implementationen
                 arek_kurs = (decimal)1.0,
                 Status = ElementStatus.Neu
             };
-            var ekPreis = arek;
-            return ekPreis;
+            return arek;
         }
 
         private Arvk _ErzeugeVerkaufspreis(ServerParameter serverParameter, int keyAgru, int filiKey, Brie preis, byte posRef)
@@ -659,8 +658,7 @@ namespace Implementationen
                 arvk_prlg = "1",
                 Status = ElementStatus.Neu
             };
-            var vkPreis = arvk;
-            return vkPreis;
+            return arvk;
         }
 
         private decimal _ErmittleAufschlagUndVkSoll(ServerParameter serverParameter, Brie preis, decimal ekBrutto, decimal ekNetto, decimal vkSoll, ref decimal kalkulationsWert)

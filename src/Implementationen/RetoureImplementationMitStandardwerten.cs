@@ -67,8 +67,7 @@ namespace Implementationen
 		[OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
 		public FehlerObjekt SpeichereStandardwerte(List<Standardwert> standardWerte, ServerParameter parameter)
 		{
-			FehlerObjekt antwort = _StandardwerteSpeichern.SpeichereStandardwerte(parameter, standardWerte);
-			return antwort;
+			return _StandardwerteSpeichern.SpeichereStandardwerte(parameter, standardWerte);
 		}
 
 		[OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
