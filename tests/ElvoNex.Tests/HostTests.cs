@@ -175,13 +175,13 @@ namespace ElvoNex.Tests
             Assert.Equal("1", Datenbank.Skalar("SELECT rvwb_retourennummer FROM dbo.rvwb"));
             Assert.Equal("Lieferant Retourenlager", Dienste.Kanal<IRetourenBelegkopfService>("RetourenBelegkopfImplementation").HoleLieferantenNachAnschriftart(Datenbank.Parameter, 5, 2).Adre.adre_name1);
             // Bestellbrief-Daten ueber WCF
-            BeBTests.Bestellbrief();
+            BestellwesenTests.Bestellbrief();
             var brief = Dienste.Kanal<IBestellBriefService>("BestellBriefImplementation").HoleAlleFuerParameter(Datenbank.Parameter,
                 new BestellParameter { BestellNr = new System.Collections.Generic.List<int> { 600 }, Gruppierung = BestellBriefGruppierung.FilialweiseGetrennt });
             Assert.Equal(new[] { "K-10", "" }, brief.Select(x => x.FilialKundenNr));
             Assert.Equal(2, brief[0].Artikel.Single().Sortimente.Count);
             // offene Dispos ohne Kundenzuordnung und Orders ueber WCF
-            BeBKundenzuordnungTests.OffeneDispo();
+            DispoKundenzuordnungTests.OffeneDispo();
             Assert.Equal(4, Dienste.Kanal<IKundeEinerDispoZuordnenPositionService>("KundeEinerDispoZuordnenImplementation").LadeOffeneDisposOhneKundenzuordnung(Datenbank.Parameter, 100, 1).Single().Menge);
             Datenbank.Fuehre("DELETE FROM dbo.order");
             var order = Dienste.Kanal<IOrderService>("OrderImplemantation");

@@ -12,7 +12,7 @@ namespace ElvoNex.Tests
     {
         public RvwUebersichtTests()
         {
-            new RetATests();
+            new RetourenTests();
             Datenbank.Fuehre("DELETE FROM dbo.ferg; INSERT INTO dbo.ferg VALUES (1, 0, 'RET', 1, true), (1, 0, 'RET', 5, false)");
         }
 

@@ -11,7 +11,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class ArtikelATests
+    public class ArtikelTests
     {
         private static ServerParameter P => Datenbank.Parameter;
 

@@ -15,7 +15,7 @@ namespace ElvoNex.Tests
 {
     /// <summary>Die Tasks der Modulfabrik (Export manueller Artikel, Schaufenster-Import, EP) gegen einen Webservice auf 127.0.0.1.</summary>
     [Collection("Datenbank")]
-    public class SfBTests
+    public class ModulTaskTests
     {
         private static readonly ConcurrentQueue<string> _Anfragen = new ConcurrentQueue<string>();
 

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ElvoNex.Tests
 {
-    public class Anb2Tests
+    public class AnbPositionSucheTests
     {
         [Fact]
         public void SucherTeiltDiePositionenNachIhrerSuchartAuf()

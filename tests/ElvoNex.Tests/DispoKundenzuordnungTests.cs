@@ -8,7 +8,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class BeBKundenzuordnungTests
+    public class DispoKundenzuordnungTests
     {
         /// <summary>Offener Auftrag 700 (Lieferant 5): Artikel 100/1, Groesse 3 in Filiale 10, 5 bestellt, 1 geliefert; Preis 59,90.</summary>
         public static void OffeneDispo()

@@ -8,12 +8,12 @@ namespace ElvoNex.Tests
 {
     /// <summary>Artikel aus geprueften Standardbridge-Zeilen anlegen, mit Preisen, EANs, Bild und Anfangsbestand (AutoBridgeArtikelAnlageImplementation).</summary>
     [Collection("Datenbank")]
-    public class SbDTests
+    public class AutoBridgeArtikelAnlageTests
     {
         private readonly string _Transfer = Path.Combine(Path.GetTempPath(), "sbd-transfer-" + Guid.NewGuid().ToString("N"));
         private readonly string _Bilder = Path.Combine(Path.GetTempPath(), "sbd-bilder-" + Guid.NewGuid().ToString("N"));
 
-        public SbDTests()
+        public AutoBridgeArtikelAnlageTests()
         {
             Directory.CreateDirectory(_Bilder);
             Datenbank.Fuehre($@"DELETE FROM dbo.brie; DELETE FROM dbo.opti; DELETE FROM dbo.arau; DELETE FROM dbo.sais; DELETE FROM dbo.mans; DELETE FROM dbo.mwkz;

@@ -11,9 +11,9 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class RetATests
+    public class RetourenTests
     {
-        public RetATests()
+        public RetourenTests()
         {
             Datenbank.Fuehre(@"
 DELETE FROM dbo.rvwp; DELETE FROM dbo.rvwb; DELETE FROM dbo.agru; DELETE FROM dbo.aaus; DELETE FROM dbo.lief; DELETE FROM dbo.abes; DELETE FROM dbo.kabp;

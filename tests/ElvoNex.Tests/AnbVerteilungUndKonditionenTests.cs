@@ -10,7 +10,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class AnbBTests
+    public class AnbVerteilungUndKonditionenTests
     {
         private static void _Grunddaten()
         {

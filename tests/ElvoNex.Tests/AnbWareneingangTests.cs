@@ -13,7 +13,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class AnbATests
+    public class AnbWareneingangTests
     {
         private static void _Grunddaten()
         {

@@ -12,7 +12,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class ArtikelDTests
+    public class ArtikelMerkmaleTests
     {
         private static readonly ServerParameter P = new ServerParameter { Mandant = 1, Editor = 7 };
 

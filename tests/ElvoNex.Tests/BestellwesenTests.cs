@@ -11,7 +11,7 @@ using Xunit;
 namespace ElvoNex.Tests
 {
     [Collection("Datenbank")]
-    public class BeBTests
+    public class BestellwesenTests
     {
         private static void _Auftrag()
         {
