@@ -102,7 +102,8 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         {
             ObservableCollection<T> abbildungen = _HoleAbbildungen(parameter, artikelnummerInformation);
 
-            string artikelnummerBestandteil = _ErmittleArtikelnummerBestandteil(_Parameter, artikelnummerInformation.Artikel);
+            string artikelnummerBestandteil = _SindDieArtikelEigenschaftenGueltig(artikelnummerInformation.Artikel)
+                ? _ErmittleArtikelnummerBestandteil(_Parameter, artikelnummerInformation.Artikel) : string.Empty;
             bool aktuelleAbbildungIstInDerListeEnthalten = _AktuelleAbbildungIstInDerListeEnthalten(abbildungen,
                 artikelnummerBestandteil);
             if (!aktuelleAbbildungIstInDerListeEnthalten)

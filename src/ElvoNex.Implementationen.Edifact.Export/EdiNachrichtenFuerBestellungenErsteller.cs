@@ -25,7 +25,7 @@ SELECT bkop_bestnr, bkop_auftragsnr, lief_edem_empf, bpag_lfd_nr, agru_anr, bpag
   JOIN dbo.bpag ON bpag_mandant = bkop_mandant AND bpag_bestnr = bkop_bestnr
   JOIN dbo.agru ON agru_mandant = bpag_mandant AND agru_key_agru = bpag_key_agru
  WHERE bkop_mandant = @Mandant AND bkop_bestnr = ANY(@Bestellnummern)
-   AND COALESCE(bkop_art_edi, 0) > 0 AND COALESCE(lief_edem_empf, 0) > 0
+   AND COALESCE(bkop_art_edi, 0) > 0 AND COALESCE(lief_edem_empf, 0) > 0 AND bpag_menge - COALESCE(bpag_eing_menge, 0) > 0
  ORDER BY bkop_bestnr, bpag_lfd_nr";
 
         private readonly IDbZugriff _DbZugriff;

@@ -31,8 +31,8 @@ namespace Implementationen.Artikelverwaltung
                     continue;
                 }
                 var wert = typeof(Agru).GetProperty(aenderung.Feldname).GetValue(artikel.Grunddaten);
-                dbZugriff.FuehreBefehlAus("UPDATE dbo.brie SET brie_" + feld + " = @Wert WHERE brie_key_agru = @KeyAgru",
-                    new Dictionary<string, object> { { "@Wert", wert }, { "@KeyAgru", artikel.Grunddaten.agru_key_agru } });
+                dbZugriff.FuehreBefehlAus("UPDATE dbo.brie SET brie_" + feld + " = @Wert WHERE brie_mandant = @Mandant AND brie_key_agru = @KeyAgru",
+                    new Dictionary<string, object> { { "@Wert", wert }, { "@Mandant", parameter.Mandant }, { "@KeyAgru", artikel.Grunddaten.agru_key_agru } });
             }
         }
     }

@@ -82,7 +82,7 @@ namespace Implementationen.Buchungen
                 }
                                 
                 LogSchreiber.SchreibeException(ex, itemid, "IPOS");
-                var rueckGabe = new FehlerObjekt();
+                var rueckGabe = new FehlerObjekt(ex.Message);
                 
                 return rueckGabe;
             }

@@ -9,7 +9,7 @@ namespace Implementationen
   public class AusfuehrerPmaArtikelHoler : AusfuehrerPmaVorhandeneAktionArtikelHoler, IAusfuehrerPmaArtikelHoler
   {
     private int _KeyPmap;
-    private Int16 _Editor;
+    protected Int16 _Editor;
 
     public AusfuehrerPmaArtikelHoler()
     { }

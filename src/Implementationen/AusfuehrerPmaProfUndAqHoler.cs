@@ -30,6 +30,7 @@ namespace Implementationen
 
     protected override IDataParameter[] _ErzeugeParameter(ServerParameter serverParameter, PreismodulArtikelHolenParameter buchungsparameter)
     {
+      this._Editor = serverParameter.Editor;
       this._InitialisiereKeys(buchungsparameter);
 
       return new IDataParameter[]

@@ -61,7 +61,7 @@ namespace Implementationen
                                    Filtertyp = Filtertyp.Where,
                                    Operator = Operator.Gleich,
                                    Tabellenfeld = "ivok_rechnungsnr_lief",
-                                   Wert = _StornoRechnung.IvokKeyIvod
+                                   Wert = _StornoRechnung.Rechnungsnummer
                                }
                        };
         }

@@ -84,6 +84,10 @@ namespace ElvoNex.Tests
             Assert.True(service.BuchungsergebnisListe.Single().Buchungsfehler.HatFehler());
             Assert.Equal(0L, Datenbank.Skalar("SELECT COUNT(*) FROM dbo.wkop"));
             Assert.Equal(0m, Datenbank.Skalar("SELECT abes_m_bestand FROM dbo.abes"));
+
+            // Bricht das Aufteilen ab (eine Buchung ohne Positionen), meldet die Buchung einen Fehler
+            var ohnePositionen = new BuchungWareneingang { Parameter = Datenbank.Parameter, KeyAgru = 300, KeyAaus = 1 };
+            Assert.True(new WareneingangBuchungsImplementation().Buche(new List<BuchungWareneingang> { buchung, ohnePositionen }, false).HatFehler());
         }
 
         [Fact]

@@ -118,7 +118,7 @@ namespace ElvoNex.Tests
                 INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_gg, agru_key_lief, agru_branche) VALUES (1, 20, 'A20', 'D', 5, 'B1');
                 INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_farbe) VALUES (1, 20, 1, 'rot'), (1, 20, 2, 'blau');
                 INSERT INTO dbo.attr (attr_mandant, attr_key_agru, attr_key_aaus) VALUES (1, 20, 1);
-                INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_lief, brie_key_agru, brie_gg) VALUES (1, 1, 5, 20, 'D'), (2, 1, 5, 21, 'D')");
+                INSERT INTO dbo.brie (brie_key_brie, brie_key_brik, brie_key_lief, brie_key_agru, brie_gg, brie_mandant) VALUES (1, 1, 5, 20, 'D', 1), (2, 1, 5, 21, 'D', 1), (3, 1, 5, 20, 'D', 2)");
             var ermittler = new AenderungsErmittler();
             var artikel = _BearbeiteterArtikel(ermittler);
             artikel.Grunddaten.agru_branche = "B2";
@@ -132,7 +132,7 @@ namespace ElvoNex.Tests
 
             Assert.False(bucher.Buche(P, artikel).HatFehler());
             Assert.Equal("E", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 1"));
-            Assert.Equal("D", Datenbank.Skalar("SELECT brie_gg FROM dbo.brie WHERE brie_key_brie = 2"));
+            Assert.Equal("DD", Datenbank.Skalar("SELECT string_agg(brie_gg, '') FROM dbo.brie WHERE brie_key_brie IN (2, 3)"));
 
             // Mit Bestandsbuchungen darf der Groessengang nicht geaendert werden, eine reine Bezeichnung schon.
             Datenbank.Fuehre(@"INSERT INTO dbo.bkor (bkor_mandant, bkor_key_agru, bkor_key_aaus, bkor_bestandsart, bkor_buchart, bkor_datum) VALUES (1, 20, 1, 'B', 1, now());

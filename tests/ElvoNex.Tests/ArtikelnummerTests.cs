@@ -65,6 +65,10 @@ namespace ElvoNex.Tests
 
             var unbekannt = new ArtikelnummerVerwalterImplementation().ErmittleArtikelnummerInformationenAus(Datenbank.Parameter, _Artikel("SH-GRN0005", "GRN"));
             Assert.Equal("SH-   0005", unbekannt.Artikelnummer);
+
+            // Ohne Farbe im Artikel kommt der Bestandteil aus der Nummer
+            var ohneFarbe = new ArtikelnummerVerwalterImplementation().ErmittleArtikelnummerInformationenAus(Datenbank.Parameter, _Artikel("SH-ROT0005", null));
+            Assert.Equal("SH-ROT0005 Farbe ROT", ohneFarbe.Artikelnummer + " " + ohneFarbe.EigenschaftsInformationen[1].Artikeleigenschaft + " " + ohneFarbe.EigenschaftsInformationen[1].Wert);
         }
 
         [Fact]

@@ -61,8 +61,8 @@ namespace ElvoNex.Tests
                 INSERT INTO dbo.bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_liefzeit)
                     VALUES (1, 700, 1, 500, 1, '2026-03-01'), (1, 701, 1, 500, 1, NULL), (1, 702, 1, 500, 1, '2026-03-01');
                 INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr) VALUES (1, 500, 'X100');
-                INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref, bpag_menge)
-                    VALUES (1, 700, 1, 500, 1, 1, 1, 3), (1, 701, 1, 500, 1, 1, 1, 2), (1, 702, 1, 500, 1, 1, 1, 4);");
+                INSERT INTO dbo.bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_agru, bpag_key_aaus, bpag_key_fili, bpag_pos_ref, bpag_menge, bpag_eing_menge)
+                    VALUES (1, 700, 1, 500, 1, 1, 1, 3, NULL), (1, 700, 1, 500, 1, 2, 1, 2, 2), (1, 701, 1, 500, 1, 1, 1, 2, NULL), (1, 702, 1, 500, 1, 1, 1, 4, NULL);");
             foreach (var datei in new[] { 700, 701, 702 }.Select(x => "/tmp/elvonex-edi-test/ORDERS_" + x + ".edi"))
             {
                 File.Delete(datei);

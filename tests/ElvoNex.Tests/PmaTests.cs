@@ -142,6 +142,9 @@ INSERT INTO dbo.mand VALUES (1, 'Schuhhaus'); INSERT INTO dbo.benu VALUES (7, 'j
             Assert.Equal(1, Assert.Single(_Service.HoleEinzelnenArtikel(Datenbank.Parameter, kopf, 100, 0).Daten).pmap_key_pmap);
             var neu = Assert.Single(_Service.HoleEinzelnenArtikel(Datenbank.Parameter, kopf, 200, 5).Daten);
             Assert.Equal(new object[] { 200, 1, 6, 4, 150m }, new object[] { neu.pmap_key_agru, neu.pmap_key_pmak, neu.pmap_key_pmap, neu.bestand, neu.pmap_vk_neu });
+            // Vor dem Gruppieren traegt der Holer den Bearbeiter der Anfrage ein
+            var parameter = new PmaArtikelParameterErsteller().ErstelleParameterAusKeyAgruOhneKeyPmak(kopf, 200, false);
+            Assert.Equal((short)7, Assert.Single(new PmaArtikelHoler().HoleNeueArtikel(Datenbank.Parameter, parameter).Daten).pmap_editor);
 
             Assert.Empty(_Service.LadeDeaktivierteArtikelNach(Datenbank.Parameter, kopf).Daten);
             Datenbank.Fuehre("UPDATE dbo.pmap SET pmap_deldat = now(), pmap_deleditor = 7");
